@@ -1,0 +1,354 @@
+using Google2u;
+using Pelnevia.Downhill.Input;
+using Pelnevia.Downhill.UI.Screens;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace Pelnevia.Downhill.UI.Screens
+{
+	/// <summary>
+	/// Screen that shows info about the run and the results of it.
+	/// </summary>
+	public class ResultScreen : BaseScreen
+	{
+		public enum SortMode
+		{
+			Rank,
+			Time
+		}
+
+		[SerializeField]
+		private TMPro.TextMeshProUGUI m_sectionModeHeader;
+
+		[SerializeField]
+		private TMPro.TextMeshProUGUI m_subheader;
+
+		[SerializeField]
+		private LeaderboardSectionEntry m_sectionResultRowPrototype;
+
+		[Tooltip("Maximum number of section entries to generate.")]
+		[SerializeField]
+		private int m_maxSections = 10;
+
+		[SerializeField]
+		private LeaderboardRankEntry[] m_resultRankEntries;
+
+		private List<LeaderboardSectionEntry> m_sectionResultRow_p;
+
+		private string m_trackRouteID_p;
+		private int m_trackRouteTotalSections_p;
+		private int m_selectionIndex_p;
+
+		string[] trackLevelIDs;
+		private int m_selectedTrackIndex_p;
+
+		private SortMode m_sortMode_p = SortMode.Time;
+
+		public void OnGoToHighscoreScreen()
+		{
+			EventBus.QueueEvent(Pelnevia.Framework.EventSystem.EventType_ScreenState.GotoHighscoreScreen);
+		}
+
+		public void OnGoToGameMenu()
+		{
+			GameFlowManager2.OpenMenu();
+		}
+
+		protected override void BuildContent()
+		{
+			SetupSectionEntries();
+		}
+
+		private void SetupSectionEntries()
+		{
+			var sectionListParent = m_sectionResultRowPrototype.transform.parent;
+			m_sectionResultRow_p = new List<LeaderboardSectionEntry>(m_maxSections);
+			for (int i = 0; i < m_maxSections; i++)
+			{
+				var newGo = GameObject.Instantiate(m_sectionResultRowPrototype.gameObject, sectionListParent);
+				newGo.SetActive(true);
+				LeaderboardSectionEntry newRow = newGo.GetComponent<LeaderboardSectionEntry>();
+				m_sectionResultRow_p.Add(newRow);
+			}
+
+			// The prototype stays hidden so only the cloned rows are visible.
+			m_sectionResultRowPrototype.gameObject.SetActive(false);
+		}
+
+		protected override void OnBeforeShow()
+		{
+			RegisterNavigationCallbacks();
+
+			// Read here so navigation bounds are valid before the rows are refreshed.
+			m_trackRouteTotalSections_p = MountainManager.GetSelectedMountain().GetTrackRoute(MountainManager.SelectedTrackRoute).SectionCountInclLast;
+			m_selectionIndex_p = 0;
+
+			RefreshSectionEntries();
+			RefreshRankPanel();
+			RefreshHeader();
+		}
+
+		protected override void OnBeforeHide()
+		{
+			UnregisterNavigationCallbacks();
+		}
+
+		private void RegisterNavigationCallbacks()
+		{
+			EventBus.AddListener(InputAction2.NavDown, NavDown);
+			EventBus.AddListener(InputAction2.NavUp, NavUp);
+		}
+
+		private void UnregisterNavigationCallbacks()
+		{
+			EventBus.RemoveListener(InputAction2.NavDown, NavDown);
+			EventBus.RemoveListener(InputAction2.NavUp, NavUp);
+		}
+
+		private void NavDown()
+		{
+			// Steps back to the previous section; at the first row the index is clamped to 0
+			// without refreshing.
+			m_selectionIndex_p--;
+			if (m_selectionIndex_p >= 0)
+			{
+				RefreshSectionEntriesSelection();
+				RefreshRankPanel();
+			}
+			else
+			{
+				m_selectionIndex_p = 0;
+			}
+		}
+
+		private void NavUp()
+		{
+			m_selectionIndex_p++;
+			// Stops at the last section including the total row; the index is clamped back when it
+			// runs past.
+			if (m_selectionIndex_p < m_trackRouteTotalSections_p)
+			{
+				RefreshSectionEntriesSelection();
+				RefreshRankPanel();
+			}
+			else
+			{
+				m_selectionIndex_p = m_trackRouteTotalSections_p - 1;
+			}
+		}
+
+		public void OnToggleSortMode()
+		{
+			// Only the section list depends on the mode; the rank panel always shows ranks.
+			m_sortMode_p = m_sortMode_p == SortMode.Rank ? SortMode.Time : SortMode.Rank;
+			RefreshSectionEntries();
+		}
+
+		private void UpdateSectionModeHeader()
+		{
+			m_sectionModeHeader.text = (m_sortMode_p == SortMode.Rank)
+				? LocalizationManager.Localize(LocalizationTable.rowIds.GENERIC_RANK.ToString())
+				: LocalizationManager.Localize(LocalizationTable.rowIds.GENERIC_BESTTIME.ToString());
+		}
+		/// <summary>
+		/// Refreshes the section entries for the selected track route and the current sort mode.
+		/// </summary>
+		private void RefreshSectionEntries()
+		{
+			UpdateSectionModeHeader();
+
+			//fill in the values for each section list entry
+			Mountain mountain = MountainManager.GetSelectedMountain();
+
+			TrackRouteInfo routeInfo = mountain.GetTrackRoute(MountainManager.SelectedTrackRoute);
+			m_trackRouteID_p = routeInfo.FullTrackRouteID;
+			m_trackRouteTotalSections_p = routeInfo.SectionCountInclLast;
+			// Sized one larger than the section count to make room for the route ID at index 0.
+			trackLevelIDs = new string[m_trackRouteTotalSections_p + 1];
+			// Slot 0 holds the full route ID for the total row, so section IDs are shifted by one;
+			// section row i maps to controller section i - 1.
+			routeInfo.GetSectionIDs(false).CopyTo(trackLevelIDs, 1);
+			trackLevelIDs[0] = m_trackRouteID_p;
+
+			for (int i = 0; i < m_maxSections; i++)
+			{
+				// Row 0 is the total and rows from the section count up to m_maxSections are
+				// unused; only rows 1 to count - 1 show sections.
+				if (i > 0 && i < m_trackRouteTotalSections_p)
+				{
+					m_sectionResultRow_p[i].SetMinValue(0.25F);
+					m_sectionResultRow_p[i].SectionNumber = i.ToString();
+
+					if (m_sortMode_p == SortMode.Rank)
+					{
+						// Copied into a local so the callback keeps this row's index rather than
+						// the loop variable's final value.
+						int index = i;
+						// Read before the request is made so the improvement compares the new rank
+						// against the rank cached before this request.
+						long previousRank = TrackRouteService.ActiveController.GetCachedRank(i - 1, LeaderboardFilter.All);
+						TrackRouteService.ActiveController.RequestSectionRank(i - 1, (value) => FillRankEntryForSection(index, value, previousRank));
+					}
+					else
+					{
+						FillTimeEntryForSection(i, TrackRouteService.ActiveController.GetSectionTime(i - 1), TrackRouteService.ActiveController.GetBestSectionTime(i - 1));
+					}
+				}
+				else if (i == 0) // Total row
+				{
+					m_sectionResultRow_p[i].SetMinValue(0.25F);
+					m_sectionResultRow_p[i].SectionNumber = LocalizationManager.Localize(LocalizationTable.rowIds.RESULTSSCREEN_TOTAL.ToString());
+
+					if (m_sortMode_p == SortMode.Rank)
+					{
+						int index = i;
+						// For the total row this asks for the cached rank at index -1, the same
+						// offset the rank panel uses when the total is selected.
+						long previousRank = TrackRouteService.ActiveController.GetCachedRank(i - 1, LeaderboardFilter.All);
+						TrackRouteService.ActiveController.RequestTotalRank((value) => FillRankEntryForSection(index, value, previousRank));
+					}
+					else
+					{
+						FillTimeEntryForSection(i, TrackRouteService.ActiveController.GetTotalTime(), TrackRouteService.ActiveController.GetBestTotalTime());
+					}
+				}
+				else
+				{
+					// Rows past the route's last section are collapsed rather than deactivated.
+					m_sectionResultRow_p[i].SetMaxValue(0.01F);
+				}
+			}
+			RefreshSectionEntriesSelection();
+		}
+
+		private void RefreshSectionEntriesSelection()
+		{
+			for (int i = 0; i < m_maxSections; i++)
+			{
+				if (i < m_trackRouteTotalSections_p)
+				{
+					m_sectionResultRow_p[i].SetTint(i == m_selectionIndex_p ? ColorPalette.AccentGreen : ColorPalette.White);
+				}
+			}
+		}
+
+		private void FillRankEntryForSection(int _index, long _session, long _pb)
+		{
+			if (m_sectionResultRow_p[_index] != null)
+			{
+				m_sectionResultRow_p[_index].Value = _session.ToString();
+				// A positive value means the rank number went down, i.e. the player climbed; for
+				// example a previous rank of 120 and a new 95 gives 25.
+				m_sectionResultRow_p[_index].SetImprovementRank(_pb - _session);
+			}
+		}
+
+		private void FillTimeEntryForSection(int _index, float _session, float _pb)
+		{
+			if (m_sectionResultRow_p[_index] != null)
+			{
+				m_sectionResultRow_p[_index].Value = TimeFormatter.FormatSeconds(_session);
+				// A best time of 999999 or more is treated as no previous best, so no change is
+				// shown instead of a huge negative difference.
+				float val = (_pb >= 999999f) ? 0 : _session - _pb;
+				m_sectionResultRow_p[_index].SetImprovementTime(val);
+			}
+		}
+
+		private void RefreshRankPanel()
+		{
+			// Each refresh bumps this counter; replies carry the value they were requested with
+			// and are dropped if a newer refresh has happened since.
+			m_selectedTrackIndex_p++;
+
+			for (int i = 0; i < m_resultRankEntries.Length; i++)
+			{
+				m_resultRankEntries[i].SetMaxValue(0.01F);
+				ResetEntry(m_resultRankEntries[i]);
+				UpdateEntry(m_resultRankEntries[i], m_selectedTrackIndex_p);
+			}
+		}
+
+		/// <summary>
+		/// Requests the rank for the selected section and updates the entry with it.
+		/// </summary>
+		/// <param name="_uiEntry">The ui entry to update.</param>
+		/// <param name="_type">The refresh count that the response must still match to be applied.</param>
+		private void UpdateEntry(LeaderboardRankEntry _uiEntry, int _type)
+		{
+			long previousRank = TrackRouteService.ActiveController.GetCachedRank(m_selectionIndex_p - 1, _uiEntry.Filter);
+			if (m_selectionIndex_p == 0)
+			{
+				TrackRouteService.ActiveController.RequestTotalRank(_uiEntry.Filter, (value) => FillSectionData(value, previousRank, _type, _uiEntry));
+			}
+			else
+			{
+				TrackRouteService.ActiveController.RequestSectionRank(m_selectionIndex_p - 1, _uiEntry.Filter, (value) => FillSectionData(value, previousRank, _type, _uiEntry));
+			}
+		}
+
+		private void FillSectionData(long _api, long _score, int _type, LeaderboardRankEntry _uiEntry)
+		{
+			// Ignores late replies from an earlier selection so a slow response cannot overwrite
+			// the current section's data.
+			if (m_selectedTrackIndex_p == _type)
+			{
+				_uiEntry.Rank = _api.ToString();
+				_uiEntry.SetImprovementValue(_api - _score);
+				_uiEntry.SetMinValue(0.25F);
+				TrackRouteService.SubscribeSectionTime(m_trackRouteID_p, (value) => CalculateMedal(_api, value, _type, _uiEntry));
+			}
+		}
+
+		private void ResetEntry(LeaderboardRankEntry _uiEntry)
+		{
+			_uiEntry.Rank = null;
+			_uiEntry.SetImprovementValue(0L);
+			_uiEntry.TopPercentage = null;
+		}
+
+		private void CalculateMedal(long _apiResp, long _req, int _idx, LeaderboardRankEntry _uiEntry)
+		{
+			if (m_selectedTrackIndex_p == _idx)
+			{
+				// Rank 1 or an empty player count clears the badge.
+				if (_apiResp > 1 && _req > 0)
+				{
+					// Integer division runs before CeilToInt, so the result is truncated; rank 37
+					// of 400 players gives 3700 / 400 = 9.
+					int percentage = Mathf.CeilToInt(100 * _apiResp / _req);
+					// Up to 10 percent is shown exactly, up to 50 rounded up to a multiple of 5
+					// (23 becomes 25); above 50 no badge is set.
+					if (percentage <= 10)
+					{
+						_uiEntry.TopPercentage = Localizer.GetPlayersPlacement(percentage, 1);
+					}
+					else if (percentage <= 50)
+					{
+						_uiEntry.TopPercentage = Localizer.GetPlayersPlacement(Mathf.CeilToInt(percentage / 5f) * 5, 1);
+					}
+				}
+				else
+				{
+					_uiEntry.TopPercentage = null;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Refreshes the header text based on the current selection.
+		/// </summary>
+		private void RefreshHeader()
+		{
+			Mountain mountain = MountainManager.GetSelectedMountain();
+
+			string subheaderText = LocalizationManager.Localize(mountain.mountainInfo.m_mountainNameLocaKey)
+					 + " - "
+					 + LocalizationManager.Localize(mountain.GetTrackRoute(MountainManager.SelectedTrackRoute).NameLocakey);
+
+			m_subheader.text = subheaderText;
+		}
+	}
+}

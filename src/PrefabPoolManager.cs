@@ -1,0 +1,378 @@
+using System;
+using System.Collections.Generic;
+using System.Collections;
+using UnityEngine;
+using Pelnevia.Framework;
+using UnityEngine.Events;
+using UnityEngine.Rendering;
+using Pelnevia.Downhill.TrackElements.SceneManagement;
+using Pelnevia.Downhill.SaveServices.MemorySerializer;
+using Pelnevia.Utils.MathematicalFunctions;
+using Debug = UnityEngine.Debug;
+using Pelnevia.Downhill.TerrainSystem.Runtime;
+
+[ExecuteInEditMode]
+public class PrefabPoolManager : MonoBehaviour
+{
+	private const int PoolCapacity = 64;
+
+	[SerializeField]
+	private PrefabMetaDataCollection m_prefabMetaDataCollection;
+
+	[Tooltip("Keep out-of-bounds prefabs visible instead of disabling them.")]
+	[SerializeField]
+	private bool m_keepInactiveVisible;
+
+	[Tooltip("Radial distance around the camera. Should be at least max speed/s, increase for long shadows!")]
+	[SerializeField]
+	private float m_includeMarginAroundCamera = 15f;
+
+	[Tooltip("Vertical include distance above and below the camera.")]
+	[SerializeField]
+	private float m_verticalIncludeMarginAroundCamera = 10f;
+
+	[Tooltip("Extended distance to disable objects (to avoid flickering).")]
+	[SerializeField]
+	private float m_disableFactor = 1.1f;
+
+	[Tooltip("Maximum distance to display prefabs! Adjust for scenes with large vistas.")]
+	[SerializeField]
+	private float m_maxAssetDistance = 150f;
+
+	[Tooltip("Maximum height of shadow casting objects to be included!")]
+	[SerializeField]
+	private float m_maxShadowcasterHight = 8f;
+
+	[Tooltip("Maximum distance to include shadow casting objects.")]
+	[SerializeField]
+	private float m_maxShadowcasterIncludeDistance = 50f;
+
+	[Tooltip("Maximum prefabs to create/move per frame (for hard resets this is infinit).")]
+	[SerializeField]
+	private int m_maxEnablePerFrame = 25;
+
+	[Tooltip("Maximum prefabs to check for removal per frame (for hard resets this is infinit).")]
+	[SerializeField]
+	private int m_maxCheckedForDisablePerFrame = 128;
+
+	private SpatialGrid<PrefabMetaData> m_spatialGrid;
+
+	private Dictionary<int, PrefabPool> m_pools;
+
+	private VisibilityTracker m_visibilityTracker;
+
+	private Action m_onReady;
+
+	private bool m_hardReset;
+
+	private int m_processedCount;
+
+	private List<PrefabMetaData> m_candidates;
+
+	private List<PrefabMetaData> m_enableQueue;
+
+	private Vector3 m_playerPosition;
+
+	private Bounds m_includeBounds;
+
+	private ProximityQuery m_includeQuery;
+
+	private ProximityQuery m_excludeQuery;
+
+	private Dictionary<int, PrefabPool>.Enumerator m_poolEnumerator;
+
+	private Transform m_sun;
+
+	private Vector3 m_shadowOffset;
+
+	private FloatRange m_verticalRange;
+
+	private FloatRange m_extendedVerticalRange;
+
+	private bool m_gatherPhase = true;
+
+	public void Initialize(Action onReady)
+	{
+		m_prefabMetaDataCollection.ClearFlags();
+		m_pools = new Dictionary<int, PrefabPool>(16);
+		m_candidates = new List<PrefabMetaData>(256);
+		m_enableQueue = new List<PrefabMetaData>(256);
+		// RoundToInt(log2 128) = 7, so each grid cell is 2^7 = 128 units wide.
+		int cellPower = Mathf.RoundToInt(Mathf.Log(128f, 2f));
+		m_spatialGrid = new SpatialGrid<PrefabMetaData>(SceneTerrainInstance.FHJEJMAKAFK(), cellPower, 16, false);
+		m_includeQuery = null;
+		m_excludeQuery = null;
+		int count = m_prefabMetaDataCollection.m_prefabMetaData.Count;
+		GameObject sun = GameObject.FindWithTag("Sun");
+		m_sun = sun.transform;
+		m_shadowOffset = ComputeShadowOffset();
+		// Every entry goes into the grid, including ones whose prefab ID has no pool. Pools are
+		// created once per distinct prefab ID, each with room for 64 objects.
+		for (int i = 0; i < count; i++)
+		{
+			Vector3 position = m_prefabMetaDataCollection.m_prefabMetaData[i].position;
+			int prefabID = m_prefabMetaDataCollection.m_prefabMetaData[i].prefabID;
+			m_spatialGrid.JIGMOELNDOA(position.x, position.z, m_prefabMetaDataCollection.m_prefabMetaData[i]);
+			if (m_pools.ContainsKey(prefabID))
+			{
+				continue;
+			}
+			int num = m_prefabMetaDataCollection.m_prefabsID.IndexOf(prefabID);
+			if (num >= 0)
+			{
+				m_pools.Add(prefabID, new PrefabPool(m_prefabMetaDataCollection.m_prefabsGO[num], PoolCapacity, gameObject.scene, false, !m_keepInactiveVisible, true));
+			}
+			else
+			{
+				Logger.OLDEKGJOKLG("Missing prefab in PrefabMetaDataCollection!");
+			}
+		}
+		// The enumerator is kept between frames so the deactivation checks can resume where they
+		// stopped. The dictionary is not changed after this point, which keeps the enumerator
+		// valid.
+		m_poolEnumerator = m_pools.GetEnumerator();
+		m_onReady = onReady;
+		EventBus.JEEDBFEBGHK(GameEvent.NIFKEMNOFCK, new UnityAction(OnGameStarted));
+		EventBus.JEEDBFEBGHK(ArrowEventKind.FCIOCECNPAJ, new UnityAction(OnHardReset));
+		EventBus.JEEDBFEBGHK(GameEvent.MNHCFIINHCI, new UnityAction(OnHardReset));
+	}
+
+	private void OnDestroy()
+	{
+		EventBus.EDMKGEINKOM(GameEvent.NIFKEMNOFCK, new UnityAction(OnGameStarted));
+		EventBus.EDMKGEINKOM(ArrowEventKind.FCIOCECNPAJ, new UnityAction(OnHardReset));
+		EventBus.EDMKGEINKOM(GameEvent.MNHCFIINHCI, new UnityAction(OnHardReset));
+		StopCoroutine(PoolingLoop());
+		if (m_pools != null)
+		{
+			m_poolEnumerator = m_pools.GetEnumerator();
+			while (m_poolEnumerator.MoveNext())
+			{
+				m_poolEnumerator.Current.Value.MGPIGJPOFAN();
+			}
+		}
+	}
+
+	private void OnGameStarted()
+	{
+		m_hardReset = true;
+		// The handler unsubscribes itself, so the pooling loop is started only once.
+		EventBus.EDMKGEINKOM(GameEvent.NIFKEMNOFCK, new UnityAction(OnGameStarted));
+		StartCoroutine(PoolingLoop());
+	}
+
+	private IEnumerator PoolingLoop()
+	{
+		if (m_pools.Count < 1)
+		{
+			Logger.NBJMDEJGNCD(LogLevel.BNEFEIEHFAL, "Disabling SceneAssetManager loop as there are no objects to pool!");
+			if (m_onReady != null)
+			{
+				m_onReady();
+				m_onReady = null;
+			}
+		}
+		else
+		{
+			// Frames alternate between a deactivation pass and an activation pass. Activation
+			// itself alternates between gathering and queueing, so the grid is searched every
+			// fourth frame.
+			bool alternatePass = true;
+			while (true)
+			{
+				// The offset is recomputed every frame so that a moving sun changes the shadow
+				// reach.
+				m_shadowOffset = ComputeShadowOffset();
+				if (m_onReady != null)
+				{
+					m_onReady();
+					m_onReady = null;
+				}
+				// A hard reset waits for the end of the frame and then runs a full pass with no
+				// per-frame limits. Both queries use the include margins for that pass.
+				if (m_hardReset)
+				{
+					yield return new WaitForEndOfFrame();
+					ScreenManager2.CameraRig.PKPGEEFKGAL(m_includeMarginAroundCamera, m_maxAssetDistance, m_shadowOffset, ref m_includeQuery);
+					m_excludeQuery = m_includeQuery;
+					UpdateVerticalRanges();
+					CheckForDeactivation();
+					CheckForActivation(true);
+				}
+				if (alternatePass)
+				{
+					// Removal uses margins enlarged by m_disableFactor (15 becomes 16.5 and 150
+					// becomes 165). Objects near the edge therefore do not flicker on and off.
+					ScreenManager2.CameraRig.PKPGEEFKGAL(m_includeMarginAroundCamera * m_disableFactor, m_maxAssetDistance * m_disableFactor, m_shadowOffset * m_disableFactor, ref m_excludeQuery);
+					UpdateVerticalRanges();
+					CheckForDeactivation();
+				}
+				else
+				{
+					ScreenManager2.CameraRig.PKPGEEFKGAL(m_includeMarginAroundCamera, m_maxAssetDistance, m_shadowOffset, ref m_includeQuery);
+					UpdateVerticalRanges();
+					CheckForActivation(false);
+				}
+				alternatePass = !alternatePass;
+				EnableQueued();
+				m_hardReset = false;
+				yield return null;
+			}
+		}
+	}
+
+	private void UpdateVerticalRanges()
+	{
+		m_verticalRange = ScreenManager2.CameraRig.BGFFKNJMAII(m_verticalIncludeMarginAroundCamera);
+		m_extendedVerticalRange = m_verticalRange;
+		// The extended range grows by (1.1 - 1) * 10 = 1 unit above and 1 unit below the normal
+		// range.
+		float num = (m_disableFactor - 1f) * m_verticalIncludeMarginAroundCamera;
+		m_extendedVerticalRange.GPMODGOMDIN(m_extendedVerticalRange.BGNMGCNFKKJ() - num);
+		m_extendedVerticalRange.DIEDBKCFFIL(m_extendedVerticalRange.HNJOGOEIEMP() + num);
+	}
+
+	private void CheckForDeactivation()
+	{
+		int i = 0;
+		// This stops after one visit to each pool or after m_maxCheckedForDisablePerFrame checked
+		// objects, whichever comes first. The count added per pool can push i past that cap.
+		int num = m_pools.Count;
+		while (i < m_maxCheckedForDisablePerFrame)
+		{
+			if (!m_poolEnumerator.MoveNext())
+			{
+				// At the end of the pools, the scan wraps around to the first pool.
+				m_poolEnumerator = m_pools.GetEnumerator();
+				m_poolEnumerator.MoveNext();
+			}
+			i += m_pools[m_poolEnumerator.Current.Key].KLPDKHBOJCP(ShouldStayActive);
+			num--;
+			if (num <= 0)
+			{
+				break;
+			}
+		}
+		DebugGraph.MultiLog("prefabPooling", UnityEngine.Color.red, i, "Checked for Deactivation");
+	}
+
+	private void CheckForActivation(bool force)
+	{
+		if (m_gatherPhase || force)
+		{
+			Bounds includeBounds = ScreenManager2.CameraRig.JKGDFEHKKEL(m_includeMarginAroundCamera, m_maxAssetDistance, m_shadowOffset);
+			m_includeBounds = includeBounds;
+			m_candidates.Clear();
+			m_spatialGrid.EHLCBIOBGGB(new Rect(includeBounds.min.x, includeBounds.min.z, includeBounds.size.x, includeBounds.size.z), ref m_candidates);
+		}
+		if (!m_gatherPhase || force)
+		{
+			int num = 0;
+			int num2 = 0;
+			bool flag = false;
+			for (int i = 0; i < m_candidates.Count; i++)
+			{
+				// The queued flag stops one object from being added to the queue twice before it
+				// is enabled.
+				if (m_candidates[i].active || m_candidates[i].queued)
+				{
+					continue;
+				}
+				if (IsInVerticalRange(m_candidates[i].position.y, false))
+				{
+					m_includeQuery.LHDNKALODPG(Vector2D.BLECIANGJJC(m_candidates[i].position));
+					if (m_includeQuery.LEAEFMOBFFE())
+					{
+						m_candidates[i].queued = true;
+						m_enableQueue.Add(m_candidates[i]);
+						flag = true;
+						num2++;
+					}
+				}
+				num++;
+			}
+			if (flag)
+			{
+				m_playerPosition = PlayerManager.FirstPlayer.DELJAIAOGJL.BDKBJOPDCBJ.position;
+				// The queue is sorted so the objects closest to the player are enabled first when
+				// the per-frame cap applies.
+				m_enableQueue.Sort(delegate(PrefabMetaData first, PrefabMetaData second)
+				{
+					Vector3 vector = first.position - m_playerPosition;
+					float sqrMagnitude = vector.sqrMagnitude;
+					return sqrMagnitude.CompareTo((second.position - m_playerPosition).sqrMagnitude);
+				});
+			}
+			DebugGraph.MultiLog("prefabPooling", UnityEngine.Color.cyan, num, "Check for Activation");
+			DebugGraph.MultiLog("prefabPooling", UnityEngine.Color.yellow, num2, "Enqueued for Activation");
+		}
+		m_gatherPhase = !m_gatherPhase;
+	}
+
+	private void EnableQueued()
+	{
+		// During a hard reset the whole queue is emptied in one frame. Otherwise at most
+		// m_maxEnablePerFrame (25) objects are enabled.
+		int num = (m_hardReset ? m_enableQueue.Count : Mathf.Min(m_enableQueue.Count, m_maxEnablePerFrame));
+		int num2 = 0;
+		for (; num > num2; num2++)
+		{
+			EnablePrefab(m_enableQueue[num2]);
+		}
+		DebugGraph.MultiLog("prefabPooling", UnityEngine.Color.green, num2, "Enabled Prefabs");
+		// Only the enabled items are removed, so the rest stay first in line for the next frame.
+		m_enableQueue.RemoveRange(0, num2);
+	}
+
+	private void OnHardReset()
+	{
+		m_hardReset = true;
+	}
+
+	private void EnablePrefab(PrefabMetaData prefabMetaData)
+	{
+		// The callback clears the active flag when the pooled object is taken back, which lets the
+		// item be queued again later.
+		GameObject pooled = m_pools[prefabMetaData.prefabID].CJELCJEKJPE(delegate
+		{
+			prefabMetaData.active = false;
+		});
+		pooled.transform.position = prefabMetaData.position;
+		pooled.transform.rotation = prefabMetaData.rotation;
+		pooled.transform.localScale = prefabMetaData.scale;
+		prefabMetaData.active = true;
+		prefabMetaData.queued = false;
+	}
+
+	private bool ShouldStayActive(GameObject pooledObject)
+	{
+		Vector3 position = pooledObject.transform.position;
+		if (IsInVerticalRange(position.y, true))
+		{
+			m_excludeQuery.LHDNKALODPG(Vector2D.BLECIANGJJC(position));
+			return m_excludeQuery.LEAEFMOBFFE();
+		}
+		return false;
+	}
+
+	private bool IsInVerticalRange(float height, bool extended)
+	{
+		if (extended)
+		{
+			return m_extendedVerticalRange.LDFMCKHNKHB(height);
+		}
+		return m_verticalRange.LDFMCKHNKHB(height);
+	}
+
+	private Vector3 ComputeShadowOffset()
+	{
+		float num = m_maxShadowcasterHight / m_maxShadowcasterIncludeDistance;
+		Vector3 vector = -m_sun.forward;
+		// The shadow reach is height divided by the sun's upward component, floored at 8/50 =
+		// 0.16. A sun at y = 0.5 gives 16 units. Any sun lower than 0.16 is capped at 8/0.16 = 50
+		// units.
+		float num2 = m_maxShadowcasterHight / Mathf.Max(num, vector.y);
+		vector *= num2;
+		return vector;
+	}
+}

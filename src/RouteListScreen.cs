@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Lists the routes of the selected mountain as buttons and keeps the chosen index.
+/// </summary>
+public class RouteListScreen : Pelnevia.Downhill.UI.Screens.GameMenuSubScreen
+{
+    [SerializeField] List<GameObject> m_buttons;
+    int selectedRouteIndex = 0;
+    FadeGroup fadeGroup;
+
+    private void Awake()
+    {
+        fadeGroup = GetComponent<FadeGroup>();
+    }
+
+    public override void Hide(System.Action onComplete)
+    {
+        // onComplete runs right away, so callers do not wait for the fade out.
+        gameObject.SetActive(false);
+        onComplete.Invoke();
+        fadeGroup.FadeOut();
+    }
+
+    public override void Show(System.Action onComplete)
+    {
+        RefreshTitle();
+
+        gameObject.SetActive(true);
+        PopulateRouteButtons();
+        // Index 0 is the default; a value past the current mountain's route count points at a
+        // button that PopulateRouteButtons has just hidden.
+        m_buttons[selectedRouteIndex].GetComponentInChildren<Button>().Select();
+        onComplete.Invoke();
+        fadeGroup.FadeIn();
+    }
+
+    public void DeactivateMenu()
+    {
+        gameObject.SetActive(false);
+    }
+
+    public void PopulateRouteButtons()
+    {
+        // Every button is hidden first so routes left over from a mountain with more routes do not
+        // stay visible.
+        for(int i = 0; i < m_buttons.Count; i++)
+        {
+            m_buttons[i].gameObject.SetActive(false);
+        }
+
+        // There must be at least as many buttons as the selected mountain has routes, or the
+        // indexing throws.
+        for(int i = 0; i < MountainManager.SelectedTrackRouteCount; i++)
+        {
+            InteractiveUiElement element = m_buttons[i].GetComponentInChildren<Button>().GetComponent<InteractiveUiElement>();
+            element.SetLocaKey(MountainManager.GetSelectedMountain().GetTrackRoute(i).NameLocakey);
+            m_buttons[i].gameObject.SetActive(true);
+
+            // A copy per iteration, so each listener keeps its own index instead of the shared
+            // loop variable.
+            int temp = i;
+            // Listeners are added on every populate; nothing here removes earlier ones.
+            element.AddSelectListener(() => {
+                SetRoute(temp);
+            });
+        }
+    }
+
+    public override void RefreshTitle()
+    {
+        base.RefreshTitle();
+        // The title shows the selected mountain's name in place of a fixed screen title.
+        m_gameMenuAnimations.SetTitle(LocalizationManager.Localize(MountainManager.GetSelectedMountain().mountainInfo.m_mountainNameLocaKey));
+    }
+
+    public void SetRoute(int routeIndex)
+    {
+        selectedRouteIndex = routeIndex;
+        MountainManager.SelectTrackRoute(selectedRouteIndex);
+    }
+
+    public void StartRoute()
+    {
+        // The stored index is applied again so starting with no fresh selection still uses the
+        // last route.
+        MountainManager.SelectTrackRoute(selectedRouteIndex);
+        GetComponentInParent<Pelnevia.Downhill.UI.Screens.GameMenuScreen>().OnNext();
+    }
+}

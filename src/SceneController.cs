@@ -1,0 +1,77 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class SceneController : Singleton<SceneController>
+{
+    private bool menuLoaded;
+
+    protected override void Initialize()
+    {
+        EventBus.AddListener((ActorEventId)3000, OnMenuOpened);
+        EventBus.AddListener((ActorEventId)3001, OnMenuClosed);
+        EventBus.AddListener((ArrowEventKind)4250, ApplyLightSettings);
+    }
+
+    private void OnMenuOpened()
+    {
+        StartCoroutine(LoadMenuScene());
+    }
+
+    /// <summary>
+    /// Raises event 3 first, loads the menu scene additively only once, applies lighting, waits a
+    /// frame, raises event 4, then pauses game time.
+    /// </summary>
+    private IEnumerator LoadMenuScene()
+    {
+        EventBus.Trigger((GameEvent)3);
+
+        if (!menuLoaded)
+        {
+            // Loading priority is raised only during the load and set back to Normal after it.
+            Application.backgroundLoadingPriority = ThreadPriority.High;
+
+            yield return SceneManager.LoadSceneAsync(ScenePaths.MenuScenePath, LoadSceneMode.Additive);
+
+            Application.backgroundLoadingPriority = ThreadPriority.Normal;
+
+            menuLoaded = true;
+
+            yield return null;
+        }
+
+        ApplyLightSettings();
+
+        yield return null;
+
+        EventBus.Trigger((GameEvent)4);
+
+        GameTime.Pause();
+    }
+
+    private void OnMenuClosed()
+    {
+        StartCoroutine(UnloadMenuScene());
+    }
+
+    private IEnumerator UnloadMenuScene()
+    {
+        // Time resumes right away, before the unload finishes, and the flag is cleared only after
+        // it completes so a later open reloads the scene.
+        GameTime.Resume();
+
+        if (menuLoaded)
+        {
+            yield return SceneManager.UnloadSceneAsync(ScenePaths.MenuScenePath);
+            menuLoaded = false;
+        }
+    }
+
+    private void ApplyLightSettings()
+    {
+        // Throws if the scene holds no EnvironmentSettings.
+        EnvironmentSettings environmentSettings = Object.FindObjectOfType<EnvironmentSettings>();
+        environmentSettings.ApplyEnvironment();
+        Logger.Log((LogLevel)2, (object)"ADD NIGHT MODE LIGHTSETTINGS HERE!");
+    }
+}
