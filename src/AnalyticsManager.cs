@@ -303,7 +303,7 @@ public class AnalyticsManager : MonoBehaviour
     private void TrackStrafeToggled()
     {
         SetParameter(ParameterNames.Location, location);
-        SetParameter(ParameterNames.Time, TrackRouteService.ActiveController.GetElapsedTime());
+        SetParameter(ParameterNames.Time, GameTime.GetElapsedTime());
         SendEvent(EventNames.TrackingStrafeToggled, EventPriorityGroup.Finish);
     }
 
@@ -396,7 +396,7 @@ public class AnalyticsManager : MonoBehaviour
 
         if (GameFlowManager.CurrentRun != null)
         {
-            sectionIndex = GameFlowManager.CurrentRun.SectionIndex;
+            sectionIndex = GameFlowManager.CurrentRun.CurrentSection;
         }
 
         return $"{routeId}_{sectionIndex.ToString("000")}";

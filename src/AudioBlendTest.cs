@@ -22,7 +22,7 @@ public class AudioBlendTest : MonoBehaviour
     void Start()
     {
         m_dualBlendedAudioSource = new DualBlendedAudioSource(transform);
-        m_dualBlendedAudioSource.useAudioClipGroup(m_clipGroupA);
+        m_dualBlendedAudioSource.Go(m_clipGroupA);
     }
 
     // Update is called once per frame
@@ -33,21 +33,21 @@ public class AudioBlendTest : MonoBehaviour
         {
             // flip starts false, so the first click picks group B, since A is already in use after
             // Start.
-            m_dualBlendedAudioSource.useAudioClipGroup(flip ? m_clipGroupA : m_clipGroupB);
+            m_dualBlendedAudioSource.Go(flip ? m_clipGroupA : m_clipGroupB);
             flip = !flip;
         }
 
         // x-axis
-        m_dualBlendedAudioSource.setIntensity(
+        m_dualBlendedAudioSource.SetIntesity(
             m_maxIntensity * (Input.mousePosition.x / Screen.width)
         );
 
         // y-axis
-        m_dualBlendedAudioSource.setBlend(Input.mousePosition.y / Screen.height);
+        m_dualBlendedAudioSource.SetBlend(Input.mousePosition.y / Screen.height);
 
         // Applied every frame after intensity and blend are set, so both changes take effect
         // together.
-        m_dualBlendedAudioSource.updateIntensity();
+        m_dualBlendedAudioSource.Update();
     }
 }
 

@@ -11,7 +11,7 @@ public class AudioGroupTrigger : MonoBehaviour, EventResponder
 	[SerializeField]
 	float m_volume = 1f;
 
-	public void HandleTrigger(AudioEventData eventData)
+	public void OnTriggered(AudioEventData eventData)
 	{
 		if (eventData != null)
 		{

@@ -31,7 +31,7 @@ public class AudioManager : Singleton<AudioManager>
 
     private void refreshVolumes()
     {
-        GameOptions.AudioSettings presets = SettingsManager.Settings.Options.Audio;
+        GameOptions.AudioSettings presets = SettingsManager.Settings.Data.Audio;
         MasterVolume = presets.MasterVolume;
         MusicVolume = presets.MusicVolume;
         SfxVolume = presets.FXVolume;

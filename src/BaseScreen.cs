@@ -117,7 +117,7 @@ public abstract class BaseScreen : MonoBehaviour
 			);
 		for (int i = 0; i < m_subScreens.Count; i++)
 		{
-			m_subScreens[i].OnBeforeShow();
+			m_subScreens[i].Show();
 		}
 
 		EventBus.AddListener(GameEvent.HandleInput, HandleInput);
@@ -152,7 +152,7 @@ public abstract class BaseScreen : MonoBehaviour
 		OnBeforeHide();
 		for (int i = 0; i < m_subScreens.Count; i++)
 		{
-			m_subScreens[i].OnBeforeHide();
+			m_subScreens[i].Hide();
 		}
 
 		EnableAllComponentUI(false);
@@ -207,7 +207,7 @@ public abstract class BaseScreen : MonoBehaviour
 	{
 			// With a mouse the current selection is remembered; with other devices the remembered
 			// or default object is reselected so navigation has a focus.
-			if (InputManager.FirstHandler.CurrentInputDevice == InputDevice.Mouse)
+			if (InputManager.FirstHandler.Device == InputDevice.Mouse)
 			{
 				m_lastSelected = EventSystem.current.currentSelectedGameObject;
 			}

@@ -44,9 +44,9 @@ public class BestScoreLabel : MonoBehaviour, IMenuActions
 	{
 		m_isFinished = true;
 		m_isRunning = false;
-		float num = TrackRouteService.ActiveController.GetFinishTime();
+		float num = TrackRouteService.ActiveController.GetLastSectionTime();
 		GripLevel level = GripLevel.Off;
-		level = TrackRouteService.ActiveController.GetRecordLevel();
+		level = TrackRouteService.ActiveController.GetResult();
 		string text = num.ToString("0.00");
 		// A GripLevel outside these four cases leaves the label's previous text in place.
 		switch (level)

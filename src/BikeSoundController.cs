@@ -139,7 +139,7 @@ public class BikeSoundController : MonoBehaviour
 
 	void ApplyGroundValues()
 	{
-		GroundAudioGroup currentAudio = m_movement.Surface.landing;
+		GroundAudioGroup currentAudio = m_movement.Surface.CurrentAudioGroup;
 
 		int hashCode = currentAudio.GetHashCode();
 

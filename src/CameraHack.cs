@@ -15,7 +15,7 @@ public class CameraHack:MonoBehaviour
 	private void Update()
 	{
 		// Runs every frame, so a heading set elsewhere is overwritten within one frame.
-		ScreenManager2.CameraRig.SetCameraHeading(m_cameraHeading);
+		ScreenManager2.CameraRig.SetSmoothing(m_cameraHeading);
 	}
 
 }

@@ -57,6 +57,10 @@ public class CloudShadowProjector : MonoBehaviour {
             yield return null;
         }
 
+        if (!IsMaster) {
+            s_notifier.PGFKDNAFDPG += OnPostRender;
+        }
+
         m_light.cookie = s_renderTexture;
     }
 

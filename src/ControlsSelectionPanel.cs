@@ -72,7 +72,7 @@ public class ControlsSelectionPanel : MonoBehaviour, IFeaturePanel
 
 	public void Initialize()
 	{
-		m_inputSettings = SettingsManager.Settings.Options.Input;
+		m_inputSettings = SettingsManager.Settings.Data.Input;
 		// Provisional value, since FindInputMethod overwrites it from the handler type alone, so
 		// it also drives the early return in UpdateDisplay.
 		m_configAvailable = GameConfig.ActiveConfig.showGamepadConfig || GameConfig.ActiveConfig.showKeyboardMouseConfig;
@@ -217,7 +217,7 @@ public class ControlsSelectionPanel : MonoBehaviour, IFeaturePanel
 
 	private void FindInputMethod()
 	{
-		PlayerInputBehaviour inputMethod = InputManager.GetHandler(PlayerManager.FirstPlayer.PlayerId);
+		PlayerInputBehaviour inputMethod = InputManager.GetHandler(PlayerManager.FirstPlayer.SlotIndex);
 		// Exact type match, so a subclass of AdaptiveSwitchInputMethod also disables the panel.
 		// m_inputMethod is null in that case, and UpdateDisplay relies on m_configAvailable being
 		// false to avoid reading it.

@@ -276,7 +276,7 @@ public class FeedbackReporter : MonoBehaviour
 			{
 				// The screenshot is whatever the capture callback has stored so far. If capture
 				// has not finished, it is null.
-				m_feedbackService.Submit(type, m_inputDescription.text, ((PlayerAccount)SocialService.Instance2.CurrentUser).GetId(), m_inputName.text, m_inputEmail.text, m_includeSystemInfoToggle.isOn ? m_systemInfo : string.Empty, m_includeScreenshotToggle.isOn ? m_screenshot : null, OnSubmitted);
+				m_feedbackService.Submit(type, m_inputDescription.text, ((PlayerAccount)SocialService.Instance2.CurrentUser).GetUserId(), m_inputName.text, m_inputEmail.text, m_includeSystemInfoToggle.isOn ? m_systemInfo : string.Empty, m_includeScreenshotToggle.isOn ? m_screenshot : null, OnSubmitted);
 				m_state = FeedbackState.Uploading;
 				RefreshState();
 			}

@@ -189,9 +189,9 @@ public class GameFlowManager : Singleton<GameFlowManager>
 		// Players start at the spawn point of the route's current section.
 		PlayerManager.SnapPlayersToTransform(currentRoute.GetCurrentSection().SpawnPoint);
 
-		ScreenManager2.Hud.SetZoomLevel(0, -1);
-		ScreenManager2.Hud.SnapToTarget();
-		ScreenManager2.Hud.SetHeading(MountainManager.GetSelectedMountain().cameraHeading);
+		ScreenManager2.Hud.SetBlend(0, -1);
+		ScreenManager2.Hud.OnReset();
+		ScreenManager2.Hud.SetSmoothing(MountainManager.GetSelectedMountain().cameraHeading);
 
 		EventBus.Dispatch(GameEvent.Action_Load_EndOfDay);
 	}
@@ -234,7 +234,7 @@ public class GameFlowManager : Singleton<GameFlowManager>
 
 		GameTime.ResetTimer();
 
-		ScreenManager2.Hud.SetZoomLevel(isContinue ? 3 : 0, -1);
+		ScreenManager2.Hud.SetBlend(isContinue ? 3 : 0, -1);
 
 		EventBus.Dispatch(EventType_ScreenState.GameScreen);
 		EventBus.Dispatch(GameEvent.Action_Load_EndOfRun);
@@ -377,7 +377,7 @@ public class GameFlowManager : Singleton<GameFlowManager>
 		runCompleted = true;
 		// The elapsed time is read before the timer is reset further down, so it still holds this
 		// section's time.
-		TrackRouteService.ActiveController.SubmitResult(eventTrackLocalRank, GameTime.GetElapsedTime());
+		TrackRouteService.ActiveController.SubmitSectionTime(eventTrackLocalRank, GameTime.GetElapsedTime());
 
 		ResultData rankingResult = PlayerManager.FirstPlayer.RunTracker.CurrentResult as ResultData;
 		progress.AddSample(GameTime.GetElapsedTime(), rankingResult.Distance, rankingResult.Crashes);

@@ -524,7 +524,7 @@ public class GameOptions : SaveableData {
 
         // The whole settings store is written first; sections are told afterwards that their data
         // is persisted.
-        SettingsManager.Settings.CIMIHBHMBEH(true);
+        SettingsManager.Settings.SaveSettings(true);
 
         NotifySectionsSaved();
 	}
@@ -543,18 +543,18 @@ public class GameOptions : SaveableData {
     }
 
     public void ResetPlayerProfile() {
-        SettingsManager.Settings.NPEGLJBOPLA();
+        SettingsManager.Settings.LoadSettings();
 	}
 
     public void UpdateVersionInfo() {
         // The state is Open only while the version fields are rewritten and saved, then set back
         // to Closed.
-        SettingsManager.Settings.KIIPBJOMLJB = InitState2.Open;
+        SettingsManager.Settings.LoadState = InitState2.Open;
         game.MainVersion = BuildInfo.GIDKDANPFKB();
         game.SubVersion = BuildInfo.MFNFPBAKKAG();
         game.PatchLevel = BuildInfo.EBBDBEAJAIP();
-        SettingsManager.Settings.CIMIHBHMBEH(true);
-        SettingsManager.Settings.KIIPBJOMLJB = InitState2.Closed;
+        SettingsManager.Settings.SaveSettings(true);
+        SettingsManager.Settings.LoadState = InitState2.Closed;
 	}
 
     protected override void ApplyValidated(int mainVersion, int subVersion)

@@ -20,7 +20,7 @@ public class GraphicsManager : Singleton<GraphicsManager>
 
     private void onUpdateDisplayUpdate()
     {
-        GameOptions.DisplaySettings display = SettingsManager.Settings.Options.Display;
+        GameOptions.DisplaySettings display = SettingsManager.Settings.Data.Display;
         bool fullscreen = display.FullScreen;
         Resolution resolution = display.Resolution;
         // The resolution is only applied when it or the fullscreen flag differs from the current
@@ -36,7 +36,7 @@ public class GraphicsManager : Singleton<GraphicsManager>
 
     private void onUpdateVolumeSettings()
     {
-        GameOptions.GraphicSettings graphics = SettingsManager.Settings.Options.Graphics;
+        GameOptions.GraphicSettings graphics = SettingsManager.Settings.Data.Graphics;
         setShadowType(graphics.ShadowQuality);
         QualitySettings.anisotropicFiltering = graphics.AnisotropicFiltering ? AnisotropicFiltering.Enable : AnisotropicFiltering.Disable;
         setParticleValuesToType(graphics.Particles);

@@ -47,7 +47,7 @@ public class GraphicsSettingsApplier : MonoBehaviour
 
     void ApplySettings()
     {
-        graphicSettings = SettingsManager.Settings.Options.Graphics;
+        graphicSettings = SettingsManager.Settings.Data.Graphics;
 
         ApplyAListingSetting();
         ApplyBListingSetting();

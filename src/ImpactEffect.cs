@@ -122,7 +122,7 @@ public class ImpactEffect : GroundPiece {
             
             // Sound is played with the impact force, so the prop must be entered through a
             // collision; a trigger entry leaves lastImpact null.
-            AudioPlayer.BMHNFMONLCN(m_impactAudioGroup, lastImpact.BJEFHBKECNF);
+            AudioPlayer.Play(m_impactAudioGroup, lastImpact.BJEFHBKECNF, null);
         }
     }
 

@@ -26,7 +26,7 @@ public class ImpactRelay
 		// the camera nor rumble.
 		if (intensity > 0.15f && duration > 0.05f)
 		{
-			ScreenManager2.CameraRig.Shake(intensity, duration);
+			ScreenManager2.CameraRig.SetTilt(intensity, duration);
 			// Throws if Receiver was never set; rumble lasts at least 0.1 s even when the shake is
 			// shorter.
 			this.receiver.RumbleDevice(this.playerIndex, intensity, UnityEngine.Mathf.Max(0.1f, duration));

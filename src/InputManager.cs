@@ -200,7 +200,7 @@ public class InputManager : Singleton<InputManager>
         handlerIndices.Add(playerId, handlers.Count - 1);
         currentMethod = inputMethod;
         // Creating a handler also writes the method to the settings and raises event 13.
-        SettingsManager.Settings.General.Input.Mode = currentMethod;
+        SettingsManager.Settings.Data.Input.Mode = currentMethod;
         EventBus.Trigger((GameEvent)13);
         return component;
     }

@@ -48,7 +48,7 @@ public class LocalizationManager : Singleton<LocalizationManager>
 
     private void RefreshLanguage()
     {
-        Language language = SettingsManager.Settings.General.Localization.Language;
+        Language language = SettingsManager.Settings.Data.Game.Language;
         // Reloads and raises event 10 only on a real change, so repeated settings events cost
         // nothing.
         if (CurrentLanguage != language)

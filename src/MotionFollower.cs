@@ -80,11 +80,11 @@ public class MotionFollower : MonoBehaviour, IVehicleBodyState, ICameraShot
         {
             if (registered)
             {
-                ScreenManager2.Hud.Register(this);
+                ScreenManager2.Hud.AddTarget(this);
             }
             else
             {
-                ScreenManager2.Hud.Unregister(this);
+                ScreenManager2.Hud.RemoveTarget(this);
             }
         }
     }

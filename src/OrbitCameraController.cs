@@ -152,9 +152,9 @@ public class OrbitCameraController : MonoBehaviour, ICameraController {
 		
 		// Removes every target whose Enabled() returns true; note the same handler runs for pause,
 		// resume, retry and next.
-		m_players.RemoveAll( i => i.Enabled() );
-		m_light1s.RemoveAll( i => i.Enabled() );
-		m_light2s.RemoveAll( i => i.Enabled() );
+		m_players.RemoveAll( i => i.IsDestroyed );
+		m_light1s.RemoveAll( i => i.IsDestroyed );
+		m_light2s.RemoveAll( i => i.IsDestroyed );
 		
 		m_visibilityOffset = 0.0f;
 		m_groundDistance = 0.0f;

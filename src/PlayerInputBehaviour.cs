@@ -62,7 +62,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
 
             if (host != null)
             {
-                m_cachedCamera = host.OOPFDKFLIAD;
+                m_cachedCamera = host.TargetCamera;
             }
         }
 
@@ -92,9 +92,9 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     {
         // Returns null until the player context and its inner object are both available; callers
         // must handle null.
-        if (playerContext != null && playerContext.DELJAIAOGJL != null)
+        if (playerContext != null && playerContext.Controller != null)
         {
-            return playerContext.DELJAIAOGJL.BDKBJOPDCBJ;
+            return playerContext.Controller.ActiveRoot;
         }
         else
         {
@@ -294,7 +294,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
         {
             // Assumes playerContext is set; an event arriving before Initialize finishes would
             // dereference null.
-            Logger.COPAJHMJBOP(LogLevel.Info, "InputMethod now in play mode. [Player: {0}]", new object[] { playerContext.ACKKJNKGNFN });
+            Logger.COPAJHMJBOP(LogLevel.Info, "InputMethod now in play mode. [Player: {0}]", new object[] { playerContext.SlotIndex });
             m_IsInEditMode = false;
             OnModeChanged();
         }
@@ -304,7 +304,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     { 
         if (!m_IsInEditMode)
         {
-            Logger.COPAJHMJBOP(LogLevel.Info, "InputMethod now in menu mode. [Player: {0}]", new object[] { playerContext.ACKKJNKGNFN });
+            Logger.COPAJHMJBOP(LogLevel.Info, "InputMethod now in menu mode. [Player: {0}]", new object[] { playerContext.SlotIndex });
             m_IsInEditMode = true;
             OnModeChanged();
         }

@@ -50,8 +50,8 @@ public class PlayerManager : Singleton<PlayerManager>
         Instance.ForEachPlayer(
 			delegate(IRagdoll player)
 	        {
-	            (player.Vehicle.Controller as IVehicleKinematics).ApplyImpulse(offset);
-	            player.Vehicle.BodyTransform.position += offset;
+	            (player.Controller.State as IVehicleKinematics).ApplyImpulse(offset);
+	            player.Controller.InactiveRoot.position += offset;
 	        }, false);
     }
  
@@ -60,19 +60,19 @@ public class PlayerManager : Singleton<PlayerManager>
         Instance.ForEachPlayer(
 			delegate(IRagdoll player)
 	        {
-	            player.Vehicle.RootTransform.position = target.position;
-	            player.Vehicle.RootTransform.rotation = target.rotation;
+	            player.Controller.ActiveRoot.position = target.position;
+	            player.Controller.ActiveRoot.rotation = target.rotation;
 	        }, false);
     }
  
     public static void TriggerPrimaryAction()
     {
-        Instance.ForEachPlayer(player => (player.Vehicle.Controller as IVehicleController).Activate(), false);
+        Instance.ForEachPlayer(player => (player.Controller.State as IVehicleController).Activate(), false);
     }
  
     public static void TriggerSecondaryAction()
     {
-        Instance.ForEachPlayer(player => (player.Vehicle.Controller as IVehicleController).Deactivate(), false);
+        Instance.ForEachPlayer(player => (player.Controller.State as IVehicleController).Deactivate(), false);
     }
  
     protected override void Initialize()
@@ -103,7 +103,7 @@ public class PlayerManager : Singleton<PlayerManager>
         for (int i = this.players.Count, j = 0; j < i; j++)
         {
             // IDs in playerIds that match no rider are ignored.
-            this.players[j].IsActive = playerIds.Contains(this.players[j].PlayerId);
+            this.players[j].IsActive = playerIds.Contains(this.players[j].SlotIndex);
         }
     }
  
@@ -126,7 +126,7 @@ public class PlayerManager : Singleton<PlayerManager>
         {
             if (includeInactive || this.players[j].IsActive)
             {
-                list.Add(this.players[j].Vehicle.RootTransform);
+                list.Add(this.players[j].Controller.ActiveRoot);
             }
         }
         // Returns a new array on every call, so a caller cannot change the internal list through

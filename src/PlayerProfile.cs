@@ -78,7 +78,7 @@ public class PlayerProfile : SaveableData, IPlayerProfileData
 
     private void Saving()
     {
-        SettingsManager.Controls.Save();
+        SettingsManager.Controls.SaveProfile();
     }
 
     protected override void ApplyValidated(int version, int revision)

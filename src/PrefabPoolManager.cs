@@ -193,7 +193,7 @@ public class PrefabPoolManager : MonoBehaviour
 				if (m_hardReset)
 				{
 					yield return new WaitForEndOfFrame();
-					ScreenManager2.CameraRig.PKPGEEFKGAL(m_includeMarginAroundCamera, m_maxAssetDistance, m_shadowOffset, ref m_includeQuery);
+					ScreenManager2.CameraRig.ComputeFocusWedge(m_includeMarginAroundCamera, m_maxAssetDistance, m_shadowOffset, ref m_includeQuery);
 					m_excludeQuery = m_includeQuery;
 					UpdateVerticalRanges();
 					CheckForDeactivation();
@@ -203,13 +203,13 @@ public class PrefabPoolManager : MonoBehaviour
 				{
 					// Removal uses margins enlarged by m_disableFactor (15 becomes 16.5 and 150
 					// becomes 165). Objects near the edge therefore do not flicker on and off.
-					ScreenManager2.CameraRig.PKPGEEFKGAL(m_includeMarginAroundCamera * m_disableFactor, m_maxAssetDistance * m_disableFactor, m_shadowOffset * m_disableFactor, ref m_excludeQuery);
+					ScreenManager2.CameraRig.ComputeFocusWedge(m_includeMarginAroundCamera * m_disableFactor, m_maxAssetDistance * m_disableFactor, m_shadowOffset * m_disableFactor, ref m_excludeQuery);
 					UpdateVerticalRanges();
 					CheckForDeactivation();
 				}
 				else
 				{
-					ScreenManager2.CameraRig.PKPGEEFKGAL(m_includeMarginAroundCamera, m_maxAssetDistance, m_shadowOffset, ref m_includeQuery);
+					ScreenManager2.CameraRig.ComputeFocusWedge(m_includeMarginAroundCamera, m_maxAssetDistance, m_shadowOffset, ref m_includeQuery);
 					UpdateVerticalRanges();
 					CheckForActivation(false);
 				}
@@ -223,7 +223,7 @@ public class PrefabPoolManager : MonoBehaviour
 
 	private void UpdateVerticalRanges()
 	{
-		m_verticalRange = ScreenManager2.CameraRig.BGFFKNJMAII(m_verticalIncludeMarginAroundCamera);
+		m_verticalRange = ScreenManager2.CameraRig.GetVerticalRange(m_verticalIncludeMarginAroundCamera);
 		m_extendedVerticalRange = m_verticalRange;
 		// The extended range grows by (1.1 - 1) * 10 = 1 unit above and 1 unit below the normal
 		// range.
@@ -260,7 +260,7 @@ public class PrefabPoolManager : MonoBehaviour
 	{
 		if (m_gatherPhase || force)
 		{
-			Bounds includeBounds = ScreenManager2.CameraRig.JKGDFEHKKEL(m_includeMarginAroundCamera, m_maxAssetDistance, m_shadowOffset);
+			Bounds includeBounds = ScreenManager2.CameraRig.GetFocusBounds(m_includeMarginAroundCamera, m_maxAssetDistance, m_shadowOffset);
 			m_includeBounds = includeBounds;
 			m_candidates.Clear();
 			m_spatialGrid.EHLCBIOBGGB(new Rect(includeBounds.min.x, includeBounds.min.z, includeBounds.size.x, includeBounds.size.z), ref m_candidates);

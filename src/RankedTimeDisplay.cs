@@ -50,16 +50,16 @@ public class RankedTimeDisplay : MonoBehaviour, IMenuActions {
     public void Cancel() {
 
         // request the ranks for the current player
-        TrackRouteService.ActiveController.RequestRank(LeaderboardFilter.AllTime, OnAllTimeRank);
-        TrackRouteService.ActiveController.RequestRank(LeaderboardFilter.Daily, OnDailyRank);
-        TrackRouteService.ActiveController.RequestRank(LeaderboardFilter.Personal, OnPersonalRank);
+        TrackRouteService.ActiveController.RequestRunRank(LeaderboardFilter.AllTime, OnAllTimeRank);
+        TrackRouteService.ActiveController.RequestRunRank(LeaderboardFilter.Daily, OnDailyRank);
+        TrackRouteService.ActiveController.RequestRunRank(LeaderboardFilter.Personal, OnPersonalRank);
     }
 
     // updates the display
     void UpdateDisplay() {
 
         // time is stored in seconds
-        float time = TrackRouteService.ActiveController.GetBestTime();
+        float time = TrackRouteService.ActiveController.GetCurrentSectionBest();
         int seconds = Mathf.FloorToInt(time);
         // Despite the name this holds hundredths of a second, e.g. 83.456 gives 83 seconds and 46.
         // A fraction of 0.995 or more rounds to 100, which then prints as a three-digit field.

@@ -74,7 +74,7 @@ public class RouteListScreen : Pelnevia.Downhill.UI.Screens.GameMenuSubScreen
     {
         base.RefreshTitle();
         // The title shows the selected mountain's name in place of a fixed screen title.
-        m_gameMenuAnimations.SetTitle(LocalizationManager.Localize(MountainManager.GetSelectedMountain().mountainInfo.m_mountainNameLocaKey));
+        m_gameMenuAnimations.SetSubheader(LocalizationManager.Localize(MountainManager.GetSelectedMountain().mountainInfo.m_mountainNameLocaKey));
     }
 
     public void SetRoute(int routeIndex)

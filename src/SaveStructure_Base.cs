@@ -184,7 +184,7 @@ public abstract class SaveableData
             if (_owner != null)
             {
                 _owner.MarkDirty();
-                SettingsManager.Settings.Save(forceSave);
+                SettingsManager.Settings.SaveSettings(forceSave);
                 if (forceSave || PersistOnChange)
                 {
                     _isSaving = true;

@@ -136,7 +136,7 @@ public class ScreenManager : Singleton<ScreenManager>
 
 	private T CreateScreen<T>() where T : BaseScreen
 	{
-		string path = ResourceCollection.UI.Screens.GenericScreen<T>();
+		string path = Pelnevia.Downhill.ResourceCollection.UI.Screens.GenericScreen<T>();
 		GameObject prefab = Resources.Load<GameObject>(path);
 		if (prefab == null)
 			Logger.LogException(new NullReferenceException(typeof(T).Name + " could not be created, not found in Resources. Check path in [ResourceCollection.UI.Screens] and asset."));

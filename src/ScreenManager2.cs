@@ -12,6 +12,7 @@ public class ScreenManager2 : Singleton<ScreenManager2>
 
     public static ICameraSway Menu { get { return Instance.menuScripts; } }
     public static CameraReference Hud { get { return Instance.characterSelectScripts; } }
+    public static CameraController CameraRig { get { return Instance.characterSelectScripts; } }
     public static ICameraUpdate ActiveScreen { get; private set; }
    
     /// <summary>
@@ -27,7 +28,7 @@ public class ScreenManager2 : Singleton<ScreenManager2>
 
     private void refreshCameraPostToggle()
     {
-        postEffectsEnabled = SettingsManager.Settings.Options.Graphics.PostEffects;
+        postEffectsEnabled = SettingsManager.Settings.Data.Graphics.PostEffects;
         applyPostEffects();
     }
 

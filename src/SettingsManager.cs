@@ -271,7 +271,7 @@ public class SplitTimer
 
         // The lambda captures sectionIndex and filter by value, so each reply writes into its own
         // slot even if it arrives out of order.
-        sectionQueries[sectionIndex].CGCHLIDJJGP(rankContext, filter, (entries) => OnBestTimesReceived(sectionIndex, entries, filter));
+        sectionQueries[sectionIndex].RequestEntries(rankContext, filter, (entries) => OnBestTimesReceived(sectionIndex, entries, filter));
     }
 
     private void OnBestTimesReceived(int sectionIndex, List<LeaderboardEntry> entries, LeaderboardFilter filter)
@@ -284,7 +284,7 @@ public class SplitTimer
         }
         if (entries.Count == 1)
         {
-            bestTimes[filter][sectionIndex] = entries[0].INOCPBPLGFG();
+            bestTimes[filter][sectionIndex] = entries[0].GetScore();
         }
         else
         {
@@ -575,6 +575,11 @@ public class RunningStatistics
     }
     public int ExtraCount { get{ return extraCount; } private set{ extraCount = value; } }
     public int Count { get{ return count; } private set{ count = value; } }
+    /// <summary>
+    /// The platform the samples were taken on, for the run-end analytics event.
+    /// </summary>
+    public string Platform { get { return UnityEngine.Application.platform.ToString(); } }
+    public int PlatformResourceId { get { return (int)UnityEngine.Application.platform; } }
     public float ScoreSum
     {
         get

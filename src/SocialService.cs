@@ -21,7 +21,7 @@ public class SocialService : Singleton<SocialService>, ISocialService
         Service = new
             DefaultSocialService(
                 Pelnevia.Downhill.Config.GameConfig.ActiveConfig.socialGameID,
-                (IPlayerProfileData)SettingsManager.Controls.VehicleCatalog);
+                (IPlayerProfileData)SettingsManager.Controls.Profile);
 
         // authenticate automatically
         Authenticate(OnAuthenticated);
@@ -35,8 +35,8 @@ public class SocialService : Singleton<SocialService>, ISocialService
     {
         if (success)
         {
-            DebuggingOutput.AddOutput("social_user", "Social status: logged in as " + Service.GetCurrentUser().GetDisplayName());
-            Logger.Log("User {0} authenticated.", Service.GetCurrentUser().GetDisplayName());
+            DebuggingOutput.AddOutput("social_user", "Social status: logged in as " + Service.CurrentUser.GetDisplayName());
+            Logger.Log("User {0} authenticated.", Service.CurrentUser.GetDisplayName());
         }
         else
         {
@@ -50,16 +50,16 @@ public class SocialService : Singleton<SocialService>, ISocialService
     //
 
     // properties
-    public bool IsLoggedIn => Service.GetIsLoggedIn();
-    public bool IsReady => Service.GetIsReady();
-    public bool IsBusy => Service.GetIsBusy();
-    public bool CanPost => Service.GetCanPost();
-    public bool IsSupported => Service.GetIsSupported();
-    public bool IsOffline => Service.GetIsOffline();
-    public bool IsSignedIn => Service.GetIsSignedIn();
-    public bool HasPendingRequest => Service.GetHasPendingRequest();
-    public float ProgressValue => Service.GetProgressValue();
-    public bool IsEnabled => Service.GetIsEnabled();
+    public bool IsLoggedIn => Service.IsLoggedIn;
+    public bool IsReady => Service.IsReady;
+    public bool IsBusy => Service.IsBusy;
+    public bool CanPost => Service.CanPost;
+    public bool IsSupported => Service.IsSupported;
+    public bool IsOffline => Service.IsOffline;
+    public bool IsSignedIn => Service.IsSignedIn;
+    public bool HasPendingRequest => Service.HasPendingRequest;
+    public float ProgressValue => Service.ProgressValue;
+    public bool IsEnabled => Service.IsEnabled;
 
 
     // methods
@@ -68,7 +68,7 @@ public class SocialService : Singleton<SocialService>, ISocialService
     /// <summary>
     /// A fresh lookup on each access, so callers see the user as of now and not a cached copy.
     /// </summary>
-    public ISocialUser CurrentUser => Service.GetCurrentUser();
+    public ISocialUser CurrentUser => Service.CurrentUser;
     public void SignOut(Action<bool> callback) => Service.SignOut(callback);
     public void RequestProfile(string userId, Action<PlayerAccount> onLoaded) => Service.RequestProfile(userId, onLoaded);
     public void Upload(string content, Action<bool> callback) => Service.Upload(content, callback);

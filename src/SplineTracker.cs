@@ -31,12 +31,12 @@ public class SplineTracker : MonoBehaviour
 	{
 		EventBus.RemoveListener(GameEvent.CameraRigReady, OnCameraRigReady);
 		// Unregisters even if the rig never reported ready while this tracker was enabled.
-		ScreenManager2.CameraRig.RemoveSplineTracker(this);
+		ScreenManager2.CameraRig.RemoveEffect(this);
 	}
 
 	private void OnCameraRigReady()
 	{
-		ScreenManager2.CameraRig.AddSplineTracker(this);
+		ScreenManager2.CameraRig.AddEffect(this);
 	}
 
 	private void BuildPoints()

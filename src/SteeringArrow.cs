@@ -87,10 +87,10 @@ public class SteeringArrow : MonoBehaviour {
 
         // Both casts return null if the controller does not implement the type. The coroutine then
         // throws on first use, because it reads these without a null check.
-        vehicleInfo = PlayerManager.FirstPlayer.Vehicle.Controller as IVehicleInfo;
-        playerState = PlayerManager.FirstPlayer.Vehicle.Controller as PlayerState;
+        vehicleInfo = PlayerManager.FirstPlayer.Controller.State as IVehicleInfo;
+        playerState = PlayerManager.FirstPlayer.Controller.State as PlayerState;
 
-        vehicleController.Attach(PlayerManager.FirstPlayer.Vehicle.Body, false, false, true, false);
+        vehicleController.Attach(PlayerManager.FirstPlayer.Controller.ActiveRoot, false, false, true, false);
 
         // The coroutine is started by name, so renaming the method breaks this call silently. Each
         // RaceStarted event starts another loop while isActive is true.
@@ -136,7 +136,7 @@ public class SteeringArrow : MonoBehaviour {
                     wasInputEnabled = true;
                 }
 
-            } else if (playerState.HasControl && playerInput.IsPaused) {  // only display if there is plausible input w/ scaling
+            } else if (playerState.IsOperational && playerInput.IsPaused) {  // only display if there is plausible input w/ scaling
 
                 if (isVisible == false) {
 

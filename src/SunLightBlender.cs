@@ -29,7 +29,7 @@ public class SunLightBlender : MonoBehaviour
 		{
 			// Until the active camera has an active PostProcessLayer, the light keeps its last
 			// values and the lookup repeats each frame.
-			this.postProcessLayer = ScreenManager2.ActiveScreen.Camera.GetComponent<PostProcessLayer>();
+			this.postProcessLayer = ScreenManager2.ActiveScreen.TargetCamera.GetComponent<PostProcessLayer>();
 			return;
 		}
 		this.activeVolumes.Clear();
@@ -50,7 +50,7 @@ public class SunLightBlender : MonoBehaviour
 				this.influences.Add(item);
 			}
 		}
-		Vector3 position = ScreenManager2.ActiveScreen.CameraTransform.position;
+		Vector3 position = ScreenManager2.ActiveScreen.TargetCamera.transform.position;
 		for (int j = 0; j < this.influences.Count; j++)
 		{
 			if (this.influences[j].Sun != null)
@@ -85,7 +85,7 @@ public class SunLightBlender : MonoBehaviour
 			{
 				if (this.influences[l].Volume.priority < maxPriority)
 				{
-					break;
+					continue;
 				}
 				// Each step lerps from the running result, not the defaults, so weights stack: two
 				// volumes at weight 0.5 reach 0.75 of the later one's value.

@@ -78,7 +78,7 @@ public class TouchSteeringController : PlayerInputBehaviour
         { 
             m_controlMode = value;
             setGameObjectsActive();
-            SettingsManager.Settings.Options.Input.Touch_UIMode = m_controlMode;
+            SettingsManager.Settings.Data.Input.Touch_UIMode = m_controlMode;
         }
         get 
         { 
@@ -98,7 +98,7 @@ public class TouchSteeringController : PlayerInputBehaviour
         steering = 0f;
         acceleration = 0f;
 
-        m_controlMode = SettingsManager.Settings.Options.Input.Touch_UIMode;
+        m_controlMode = SettingsManager.Settings.Data.Input.Touch_UIMode;
         setGameObjectsActive();
     }
 
@@ -106,7 +106,7 @@ public class TouchSteeringController : PlayerInputBehaviour
     {
         if (!IsInMenuMode)
         {
-            m_vehicleKinematics = playerContext.Vehicle.Controller as IVehicleKinematics;
+            m_vehicleKinematics = playerContext.Controller.State as IVehicleKinematics;
         }
 
         mousePrimaryDown = false;
@@ -247,7 +247,7 @@ public class TouchSteeringController : PlayerInputBehaviour
         // the previous steering and acceleration unchanged.
         if(m_cachedCameraTransform == null)
         {
-            m_cachedCameraTransform = playerContext.Vehicle.RootTransform;
+            m_cachedCameraTransform = playerContext.Controller.ActiveRoot;
             if(m_cachedCameraTransform == null)
             {
                 return;

@@ -465,7 +465,7 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
         m_state = DriveState.Braking;
     }
 
-    void TriggerCrash()
+    public void TriggerCrash()
     {
         if(!IsRagdoll)
         Crash(CrashReason.ExternalTrigger);
@@ -770,7 +770,7 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
             waterDrag = (waterFront + waterRear) * m_maxWaterDrag;
         }
         // Drag
-        m_yawVelocity = -AngleMath.Damp(m_yawVelocity, angularDrag, dt) + m_angularMomentum * dt * m_rotationMomentumScale;
+        m_yawVelocity = AngleMath.Damp(m_yawVelocity, angularDrag, dt) + m_angularMomentum * dt * m_rotationMomentumScale;
         
         float averageContact = (m_frontContact + m_rearContact) * 0.5f;
         // Ground drag is weighted by average wheel contact, so airborne frames see only air and
@@ -1333,7 +1333,7 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
 
     private void SetupRagdoll()
     {
-        m_ragdoll = PlayerManager.GetPlayerById(m_playerId).Instance3.Ragdoll;
+        m_ragdoll = PlayerManager.GetPlayerById(m_playerId).Controller.InactiveRoot;
         m_ragdollLimbs = m_ragdoll.GetComponentsInChildren<RagdollLimb>();
 
         // Apply controller to ragdoll

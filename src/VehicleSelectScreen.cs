@@ -47,7 +47,7 @@ public class VehicleSelectScreen : GameMenuSubScreen
         m_screenAnimations.Show(playingComplete);
         // The variation list is rebuilt on every show; indices stored from a previous show refer
         // to this new list and must still be in range.
-        m_vehicleVariations = GameConfig.ActiveConfig.vehicleDB.GetVariationsOfVehicle(SettingsManager.Current2.VehicleCatalog.VariationFilter.MatchesActiveVehicle);
+        m_vehicleVariations = GameConfig.ActiveConfig.vehicleDB.GetVariationsOfVehicle(SettingsManager.Controls.Profile.Unlock.IsUnlocked);
         // Reopening starts from the last confirmed variant rather than from the first entry.
         m_bikeVariation = m_confirmedBikeVariation;
         ChangeBikeProperties(m_bikeVariation);
@@ -82,7 +82,7 @@ public class VehicleSelectScreen : GameMenuSubScreen
     {
         // Saves the confirmed variant as the active vehicle on leaving, which throws if the list
         // is empty or the index is out of range.
-        SettingsManager.Current2.VehicleCatalog.PlayerProfile.ActiveVehicle = m_vehicleVariations[m_confirmedBikeVariation].ID;
+        SettingsManager.Controls.Profile.Customization.ActiveVehicle = m_vehicleVariations[m_confirmedBikeVariation].ID;
         m_screenAnimations.Hide(playingComplete);
         m_isActive = false;
         if (m_lookForPlayerPositionRoutine != null)
@@ -98,11 +98,11 @@ public class VehicleSelectScreen : GameMenuSubScreen
     /// </summary>
     private void SetPosition()
     {
-        SettingsManager.Current2.VehicleCatalog.PlayerProfile.ActiveVehicle = m_vehicleVariations[m_bikeVariation].ID;
-        PlayerManager.FirstPlayer.ToggleVehicle(false);
+        SettingsManager.Controls.Profile.Customization.ActiveVehicle = m_vehicleVariations[m_bikeVariation].ID;
+        PlayerManager.FirstPlayer.Deactivate();
         PlayerManager.FirstPlayer.LoadNewVehicle();
-        PlayerManager.FirstPlayer.VehicleEntity.VehicleRoot.position = m_playerPosition.position;
-        PlayerManager.FirstPlayer.VehicleEntity.VehicleRoot.rotation = m_playerPosition.rotation;
+        PlayerManager.FirstPlayer.Controller.ActiveRoot.position = m_playerPosition.position;
+        PlayerManager.FirstPlayer.Controller.ActiveRoot.rotation = m_playerPosition.rotation;
     }
 
     /// <summary>

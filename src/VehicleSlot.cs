@@ -17,6 +17,7 @@ public class VehicleSlot : IRagdoll
     public ISpawnSource Controller { get; set; }
     public int ActiveVehicle => m_profile.Customization.ActiveVehicle;
     public bool IsLocked { get; set; }
+    public bool IsActive { get; set; }
 
 
     // methods
@@ -24,6 +25,34 @@ public class VehicleSlot : IRagdoll
     public void NotifySelected() => InputManager.GetHandler(m_slotIndex);
     public void Activate() => Controller.Activate();
     public void Deactivate() => Controller.Deactivate();
+
+    public void Initialize()
+    {
+        NotifySelected();
+        Apply(true);
+    }
+
+    public void SetPlayerActive(bool active)
+    {
+        if (active)
+        {
+            Activate();
+        }
+        else
+        {
+            Deactivate();
+        }
+    }
+
+    public void ResetPlayer() => Apply(true);
+
+    public void LoadNewVehicle()
+    {
+        Apply(true);
+        Activate();
+    }
+
+    public void FinishPlayer() => (Controller.State as IVehicleController).Deactivate();
 
 
     // members

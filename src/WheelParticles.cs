@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class WheelParticles : MonoBehaviour, IParticleHost
 {
-	public GroundSampler State { private get; set; }
+	public GroundSampler GroundSurface { private get; set; }
 
 	private void Awake()
 	{
@@ -26,7 +26,7 @@ public class WheelParticles : MonoBehaviour, IParticleHost
 	private void Update()
 	{
 		// Nothing is emitted until a GroundSampler has been assigned.
-		if (this.State == null)
+		if (this.GroundSurface == null)
 		{
 			return;
 		}
@@ -55,7 +55,7 @@ public class WheelParticles : MonoBehaviour, IParticleHost
 		}));
 		for (int i = 0; i < this.m_groundParticles.Length; i++)
 		{
-			this.m_groundParticles[i].Emit(this.State, this.cachedTransform.position, this.cachedTransform.rotation, sliding, speed, Vector2D.Convert(slope), impact);
+			this.m_groundParticles[i].Emit(this.GroundSurface, this.cachedTransform.position, this.cachedTransform.rotation, sliding, speed, Vector2D.Convert(slope), impact);
 		}
 	}
 

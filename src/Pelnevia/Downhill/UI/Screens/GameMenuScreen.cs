@@ -53,7 +53,7 @@ namespace Pelnevia.Downhill.UI.Screens
             {
                 for (int j = 0; j < gameMenuSubMenus[i].EnabledSubScreens.Count; j++)
                 {
-                    gameMenuSubMenus[i].EnabledSubScreens[j].BuildContent();
+                    gameMenuSubMenus[i].EnabledSubScreens[j].Initialize();
                 }
             }
         }

@@ -569,7 +569,7 @@ namespace Pelnevia.Downhill.UI.Screens
         private void UpdatePlayerGameName(PlayerAccount identity_) {
             for (int i = 0; i < m_highscoreRows.Count; ++i) {
                 // Matches by player id and stops at the first row found.
-                if (m_highscoreRows[i].id == identity_.GetIdentity()) {
+                if (m_highscoreRows[i].id == identity_.GetUserId()) {
                     m_highscoreRows[i].playerName = identity_.GetDisplayName();
                     m_highscoreRows[i].icon = identity_.GetIconType();
                     return;

@@ -91,7 +91,7 @@ namespace Pelnevia.Downhill.UI.Screens
                 // Fatigue scales inversely with stamina while the bar is active: with a max of
                 // 0.33 and a fill of 0.4 the effect is 0.33 - 0.132 = 0.198; at full stamina or
                 // when hidden it is 0.
-                ScreenManager2.CameraRig.SetFatigue(m_active ? m_maxFatigueEffect - (m_maxFatigueEffect * fill) : 0f);
+                ScreenManager2.CameraRig.SetDamping(m_active ? m_maxFatigueEffect - (m_maxFatigueEffect * fill) : 0f);
             }
 
             private void Appear(float inTime)
@@ -206,7 +206,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
             // A finished level keeps the live time panel hidden so it does not overlap the finish
             // overlay.
-            if (!GameFlowManager.CurrentRun.levelFinished)
+            if (!GameFlowManager.CurrentRun.IsFinished)
             {
                 ShowTimePanel();
             }
@@ -214,7 +214,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private void DisableEndDemoTimer()
         {
-            m_finishOverlayPanel.gameObject.SetActive(GameFlowManager.CurrentRun.levelFinished);
+            m_finishOverlayPanel.gameObject.SetActive(GameFlowManager.CurrentRun.IsFinished);
             OnLevelStart();
         }
 
@@ -254,13 +254,13 @@ namespace Pelnevia.Downhill.UI.Screens
             // RunStarted is only subscribed once a level starts; RemoveEventHandlers detaches it
             // along with the rest on hide.
             EventBus.AddHandler(GameEvent.RunStarted, OnRunStarted);
-            TrackRouteService.ActiveController.GetBestTime(GameFlowManager.CurrentRun.levelId, OnBestTimeReceived);
+            TrackRouteService.ActiveController.RequestSectionBestTime(GameFlowManager.CurrentRun.CurrentSection, OnBestTimeReceived);
             // Shows 0.0 right away instead of the previous run's time until the next 20 Hz tick
             // fills in the play time.
             ResetCrashCount(0f);
             m_restartPanel.FadeOut();
 
-            if (!GameFlowManager.CurrentRun.levelFinished)
+            if (!GameFlowManager.CurrentRun.IsFinished)
             {
                 ShowTimePanel();
             }
@@ -279,7 +279,7 @@ namespace Pelnevia.Downhill.UI.Screens
         {
             // A run that starts on an already finished level shows the finish overlay; otherwise
             // the overlay is cleared for the new attempt.
-            if (!GameFlowManager.CurrentRun.levelFinished)
+            if (!GameFlowManager.CurrentRun.IsFinished)
             {
                 ResetCrashedTimerLap();
             }

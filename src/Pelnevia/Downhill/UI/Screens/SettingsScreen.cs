@@ -12,7 +12,7 @@ namespace Pelnevia.Downhill.UI.Screens {
 	public class SettingsScreen : BaseScreen {
 
 		protected override void BuildContent() {
-			this.m_options = SettingsManager.Settings.Options;
+			this.m_options = SettingsManager.Settings.Data;
 			this.CreateEntries();
 			// Selected and default blocks differ only in their normal color, so a category button
 			// looks the same on hover whichever state it is in.
@@ -38,7 +38,7 @@ namespace Pelnevia.Downhill.UI.Screens {
 
 
 		protected override void OnBeforeShow() {
-			SettingsManager.Settings.SettingsScreenState = InitState2.Open;
+			SettingsManager.Settings.LoadState = InitState2.Open;
 			// The default selection is the button of the last selected category, so reopening
 			// returns to where the player left off; index 0 on first open.
 			this.m_defaultSelection = m_categoriesLayout.GetChild(this.m_selectedCategory).GetChild(0).gameObject;
@@ -52,7 +52,7 @@ namespace Pelnevia.Downhill.UI.Screens {
 
 
 		protected override void OnBeforeHide() {
-			SettingsManager.Settings.SettingsScreenState = InitState2.Closed;
+			SettingsManager.Settings.LoadState = InitState2.Closed;
 			// Only InputDeviceChanged is unsubscribed here; InputCategoryUpdated stays subscribed
 			// after hiding.
 			EventBus.Unsubscribe(GameEvent.InputDeviceChanged, new UnityAction(this.OnInputDeviceChanged));
@@ -95,10 +95,10 @@ namespace Pelnevia.Downhill.UI.Screens {
 					this.CreateToggleEntry(entry.SaveKey, new Func<Boolean>(entry.GetValue<Boolean>), new Action<Boolean>(entry.SetValue<Boolean>), layout);
 					break;
 				case ControlKind.Choice:
-					this.CreateEnumEntry(entry.SaveKey, entry.ReferenceBinding.Options, new Func<Int32>(entry.GetValue<Int32>), new Action<Int32>(entry.SetValue<Int32>), layout);
+					this.CreateEnumEntry(entry.SaveKey, entry.ReferenceBinding.Choices, new Func<Int32>(entry.GetValue<Int32>), new Action<Int32>(entry.SetValue<Int32>), layout);
 					break;
 				case ControlKind.Slider2:
-					this.CreateSliderEntry(entry.SaveKey, entry.ListBinding.Min, entry.ListBinding.Max, entry.ListBinding.Step, new Func<Int32>(entry.GetValue<Int32>), new Action<Int32>(entry.SetValue<Int32>), layout);
+					this.CreateSliderEntry(entry.SaveKey, entry.ListBinding.MinValue, entry.ListBinding.MaxValue, entry.ListBinding.Step, new Func<Int32>(entry.GetValue<Int32>), new Action<Int32>(entry.SetValue<Int32>), layout);
 					break;
 				default:
 					// Every ControlKind needs a case here; an unknown kind stops the whole menu
@@ -220,7 +220,7 @@ namespace Pelnevia.Downhill.UI.Screens {
 			this.SetLastSelected(m_categoriesLayout.GetChild(this.m_selectedCategory).GetChild(0).gameObject);
 			// The green "selected" colors are applied only for mouse input; with a gamepad the
 			// selected button is shown by its normal highlight instead.
-			if (InputManager.FirstHandler.CurrentDevice == InputDevice.Mouse) {
+			if (InputManager.FirstHandler.Device == InputDevice.Mouse) {
 				m_categoriesLayout.GetChild(this.m_selectedCategory).GetChild(0).GetComponent<Button>().colors = this.m_selectedColors;
 			}
 			if (previousCategory != categoryIndex) {
@@ -232,7 +232,7 @@ namespace Pelnevia.Downhill.UI.Screens {
 		private void EnterEntries() {
 			// Entering the entry list only happens for non-mouse devices; with a mouse the entries
 			// are clicked directly and the category list is never dimmed.
-			if (InputManager.FirstHandler.CurrentDevice != InputDevice.Mouse) {
+			if (InputManager.FirstHandler.Device != InputDevice.Mouse) {
 				this.m_entryGroups[this.m_selectedCategory].Focus();
 				// Clearing the selected object stops the category button from still reacting to
 				// gamepad navigation while the entry group holds focus.
@@ -271,7 +271,7 @@ namespace Pelnevia.Downhill.UI.Screens {
 		private void OnInputDeviceChanged() {
 			// Switching to the mouse drops entry focus, since the mouse never enters focused mode
 			// and the dimmed categories would otherwise stay dimmed.
-			if (InputManager.FirstHandler.CurrentDevice == InputDevice.Mouse) {
+			if (InputManager.FirstHandler.Device == InputDevice.Mouse) {
 				m_categoriesLayout.GetChild(this.m_selectedCategory).GetChild(0).GetComponent<Button>().colors = this.m_selectedColors;
 				if (this.m_entriesFocused) {
 					this.LeaveEntries();

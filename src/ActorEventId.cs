@@ -1,0 +1,38 @@
+/// <summary>
+/// Events about actors (riders, the menu and options rigs, scenes) on the EventBus, values
+/// 3000.. (the bus keys all event enums on one integer space). ShowMenu/HideMenu are fixed by the
+/// numeric casts (ActorEventId)3000/3001 in SceneController.
+/// </summary>
+public enum ActorEventId
+{
+    // Joins (ActorEventId)3000, SceneController's "menu opened" (loads the menu scene, pauses game
+    // time), with GameFlowManager2.OpenMenu (ShowMenu).
+    ShowMenu = 3000,
+    // Joins (ActorEventId)3001, SceneController's "menu closed" (resumes game time, unloads the
+    // menu scene), with GameFlowManager2.OpenOptions (HideMenu).
+    HideMenu = 3001,
+    ShowOptions = 3002,
+    HideOptions = 3003,
+
+    Spawned = 3010,
+    Despawned = 3011,
+    Respawned = 3012,
+    // Joins the bike's crash (GameEvent.StopRaceSession = 300) with the bike sound
+    // (RiderCrashed) and the steering arrow (PlayerDied).
+    RiderCrashed = 300,
+    PlayerDied = 300,
+
+    StartLoading = 3020,
+    FinishLoading = 3021,
+
+    Game_ScoreReceived = 3030,
+    Game_PlayFinished = 3031,
+    NEXT_GAME = 3032,
+    RETRY_GAME = 3033,
+
+    SCENE_GAME_ENABLE = 3040,
+    SCENE_GAME_DISABLE = 3041,
+
+    EVENTS_LEVELWINNOTIFIED = 3050,
+    EVENTS_LEVELWINNOTIFIEDCLOSED = 3051,
+}

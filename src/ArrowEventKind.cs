@@ -1,0 +1,36 @@
+/// <summary>
+/// UI and HUD events on the EventBus, values 4000.. (the bus keys all event enums on one integer
+/// space). None is 0 and the lowest value: an InteractiveUiElement fires its serialized event only
+/// when it is above None. The HUD toggles are fixed by the shortcut keys of InputManager, which
+/// fire (ArrowEventKind)4450..4454 for T, U, Z, O, P.
+/// </summary>
+public enum ArrowEventKind
+{
+    None = 0,
+
+    ApplicationStarted = 4000,
+    Hidden = 4001,
+    Shown = 4002,
+    PAUSE_GAME = 4003,
+    QuitGame = 4004,
+    RESTART_SECTION = 4005,
+    FCIOCECNPAJ = 4006,
+
+    UI_Menu_ApplyPressed = 4010,
+    UI_Menu_RetryPressed = 4011,
+    UI_Menu_ContinuePressed = 4012,
+    UI_Menu_EditResultOpened = 4013,
+
+    // Joins the bike's crash (GameEvent.StopRaceSession = 300) with analytics' crash position
+    // (PlayerCrashed).
+    PlayerCrashed = 300,
+
+    // Joins (ArrowEventKind)4450, key T, with the steering arrow ("UI [T]: Input arrow").
+    ToggleArrow = 4450,
+    // Joins (ArrowEventKind)4451, key U, with the HUD stamina bar.
+    ToggleStaminaBar = 4451,
+    // Joins (ArrowEventKind)4452, key Z, with the HUD logo and description overlay.
+    ToggleOverlay = 4452,
+    // Joins (ArrowEventKind)4453, key O, with the HUD live time.
+    ToggleLiveTime = 4453,
+}

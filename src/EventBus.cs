@@ -1,0 +1,183 @@
+using System;
+using Pelnevia.Core;
+using Pelnevia.Utils;
+using UnityEngine.Events;
+
+/// <summary>
+/// The game's publish/subscribe bus. Events are enum values (GameEvent, ActorEventId,
+/// ArrowEventKind, FeedbackEvent, InputAction2, EventType_ScreenState, EventType_Analytics) and
+/// handlers are parameterless UnityActions. There is ONE registry keyed on the enum's integer
+/// value, shared by all enum types, so (GameEvent)800 and a member of any enum with the value 800
+/// are the same event; the enums keep disjoint ranges except where two names are meant to join.
+/// The many method names below are aliases: every bind name reaches the same registry, every fire
+/// name delivers to every handler bound under any name.
+/// The registry itself is Pelnevia.Core.EventRegistry, on a hidden object made on first use:
+/// - The value 0 is the "no event" id of every enum (GameEvent.None, ArrowEventKind.None, an
+///   unmapped InputAction2); firing it delivers nothing.
+/// - A handler is stored once per event: adding it again does nothing, removing it uses delegate
+///   equality, so a separately built `new UnityAction(x)` removes `x`.
+/// - Delivery works on a copy of the handler list, so handlers may add or remove handlers (also
+///   themselves) while an event is delivered; the change applies from the next delivery on.
+/// - As in UnityEvent, a handler whose target object has been destroyed is dropped, and an
+///   exception in one handler is logged and does not stop the others.
+/// </summary>
+public static class EventBus
+{
+    private static EventRegistry s_registry;
+
+    private static EventRegistry Registry
+    {
+        get
+        {
+            if (s_registry == null)
+            {
+                s_registry = PersistentHost.Create<EventRegistry>("EventBus");
+            }
+            return s_registry;
+        }
+    }
+
+    #region Bind
+
+    public static void AddListener(Enum id, UnityAction handler)
+    {
+        Registry.Add(KeyOf(id), handler);
+    }
+
+    public static void BindToEvents(Enum id, UnityAction handler)
+    {
+        AddListener(id, handler);
+    }
+
+    public static void Subscribe(Enum id, UnityAction handler)
+    {
+        AddListener(id, handler);
+    }
+
+    public static void AddHandler(Enum id, UnityAction handler)
+    {
+        AddListener(id, handler);
+    }
+
+    public static void RegisterEventListener(Enum id, UnityAction handler)
+    {
+        AddListener(id, handler);
+    }
+
+    public static void StartListening(Enum id, UnityAction handler)
+    {
+        AddListener(id, handler);
+    }
+
+    public static void AddListenerToAction(Enum id, UnityAction handler)
+    {
+        AddListener(id, handler);
+    }
+
+    public static void JEEDBFEBGHK(Enum id, UnityAction handler)
+    {
+        AddListener(id, handler);
+    }
+
+    #endregion
+
+    #region Unbind
+
+    public static void RemoveListener(Enum id, UnityAction handler)
+    {
+        Registry.Remove(KeyOf(id), handler);
+    }
+
+    public static void Unsubscribe(Enum id, UnityAction handler)
+    {
+        RemoveListener(id, handler);
+    }
+
+    public static void RemoveHandler(Enum id, UnityAction handler)
+    {
+        RemoveListener(id, handler);
+    }
+
+    public static void UnregisterEventListener(Enum id, UnityAction handler)
+    {
+        RemoveListener(id, handler);
+    }
+
+    public static void StopListening(Enum id, UnityAction handler)
+    {
+        RemoveListener(id, handler);
+    }
+
+    public static void RemoveListenerFromAction(Enum id, UnityAction handler)
+    {
+        RemoveListener(id, handler);
+    }
+
+    public static void EDMKGEINKOM(Enum id, UnityAction handler)
+    {
+        RemoveListener(id, handler);
+    }
+
+    #endregion
+
+    #region Fire
+
+    /// <summary>
+    /// Delivers the event at once to every handler bound to its value.
+    /// </summary>
+    public static void Trigger(Enum id)
+    {
+        Registry.Deliver(KeyOf(id));
+    }
+
+    public static void TriggerEvent(Enum id)
+    {
+        Trigger(id);
+    }
+
+    public static void FireEvent(Enum id)
+    {
+        Trigger(id);
+    }
+
+    public static void Dispatch(Enum id)
+    {
+        Trigger(id);
+    }
+
+    public static void Publish(Enum id)
+    {
+        Trigger(id);
+    }
+
+    public static void Raise(Enum id)
+    {
+        Trigger(id);
+    }
+
+    public static void ExecuteAction(Enum id)
+    {
+        Trigger(id);
+    }
+
+    public static void JPCCAFCKOBD(Enum id)
+    {
+        Trigger(id);
+    }
+
+    /// <summary>
+    /// Delivers the event on the next frame instead of now, so a handler that switches screens
+    /// does not run inside the caller (for example inside a button click of the old screen).
+    /// </summary>
+    public static void QueueEvent(Enum id)
+    {
+        GameTime.Schedule(() => Trigger(id));
+    }
+
+    #endregion
+
+    private static int KeyOf(Enum id)
+    {
+        return Convert.ToInt32(id);
+    }
+}

@@ -1,0 +1,163 @@
+/// <summary>
+/// Game-wide events on the EventBus. The bus keys every enum on its integer value, so the values
+/// here (0..999) must not meet the ranges of the other event enums (ActorEventId 3000.., 
+/// ArrowEventKind 4000.., EventType_ScreenState 5000.., InputAction2 6000.., FeedbackEvent 7000..,
+/// EventType_Analytics 8000..) except where two names are one event. Several names are aliases of
+/// one event (same value): the code fires an event under one name and listens to it under another.
+/// Some values are fixed by numeric casts in the code: (GameEvent)3, 4, 10, 13, 700, 701, 800.
+/// </summary>
+public enum GameEvent
+{
+    // 0 is "no event": a section without a notification (PlayerProfile) names it; the bus never
+    // delivers it.
+    None = 0,
+
+    // Application and system
+    SceneUnloaded = 1,
+    ScreenResized = 2,
+    // Joins (GameEvent)3, raised by SceneController when the menu scene starts loading, with the
+    // loading overlay of OverlayManager.
+    LoadingStarted = 3,
+    // Joins (GameEvent)4, raised by SceneController when the menu scene is loaded.
+    LoadingFinished = 4,
+    SuggestedResolutionChanged = 5,
+    FrameRateDowngrade = 6,
+    FrameRateRestore = 7,
+    SpeedCheatDetected = 8,
+    SocialSettingsChanged = 9,
+    // Joins (GameEvent)10, raised by LocalizationManager after a language is loaded, with the
+    // labels (LocalizedText, LocalizedTextMeshPro: LanguageChanged; InteractiveUiElement:
+    // LANGUAGE_UPDATED).
+    LanguageChanged = 10,
+    LANGUAGE_UPDATED = 10,
+    RELOAD_SCENE = 12,
+    // Joins (GameEvent)13, raised by InputManager when an input handler is created for the input
+    // method, with the settings screen (InputDeviceChanged), the button prompts (ICONS_UPDATED)
+    // and the bike, which fetches its input handler again (QualityFlagChanged).
+    InputDeviceChanged = 13,
+    ICONS_UPDATED = 13,
+    QualityFlagChanged = 13,
+    INPUT_DISABLE = 14,
+    INPUT_ENABLE = 15,
+    HandleInput = 16,
+    HandleNavigation = 17,
+    MouseInput = 18,
+    EventState_VirtualKeyboardClosed = 19,
+    GamePaused = 20,
+    GameResumed = 21,
+    Paused = 22,
+    PauseRequested = 23,
+    ResumeRequested = 24,
+    RESUME_GAME = 25,
+    PlayMusic = 26,
+    StopMusic = 27,
+    Audio_UI = 28,
+
+    // Menus and game flow
+    GameStarted = 100,
+    MenuOpened = 101,
+    PauseMenuOpened = 102,
+    MENUENTER = 103,
+    RESET_TIMER = 104,
+    UI_Menu_PausePressed = 105,
+    // Joins TrackRoute's "section reached" event (OOFGFGOOLBJ, raised when a spawn checkpoint is
+    // passed) with GameFlowManager's section end (UI_Menu_BackPressed: submits the section just
+    // finished as CurrentSection - 1 and restarts the timer for the next one).
+    UI_Menu_BackPressed = 106,
+    OOFGFGOOLBJ = 106,
+    UI_Menu_ResumePressed = 107,
+    UI_Exit_OldScreen = 108,
+    Action_Load_ScoreScreen = 109,
+    Action_Load_EndOfDay = 110,
+    Action_Load_EndOfRun = 111,
+    Action_Load_RaceScreen = 112,
+    Action_Load_MainMenu = 113,
+    Action_Abort_Run = 114,
+    Action_Show_Result = 115,
+    IntroFinished = 116,
+    CameraRigReady = 117,
+    ResetCamera = 118,
+    GUI_TOGGLE_AUTOPILOT_BUTTON_SET = 119,
+
+    // Levels and runs
+    LevelSelected = 200,
+    LevelLoaded = 201,
+    LevelStart = 202,
+    LevelStarted = 203,
+    LevelEnded = 204,
+    LevelReset = 205,
+    ResetToLevelStart = 206,
+    Gameplay = 207,
+    NIFKEMNOFCK = 208,
+    MNHCFIINHCI = 209,
+    RaceStarted = 210,
+    RaceStartCountdownCompleted = 211,
+    RacePaused = 212,
+    RaceRestarted = 213,
+    RaceFinished = 214,
+    RaceCleanup = 215,
+    RideStarted = 216,
+    RunStarted = 217,
+    RunFinished = 218,
+    RUN_RESET = 219,
+    // Joins Checkpoint's "check for progress" event (CheckpointCrossed) with TrackRoute's
+    // checkpoint handler (OONOGIGPIKM).
+    CheckpointCrossed = 220,
+    OONOGIGPIKM = 220,
+    PlayerSpawned = 221,
+    PlayerRespawned = 222,
+    PlayerRestart = 223,
+    WheelCollisionThresholdExceeded = 224,
+    StrafeToggled = 225,
+
+    // Joins the bike's crash (StopRaceSession, VehicleController2) with the HUD (PlayerCrashed),
+    // the bike sound (RiderDied) and analytics (Crash); ActorEventId.RiderCrashed,
+    // ActorEventId.PlayerDied and ArrowEventKind.PlayerCrashed share this value as well.
+    StopRaceSession = 300,
+    PlayerCrashed = 300,
+    RiderDied = 300,
+    Crash = 300,
+
+    // Demo and idle timeout
+    // Joins IdleTimeout's warning (WARNING_ON) with the HUD countdown (MotionGain).
+    WARNING_ON = 400,
+    MotionGain = 400,
+    // Joins IdleTimeout's "warning off" (WARNING_OFF) with the HUD (MotionLose).
+    WARNING_OFF = 401,
+    MotionLose = 401,
+    // Joins IdleTimeout's reset (DEMO_RESET) with the HUD (MotionLose_Done).
+    DEMO_RESET = 402,
+    MotionLose_Done = 402,
+    OutOfDemoTime = 403,
+    RestartDemo = 404,
+
+    // Text entry popups: InputManager blocks its shortcut keys on (GameEvent)700 and unblocks
+    // them on (GameEvent)701.
+    // Joins (GameEvent)700 with the highscore name entry popup and the Stomt feedback widget
+    // being opened.
+    HighscoreListManagerState_OpenNameEntryPopup = 700,
+    FeedbackWidgetOpened = 700,
+    // Joins (GameEvent)701 with the name entry popup and the feedback widget being closed.
+    HighscoreListManagerState_CloseNameEntryPopup = 701,
+    FeedbackWidgetClosed = 701,
+
+    // Settings sections, raised when a section of the options is saved (GameOptions).
+    // Joins (GameEvent)800, LocalizationManager's language refresh, with the Game section.
+    SETTINGS_GAME = 800,
+    // Joins the Graphics section with GraphicsManager and ScreenManager2 (OnUpdateGraphics) and
+    // GraphicsSettingsApplier (ApplySettings).
+    SETTINGS_GRAPHICS = 801,
+    OnUpdateGraphics = 801,
+    ApplySettings = 801,
+    // Joins the Display section with GraphicsManager (OnUpdateDisplay).
+    SETTINGS_DISPLAY = 802,
+    OnUpdateDisplay = 802,
+    // Joins the Audio section with AudioManager (OnUpdateVolume).
+    SETTINGS_AUDIO = 803,
+    OnUpdateVolume = 803,
+    SETTINGS_INPUT = 804,
+    // Joins the quality preset change (SETTINGS_QUALITY_PRESET_CHANGED, which sets several
+    // graphics options at once) with the settings screen's entry refresh (InputCategoryUpdated).
+    SETTINGS_QUALITY_PRESET_CHANGED = 805,
+    InputCategoryUpdated = 805,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A UI element whose text comes from a localization key.
+/// </summary>
+public interface ILocalizable
+{
+    void SetLocaKey(string key);
+}

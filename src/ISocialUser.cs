@@ -1,0 +1,7 @@
+/// <summary>
+/// A user of the social service.
+/// </summary>
+public interface ISocialUser
+{
+    string GetDisplayName();
+}

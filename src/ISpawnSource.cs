@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// Builds, shows and hides one player's vehicle and its ragdoll. State is the vehicle's main
+/// component, ActiveRoot the vehicle root, InactiveRoot the ragdoll root, Link the rider stamina.
+/// </summary>
+public interface ISpawnSource
+{
+	IVehicleComponent State { get; }
+
+	Transform ActiveRoot { get; }
+
+	Transform InactiveRoot { get; }
+
+	StaminaInfo Link { get; }
+
+	/// <summary>
+	/// Builds the vehicle when the profile changed, the ragdoll once when withEffects is set, and
+	/// resets the controller.
+	/// </summary>
+	void Apply(bool withEffects, PlayerProfile profile, bool isLocked);
+
+	void Activate();
+
+	void Deactivate();
+
+	IVehicleComponent MainComponent => State;
+
+	IVehicleComponent ActiveComponent => State;
+
+	IVehicleComponent CurrentResult => State;
+
+	StaminaInfo Stamina => Link;
+
+	Transform BDKBJOPDCBJ => ActiveRoot;
+}

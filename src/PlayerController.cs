@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// Sits on the vehicle's collision rigidbody (tagged "Player") and lets track pieces that it hits
+/// reach the vehicle: its rider state, its motion and its controller.
+/// </summary>
+public class PlayerController : MonoBehaviour
+{
+	/// <summary>
+	/// Rider state (in control, crashed).
+	/// </summary>
+	public PlayerState JFGEBLBPJAC { get; private set; }
+
+	/// <summary>
+	/// Motion of the vehicle.
+	/// </summary>
+	public IVehicleKinematics DELACACMCOE { get; private set; }
+
+	/// <summary>
+	/// The vehicle's controller; its Priority is the player index.
+	/// </summary>
+	public IVehicleController JMPKPPNBABD { get; private set; }
+
+	public void Initialize(IVehicleController vehicle)
+	{
+		JMPKPPNBABD = vehicle;
+		JFGEBLBPJAC = vehicle as PlayerState;
+		DELACACMCOE = vehicle as IVehicleKinematics;
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Shared constant 2D points and vectors of the screen and HUD code.
+/// </summary>
+public static class ScreenAnchors
+{
+    /// <summary>
+    /// The bottom-left corner of the screen, the screen position of "no touch".
+    /// </summary>
+    public static readonly Vector2 Origin = new Vector2(0f, 0f);
+
+    /// <summary>
+    /// The zero vector.
+    /// </summary>
+    public static readonly Vector2 Zero = new Vector2(0f, 0f);
+}

@@ -1,0 +1,15 @@
+/// <summary>
+/// Lets track pieces crash the vehicle: TriggerCrash crashes at once, OnCollisionImpact lets the
+/// impact strength decide.
+/// </summary>
+public interface VehicleHealth
+{
+	void TriggerCrash();
+
+	void OnCollisionImpact(AudioEventData impact);
+
+	/// <summary>
+	/// Same as OnCollisionImpact.
+	/// </summary>
+	void Crash(AudioEventData impact) => OnCollisionImpact(impact);
+}

@@ -1,0 +1,156 @@
+// Stand-in for Rewired: InputAction, ControllerMap and ActionElementMap — a player's maps for one controller,
+// made from the input manager's data, and the value each binding gives this frame.
+using System;
+using System.Collections.Generic;
+using Rewired.Data;
+using UnityEngine;
+
+namespace Rewired
+{
+    public sealed class InputAction
+    {
+        internal InputAction(InputActionData data)
+        {
+            id = data.id;
+            name = data.name ?? "";
+            descriptiveName = string.IsNullOrEmpty(data.descriptiveName) ? name : data.descriptiveName;
+            type = data.type;
+            categoryId = data.categoryId;
+        }
+
+        public int id { get; }
+        public string name { get; }
+        public string descriptiveName { get; }
+        public InputActionType type { get; }
+        public int categoryId { get; }
+    }
+
+    public sealed class ActionElementMap
+    {
+        private static int s_nextId;
+
+        internal ActionElementMap(ControllerMap map, ActionElementMapData data)
+        {
+            id = ++s_nextId;
+            controllerMap = map;
+            actionId = data.actionId;
+            axisRange = data.axisRange;
+            axisContribution = data.axisContribution;
+            invert = data.invert;
+            if (map.controllerType == ControllerType.Keyboard)
+            {
+                keyboardKeyCode = data.keyboardKeyCode;
+                elementIdentifierId = (int)data.keyboardKeyCode;
+                elementType = ControllerElementType.Button;
+            }
+            else
+            {
+                elementIdentifierId = data.elementIdentifierId;
+                elementType = data.elementType;
+            }
+        }
+
+        public int id { get; }
+        public ControllerMap controllerMap { get; }
+        public int actionId { get; }
+        public ControllerElementType elementType { get; }
+        public int elementIdentifierId { get; }
+        public AxisRange axisRange { get; }
+        public Pole axisContribution { get; }
+        public bool invert { get; }
+        public KeyboardKeyCode keyboardKeyCode { get; }
+        public KeyCode keyCode => (KeyCode)(int)keyboardKeyCode;
+        public bool enabled { get; set; } = true;
+        public string elementIdentifierName => controllerMap.controller.ElementName(elementIdentifierId);
+
+        /// <summary>True when the element is a button (or key); false for an axis.</summary>
+        internal bool IsDigital => !controllerMap.controller.IsAxis(elementIdentifierId);
+
+        /// <summary>This frame's value the binding gives its action, signed by its contribution.</summary>
+        internal float Value()
+        {
+            Controller c = controllerMap.controller;
+            float v;
+            if (c.IsAxis(elementIdentifierId))
+            {
+                v = c.AxisValue(elementIdentifierId);
+                if (axisRange == AxisRange.Positive)
+                {
+                    v = Math.Max(0f, v);
+                }
+                else if (axisRange == AxisRange.Negative)
+                {
+                    v = -Math.Min(0f, v);
+                }
+            }
+            else
+            {
+                v = c.ButtonState(elementIdentifierId, 0) ? 1f : 0f;
+            }
+            if (invert)
+            {
+                v = -v;
+            }
+            return axisContribution == Pole.Negative ? -v : v;
+        }
+    }
+
+    public sealed class ControllerMap
+    {
+        private static int s_nextId;
+        private readonly List<ActionElementMap> m_elementMaps = new List<ActionElementMap>();
+
+        internal ControllerMap(Controller controller, ControllerMapData data)
+        {
+            id = ++s_nextId;
+            this.controller = controller;
+            controllerType = data.controllerType;
+            categoryId = data.categoryId;
+            layoutId = data.layoutId;
+            enabled = data.enabled;
+            if (data.actionElementMaps != null)
+            {
+                foreach (ActionElementMapData e in data.actionElementMaps)
+                {
+                    if (e != null)
+                    {
+                        m_elementMaps.Add(new ActionElementMap(this, e));
+                    }
+                }
+            }
+        }
+
+        public int id { get; }
+        public Controller controller { get; }
+        public ControllerType controllerType { get; }
+        public int controllerId => controller.id;
+        public int categoryId { get; }
+        public int layoutId { get; }
+        public bool enabled { get; set; }
+
+        public IList<ActionElementMap> AllMaps => m_elementMaps.AsReadOnly();
+
+        public IEnumerable<ActionElementMap> ElementMapsWithAction(int actionId)
+        {
+            foreach (ActionElementMap m in m_elementMaps)
+            {
+                if (m.actionId == actionId)
+                {
+                    yield return m;
+                }
+            }
+        }
+
+        public bool ContainsAction(int actionId)
+        {
+            foreach (ActionElementMap m in m_elementMaps)
+            {
+                if (m.actionId == actionId)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+    }
+}

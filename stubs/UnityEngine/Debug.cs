@@ -1,0 +1,77 @@
+// Stand-in for UnityEngine (engine core): Debug, LogType and UnityException. Messages go to standard
+// output, warnings, errors and exceptions to standard error, and every message raises
+// Application.logMessageReceived so that a test can read what was logged. Drawing calls are no-ops.
+using System;
+
+namespace UnityEngine
+{
+    public enum LogType
+    {
+        Error = 0,
+        Assert = 1,
+        Warning = 2,
+        Log = 3,
+        Exception = 4,
+    }
+
+    public class UnityException : Exception
+    {
+        public UnityException()
+        {
+        }
+
+        public UnityException(string message) : base(message)
+        {
+        }
+    }
+
+    public static class Debug
+    {
+        private static void Write(LogType type, object message, string stackTrace)
+        {
+            string text = message == null ? "Null" : message.ToString();
+            if (type == LogType.Log)
+            {
+                Console.Out.WriteLine(text);
+            }
+            else
+            {
+                Console.Error.WriteLine(string.IsNullOrEmpty(stackTrace) ? text : text + "\n" + stackTrace);
+            }
+            Application.RaiseLog(text, stackTrace ?? string.Empty, type);
+        }
+
+        public static void Log(object message) { Write(LogType.Log, message, null); }
+        public static void Log(object message, Object context) { Write(LogType.Log, message, null); }
+        public static void LogWarning(object message) { Write(LogType.Warning, message, null); }
+        public static void LogWarning(object message, Object context) { Write(LogType.Warning, message, null); }
+        public static void LogError(object message) { Write(LogType.Error, message, null); }
+        public static void LogError(object message, Object context) { Write(LogType.Error, message, null); }
+        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args), null); }
+        public static void LogFormat(Object context, string format, params object[] args) { Write(LogType.Log, string.Format(format, args), null); }
+        public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args), null); }
+        public static void LogWarningFormat(Object context, string format, params object[] args) { Write(LogType.Warning, string.Format(format, args), null); }
+        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args), null); }
+        public static void LogErrorFormat(Object context, string format, params object[] args) { Write(LogType.Error, string.Format(format, args), null); }
+
+        public static void LogException(Exception exception)
+        {
+            LogException(exception, null);
+        }
+
+        public static void LogException(Exception exception, Object context)
+        {
+            if (exception == null)
+            {
+                Write(LogType.Exception, "NullReferenceException: exception is null", null);
+                return;
+            }
+            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
+        }
+
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
+    }
+}

@@ -1,0 +1,34 @@
+// Stand-in for UnityEngine (engine): Canvas, RenderMode, CanvasGroup. Plain holders (serialized
+// as m_renderMode, m_sortingOrder, m_alpha, m_interactable, m_blocksRaycasts,
+// m_ignoreParentGroups).
+namespace UnityEngine
+{
+    public enum RenderMode
+    {
+        ScreenSpaceOverlay = 0,
+        ScreenSpaceCamera = 1,
+        WorldSpace = 2
+    }
+
+    public sealed class Canvas : Behaviour
+    {
+        [SerializeField] private RenderMode m_renderMode = RenderMode.ScreenSpaceOverlay;
+        [SerializeField] private int m_sortingOrder;
+
+        public RenderMode renderMode { get => m_renderMode; set => m_renderMode = value; }
+        public int sortingOrder { get => m_sortingOrder; set => m_sortingOrder = value; }
+    }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        [SerializeField] private float m_alpha = 1f;
+        [SerializeField] private bool m_interactable = true;
+        [SerializeField] private bool m_blocksRaycasts = true;
+        [SerializeField] private bool m_ignoreParentGroups;
+
+        public float alpha { get => m_alpha; set => m_alpha = Mathf.Clamp01(value); }
+        public bool interactable { get => m_interactable; set => m_interactable = value; }
+        public bool blocksRaycasts { get => m_blocksRaycasts; set => m_blocksRaycasts = value; }
+        public bool ignoreParentGroups { get => m_ignoreParentGroups; set => m_ignoreParentGroups = value; }
+    }
+}

@@ -1,0 +1,38 @@
+// Stand-in for UnityEngine.UI (package): BaseEventData and PointerEventData, the data passed to the
+// event handlers.
+namespace UnityEngine.EventSystems
+{
+    public class BaseEventData
+    {
+        private readonly EventSystem m_EventSystem;
+
+        public BaseEventData(EventSystem eventSystem)
+        {
+            m_EventSystem = eventSystem;
+        }
+
+        /// <summary>Set by Use(); a handler marks the event as consumed.</summary>
+        public bool used { get; private set; }
+
+        public void Use()
+        {
+            used = true;
+        }
+
+        /// <summary>The object currently selected in the event system that made this event.</summary>
+        public GameObject selectedObject
+        {
+            get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
+        }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        {
+        }
+
+        /// <summary>Screen position of the pointer.</summary>
+        public Vector2 position { get; set; }
+    }
+}

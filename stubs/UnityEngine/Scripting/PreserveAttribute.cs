@@ -1,0 +1,14 @@
+// Stand-in for UnityEngine.Scripting: PreserveAttribute (keeps code from being stripped; nothing
+// is stripped here).
+using System;
+
+namespace UnityEngine.Scripting
+{
+    [AttributeUsage(AttributeTargets.Assembly | AttributeTargets.Class | AttributeTargets.Struct |
+                    AttributeTargets.Enum | AttributeTargets.Constructor | AttributeTargets.Method |
+                    AttributeTargets.Property | AttributeTargets.Field | AttributeTargets.Event |
+                    AttributeTargets.Interface | AttributeTargets.Delegate, Inherited = false)]
+    public class PreserveAttribute : Attribute
+    {
+    }
+}

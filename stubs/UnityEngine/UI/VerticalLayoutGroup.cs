@@ -1,0 +1,34 @@
+// Stand-in for UnityEngine.UI (package): VerticalLayoutGroup. SetLayoutVertical stacks the active child
+// rects from the top down, `spacing` apart.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class VerticalLayoutGroup : UIBehaviour
+    {
+        [SerializeField] private float m_Spacing;
+
+        public float spacing
+        {
+            get { return m_Spacing; }
+            set { m_Spacing = value; }
+        }
+
+        public void SetLayoutVertical()
+        {
+            float y = 0f;
+            for (int i = 0; i < transform.childCount; i++)
+            {
+                RectTransform child = transform.GetChild(i) as RectTransform;
+                if (child == null || !child.gameObject.activeSelf)
+                {
+                    continue;
+                }
+                Vector2 pos = child.anchoredPosition;
+                pos.y = -y;
+                child.anchoredPosition = pos;
+                y += child.sizeDelta.y + m_Spacing;
+            }
+        }
+    }
+}
