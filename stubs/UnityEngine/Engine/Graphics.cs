@@ -74,6 +74,15 @@ namespace UnityEngine
 
     public static class Gizmos
     {
+        static Gizmos()
+        {
+            EngineLoop.OnReset += () =>
+            {
+                color = Color.white;
+                matrix = Matrix4x4.identity;
+            };
+        }
+
         public static Color color { get; set; } = Color.white;
 
         public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;

@@ -7,7 +7,8 @@
 // over the system, so a module copy writes through to it. Serialized settings: m_playOnAwake,
 // m_loop, m_duration, m_maxParticles, m_startColor, m_startSpeed, m_startSize, m_gravityModifier,
 // m_emissionEnabled, m_rateOverTime, m_rateOverDistance, m_bursts, m_inheritVelocityEnabled,
-// m_inheritVelocity, m_velocityEnabled, m_velocityX/Y/Z, m_forceEnabled, m_forceX/Y/Z.
+// m_inheritVelocity, m_velocityEnabled, m_velocityX/Y/Z, m_forceEnabled, m_forceX/Y/Z; a MinMaxCurve
+// is {m_Mode, m_ConstantMin, m_ConstantMax, m_CurveMultiplier, m_CurveMin, m_CurveMax}.
 using System;
 using System.Collections.Generic;
 

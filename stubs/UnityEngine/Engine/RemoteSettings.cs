@@ -28,10 +28,12 @@ namespace UnityEngine
             EngineLoop.FrameStarted += OnFrameStarted;
         }
 
+        /// <summary>A reset is a fresh start: values are fetched again and nobody listens yet.</summary>
         private static void OnReset()
         {
             s_values = null;
             s_fetched = false;
+            Updated = null;
         }
 
         private static void OnFrameStarted()

@@ -110,6 +110,15 @@ namespace UnityEngine
 
     public static class Cursor
     {
+        static Cursor()
+        {
+            EngineLoop.OnReset += () =>
+            {
+                visible = true;
+                lockState = CursorLockMode.None;
+            };
+        }
+
         public static bool visible { get; set; } = true;
 
         public static CursorLockMode lockState { get; set; }

@@ -45,7 +45,10 @@ namespace UnityEngine
         public static Vector3 gravity { get; set; } = s_defaultGravity;
         public static bool queriesHitTriggers { get; set; } = true;
 
+        /// <summary>Hooks the fixed step and reset when the stand-in assembly loads.</summary>
+#pragma warning disable CA2255
         [System.Runtime.CompilerServices.ModuleInitializer]
+#pragma warning restore CA2255
         internal static void Hook()
         {
             EngineLoop.FixedStepped += Rigidbody.StepAll;

@@ -9,6 +9,11 @@ namespace UnityEngine.Profiling
     {
         private static readonly Stack<string> s_samples = new Stack<string>();
 
+        static Profiler()
+        {
+            EngineLoop.OnReset += s_samples.Clear;
+        }
+
         /// <summary>Names of the samples begun and not yet ended, innermost first (stand-in only).</summary>
         public static string[] openSamples => s_samples.ToArray();
 
