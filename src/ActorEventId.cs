@@ -22,11 +22,16 @@ public enum ActorEventId
     RiderCrashed = 300,
     PlayerDied = 300,
 
-    StartLoading = 3020,
-    FinishLoading = 3021,
+    // Join AnalyticsManager's loading events with GameEvent.LoadingStarted/LoadingFinished (3, 4).
+    StartLoading = 3,
+    FinishLoading = 4,
 
-    Game_ScoreReceived = 3030,
-    Game_PlayFinished = 3031,
+    // Joins GameFlowManager's LoadLevel with GameFlowManager2.OpenOptions (ShowOptions): the game
+    // menu's Start (GameMenuScreen.OnNext after the last page) loads the selected route.
+    Game_ScoreReceived = ShowOptions,
+    // Joins GameFlowManager's run end (scene unload) with GameFlowManager2.OpenMenu (ShowMenu):
+    // every return to the menu (result screen, highscore screen, pause screen, idle) ends the run.
+    Game_PlayFinished = ShowMenu,
     NEXT_GAME = 3032,
     RETRY_GAME = 3033,
 

@@ -188,7 +188,9 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
     {
         bool isCombined = m_mouseConfiguration == MouseConfigurations.WithKeyboard;
 
-        if (m_gamepad.IsActive)
+        // The gamepad reads the player's actions, which the keyboard also drives, so it counts
+        // only when a joystick was the last controller used.
+        if (m_gamepad.IsActive && m_player.controllers.GetLastActiveController() is Joystick)
         {
             m_device = InputDevice.Gamepad;
         }

@@ -17,7 +17,9 @@ public enum ArrowEventKind
     FCIOCECNPAJ = 4006,
 
     UI_Menu_ApplyPressed = 4010,
-    UI_Menu_RetryPressed = 4011,
+    // Joins TrackRoute's "section reached" (GameEvent.OOFGFGOOLBJ = 106, after GameFlowManager's
+    // section end) with GameFlowManager.OnRetryPressed: time paused, the retry screen (ResultScreen).
+    UI_Menu_RetryPressed = 106,
     UI_Menu_ContinuePressed = 4012,
     UI_Menu_EditResultOpened = 4013,
 

@@ -59,6 +59,8 @@ public class CameraRigAnimator : DepthOfFieldController, ICameraSway, ICameraUpd
 		SetHeightOffset(0f);
 		SetPitch(0f);
 		SetFocusDistance(WheelMinFOV);
+		// Each show of the menu rig plays its intro sway.
+		PlayDepthSway();
 	}
 
 	public void SwayHorizontal(int direction, bool animate)

@@ -55,6 +55,7 @@ public class FeedbackPanel : MonoBehaviour
         {
             list.Add(MountainManager.GetSelectedMountain().name + " S" + MountainManager.SelectedTrackRoute.ToString("00"));
         }
+        m_stomtApi.AddCustomKeyValuePair("gameState", string.Join(", ", list));
         // The cast assumes the current user is a PlayerAccount and throws otherwise.
         m_stomtApi.AddCustomKeyValuePair("socialUserID", ((PlayerAccount)SocialService.Instance2.CurrentUser).GetUserId());
         m_stomtApi.AddCustomKeyValuePair("platform", Application.platform.ToString());

@@ -47,6 +47,8 @@ public class GameBootstrapper : MonoBehaviour
 			Extensions.GetComponent<IdleTimeout>(gameObject, true);
 		}
 		
+		// The managers exist now: the application-wide overlays (OverlayManager) start.
+		EventBus.Trigger(ArrowEventKind.ApplicationStarted);
 		TriggerDefaultState();
 	}
 

@@ -43,9 +43,13 @@ public enum GameEvent
     HandleNavigation = 17,
     MouseInput = 18,
     EventState_VirtualKeyboardClosed = 19,
-    GamePaused = 20,
-    GameResumed = 21,
-    Paused = 22,
+    // Joins GameFlowManager2's menu open and close (ActorEventId.ShowMenu/HideMenu, on which
+    // SceneController pauses and resumes game time) with the wheel particles (GamePaused/Resumed).
+    GamePaused = ActorEventId.ShowMenu,
+    GameResumed = ActorEventId.HideMenu,
+    // Joins FeedbackReporter's wait for the pause (Paused) with its own request (PauseRequested):
+    // nothing else answers the request, so the request is the answer.
+    Paused = PauseRequested,
     PauseRequested = 23,
     ResumeRequested = 24,
     RESUME_GAME = 25,
@@ -65,30 +69,42 @@ public enum GameEvent
     // finished as CurrentSection - 1 and restarts the timer for the next one).
     UI_Menu_BackPressed = 106,
     OOFGFGOOLBJ = 106,
-    UI_Menu_ResumePressed = 107,
+    // Joins GameFlowManager's run start (Action_Load_RaceScreen, raised in StartRun right after
+    // the resume handler is added) with its resume handler, which sets IsReady and starts the timer.
+    UI_Menu_ResumePressed = Action_Load_RaceScreen,
     UI_Exit_OldScreen = 108,
-    Action_Load_ScoreScreen = 109,
-    Action_Load_EndOfDay = 110,
+    // Joins GameFlowManager's route load start (Action_Load_ScoreScreen) with the loading overlay.
+    Action_Load_ScoreScreen = LoadingStarted,
+    // Joins GameFlowManager's "route loaded" (Action_Load_EndOfDay) with the loading overlay.
+    Action_Load_EndOfDay = LoadingFinished,
     Action_Load_EndOfRun = 111,
     Action_Load_RaceScreen = 112,
     Action_Load_MainMenu = 113,
     Action_Abort_Run = 114,
     Action_Show_Result = 115,
     IntroFinished = 116,
-    CameraRigReady = 117,
-    ResetCamera = 118,
+    // Joins GameFlowManager's run start (Action_Load_RaceScreen, after the riders are placed)
+    // with the track outlines (CameraRigReady) and lock-on zones (ResetCamera) joining the camera.
+    CameraRigReady = Action_Load_RaceScreen,
+    ResetCamera = Action_Load_RaceScreen,
     GUI_TOGGLE_AUTOPILOT_BUTTON_SET = 119,
 
     // Levels and runs
     LevelSelected = 200,
     LevelLoaded = 201,
     LevelStart = 202,
-    LevelStarted = 203,
-    LevelEnded = 204,
+    // Joins GameFlowManager's run start (Action_Load_RaceScreen) and return to the menu
+    // (Action_Load_MainMenu) with the play camera's activation (CameraController).
+    LevelStarted = Action_Load_RaceScreen,
+    LevelEnded = Action_Load_MainMenu,
     LevelReset = 205,
     ResetToLevelStart = 206,
-    Gameplay = 207,
-    NIFKEMNOFCK = 208,
+    // Joins GameFlowManager's run start (Action_Load_RaceScreen) with AnalyticsManager's vehicle
+    // caching (Gameplay).
+    Gameplay = Action_Load_RaceScreen,
+    // Joins GameFlowManager's "route loaded" (Action_Load_EndOfDay, riders placed) with the start of
+    // prefab pooling, whose first pass answers SceneLoader's onPrefabsReady, and TargetEnabler.
+    NIFKEMNOFCK = Action_Load_EndOfDay,
     MNHCFIINHCI = 209,
     RaceStarted = 210,
     RaceStartCountdownCompleted = 211,
@@ -96,10 +112,12 @@ public enum GameEvent
     RaceRestarted = 213,
     RaceFinished = 214,
     RaceCleanup = 215,
-    RideStarted = 216,
+    // Joins the bike's start of driving (RaceStartCountdownCompleted) with the bike sound.
+    RideStarted = RaceStartCountdownCompleted,
     RunStarted = 217,
     RunFinished = 218,
-    RUN_RESET = 219,
+    // Joins GameFlowManager's run start (Action_Load_RaceScreen) with the capture overlay's reset.
+    RUN_RESET = Action_Load_RaceScreen,
     // Joins Checkpoint's "check for progress" event (CheckpointCrossed) with TrackRoute's
     // checkpoint handler (OONOGIGPIKM).
     CheckpointCrossed = 220,

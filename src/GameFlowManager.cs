@@ -142,6 +142,7 @@ public class GameFlowManager : Singleton<GameFlowManager>
 		EventBus.RemoveListener(ArrowEventKind.UI_Menu_EditResultOpened, OnEditResultOpened);
 		EventBus.RemoveListener(GameEvent.UI_Menu_ResumePressed, OnResumePressed);
 		EventBus.RemoveListener(FeedbackEvent.UI_Menu_AbortCancelPressed, OnAbortCancelPressed);
+		EventBus.RemoveListener(ArrowEventKind.RESTART_SECTION, OnRetrySection);
 
 		// Time stays paused until StartRun resumes it in the next session.
 		GameTime.Pause();
@@ -262,6 +263,7 @@ public class GameFlowManager : Singleton<GameFlowManager>
 		ResultData rankingResult = PlayerManager.FirstPlayer.RunTracker.CurrentResult as ResultData;
 		progress.Add(GameTime.GetElapsedTime(), rankingResult.Distance, rankingResult.Crashes);
 
+		EventBus.RemoveListener(ArrowEventKind.RESTART_SECTION, OnRetrySection);
 		ContinueWithNextSection();
 	}
 
@@ -289,9 +291,7 @@ public class GameFlowManager : Singleton<GameFlowManager>
 
 		TrackRouteService.Reset();
 		EventBus.Dispatch(GameEvent.Action_Abort_Run);
-		// Here ContinueWithNextSection is added, not removed. It runs whenever the old screen
-		// exits.
-		EventBus.AddListener(GameEvent.UI_Exit_OldScreen, ContinueWithNextSection);
+		EventBus.RemoveListener(GameEvent.UI_Exit_OldScreen, ContinueWithNextSection);
 		ReturnToMainMenu();
 	}
 
@@ -302,9 +302,20 @@ public class GameFlowManager : Singleton<GameFlowManager>
 		EventBus.RemoveListener(ArrowEventKind.UI_Menu_RetryPressed, OnRetryPressed);
 		EventBus.RemoveListener(ArrowEventKind.UI_Menu_ContinuePressed, OnContinuePressed);
 		EventBus.AddListener(ArrowEventKind.UI_Menu_EditResultOpened, OnEditResultOpened);
+		EventBus.AddListener(ArrowEventKind.RESTART_SECTION, OnRetrySection);
 		GameTime.Pause();
 
 		EventBus.Dispatch(EventType_ScreenState.RetryScreen);
+	}
+
+	/// <summary>
+	/// Retry on the retry screen: the section just ended is ridden again from its spawn point.
+	/// </summary>
+	private void OnRetrySection()
+	{
+		EventBus.RemoveListener(ArrowEventKind.RESTART_SECTION, OnRetrySection);
+		currentRoute.CurrentSection = currentRoute.CurrentSection - 1;
+		StartRun(false);
 	}
 
 	private void OnContinuePressed()

@@ -97,6 +97,7 @@ public abstract class GameMenuSection : MonoBehaviour
             gameObject.SetActive(true);
             
             EnabledSubScreens[CurrentIndex].Show(playingComplete);
+            EnabledSubScreens[CurrentIndex].OnScreenOpened();
         }
         else
         {
@@ -112,6 +113,7 @@ public abstract class GameMenuSection : MonoBehaviour
     {
         if (IsActive)
         {
+            EnabledSubScreens[CurrentIndex].OnScreenClosed();
             EnabledSubScreens[CurrentIndex].Hide(playingComplete);
 
             IsActive = false;

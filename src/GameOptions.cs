@@ -291,7 +291,7 @@ public class GameOptions : SaveableData {
             set { if (shw != (int)value) { shw = (int)value;  MarkCustom(); SaveChanges(false); } }
         }
 
-        [DropdownOption("OPTIONS_GRAPHICS_PARTICLES", typeof(QualityTier_LOCA_LOW_MEDIUM_HIGH), 11, true)]
+        [DropdownOption("OPTIONS_GRAPHICS_PARTICLES", typeof(QualityTier_LOCA_OFF_LOW_MEDIUM_HIGH), 11, true)]
         public BoostLevel Particles
         {
             get => (BoostLevel)ptl;
@@ -303,7 +303,7 @@ public class GameOptions : SaveableData {
             get => ani;
             set { if (ani != value) { ani = value; MarkCustom(); SaveChanges(false); } }
         }
-        [DropdownOption("OPTIONS_GRAPHICS_ANTIALIASING", typeof(QualityTier_LOCA_OFF_LOW_HIGH), 20, true)]
+        [DropdownOption("OPTIONS_GRAPHICS_ANTIALIASING", typeof(QualityTier_LOCA_OFF_LOW_MEDIUM_HIGH), 20, true)]
         public BoostLevel AntiAliasing
         {
             get => (BoostLevel)pAA;
@@ -544,6 +544,8 @@ public class GameOptions : SaveableData {
 
     public void ResetPlayerProfile() {
         SettingsManager.Settings.LoadSettings();
+        // Edits shown live (PersistOnChange) are taken back in the engine too.
+        NotifySectionsSaved();
 	}
 
     public void UpdateVersionInfo() {

@@ -43,8 +43,8 @@ public class GlobalWind : MonoBehaviour {
                     var obj = new GameObject("GlobalWind_Auto");
                     s_instance = obj.AddComponent<GlobalWind>();
                     obj.hideFlags = HideFlags.HideAndDontSave;
-                    s_instance.Initialize();
                 }
+                s_instance.Initialize();
             }
 
             return s_instance;
@@ -80,7 +80,7 @@ public class GlobalWind : MonoBehaviour {
         if (s_instance == null) {
             s_instance = this;
         }
-        else {
+        else if (s_instance != this) {
             Logger.NBJMDEJGNCD(this, LogLevel.Error, $"Multiple GlobalWind objects created!");
         }
 

@@ -17,10 +17,12 @@ public enum InputAction2
     Left2 = 6015,
     Up2 = 6016,
     Down2 = 6017,
-    NavUp = 6020,
-    NavDown = 6021,
-    MenuLeft = 6022,
-    MenuRight = 6023,
+    // The result screen's list navigation and the controls panel's mode switch are the menu
+    // directions that InputActionMap produces.
+    NavUp = Up,
+    NavDown = Down,
+    MenuLeft = Left,
+    MenuRight = Right,
     DataCoreLoginState_LoggedInChanged = 6030,
     ScreenState_HighScorePopup = 6031,
 }

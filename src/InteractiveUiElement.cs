@@ -258,9 +258,10 @@ public class InteractiveUiElement : MonoBehaviour, ILocalizable, ISelectHandler
 
     private void GenerateLoca()
     {
-        // If there is no translation, the text already on the component stays as it is.
+        // If there is no translation (Localize answers "#KEY"), the text already on the component
+        // stays as it is.
         m_cachedLocalizedText = LocalizationManager.Localize(m_locaKeyString);
-        if (m_cachedLocalizedText == null)
+        if (m_cachedLocalizedText == "#" + m_locaKeyString)
         {
             m_cachedLocalizedText = m_textComponent.text;
         }

@@ -170,7 +170,8 @@ public class DropdownOptionAttribute : OptionControlAttributeBase
         for (int i = 0; i < count; i++)
         {
             // Each enum name maps to its numeric value, which may differ from its position in the
-            // list.
+            // list. A negative member (Language.None) marks "no value" and is not offered.
+            if ((int)values.GetValue(i) < 0) continue;
             Choices.choiceMap.Add(names[i], (int)values.GetValue(i));
         }
     }

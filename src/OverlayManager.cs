@@ -87,6 +87,7 @@ public class OverlayManager : Singleton<OverlayManager>
         if (Pelnevia.Downhill.Config.GameConfig.ActiveConfig.feedbackUI)
         {
             GetOrCreateOverlay(Types.StomtUI);
+            GetOrCreateOverlay(Types.FeedbackUI);
         }
 
         if (Pelnevia.Downhill.Config.GameConfig.ActiveConfig.updateNotification)
@@ -215,6 +216,9 @@ public class OverlayManager : Singleton<OverlayManager>
 
     private void ShowUpdateNotifier()
     {
-        GetOrCreateOverlay(Types.UpdateNotifier);
+        // The notifier's text panel fetches the news and shows it.
+        IFeaturePanel panel = ((Component)GetOrCreateOverlay(Types.UpdateNotifier)).GetComponentInChildren<IFeaturePanel>(true);
+        panel.Initialize();
+        panel.Show();
     }
 }

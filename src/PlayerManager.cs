@@ -28,11 +28,11 @@ public class PlayerManager : Singleton<PlayerManager>
 
     public static void ClearActivePlayers()
     {
-        // Marking everyone inactive first means the following calls, which skip inactive riders,
-        // reach none of them.
-        Instance.UpdateActivePlayers(new List<int>());
+        // The active riders are switched off and finished before everyone is marked inactive,
+        // since the calls skip inactive riders.
         Instance.ForEachPlayer(player => player.SetPlayerActive(false), false);
         FinishPlayers();
+        Instance.UpdateActivePlayers(new List<int>());
     }
  
     public static void ResetPlayers()

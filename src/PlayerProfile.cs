@@ -32,7 +32,7 @@ public class PlayerProfile : SaveableData, IPlayerProfileData
 
         foreach (var field in fields)
         {
-            if (field.GetType().BaseType.Equals(typeof(SaveableSection)))
+            if (field.PropertyType.BaseType.Equals(typeof(SaveableSection)))
             {
                 (field.GetValue(this, null) as SaveableSection).SetOwner(this);
             }

@@ -1,33 +1,24 @@
 /// <summary>
-/// Which part of a leaderboard a request reads: a page of rows starting at a 0-based position, or
-/// the player's own entry.
+/// Which part of a leaderboard a request reads: a page of rows starting at a 0-based position.
 /// </summary>
 public class RankContext
 {
     private readonly int m_firstRank;
     private readonly int m_rankCount;
-    private readonly bool m_isOwnEntry;
 
     public RankContext(int firstRank, int rankCount)
     {
         m_firstRank = firstRank;
         m_rankCount = rankCount;
-        m_isOwnEntry = false;
-    }
-
-    private RankContext()
-    {
-        m_firstRank = 0;
-        m_rankCount = 1;
-        m_isOwnEntry = true;
     }
 
     /// <summary>
-    /// The context of the player's own best entry: at most one row.
+    /// The context of the board's best entry under a filter: the first row only. Under a Personal
+    /// filter that is the player's own best.
     /// </summary>
     public static RankContext ODGPBOPJHAN()
     {
-        return new RankContext();
+        return new RankContext(0, 1);
     }
 
     public int FirstRank
@@ -38,10 +29,5 @@ public class RankContext
     public int RankCount
     {
         get { return m_rankCount; }
-    }
-
-    public bool IsOwnEntry
-    {
-        get { return m_isOwnEntry; }
     }
 }

@@ -59,7 +59,7 @@ public class RankedTimeDisplay : MonoBehaviour, IMenuActions {
     void UpdateDisplay() {
 
         // time is stored in seconds
-        float time = TrackRouteService.ActiveController.GetCurrentSectionBest();
+        float time = TrackRouteService.ActiveController.GetCurrentRunTime();
         int seconds = Mathf.FloorToInt(time);
         // Despite the name this holds hundredths of a second, e.g. 83.456 gives 83 seconds and 46.
         // A fraction of 0.995 or more rounds to 100, which then prints as a three-digit field.

@@ -56,7 +56,7 @@ public class RouteListScreen : Pelnevia.Downhill.UI.Screens.GameMenuSubScreen
         // indexing throws.
         for(int i = 0; i < MountainManager.SelectedTrackRouteCount; i++)
         {
-            InteractiveUiElement element = m_buttons[i].GetComponentInChildren<Button>().GetComponent<InteractiveUiElement>();
+            InteractiveUiElement element = m_buttons[i].GetComponentInChildren<Button>(true).GetComponent<InteractiveUiElement>();
             element.SetLocaKey(MountainManager.GetSelectedMountain().GetTrackRoute(i).NameLocakey);
             m_buttons[i].gameObject.SetActive(true);
 

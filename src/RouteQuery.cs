@@ -29,15 +29,14 @@ public class RouteQuery
     }
 
     /// <summary>
-    /// Reads the player's own best entry (at most one row) for the own-entry context, otherwise
-    /// the page of rows the context names.
+    /// Reads the page of rows the context names, best first.
     /// </summary>
     public void RequestEntries(RankContext context, LeaderboardFilter filter, Action<List<LeaderboardEntry>> onEntries)
     {
         SocialRequestData data = CreateRequest(filter);
         data.first = context.FirstRank;
         data.count = context.RankCount;
-        m_service.SendAsUser(context.IsOwnEntry ? "scores/best" : "scores/page", data, (reply) =>
+        m_service.SendAsUser("scores/page", data, (reply) =>
         {
             var entries = new List<LeaderboardEntry>();
             if (reply != null && reply.ok && reply.entries != null)
@@ -63,7 +62,8 @@ public class RouteQuery
     }
 
     /// <summary>
-    /// The rank the score would have among the other players' bests under the filter.
+    /// The rank the score would have among the players' bests under the filter (the player's own
+    /// best counts when it is faster).
     /// </summary>
     public void OEOKNHOCJFJ(long score, LeaderboardFilter filter, Action<long> onRank)
     {

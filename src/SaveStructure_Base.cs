@@ -40,6 +40,7 @@ public abstract class SaveStorageBase
         }
         ReadSaveData(saveString, ref data);
 
+        data.Initialize();
         data.ValidateAndApply();
     }
 
@@ -184,7 +185,7 @@ public abstract class SaveableData
             if (_owner != null)
             {
                 _owner.MarkDirty();
-                SettingsManager.Settings.SaveSettings(forceSave);
+                if (_owner is PlayerProfile) SettingsManager.Controls.SaveProfile(); else SettingsManager.Settings.SaveSettings(forceSave);
                 if (forceSave || PersistOnChange)
                 {
                     _isSaving = true;

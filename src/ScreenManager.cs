@@ -41,14 +41,20 @@ public class ScreenManager : Singleton<ScreenManager>
 			// Enum.GetValues returns the values sorted by their numeric value. Index i therefore
 			// does not follow declaration order when the values are assigned by hand.
 			EventType_ScreenState eventEnum = (EventType_ScreenState)Enum.GetValues(typeof(EventType_ScreenState)).GetValue(i);
+			// An aliased value comes once per name, side by side; it is bound once.
+			if (i > 0 && eventEnum == (EventType_ScreenState)Enum.GetValues(typeof(EventType_ScreenState)).GetValue(i - 1))
+			{
+				continue;
+			}
 
 			string namespaceWithDot = string.Empty;
 			if (!string.IsNullOrEmpty(typeof(SplashScreen).Namespace))
 			{
 				namespaceWithDot = typeof(SplashScreen).Namespace + ".";
 			}
-			// The name of the screen class is equal to its corresponding event's name:
-			string screenName = eventEnum.ToString();
+			// The name of the screen class is equal to its corresponding event's name (of an aliased
+			// value's names, the one that names a class):
+			string screenName = Array.Find(Enum.GetNames(typeof(EventType_ScreenState)), n => Enum.Parse<EventType_ScreenState>(n) == eventEnum && Type.GetType(namespaceWithDot + n) != null) ?? eventEnum.ToString();
 
 			Type screenClassType = null;
 			try

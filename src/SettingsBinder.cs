@@ -157,7 +157,7 @@ public class SettingsBinder
             _type = _propertyInfo.PropertyType;
             _serializeAttribute = serializeAttribute;
             _target = target;
-            target.PersistOnChange = serializeAttribute.RequiresRestart;
+            target.PersistOnChange |= serializeAttribute.RequiresRestart;
         }
 
         /// <summary>

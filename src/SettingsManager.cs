@@ -56,13 +56,13 @@ public class SettingsManager
         // This is an upgrade only when the saved version is older. For example, saved 1.4 against
         // a 1.5 build gives true. Saved 2.0 against a 1.9 build gives false, and equal versions
         // give false.
-        instance.isUpgrade = instance.savedMajorVersion < BuildInfo.GIDKDANPFKB() || (instance.savedMajorVersion == BuildInfo.GIDKDANPFKB() && instance.savedMinorVersion < BuildInfo.EBBDBEAJAIP());
+        instance.isUpgrade = instance.savedMajorVersion < BuildInfo.GIDKDANPFKB() || (instance.savedMajorVersion == BuildInfo.GIDKDANPFKB() && instance.savedMinorVersion < BuildInfo.MFNFPBAKKAG());
         if (instance.isUpgrade)
         {
             StringBuilder builder = MessageFormatter.JBHPBCJEBID();
             builder.Append("Version upgrade ");
             builder.Append(instance.savedMajorVersion).Append(".").Append(instance.savedMinorVersion).Append(" -> ");
-            builder.Append(BuildInfo.GIDKDANPFKB()).Append(".").Append(BuildInfo.EBBDBEAJAIP()).Append(" - Checking for compatibility...");
+            builder.Append(BuildInfo.GIDKDANPFKB()).Append(".").Append(BuildInfo.MFNFPBAKKAG()).Append(" - Checking for compatibility...");
             Logger.DGAFOPELJIE(MessageFormatter.ELLNGAOBIAG(), LogLevel.IJEEGGDAIIC);
         }
     }
@@ -184,6 +184,8 @@ public class SplitTimer
         onRunSubmitted = null;
         isSubmittingRun = false;
         InitializeSections(count);
+        // Best-time requests made before the section's query existed are answered now.
+        pendingSectionRequests?.Invoke();
     }
 
     private void InitializeSections(int count)
@@ -271,7 +273,9 @@ public class SplitTimer
 
         // The lambda captures sectionIndex and filter by value, so each reply writes into its own
         // slot even if it arrives out of order.
-        sectionQueries[sectionIndex].RequestEntries(rankContext, filter, (entries) => OnBestTimesReceived(sectionIndex, entries, filter));
+        // A reply for a query that no longer holds this slot (a reset or another route) is dropped.
+        RouteQuery query = sectionQueries[sectionIndex];
+        query.RequestEntries(rankContext, filter, (entries) => { if (sectionQueries.Count > sectionIndex && sectionQueries[sectionIndex] == query) OnBestTimesReceived(sectionIndex, entries, filter); });
     }
 
     private void OnBestTimesReceived(int sectionIndex, List<LeaderboardEntry> entries, LeaderboardFilter filter)
@@ -335,6 +339,11 @@ public class SplitTimer
         // Clearing this lets a later RequestRunRank call fire straight away when no submission is
         // in flight.
         hasReceivedBestTimes = false;
+        // Without a submission the rank requests queued during the run are answered now.
+        if (!isSubmittingRun)
+        {
+            OnRunSubmitted(false);
+        }
     }
 
     private void OnRunSubmitted(bool success)

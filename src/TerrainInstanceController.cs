@@ -155,7 +155,7 @@ public class TerrainInstanceController : MonoBehaviour {
             chunk.connectionx = m_sceneTerrainData.m_chunks.Find(c => c.index == chunkIndex - 1);
         }
 
-        if (chunkIndex < 16255) {
+        if (chunkIndex < 16256) {
             chunk.connectionZ = m_sceneTerrainData.m_chunks.Find(c => c.index == chunkIndex + 128);
         }
                 

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Pelnevia.Downhill.TerrainSystem.Data;
 using UnityEngine;
 
 /// <summary>
@@ -6,12 +8,13 @@ using UnityEngine;
 /// </summary>
 public class TrackRegionChecker : MonoBehaviour
 {
-    /// <summary>
-    /// Side length of the terrain, centred on the origin (128 chunks of 32 units).
-    /// </summary>
-    private const float TerrainSize = 4096f;
-
     private GroundSampler m_sampler;
+
+    private TerrainInstanceController m_terrain;
+
+    private List<ChunkHit> m_hits = new List<ChunkHit>();
+
+    private int m_chunkIndex = -1;
 
     private void Awake()
     {
@@ -26,7 +29,7 @@ public class TrackRegionChecker : MonoBehaviour
 
     private void Update()
     {
-        if (!m_sampler.IsInitialized)
+        if (!m_sampler.IsInitialized || m_terrain == null)
         {
             TerrainInstanceController terrain = FindObjectOfType<TerrainInstanceController>();
             // The sampler needs the terrain's ground types; until a terrain with grounds is
@@ -36,16 +39,30 @@ public class TrackRegionChecker : MonoBehaviour
                 return;
             }
 
-            Renderer chunk = terrain.GetComponentInChildren<Renderer>();
-            if (chunk != null)
-            {
-                m_sampler.SetMaterial(chunk.sharedMaterial);
-            }
-
+            m_terrain = terrain;
+            m_chunkIndex = -1;
             m_sampler.SetGrounds(terrain.GroundTypes);
         }
 
+        // Each chunk has splat textures of its own (a pixel per ground tile), so the sampler
+        // reads the material of the chunk under the vehicle at the position within that chunk.
         Vector3 position = transform.position;
-        m_sampler.UpdatePosition(new Vector2(position.x / TerrainSize + 0.5f, position.z / TerrainSize + 0.5f));
+        m_terrain.CollectChunksAt(position.x, position.z, ref m_hits);
+        if (m_hits.Count == 0)
+        {
+            return;
+        }
+        if (m_hits[0].FELHABMAAGL != m_chunkIndex)
+        {
+            Transform chunk = m_terrain.transform.Find("Chunk_" + m_hits[0].FELHABMAAGL);
+            if (chunk == null)
+            {
+                return;
+            }
+            m_sampler.SetMaterial(chunk.GetComponent<Renderer>().sharedMaterial);
+            m_chunkIndex = m_hits[0].FELHABMAAGL;
+        }
+        Bounds bounds = m_hits[0].MGGKHOJGKKN;
+        m_sampler.UpdatePosition(new Vector2((position.x - bounds.min.x) / bounds.size.x, (position.z - bounds.min.z) / bounds.size.z));
     }
 }

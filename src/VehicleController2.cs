@@ -770,7 +770,7 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
             waterDrag = (waterFront + waterRear) * m_maxWaterDrag;
         }
         // Drag
-        m_yawVelocity = AngleMath.Damp(m_yawVelocity, angularDrag, dt) + m_angularMomentum * dt * m_rotationMomentumScale;
+        m_yawVelocity = -AngleMath.Damp(m_yawVelocity, angularDrag, dt) + m_angularMomentum * dt * m_rotationMomentumScale;
         
         float averageContact = (m_frontContact + m_rearContact) * 0.5f;
         // Ground drag is weighted by average wheel contact, so airborne frames see only air and

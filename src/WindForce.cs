@@ -28,7 +28,7 @@ public class WindForce : MonoBehaviour
 		// Only x and z follow the wind; y stays zero. Each particle gets a force between 90% and
 		// 110% of wind times scale, e.g. wind.x 2 with scale 10 gives 18 to 22.
 		this.forceOverLifetime.x = new ParticleSystem.MinMaxCurve(wind.x * 0.9f * this.m_windScale, wind.x * 1.1f * this.m_windScale);
-		this.forceOverLifetime.z = new ParticleSystem.MinMaxCurve(wind.z * 0.9f * this.m_windScale, wind.z * 1.1f * this.m_windScale);
+		this.forceOverLifetime.z = new ParticleSystem.MinMaxCurve(wind.y * 0.9f * this.m_windScale, wind.y * 1.1f * this.m_windScale);
 	}
 
 	[SerializeField]

@@ -595,7 +595,7 @@ namespace Google2u
 			Rows.Add(new LocalizationTableRow("GENERIC_PLAYER", "0", "0", string.Empty, "Player", "Spieler"));
 			Rows.Add(new LocalizationTableRow("GENERIC_RANK", "0", "0", string.Empty, "Rank", "Rang"));
 			Rows.Add(new LocalizationTableRow("GENERIC_BESTTIME", "0", "0", string.Empty, "Best time", "Bestzeit"));
-			Rows.Add(new LocalizationTableRow("GENERIC_TIME", "0", "0", string.Empty, "Time", "Bestzeit"));
+			Rows.Add(new LocalizationTableRow("GENERIC_TIME", "0", "0", string.Empty, "Time", "Zeit"));
 			Rows.Add(new LocalizationTableRow("GENERIC_SCORE", "0", "0", string.Empty, "Score", "Punkte"));
 			Rows.Add(new LocalizationTableRow("GENERIC_LEADERBOARD", "0", "0", string.Empty, "Leaderboard", "Bestenliste"));
 			Rows.Add(new LocalizationTableRow("GENERIC_SECTION", "0", "0", string.Empty, "Section", "Abschnitt"));

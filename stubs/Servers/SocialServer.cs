@@ -235,11 +235,6 @@ namespace Servers
                     changed = true;
                     return Ok();
                 }
-                case "scores/best":
-                {
-                    List<Row> rows = Rank(game, board, Int(request, "filter"), user.Id);
-                    return Entries(rows.Where(r => r.Score.PlayerId == user.Id));
-                }
                 case "scores/rank":
                 {
                     Row own = Rank(game, board, Int(request, "filter"), user.Id).FirstOrDefault(r => r.Score.PlayerId == user.Id);
@@ -249,7 +244,7 @@ namespace Servers
                 {
                     long value = Long(request, "score");
                     List<Row> rows = Rank(game, board, Int(request, "filter"), user.Id);
-                    return Value(1 + rows.Count(r => r.Score.PlayerId != user.Id && r.Score.Value < value));
+                    return Value(1 + rows.Count(r => r.Score.Value < value));
                 }
             }
             code = 404;

@@ -66,7 +66,8 @@ namespace UnityEngine
                 Write(LogType.Exception, "NullReferenceException: exception is null", null);
                 return;
             }
-            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
+            // As in Unity, the trace shows the inner exception (e.g. one thrown inside a reflected call).
+            Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.InnerException != null ? exception.ToString() : exception.StackTrace);
         }
 
         public static void DrawLine(Vector3 start, Vector3 end) { }

@@ -30,6 +30,12 @@ namespace UnityEngine.EventSystems
             get { return m_CurrentSelected; }
         }
 
+        /// <summary>True while a selection change is being sent (Selectable.Select then does nothing).</summary>
+        public bool alreadySelecting
+        {
+            get { return m_SelectionGuard; }
+        }
+
         protected override void OnEnable()
         {
             base.OnEnable();

@@ -2,25 +2,32 @@ namespace Pelnevia.Framework.EventSystem
 {
     /// <summary>
     /// Screen states on the EventBus, values 5000.. (the bus keys all event enums on one integer
-    /// space). ScreenManager opens, for each value, the screen class named like the value, so every
-    /// member keeps its own value: an alias would give Enum.ToString one name for both.
+    /// space). ScreenManager opens, for each value, the screen class named like the value; the
+    /// other names that src fires are aliases of the screen they open, and the back names are
+    /// aliases of NoChange, which restores the previous screen.
     /// </summary>
     public enum EventType_ScreenState
     {
         EventType_ScreenState_NoChange = 5000,
-        MainMenu = 5001,
-        ShowMainMenu = 5002,
-        ShowPauseMenu = 5003,
-        GameScreen = 5004,
-        RetryScreen = 5005,
-        HighscoreScreen = 5006,
-        HighscoreShowcaseScreen = 5007,
-        ScreenState_MainMenu = 5008,
-        ScreenState_ModeSelection = 5009,
-        ScreenState_SettingsMenu = 5010,
-        SettingsClosed = 5011,
-        GotoHighscoreScreen = 5012,
-        SCREEN_GAMEMENU_HIGHSCORE = 5013,
-        MenuScreen_Back = 5014,
+        MainMenuScreen = 5001,
+        GameMenuScreen = 5002,
+        SettingsScreen = 5003,
+        PauseScreen = 5004,
+        PlayScreen = 5005,
+        ResultScreen = 5006,
+        HighscoreScreen = 5007,
+        MainMenu = MainMenuScreen,
+        ShowMainMenu = MainMenuScreen,
+        ScreenState_MainMenu = MainMenuScreen,
+        ShowPauseMenu = PauseScreen,
+        ScreenState_ModeSelection = GameMenuScreen,
+        ScreenState_SettingsMenu = SettingsScreen,
+        GameScreen = PlayScreen,
+        RetryScreen = ResultScreen,
+        HighscoreShowcaseScreen = HighscoreScreen,
+        GotoHighscoreScreen = HighscoreScreen,
+        SCREEN_GAMEMENU_HIGHSCORE = HighscoreScreen,
+        SettingsClosed = EventType_ScreenState_NoChange,
+        MenuScreen_Back = EventType_ScreenState_NoChange,
     }
 }

@@ -110,6 +110,11 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 				m_lookup.JIGMOELNDOA(center.x, center.z, record.Hit);
 			}
 			s_active = this;
+			// Set up again after an edit, the chunks of the area last shown are built again.
+			if (m_shownArea.HasValue)
+			{
+				HPFCKKIPLLI(m_shownArea.Value, m_draw);
+			}
 		}
 
 		/// <summary>
@@ -161,10 +166,6 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 		{
 			MGPIGJPOFAN();
 			ELOJLLBPDBG(m_data, m_root, m_material);
-			if (m_shownArea.HasValue)
-			{
-				HPFCKKIPLLI(m_shownArea.Value, m_draw);
-			}
 		}
 
 		/// <summary>

@@ -166,11 +166,13 @@ namespace Pelnevia.Downhill.UI.Screens
         private void RegisterEvents()
         {
             EventBus.RegisterEventListener(InputAction2.DataCoreLoginState_LoggedInChanged, OnLoginChanged);
+            EventBus.RegisterEventListener(InputAction2.ScreenState_HighScorePopup, OnShowEnterNameField);
         }
 
         private void UnregisterEvents()
         {
             EventBus.UnregisterEventListener(InputAction2.DataCoreLoginState_LoggedInChanged, OnLoginChanged);
+            EventBus.UnregisterEventListener(InputAction2.ScreenState_HighScorePopup, OnShowEnterNameField);
         }
 
         private void RegisterUIEvents()
@@ -312,7 +314,7 @@ namespace Pelnevia.Downhill.UI.Screens
             {
                 return false;
             }
-            var regex = new System.Text.RegularExpressions.Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+            var regex = new System.Text.RegularExpressions.Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
             var match = regex.Match(email);
             return match.Success;
         }
@@ -503,11 +505,12 @@ namespace Pelnevia.Downhill.UI.Screens
                     m_highscoreRows[i].isVisible = false;
                 }
             }
+            int requestedPage = m_curPage;
             for (int i = 0; i < entries_.Count; ++i)
             {
                 // Profiles arrive asynchronously. UpdateRow drops any reply whose page no longer
                 // matches, and rows keep the "..." name placeholder until then.
-                SocialService.Instance2.RequestProfile(entries_[i].GetPlayerId(), (PlayerAccount account) => UpdateRow(m_curPage, account));
+                SocialService.Instance2.RequestProfile(entries_[i].GetPlayerId(), (PlayerAccount account) => UpdateRow(requestedPage, account));
             }
         }
 

@@ -1,0 +1,99 @@
+using Pelnevia.Downhill.UI.Screens;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// The game menu as the game opens it from the main menu's Start: mountain page, route list, bike
+/// page, and Start, which loads the chosen route's scene.
+/// </summary>
+public class GameMenuTests
+{
+	private static string Text(string name)
+	{
+		return GameHarness.FindActive(name).GetComponent<TextMeshProUGUI>().text;
+	}
+
+	private static GameHarness OpenGameMenu()
+	{
+		GameHarness game = new GameHarness().Boot();
+		// The menu scene's marker where the chosen bike is shown.
+		new GameObject("PlayerPosition");
+		game.Click("StartButton", 60);
+		System.IO.File.WriteAllText("/tmp/gm/log.txt", string.Join("\n", game.Log) + "\n----\n" + string.Join("\n", game.Errors));
+		Assert.NotNull(GameHarness.FindActive<GameMenuScreen>());
+		return game;
+	}
+
+	[Fact]
+	public void ChooseMountainRouteAndBike_StartLoadsTheRouteScene()
+	{
+		using GameHarness game = OpenGameMenu();
+		string loadedScene = null;
+		SceneManager.sceneLoaded += (scene, mode) => loadedScene ??= scene.name;
+
+		Assert.Equal("TEST_01", Text("MountainName"));
+		Assert.Equal("2450 Meters", Text("MountainHeight"));
+		game.Click("NextMountain");
+		Assert.Equal("TEST_02", Text("MountainName"));
+		Assert.Equal("Somewhere Else", Text("MountainLocation"));
+		game.Click("NextMountain");
+		Assert.Equal("TEST_01", Text("MountainName"));
+
+		game.Click("GameMenuNext");
+		Assert.Equal("T1_Route_01", Text("Route1"));
+		Assert.Equal("T1_Route_02", Text("Route2"));
+		Assert.Null(GameHarness.FindActive("Route3"));
+		game.Click("Route2");
+		game.Click("StartRoute");
+
+		Assert.NotNull(GameHarness.FindActive("VehicleSelect"));
+		Assert.Equal("TEST_01 - T1_Route_02", Text("Subheader"));
+		Assert.Equal("Test Bike 1", Text("BikeName"));
+		game.Click("NextBike");
+		Assert.Equal("Test Bike 2", Text("BikeName"));
+		Assert.Equal(1, SettingsManager.Controls.Profile.Customization.ActiveVehicle);
+		Assert.Equal(1, new PlayerProfileStore().Profile.Customization.ActiveVehicle);
+		game.AssertNoErrors();
+
+		game.Click("Play", 1);
+		Assert.True(game.RunUntil(() => loadedScene != null, 10));
+		Assert.Equal("Mountain_T1", loadedScene);
+		Assert.Equal("T1_02", MountainManager.GetSelectedTrackRoute().FullTrackRouteID);
+	}
+
+	[Fact]
+	public void Back_StepsToThePreviousPage_ThenToTheMainMenu()
+	{
+		using GameHarness game = OpenGameMenu();
+		game.Click("GameMenuNext");
+		Assert.NotNull(GameHarness.FindActive("Route1"));
+
+		game.Click("GameMenuBack");
+		Assert.Null(GameHarness.FindActive("Route1"));
+		Assert.NotNull(GameHarness.FindActive("NextMountain"));
+
+		game.Click("GameMenuBack", 90);
+		Assert.NotNull(GameHarness.FindActive<MainMenuScreen>());
+		Assert.Null(GameHarness.FindActive<GameMenuScreen>());
+		game.AssertNoErrors();
+	}
+
+	[Fact]
+	public void PreviousMountainAndBike_WrapFromTheFirstToTheLast()
+	{
+		using GameHarness game = OpenGameMenu();
+		game.Click("PreviousMountain");
+		Assert.Equal(1, MountainManager.SelectedIndex);
+		Assert.Equal("TEST_02", Text("MountainName"));
+
+		game.Click("GameMenuNext");
+		game.Click("StartRoute");
+		Assert.Equal("TEST_02 - T2_Route_01", Text("Subheader"));
+		game.Click("PreviousBike");
+		Assert.Equal("Test Bike 2", Text("BikeName"));
+		Assert.Equal(1, SettingsManager.Controls.Profile.Customization.ActiveVehicle);
+		game.AssertNoErrors();
+	}
+}

@@ -1,0 +1,238 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using Pelnevia.Downhill.Config;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Section times, best times and ranks through the social backend stand-in: SplitTimer driven as
+/// the route run drives it, the checkpoint labels, the result screen and the highscore screen.
+/// </summary>
+public class HighscoreTests
+{
+	private const string Route = "T1_01";
+
+	/// <summary>The credentials another rider's game keeps.</summary>
+	private sealed class OtherProfile : IPlayerProfileData
+	{
+		public string UserID2 { get; set; }
+		public string Password2 { get; set; }
+		public void ClearCredentials()
+		{
+			UserID2 = null;
+			Password2 = null;
+		}
+	}
+
+	/// <summary>Boots a fresh game (settings and profile forgotten) and waits for the sign-in.</summary>
+	private static GameHarness Start()
+	{
+		typeof(SettingsManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		var h = new GameHarness().Boot();
+		Assert.True(h.RunUntil(() => SocialService.Instance2.IsLoggedIn), "not signed in");
+		return h;
+	}
+
+	/// <summary>Another rider's game: its own client of the backend, signed in with a new account.</summary>
+	private static DefaultSocialService Rider(GameHarness h, string name)
+	{
+		var rider = new DefaultSocialService(GameConfig.ActiveConfig.socialGameID, new OtherProfile());
+		bool done = false;
+		rider.Authenticate(ok => done = ok);
+		Assert.True(h.RunUntil(() => done));
+		done = false;
+		rider.Upload(name, ok => done = ok);
+		Assert.True(h.RunUntil(() => done));
+		return rider;
+	}
+
+	private static void Post(GameHarness h, DefaultSocialService rider, int section, float seconds)
+	{
+		bool done = false;
+		rider.OpenSession(TrackRouteService.BuildRouteKey(Route, section), RequestMode.Default)
+			.IPNKHGNGINK(TimeConversion.ToMilliseconds(seconds), 0, false, ok => done = ok);
+		Assert.True(h.RunUntil(() => done));
+	}
+
+	/// <summary>Moves a rider's stored scores back by some days in the backend's data file.</summary>
+	private static void Age(GameHarness h, DefaultSocialService rider, int days)
+	{
+		string path = Path.Combine(h.DataPath, "social.json");
+		JsonNode store = JsonNode.Parse(File.ReadAllText(path));
+		string id = ((PlayerAccount)rider.CurrentUser).GetUserId();
+		foreach (var game in store["Games"].AsObject())
+		{
+			foreach (var board in game.Value["Boards"].AsObject())
+			{
+				foreach (JsonNode score in board.Value.AsArray().Where(s => (string)s["PlayerId"] == id))
+				{
+					score["Timestamp"] = (long)score["Timestamp"] - days * 86400000L;
+				}
+			}
+		}
+		File.WriteAllText(path, store.ToJsonString());
+	}
+
+	/// <summary>The scores the backend has stored on a board, in the order they came.</summary>
+	private static long[] Stored(GameHarness h, int section)
+	{
+		JsonNode store = JsonNode.Parse(File.ReadAllText(Path.Combine(h.DataPath, "social.json")));
+		JsonNode game = store["Games"].AsObject().Single().Value;
+		JsonNode board = game["Boards"][TrackRouteService.BuildRouteKey(Route, section)];
+		return board == null ? new long[0] : board.AsArray().Select(s => (long)s["Value"]).ToArray();
+	}
+
+	/// <summary>One run of the selected route as the run drives the timer: open, section ends, close.</summary>
+	private static SplitTimer Run(GameHarness h, params float[] sectionSeconds)
+	{
+		TrackRouteService.OpenCurrentRoute();
+		h.Frames(3);
+		SplitTimer timer = TrackRouteService.ActiveController;
+		for (int i = 0; i < sectionSeconds.Length; i++)
+		{
+			timer.SubmitSectionTime(i, sectionSeconds[i]);
+		}
+		TrackRouteService.CloseRoute();
+		h.Frames(3);
+		return timer;
+	}
+
+	/// <summary>The board's entries in order, as "name time" for each.</summary>
+	private static List<LeaderboardEntry> Board(GameHarness h, int section)
+	{
+		List<LeaderboardEntry> entries = null;
+		TrackRouteService.RequestSectionList(Route, section, 0, 50, list => entries = list);
+		Assert.True(h.RunUntil(() => entries != null));
+		return entries;
+	}
+
+	private static string OwnId => ((PlayerAccount)SocialService.Instance2.CurrentUser).GetUserId();
+
+	private static TMPro.TextMeshPro Label<T>() where T : MonoBehaviour
+	{
+		var go = new GameObject(typeof(T).Name);
+		go.AddComponent<TMPro.TextMeshPro>();
+		go.AddComponent<T>();
+		return go.GetComponent<TMPro.TextMeshPro>();
+	}
+
+	[Fact]
+	public void TwoRunsOfASectionGiveAPersonalBestOnTheSecondAndTheLabelSaysSo()
+	{
+		using (GameHarness h = Start())
+		{
+			Assert.Contains("User Rider 1 authenticated.", h.Log);
+			Post(h, Rider(h, "Fast"), 0, 20f);
+			TMPro.TextMeshPro text = Label<BestScoreLabel>();
+			var label = text.GetComponent<BestScoreLabel>();
+
+			Run(h, 30f, 40f);
+			TrackRouteService.OpenCurrentRoute();
+			h.Frames(3);
+			label.Show();
+			TrackRouteService.ActiveController.SubmitSectionTime(0, 25f);
+			label.Cancel();
+			h.Frames(2);
+			Assert.Equal("<#ECAF50FF>personal best</color>\n25.00", text.text);
+			TrackRouteService.ActiveController.SubmitSectionTime(1, 45f);
+			TrackRouteService.CloseRoute();
+			h.Frames(3);
+
+			Assert.Contains("New highscore time for section 0: 25", h.Log);
+			LeaderboardEntry own = Board(h, 0).Single(e => e.GetPlayerId() == OwnId);
+			Assert.Equal(25000, own.GetScore());
+			Assert.Equal(2, own.ALMNGCKGKLN());
+			Assert.Equal(70000, Board(h, -1).Single().GetScore());
+			Assert.Equal(new long[] { 70000 }, Stored(h, -1));
+			h.AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void SectionTimesAreGradedAgainstTheAllTimeTheDailyAndThePersonalBest()
+	{
+		using (GameHarness h = Start())
+		{
+			DefaultSocialService old = Rider(h, "Old");
+			Post(h, old, 0, 20f);
+			Age(h, old, 2);
+			Post(h, Rider(h, "Today"), 0, 26f);
+			Run(h, 30f, 40f);
+
+			TrackRouteService.OpenCurrentRoute();
+			h.Frames(3);
+			SplitTimer timer = TrackRouteService.ActiveController;
+			var grades = new List<GripLevel>();
+			foreach (float seconds in new[] { 31f, 28f, 22f, 19f })
+			{
+				timer.SubmitSectionTime(0, seconds);
+				grades.Add(timer.GetResult());
+			}
+
+			Assert.Equal(new[] { GripLevel.Off, GripLevel.Low, GripLevel.Medium, GripLevel.High }, grades);
+			Assert.Equal(19f, timer.GetLastSectionTime(), 3);
+			Assert.Equal(30f, timer.GetBestSectionTime(0), 3);
+		}
+	}
+
+	[Fact]
+	public void ASectionTimeIsSubmittedOnlyWhenItImprovesWithinTheRunAndTheTotalOnlyOnAPersonalBest()
+	{
+		using (GameHarness h = Start())
+		{
+			TrackRouteService.OpenCurrentRoute();
+			h.Frames(3);
+			SplitTimer timer = TrackRouteService.ActiveController;
+			timer.SubmitSectionTime(0, 30f);
+			timer.SubmitSectionTime(0, 32f);
+			timer.SubmitSectionTime(1, 12f);
+			TrackRouteService.CloseRoute();
+			h.Frames(3);
+			Assert.Equal(new long[] { 30000 }, Stored(h, 0));
+			Assert.Equal(new long[] { 42000 }, Stored(h, -1));
+
+			Run(h, 31f, 12f);
+			Assert.Equal(43f, timer.GetCurrentRunTime(), 3);
+			Assert.Equal(42f, timer.GetCurrentSectionBest(), 3);
+			Assert.Equal(new long[] { 42000 }, Stored(h, -1));
+			Run(h, 29f, 12f);
+			Assert.Equal(new long[] { 42000, 41000 }, Stored(h, -1));
+			Assert.Equal(new long[] { 30000, 31000, 29000 }, Stored(h, 0));
+		}
+	}
+
+	[Fact]
+	public void RanksAskedDuringTheRunAreAnsweredWhenTheRouteClosesWithOrWithoutANewBest()
+	{
+		using (GameHarness h = Start())
+		{
+			DefaultSocialService old = Rider(h, "Old");
+			bool posted = false;
+			old.OpenSession(TrackRouteService.BuildRouteKey(Route, -1), RequestMode.Default).IPNKHGNGINK(60000, 0, false, ok => posted = ok);
+			Assert.True(h.RunUntil(() => posted));
+			Age(h, old, 2);
+			TMPro.TextMeshPro text = Label<RankedTimeDisplay>();
+
+			foreach (float first in new[] { 30f, 35f })
+			{
+				TrackRouteService.OpenCurrentRoute();
+				h.Frames(3);
+				TrackRouteService.ActiveController.SubmitSectionTime(0, first);
+				TrackRouteService.ActiveController.SubmitSectionTime(1, 40f);
+				text.GetComponent<RankedTimeDisplay>().Cancel();
+				h.Frames(3);
+				TrackRouteService.CloseRoute();
+				h.Frames(5);
+				if (first == 30f)
+				{
+					Assert.Equal("<#ECAF50FF>new daily best</color>\n01:10.00\ndaily rank: 1\nalltime rank: 2", text.text);
+				}
+			}
+			Assert.Equal("01:15.00\ndaily rank: 2\nalltime rank: 3", text.text);
+		}
+	}
+}

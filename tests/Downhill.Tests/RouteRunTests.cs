@@ -1,0 +1,211 @@
+using System.Linq;
+using Pelnevia.Downhill;
+using Pelnevia.Downhill.Config;
+using Pelnevia.Downhill.TrackElements.SceneManagement;
+using Pelnevia.Downhill.UI.Screens;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// A route run from GameBootstrapper: the route scene's objects (a TrackRoute of three spawn
+/// checkpoints = two sections and the finish, a TerrainInstanceController, a PrefabPoolManager, the
+/// sun) are built when the game loads the scene, as the scene would hold them.
+/// </summary>
+public class RouteRunTests
+{
+	private const string SceneName = "TestMountainScene";
+
+	private sealed class Run : System.IDisposable
+	{
+		public readonly GameHarness Game = new GameHarness();
+		public TrackRoute Route;
+		public Checkpoint[] Checkpoints;
+
+		public Run()
+		{
+			SceneManager.sceneLoaded += OnSceneLoaded;
+		}
+
+		/// <summary>Boots, selects the mountain and route as the game menu does, fires its Start.</summary>
+		public Run Start()
+		{
+			Mountain mountain = ScriptableObject.CreateInstance<Mountain>();
+			JsonUtility.FromJsonOverwrite("{\"m_mountainID\":\"testmtn\",\"m_sceneName\":\"" + SceneName + "\"," +
+				"\"m_mountainInfo\":{\"m_mountainNameLocaKey\":\"MTN\"}," +
+				"\"m_trackRouteInfos\":[{\"m_sectionCountInclLast\":3,\"m_fullTrackRouteID\":\"testmtn_r1\",\"m_nameLocakey\":\"R1\"}]}", mountain);
+			GameConfig.ActiveConfig.includedMountains = new[] { mountain };
+			Game.Boot();
+			MountainManager.SelectMountain(MountainManager.GetMountainAt(0));
+			MountainManager.SelectTrackRoute(0);
+			GameFlowManager2.OpenOptions();
+			Assert.True(Game.RunUntil(() => GameFlowManager.IsReady, 300), "run did not start");
+			return this;
+		}
+
+		private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+		{
+			if (scene.name != SceneName)
+			{
+				return;
+			}
+			var terrain = new GameObject("TerrainInstance");
+			terrain.AddComponent<TerrainInstanceController>();
+			var pool = new GameObject("PrefabPool");
+			pool.SetActive(false);
+			var collection = ScriptableObject.CreateInstance<PrefabMetaDataCollection>();
+			collection.m_prefabMetaData = new System.Collections.Generic.List<PrefabMetaData>();
+			collection.m_prefabsID = new System.Collections.Generic.List<int>();
+			collection.m_prefabsGO = new System.Collections.Generic.List<GameObject>();
+			typeof(PrefabPoolManager).GetField("m_prefabMetaDataCollection", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.SetValue(pool.AddComponent<PrefabPoolManager>(), collection);
+			pool.SetActive(true);
+			var ground = new GameObject("Ground") { layer = 9 };
+			ground.transform.position = new Vector3(0f, -2f, 50f);
+			ground.AddComponent<BoxCollider>().size = new Vector3(400f, 2f, 400f);
+			var sun = new GameObject("Sun") { tag = "Sun" };
+			sun.AddComponent<Light>();
+			var routeGo = new GameObject("Route_r1");
+			Route = routeGo.AddComponent<TrackRoute>();
+			Checkpoints = new Checkpoint[3];
+			for (int i = 0; i < 3; i++)
+			{
+				var cp = new GameObject("Checkpoint" + i);
+				cp.SetActive(false);
+				cp.transform.SetParent(routeGo.transform);
+				cp.transform.position = new Vector3(0f, 0f, i * 50f);
+				cp.AddComponent<BoxCollider>().isTrigger = true;
+				new GameObject("Label").AddComponent<BestScoreLabel>().transform.SetParent(cp.transform);
+				Checkpoints[i] = cp.AddComponent<Checkpoint>();
+				JsonUtility.FromJsonOverwrite("{\"m_hasSpawnPoint\":true}", Checkpoints[i]);
+				Checkpoints[i].Route = Route;
+				cp.SetActive(true);
+			}
+			Route.Sections = Checkpoints;
+			JsonUtility.FromJsonOverwrite("{\"m_trackRouteID\":\"r1\"}", Route);
+			Route.UpdateRouteInfo("testmtn");
+			foreach (GameObject go in new[] { terrain, pool, ground, sun, routeGo })
+			{
+				SceneManager.MoveGameObjectToScene(go, scene);
+			}
+		}
+
+		/// <summary>The rider's collision body enters the checkpoint, as the physics would report.</summary>
+		public void Enter(int checkpoint)
+		{
+			Collider rider = Object.FindObjectsOfType<PlayerController>().Select(p => p.GetComponent<Collider>()).First(c => c != null);
+			Checkpoints[checkpoint].OnTriggerEnter(rider);
+			Game.Frames(30);
+		}
+
+		public bool SceneLoaded => SceneManager.GetSceneByName(SceneName).isLoaded;
+
+		public void Dispose()
+		{
+			SceneManager.sceneLoaded -= OnSceneLoaded;
+			Game.Dispose();
+		}
+	}
+
+	private static Vector3 RiderPosition()
+	{
+		return PlayerManager.FirstPlayer.Controller.ActiveRoot.position;
+	}
+
+	private static string HudTime()
+	{
+		return GameHarness.FindActive("TimeText").GetComponent<TMPro.TextMeshProUGUI>().text;
+	}
+
+	[Fact]
+	public void ARouteRunsSectionBySectionToTheFinishAndBackToTheMenu()
+	{
+		using (var run = new Run().Start())
+		{
+			GameHarness game = run.Game;
+			Assert.True(run.SceneLoaded);
+			Assert.Equal(run.Checkpoints[0].SpawnPoint.position, RiderPosition());
+			Assert.NotNull(GameHarness.FindActive<PlayScreen>());
+			game.Frames(60);
+			Assert.NotEqual("0.0", HudTime());
+
+			// The first section ends at checkpoint 1: its result is shown and time stands still.
+			run.Enter(1);
+			Assert.Equal(1, run.Route.CurrentSection);
+			Assert.NotNull(GameHarness.FindActive<ResultScreen>());
+			Assert.False(GameTime.IsRunning());
+
+			// Continue: the second section starts at checkpoint 1's spawn.
+			game.Click("ContinueButton");
+			Assert.NotNull(GameHarness.FindActive<PlayScreen>());
+			Assert.True(GameTime.IsRunning());
+			Assert.Equal(run.Checkpoints[1].SpawnPoint.position, RiderPosition());
+
+			run.Enter(2);
+			Assert.True(run.Route.IsFinished);
+			Assert.NotNull(GameHarness.FindActive<ResultScreen>());
+
+			// The end of the route: back to the menu, the route scene unloaded.
+			game.Click("MenuButton");
+			Assert.True(game.RunUntil(() => !run.SceneLoaded, 120), "route scene still loaded");
+			Assert.NotNull(GameHarness.FindActive<MainMenuScreen>());
+			Assert.False(GameFlowManager.IsReady);
+			game.AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void RetryRidesTheEndedSectionAgainFromItsSpawn()
+	{
+		using (var run = new Run().Start())
+		{
+			run.Game.Frames(60);
+			run.Enter(1);
+			run.Game.Click("RetryButton");
+
+			Assert.Equal(0, run.Route.CurrentSection);
+			Assert.Equal(run.Checkpoints[0].SpawnPoint.position, RiderPosition());
+			Assert.NotNull(GameHarness.FindActive<PlayScreen>());
+			Assert.True(GameTime.IsRunning());
+			Assert.True(GameTime.GetPlayTime() < 1f);
+
+			// Checkpoint 1 counts again, and its section ends once more.
+			run.Enter(1);
+			Assert.Equal(1, run.Route.CurrentSection);
+			Assert.NotNull(GameHarness.FindActive<ResultScreen>());
+			run.Game.AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void AbortLeavesTheRouteForTheMenuAndAStartLoadsItAgain()
+	{
+		using (var run = new Run().Start())
+		{
+			run.Enter(1);
+			run.Game.Click("AbortButton");
+			Assert.True(run.Game.RunUntil(() => !run.SceneLoaded, 120), "route scene still loaded");
+			Assert.NotNull(GameHarness.FindActive<MainMenuScreen>());
+			Assert.False(GameTime.IsRunning());
+
+			// The unload hands the start back: the next Start loads the route afresh at section 0.
+			GameFlowManager2.OpenOptions();
+			Assert.True(run.Game.RunUntil(() => GameFlowManager.IsReady && run.SceneLoaded, 300));
+			Assert.Equal(0, GameFlowManager.CurrentRun.CurrentSection);
+			run.Game.AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void ACheckpointBeyondTheNextOneDoesNotAdvanceTheRoute()
+	{
+		using (var run = new Run().Start())
+		{
+			// Checkpoint 2 lies beyond the next one: entering it first does not advance the route.
+			run.Enter(2);
+			Assert.Equal(0, run.Route.CurrentSection);
+			Assert.Null(GameHarness.FindActive<ResultScreen>());
+			run.Game.AssertNoErrors();
+		}
+	}
+}

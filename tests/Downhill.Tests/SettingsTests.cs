@@ -1,0 +1,233 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Pelnevia.Downhill.Config;
+using Pelnevia.Framework.Audio;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.Rendering.PostProcessing;
+using Xunit;
+
+/// <summary>
+/// Settings and the player profile: stored encrypted in PlayerPrefs, edited through the settings
+/// bindings, saved on Apply, dropped on Back, applied to the engine, upgraded from older versions.
+/// </summary>
+public class SettingsTests
+{
+	private const string SettingsKey = "usr_settings";
+
+	/// <summary>
+	/// A new start of the game: the engine and PlayerPrefs cache are reset and the settings
+	/// singleton (a plain static, which a new process would not have) is forgotten.
+	/// </summary>
+	internal static void NewStart()
+	{
+		EngineLoop.Reset();
+		typeof(SettingsManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+	}
+
+	private static string ProfileKey => "usr_playerProfile_" + GameConfig.ActiveConfig.socialGameID;
+
+	private static GameOptions Options => SettingsManager.Settings.Data;
+
+	/// <summary>The binding of one option, as the settings screen builds it.</summary>
+	internal static SettingsBinder.AttributeBinding Entry(string label)
+	{
+		return new SettingsBinder(Options).Bindings.SelectMany(b => b.Entries).First(e => e.SaveKey == label);
+	}
+
+	private static string StoredSettings()
+	{
+		return EncryptedPlayerPrefs.GetString(SettingsKey, null);
+	}
+
+	[Fact]
+	public void FirstStartStoresEncryptedDefaultsAndTheNextStartReadsThemBack()
+	{
+		using (var h = new GameHarness())
+		{
+			NewStart();
+			h.Boot();
+
+			string file = File.ReadAllText(Path.Combine(h.DataPath, "playerprefs.json"));
+			Assert.Contains(SettingsKey, file);
+			Assert.Contains(ProfileKey, file);
+			Assert.DoesNotContain("vMst", PlayerPrefs.GetString(SettingsKey, ""));
+			Assert.Contains("\"vMst\":100", StoredSettings());
+			Assert.Contains("\"vhl\":0", EncryptedPlayerPrefs.GetString(ProfileKey, null));
+
+			Options.Audio.MusicVolume = 40;
+			NewStart();
+			h.Boot();
+
+			Assert.Equal(40, Options.Audio.MusicVolume);
+			Assert.Equal(75, Options.Audio.FXVolume);
+		}
+	}
+
+	[Fact]
+	public void UnreadableStoredSettingsGiveDefaultsThatAreStoredAgain()
+	{
+		using (var h = new GameHarness())
+		{
+			NewStart();
+			PlayerPrefs.SetString(SettingsKey, "not encrypted");
+
+			Assert.Equal(100, Options.Audio.MasterVolume);
+			Assert.Contains(h.Log, l => l.Contains("'usr_settings' cannot be read"));
+			Assert.Contains("\"vMst\":100", StoredSettings());
+		}
+	}
+
+	[Fact]
+	public void ApplySavesEditsAndBackRestoresTheSavedValuesInTheEngine()
+	{
+		using (var h = new GameHarness())
+		{
+			NewStart();
+			var managers = new GameObject("Managers");
+			ManagedBehaviour.AddSingleton<AudioManager>(managers);
+			AudioMixer master = Resources.Load<MixerGroups>(ConfigPaths.AudioMixerGroupsPath).Master;
+
+			// The settings screen holds the store open: edits are not written until Apply.
+			SettingsManager.Settings.LoadState = InitState2.Open;
+			Entry("OPTIONS_DISPLAY_FULLSCREEN").SetValue(false);
+			Entry("OPTIONS_AUDIO_MASTER").SetValue(50);
+			Assert.Contains("\"dFS\":true", StoredSettings());
+			// Audio options show at once (the mixer follows the slider) before they are saved.
+			master.GetFloat("VolMaster", out float live);
+			Assert.Equal(-6.02f, live, 2);
+
+			Options.SaveChanges();
+			Assert.Contains("\"dFS\":false", StoredSettings());
+			Assert.Contains("\"vMst\":50", StoredSettings());
+
+			Entry("OPTIONS_DISPLAY_FULLSCREEN").SetValue(true);
+			Entry("OPTIONS_AUDIO_MASTER").SetValue(20);
+			Options.ResetPlayerProfile();
+
+			Assert.False(Options.Display.FullScreen);
+			Assert.Equal(50, Options.Audio.MasterVolume);
+			master.GetFloat("VolMaster", out float restored);
+			Assert.Equal(-6.02f, restored, 2);
+			Assert.Contains("\"vMst\":50", StoredSettings());
+		}
+	}
+
+	[Fact]
+	public void AppliedGraphicsDisplayAndAudioChangesReachTheEngine()
+	{
+		using (var h = new GameHarness())
+		{
+			NewStart();
+			var managers = new GameObject("Managers");
+			ManagedBehaviour.AddSingleton<GraphicsManager>(managers);
+			ManagedBehaviour.AddSingleton<AudioManager>(managers);
+			// The camera with the post-processing layer and volume, as a scene holds it.
+			var camera = new GameObject("Camera");
+			camera.SetActive(false);
+			PostProcessLayer layer = camera.AddComponent<PostProcessLayer>();
+			var volumeObject = new GameObject("Volume");
+			volumeObject.transform.SetParent(camera.transform);
+			PostProcessVolume volume = volumeObject.AddComponent<PostProcessVolume>();
+			volume.sharedProfile = ScriptableObject.CreateInstance<PostProcessProfile>();
+			DepthOfField dof = volume.sharedProfile.AddSettings<DepthOfField>();
+			AmbientOcclusion ao = volume.sharedProfile.AddSettings<AmbientOcclusion>();
+			camera.AddComponent<GraphicsSettingsApplier>();
+			camera.SetActive(true);
+			Assert.True(dof.enabled.value);
+			Assert.Equal(PostProcessLayer.Antialiasing.SubpixelMorphologicalAntialiasing, layer.antialiasingMode);
+			Assert.Equal(ShadowQuality.All, QualitySettings.shadows);
+
+			Options.Display.ResolutionIndex = 0;
+			Options.Display.FullScreen = false;
+			Options.Display.VSync = false;
+			Options.Graphics.ShadowQuality = BoostLevel.None;
+			Options.Graphics.AntiAliasing = BoostLevel.Light;
+			Options.Graphics.DepthOfField = BoostLevel.None;
+			Options.Audio.MusicVolume = 100;
+			Options.SaveChanges();
+
+			Assert.Equal(1280, Screen.width);
+			Assert.False(Screen.fullScreen);
+			Assert.Equal(0, QualitySettings.vSyncCount);
+			Assert.Equal(ShadowQuality.Disable, QualitySettings.shadows);
+			Assert.Equal(PostProcessLayer.Antialiasing.FastApproximateAntialiasing, layer.antialiasingMode);
+			Assert.False(dof.enabled.value);
+			Assert.True(ao.enabled.value);
+			Resources.Load<MixerGroups>(ConfigPaths.AudioMixerGroupsPath).Master.GetFloat("VolMusic", out float music);
+			Assert.Equal(0f, music, 3);
+		}
+	}
+
+	[Fact]
+	public void QualityPresetSetsItsTiersAndAManualTierMakesItCustom()
+	{
+		using (var h = new GameHarness())
+		{
+			NewStart();
+			GameOptions.GraphicSettings g = Options.Graphics;
+			int presetEvents = 0;
+			EventBus.AddListener(GameEvent.SETTINGS_QUALITY_PRESET_CHANGED, () => presetEvents++);
+
+			g.QualityLevel = RenderQuality.Lowest;
+			Assert.Equal(new[] { BoostLevel.None, BoostLevel.None, BoostLevel.None, BoostLevel.None, BoostLevel.None },
+				new[] { g.ShadowQuality, g.AntiAliasing, g.Particles, g.DepthOfField, g.AmbientOcclusion });
+			Assert.True(g.AnisotropicFiltering);
+			Assert.Equal(1, presetEvents);
+
+			g.QualityLevel = RenderQuality.Extreme;
+			Assert.Equal(new[] { BoostLevel.Extreme, BoostLevel.Extreme, BoostLevel.Strong, BoostLevel.Extreme, BoostLevel.Extreme },
+				new[] { g.ShadowQuality, g.AntiAliasing, g.Particles, g.DepthOfField, g.AmbientOcclusion });
+
+			g.ShadowQuality = BoostLevel.Light;
+			Assert.Equal(RenderQuality.Disabled, g.QualityLevel);
+			Assert.Equal(BoostLevel.Extreme, g.AntiAliasing);
+			Assert.Equal(3, presetEvents);
+
+			// Every value a preset stores has a choice in its dropdown.
+			foreach (RenderQuality preset in new[] { RenderQuality.Lowest, RenderQuality.Light, RenderQuality.Strong, RenderQuality.Extreme })
+			{
+				g.QualityLevel = preset;
+				foreach (SettingsBinder.AttributeBinding entry in new SettingsBinder(Options).Bindings.SelectMany(b => b.Entries).Where(e => e.Scope == ControlKind.Choice))
+				{
+					Assert.True(entry.ReferenceBinding.Choices.Choices.ContainsValue(entry.GetValue<int>()), entry + " at " + preset);
+				}
+			}
+		}
+	}
+
+	[Fact]
+	public void AnOlderSavedVersionIsUpgradedOnce()
+	{
+		using (var h = new GameHarness())
+		{
+			NewStart();
+			Assert.Equal(1, Options.Game.SubVersion);
+			NewStart();
+			Assert.NotNull(Options);
+			Assert.DoesNotContain(h.Log, l => l.StartsWith("Version upgrade"));
+
+			EncryptedPlayerPrefs.SetString(SettingsKey, StoredSettings().Replace("\"sbV\":1", "\"sbV\":0"));
+			NewStart();
+			Assert.Equal(1, Options.Game.SubVersion);
+
+			Assert.Contains("Version upgrade 0.0 -> 0.1 - Checking for compatibility...", h.Log);
+			Assert.Contains("Upgrading user settings:\n-- Upgrade from demo/pre alpha to alpha --", h.Log);
+			Assert.Contains("\"sbV\":1", StoredSettings());
+		}
+	}
+
+	[Fact]
+	public void AChangedActiveBikeSurvivesARestart()
+	{
+		using (var h = new GameHarness())
+		{
+			NewStart();
+			SettingsManager.Controls.Profile.Customization.ActiveVehicle = 2;
+			NewStart();
+
+			Assert.Equal(2, SettingsManager.Controls.Profile.Customization.ActiveVehicle);
+		}
+	}
+}
