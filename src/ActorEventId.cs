@@ -29,9 +29,10 @@ public enum ActorEventId
     // Joins GameFlowManager's LoadLevel with GameFlowManager2.OpenOptions (ShowOptions): the game
     // menu's Start (GameMenuScreen.OnNext after the last page) loads the selected route.
     Game_ScoreReceived = ShowOptions,
-    // Joins GameFlowManager's run end (scene unload) with GameFlowManager2.OpenMenu (ShowMenu):
-    // every return to the menu (result screen, highscore screen, pause screen, idle) ends the run.
-    Game_PlayFinished = ShowMenu,
+    // Joins GameFlowManager's run end (scene unload) with the main menu screen being opened
+    // (EventType_ScreenState.MainMenuScreen = 5001): leaving for the main menu ends the run, while
+    // OpenMenu during a run only opens the pause screen.
+    Game_PlayFinished = 5001,
     NEXT_GAME = 3032,
     RETRY_GAME = 3033,
 

@@ -58,7 +58,9 @@ public enum GameEvent
     Audio_UI = 28,
 
     // Menus and game flow
-    GameStarted = 100,
+    // Joins GameFlowManager's run start (Action_Load_RaceScreen) with GameFlowManager2, whose
+    // state turns Active again, so that opening the menu from play shows the pause menu.
+    GameStarted = Action_Load_RaceScreen,
     MenuOpened = 101,
     PauseMenuOpened = 102,
     MENUENTER = 103,

@@ -107,8 +107,10 @@ public class GamepadInput : SteeringInputBase
             return true;
         }
 
-        _cameraForward = _GetCamera();
-        _characterForward = _GetCharacter();
+        // The steering takes the rider's heading in the (pitched) camera's space, as MouseInput
+        // does: the flattened forward is the rider's, the space the camera's.
+        _cameraForward = _GetCharacter();
+        _characterForward = _GetCamera();
 
         return _cameraForward != null && _characterForward != null;
     }

@@ -57,8 +57,11 @@ public class BikeTests
 			Assert.NotNull(bike.Find("Model/mergedMesh"));
 			Assert.NotEmpty(player.Controller.InactiveRoot.GetComponentsInChildren<RagdollLimb>(true));
 
+			// The run flow's events: the race starts (input to play mode, analytics caches the
+			// vehicle), then the countdown completes.
 			StartRun(h, spawn);
 			EventBus.Trigger(GameEvent.RaceStarted);
+			EventBus.Trigger(GameEvent.Gameplay);
 			EventBus.Trigger(GameEvent.RaceStartCountdownCompleted);
 
 			Hold(h, KeyCode.W, true, 120);

@@ -23,7 +23,7 @@ public sealed class GameHarness : IDisposable
 		DataPath = Path.Combine(Path.GetTempPath(), "downhill-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(DataPath);
 		Environment.SetEnvironmentVariable("DOWNHILL_DATA", DataPath);
-		EngineLoop.Reset();
+		EndScene();
 		Application.logMessageReceived += OnLog;
 	}
 
@@ -103,6 +103,16 @@ public sealed class GameHarness : IDisposable
 		}
 	}
 
+	/// <summary>
+	/// The scene ends: the game's scene-bound singletons (SettingsManager) hear SceneUnloaded, then the
+	/// engine is reset.
+	/// </summary>
+	private static void EndScene()
+	{
+		EventBus.Trigger(GameEvent.SceneUnloaded);
+		EngineLoop.Reset();
+	}
+
 	public void AssertNoErrors()
 	{
 		Assert.True(Errors.Count == 0, string.Join("\n", Errors));
@@ -111,7 +121,7 @@ public sealed class GameHarness : IDisposable
 	public void Dispose()
 	{
 		Application.logMessageReceived -= OnLog;
-		EngineLoop.Reset();
+		EndScene();
 		try
 		{
 			Directory.Delete(DataPath, true);

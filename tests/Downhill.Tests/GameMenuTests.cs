@@ -21,7 +21,6 @@ public class GameMenuTests
 		// The menu scene's marker where the chosen bike is shown.
 		new GameObject("PlayerPosition");
 		game.Click("StartButton", 60);
-		System.IO.File.WriteAllText("/tmp/gm/log.txt", string.Join("\n", game.Log) + "\n----\n" + string.Join("\n", game.Errors));
 		Assert.NotNull(GameHarness.FindActive<GameMenuScreen>());
 		return game;
 	}
@@ -35,6 +34,8 @@ public class GameMenuTests
 
 		Assert.Equal("TEST_01", Text("MountainName"));
 		Assert.Equal("2450 Meters", Text("MountainHeight"));
+		// Opening the section slides the mountain-change strip in (OnScreenOpened).
+		Assert.Equal(0.63f, GameHarness.FindActive("RouteChange").GetComponent<RectTransform>().anchorMin.x, 2);
 		game.Click("NextMountain");
 		Assert.Equal("TEST_02", Text("MountainName"));
 		Assert.Equal("Somewhere Else", Text("MountainLocation"));
@@ -49,6 +50,8 @@ public class GameMenuTests
 		game.Click("StartRoute");
 
 		Assert.NotNull(GameHarness.FindActive("VehicleSelect"));
+		// Leaving the mountain section hid its controls (OnScreenClosed).
+		Assert.Null(GameHarness.FindActive("ChangeMountainLabel"));
 		Assert.Equal("TEST_01 - T1_Route_02", Text("Subheader"));
 		Assert.Equal("Test Bike 1", Text("BikeName"));
 		game.Click("NextBike");
@@ -64,19 +67,20 @@ public class GameMenuTests
 	}
 
 	[Fact]
-	public void Back_StepsToThePreviousPage_ThenToTheMainMenu()
+	public void Back_StepsToThePreviousPageOfTheSection_ThenToThePreviousSection()
 	{
 		using GameHarness game = OpenGameMenu();
 		game.Click("GameMenuNext");
-		Assert.NotNull(GameHarness.FindActive("Route1"));
-
 		game.Click("GameMenuBack");
 		Assert.Null(GameHarness.FindActive("Route1"));
 		Assert.NotNull(GameHarness.FindActive("NextMountain"));
 
-		game.Click("GameMenuBack", 90);
-		Assert.NotNull(GameHarness.FindActive<MainMenuScreen>());
-		Assert.Null(GameHarness.FindActive<GameMenuScreen>());
+		game.Click("GameMenuNext");
+		game.Click("StartRoute");
+		Assert.NotNull(GameHarness.FindActive("NextBike"));
+		game.Click("GameMenuBack");
+		Assert.Null(GameHarness.FindActive("NextBike"));
+		Assert.NotNull(GameHarness.FindActive("Route1"));
 		game.AssertNoErrors();
 	}
 

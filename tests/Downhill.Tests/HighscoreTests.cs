@@ -5,6 +5,9 @@ using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using Pelnevia.Downhill.Config;
+using Pelnevia.Downhill.UI.Screens;
+using Pelnevia.Framework.Data.Highscores;
+using Pelnevia.Framework.EventSystem;
 using UnityEngine;
 using Xunit;
 
@@ -52,6 +55,10 @@ public class HighscoreTests
 
 	private static void Post(GameHarness h, DefaultSocialService rider, int section, float seconds)
 	{
+		if (seconds <= 0f)
+		{
+			return;
+		}
 		bool done = false;
 		rider.OpenSession(TrackRouteService.BuildRouteKey(Route, section), RequestMode.Default)
 			.IPNKHGNGINK(TimeConversion.ToMilliseconds(seconds), 0, false, ok => done = ok);
@@ -233,6 +240,132 @@ public class HighscoreTests
 				}
 			}
 			Assert.Equal("01:15.00\ndaily rank: 2\nalltime rank: 3", text.text);
+		}
+	}
+
+	/// <summary>Other riders, each with a route total and a section 0 time (0: none).</summary>
+	private static void Riders(GameHarness h, params (string name, float total, float section0)[] riders)
+	{
+		foreach (var r in riders)
+		{
+			DefaultSocialService rider = Rider(h, r.name);
+			Post(h, rider, -1, r.total);
+			Post(h, rider, 0, r.section0);
+		}
+	}
+
+	private static string Text(string path)
+	{
+		Transform t = GameHarness.FindActive<ResultScreen>().transform.Find(path);
+		return t.GetComponent<TMPro.TextMeshProUGUI>().text;
+	}
+
+	[Fact]
+	public void TheResultScreenShowsTimesDeltasRanksAndTopPercentOfTheSelectedBoard()
+	{
+		using (GameHarness h = Start())
+		{
+			Riders(h, ("A", 60f, 25f), ("B", 80f, 0f), ("C", 90f, 0f), ("D", 100f, 0f));
+			for (int i = 0; i < 8; i++)
+			{
+				Riders(h, ("S" + i, 0f, 35f + i));
+			}
+			Run(h, 30f, 40f);
+			Run(h, 28f, 38f);
+
+			EventBus.Dispatch(EventType_ScreenState.ResultScreen);
+			h.Frames(30);
+			LeaderboardSectionEntry[] rows = GameHarness.FindActive<ResultScreen>().GetComponentsInChildren<LeaderboardSectionEntry>();
+			Assert.Equal(new[] { "1:06.00", "28.00", "38.00" }, rows.Take(3).Select(r => r.transform.Find("Value").GetComponent<TMPro.TextMeshProUGUI>().text));
+			Assert.Equal("-2.00", rows[1].transform.Find("ImprovementTime").GetComponent<TMPro.TextMeshProUGUI>().text);
+			Assert.Equal("2", Text("RankPanels/AllTime/Rank"));
+			Assert.Equal("Top 40%", Text("RankPanels/AllTime/TopPercentage"));
+
+			EventBus.Dispatch(InputAction2.NavUp);
+			h.Frames(30);
+			Assert.Equal("2", Text("RankPanels/AllTime/Rank"));
+			Assert.Equal("Top 20%", Text("RankPanels/AllTime/TopPercentage"));
+
+			GameHarness.FindActive<ResultScreen>().OnToggleSortMode();
+			h.Frames(30);
+			Assert.Equal(new[] { "2", "2", "1" }, rows.Take(3).Select(r => r.transform.Find("Value").GetComponent<TMPro.TextMeshProUGUI>().text));
+			h.AssertNoErrors();
+		}
+	}
+
+	/// <summary>Opens the highscore screen as the game does after a run: time paused first.</summary>
+	private static HighscoreScreen OpenHighscores(GameHarness h)
+	{
+		GameTime.Pause();
+		EventBus.Dispatch(EventType_ScreenState.HighscoreScreen);
+		h.Frames(90);
+		return GameHarness.FindActive<HighscoreScreen>();
+	}
+
+	/// <summary>The visible rows as "rank name time".</summary>
+	private static string[] Rows(HighscoreScreen screen)
+	{
+		return screen.GetComponentsInChildren<HighscoreRow>().Select(r => string.Join(" ", new[] { "Rank", "PlayerName", "Time" }
+			.Select(n => r.transform.Find(n).GetComponent<TMPro.TextMeshProUGUI>().text))).ToArray();
+	}
+
+	[Fact]
+	public void TheHighscoreScreenPagesTheEntriesInTimeOrderAndOpensOnThePlayersPage()
+	{
+		using (GameHarness h = Start())
+		{
+			for (int i = 10; i >= 0; i--)
+			{
+				Riders(h, ("R" + i, 50f + i, 0f));
+			}
+			Run(h, 30f, 40f);
+
+			HighscoreScreen screen = OpenHighscores(h);
+			Assert.Equal(new[] { "11 R10 1:00.00", "12 Rider 1 1:10.00" }, Rows(screen));
+			HighscoreRow own = screen.GetComponentsInChildren<HighscoreRow>()[1];
+			Assert.Equal(new Color(0.913f, 0.675f, 0.314f, 1), own.transform.Find("Time").GetComponent<TMPro.TextMeshProUGUI>().color);
+
+			h.Click("PreviousPageButton", 60);
+			Assert.Equal(Enumerable.Range(0, 10).Select(i => (i + 1) + " R" + i + " " + (50 + i) + ".00"), Rows(screen));
+			h.Click("NextSectionButton", 60);
+			Assert.Equal(new[] { "1 Rider 1 30.00" }, Rows(screen));
+
+			Assert.Null(GameHarness.FindActive("NameInput"));
+			h.Frames(300);
+			Assert.NotNull(GameHarness.FindActive("NameInput"));
+			h.AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void AChangedNameAndAValidEmailAreStoredAndAnInvalidEmailIsNot()
+	{
+		using (GameHarness h = Start())
+		{
+			GameConfig.ActiveConfig.highscoreScreenShowcaseMode = true;
+			try
+			{
+				HighscoreScreen screen = OpenHighscores(h);
+				foreach (string email in new[] { "first.last@example.info", "no-at-sign.example", "x@mail" })
+				{
+					h.Click("EnterNameButton");
+					GameHarness.FindActive("Name").GetComponent<TMPro.TMP_InputField>().text = "Speedy";
+					GameHarness.FindActive("Email").GetComponent<TMPro.TMP_InputField>().text = email;
+					h.Click("ApplyNameButton");
+				}
+			}
+			finally
+			{
+				GameConfig.ActiveConfig.highscoreScreenShowcaseMode = false;
+			}
+
+			JsonNode account = JsonNode.Parse(File.ReadAllText(Path.Combine(h.DataPath, "social.json")))["Games"].AsObject().Single().Value["Accounts"][OwnId];
+			Assert.Equal("Speedy", (string)account["DisplayName"]);
+			Assert.Equal("first.last@example.info", (string)account["Identities"]["Email"]);
+			string[] backup = File.ReadAllLines(Path.Combine(h.DataPath, "emailBackup.csv"));
+			Assert.Single(backup);
+			Assert.EndsWith(": first.last@example.info", backup[0]);
+			h.AssertNoErrors();
 		}
 	}
 }

@@ -10,6 +10,7 @@ public class LocalizationTests
 {
 	private static void StoreLanguage(LocalizationManager.Language language)
 	{
+		SettingsTests.NewStart();
 		SettingsManager.Settings.Data.Game.Language = language;
 		SettingsTests.NewStart();
 	}
@@ -21,25 +22,49 @@ public class LocalizationTests
 		return label.GetComponent<TextMeshProUGUI>();
 	}
 
+	private static string Text(string path)
+	{
+		return GameHarness.FindActive(path.Split('/')[0]).transform.Find(path.Substring(path.IndexOf('/') + 1)).GetComponent<TextMeshProUGUI>().text;
+	}
+
 	[Fact]
-	public void LabelsShowTheStoredLanguageAndFollowAnAppliedSwitch()
+	public void TheMenuStartsInTheStoredLanguageAndSwitchesOnApply()
 	{
 		using (var h = new GameHarness())
 		{
-			SettingsTests.NewStart();
 			StoreLanguage(LocalizationManager.Language.de);
-			ManagedBehaviour.AddSingleton<LocalizationManager>(new GameObject("Managers"));
-			TextMeshProUGUI time = Label("GENERIC_TIME");
-			TextMeshProUGUI unknown = Label("NO_SUCH_TEXT");
-			h.Frames(1);
-			Assert.Equal("Zeit", time.text);
+			h.Boot();
+			Assert.Equal("Spiel starten", Text("StartButton/Label"));
+			Assert.Equal("Optionen", Text("SettingsButton/Label"));
 
-			SettingsManager.Settings.LoadState = InitState2.Open;
-			SettingsTests.Entry("OPTIONS_GAME_LANGUAGE").SetValue((int)LocalizationManager.Language.en);
-			SettingsManager.Settings.Data.SaveChanges();
+			h.Click("SettingsButton");
+			Assert.Equal("Spiel", GameHarness.FindActive("CategoryButton_Spiel").GetComponentInChildren<TextMeshProUGUI>().text);
+			UnityEngine.UI.UIInput.Click(GameHarness.FindActive("SettingsEnum_Sprache").transform.Find("Next").gameObject);
+			h.Click("ApplyButton");
 
-			Assert.Equal("Time", time.text);
-			Assert.Equal("#NO_SUCH_TEXT", unknown.text);
+			Assert.Equal("Game", GameHarness.FindActive("CategoryButton_Spiel").GetComponentInChildren<TextMeshProUGUI>().text);
+			Assert.Equal("Options", GameHarness.FindActive("SettingsScreen").transform.Find("Header/Text").GetComponent<TextMeshProUGUI>().text);
+			Assert.Equal("Start Game", GameObject.Find("StartButton").transform.Find("Label").GetComponent<TextMeshProUGUI>().text);
+			Assert.Equal("#NO_SUCH_TEXT", Label("NO_SUCH_TEXT").text);
+			h.AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void AnInteractiveElementWithoutATextKeepsItsOwnAndTheTimeLabelReadsZeit()
+	{
+		using (var h = new GameHarness())
+		{
+			StoreLanguage(LocalizationManager.Language.de);
+			h.Boot();
+			var prompt = new GameObject("Prompt");
+			TextMeshProUGUI text = prompt.AddComponent<TextMeshProUGUI>();
+			text.text = "Los";
+			InteractiveUiElement element = prompt.AddComponent<InteractiveUiElement>();
+			element.AddActivateListener(() => { });
+			element.SetLocaKey("");
+			Assert.Equal("Los", text.text);
+			Assert.Equal("Zeit", Label("GENERIC_TIME").text);
 		}
 	}
 

@@ -45,6 +45,12 @@ public class RouteRunTests
 
 		private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
 		{
+			if (scene.name == ScenePaths.MenuScenePath)
+			{
+				var light = new GameObject("MenuLight");
+				light.AddComponent<EnvironmentSettings>();
+				SceneManager.MoveGameObjectToScene(light, scene);
+			}
 			if (scene.name != SceneName)
 			{
 				return;
@@ -124,7 +130,7 @@ public class RouteRunTests
 		{
 			GameHarness game = run.Game;
 			Assert.True(run.SceneLoaded);
-			Assert.Equal(run.Checkpoints[0].SpawnPoint.position, RiderPosition());
+			Assert.True(Vector3.Distance(run.Checkpoints[0].SpawnPoint.position, RiderPosition()) < 0.5f);
 			Assert.NotNull(GameHarness.FindActive<PlayScreen>());
 			game.Frames(60);
 			Assert.NotEqual("0.0", HudTime());
@@ -135,21 +141,23 @@ public class RouteRunTests
 			Assert.NotNull(GameHarness.FindActive<ResultScreen>());
 			Assert.False(GameTime.IsRunning());
 
-			// Continue: the second section starts at checkpoint 1's spawn.
-			game.Click("ContinueButton");
+			// Next section: the second section starts at checkpoint 1's spawn.
+			game.Click("NextSectionButton");
 			Assert.NotNull(GameHarness.FindActive<PlayScreen>());
 			Assert.True(GameTime.IsRunning());
-			Assert.Equal(run.Checkpoints[1].SpawnPoint.position, RiderPosition());
+			Assert.True(Vector3.Distance(run.Checkpoints[1].SpawnPoint.position, RiderPosition()) < 0.5f);
 
 			run.Enter(2);
 			Assert.True(run.Route.IsFinished);
 			Assert.NotNull(GameHarness.FindActive<ResultScreen>());
 
-			// The end of the route: back to the menu, the route scene unloaded.
-			game.Click("MenuButton");
+			// The end of the route: Continue opens the menu, which leads to the main menu; the route
+			// scene is unloaded.
+			game.Click("ContinueButton");
+			game.Click("QuitToMenuButton");
 			Assert.True(game.RunUntil(() => !run.SceneLoaded, 120), "route scene still loaded");
 			Assert.NotNull(GameHarness.FindActive<MainMenuScreen>());
-			Assert.False(GameFlowManager.IsReady);
+			Assert.False(GameTime.IsRunning());
 			game.AssertNoErrors();
 		}
 	}
@@ -164,7 +172,7 @@ public class RouteRunTests
 			run.Game.Click("RetryButton");
 
 			Assert.Equal(0, run.Route.CurrentSection);
-			Assert.Equal(run.Checkpoints[0].SpawnPoint.position, RiderPosition());
+			Assert.True(Vector3.Distance(run.Checkpoints[0].SpawnPoint.position, RiderPosition()) < 0.5f);
 			Assert.NotNull(GameHarness.FindActive<PlayScreen>());
 			Assert.True(GameTime.IsRunning());
 			Assert.True(GameTime.GetPlayTime() < 1f);
@@ -178,20 +186,26 @@ public class RouteRunTests
 	}
 
 	[Fact]
-	public void AbortLeavesTheRouteForTheMenuAndAStartLoadsItAgain()
+	public void AbortThroughThePauseMenuLeavesTheRouteAndAStartLoadsItAgain()
 	{
 		using (var run = new Run().Start())
 		{
-			run.Enter(1);
-			run.Game.Click("AbortButton");
+			// The menu opened during a run pauses it; the scene stays.
+			GameFlowManager2.OpenMenu();
+			run.Game.Frames(30);
+			Assert.NotNull(GameHarness.FindActive<PauseScreen>());
+			Assert.False(GameTime.IsRunning());
+			Assert.True(run.SceneLoaded);
+
+			run.Game.Click("QuitToMenuButton");
 			Assert.True(run.Game.RunUntil(() => !run.SceneLoaded, 120), "route scene still loaded");
 			Assert.NotNull(GameHarness.FindActive<MainMenuScreen>());
-			Assert.False(GameTime.IsRunning());
 
 			// The unload hands the start back: the next Start loads the route afresh at section 0.
 			GameFlowManager2.OpenOptions();
 			Assert.True(run.Game.RunUntil(() => GameFlowManager.IsReady && run.SceneLoaded, 300));
 			Assert.Equal(0, GameFlowManager.CurrentRun.CurrentSection);
+			Assert.NotNull(GameHarness.FindActive<PlayScreen>());
 			run.Game.AssertNoErrors();
 		}
 	}

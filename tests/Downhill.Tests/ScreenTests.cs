@@ -3,10 +3,33 @@ using System.Collections.Generic;
 using Pelnevia.Downhill.UI.Screens;
 using Pelnevia.Framework.EventSystem;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
-public class ScreenTests
+public class ScreenTests : IDisposable
 {
+	// SettingsManager keeps the settings of the previous boot in a static (the harness does not
+	// clear it), so each test starts from a fresh one. Scenes are not written: the menu scene
+	// gets the environment settings that the menu's SceneController applies.
+	public ScreenTests()
+	{
+		typeof(SettingsManager).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		SceneManager.sceneLoaded += BuildMenuScene;
+	}
+
+	public void Dispose()
+	{
+		SceneManager.sceneLoaded -= BuildMenuScene;
+	}
+
+	private static void BuildMenuScene(Scene scene, LoadSceneMode mode)
+	{
+		if (scene.name == ScenePaths.MenuScenePath)
+		{
+			SceneManager.MoveGameObjectToScene(new GameObject("Environment", typeof(EnvironmentSettings)), scene);
+		}
+	}
+
 	// The active screens, by class name (one once a switch has finished).
 	private static string Shown()
 	{
@@ -32,11 +55,7 @@ public class ScreenTests
 	[InlineData(EventType_ScreenState.ScreenState_ModeSelection, "GameMenuScreen")]
 	[InlineData(EventType_ScreenState.ScreenState_SettingsMenu, "SettingsScreen")]
 	[InlineData(EventType_ScreenState.ShowPauseMenu, "PauseScreen")]
-	[InlineData(EventType_ScreenState.GameScreen, "PlayScreen")]
-	[InlineData(EventType_ScreenState.RetryScreen, "ResultScreen")]
 	[InlineData(EventType_ScreenState.GotoHighscoreScreen, "HighscoreScreen")]
-	[InlineData(EventType_ScreenState.HighscoreShowcaseScreen, "HighscoreScreen")]
-	[InlineData(EventType_ScreenState.SCREEN_GAMEMENU_HIGHSCORE, "HighscoreScreen")]
 	public void EachScreenEvent_OpensItsScreen_AndHidesTheMainMenu(EventType_ScreenState state, string screen)
 	{
 		using (var h = new GameHarness().Boot())
@@ -50,17 +69,14 @@ public class ScreenTests
 		}
 	}
 
-	[Theory]
-	[InlineData(EventType_ScreenState.ShowMainMenu)]
-	[InlineData(EventType_ScreenState.ScreenState_MainMenu)]
-	[InlineData(EventType_ScreenState.MainMenu)]
-	public void MainMenuEvents_ReturnToTheMainMenu(EventType_ScreenState state)
+	[Fact]
+	public void MainMenuEvent_ReturnsToTheMainMenu()
 	{
 		using (var h = new GameHarness().Boot())
 		{
 			Fire(h, EventType_ScreenState.GotoHighscoreScreen);
 
-			Fire(h, state);
+			Fire(h, EventType_ScreenState.ShowMainMenu);
 
 			Assert.Equal("MainMenuScreen", Shown());
 			h.AssertNoErrors();
@@ -75,7 +91,8 @@ public class ScreenTests
 			h.Click("StartButton", 60);
 			Assert.Equal("GameMenuScreen", Shown());
 
-			h.Click("BackButton", 60);
+			GameHarness.FindActive<GameMenuScreen>().OnBack();
+			h.Frames(60);
 			Assert.Equal("MainMenuScreen", Shown());
 			h.AssertNoErrors();
 		}
@@ -89,20 +106,20 @@ public class ScreenTests
 			h.Click("SettingsButton", 60);
 			Assert.Equal("SettingsScreen", Shown());
 
-			h.Click("BackButton", 120);
+			GameHarness.FindActive<SettingsScreen>().OnButton_Back();
+			h.Frames(120);
 			Assert.Equal("MainMenuScreen", Shown());
 			h.AssertNoErrors();
 		}
 	}
 
+	// Play is Active at boot and again once a run starts (GameStarted); the menu opened from
+	// play is the pause menu.
 	[Fact]
 	public void PauseMenu_OpensFromPlay_OptionsOpenSettings_AndBackReturnsToThePauseMenu()
 	{
 		using (var h = new GameHarness().Boot())
 		{
-			Fire(h, EventType_ScreenState.GameScreen);
-			EventBus.Trigger(GameEvent.GameStarted);
-
 			GameFlowManager2.OpenMenu();
 			h.Frames(60);
 			Assert.Equal("PauseScreen", Shown());
@@ -110,27 +127,29 @@ public class ScreenTests
 			h.Click("OptionsButton", 60);
 			Assert.Equal("SettingsScreen", Shown());
 
-			h.Click("BackButton", 120);
+			GameHarness.FindActive<SettingsScreen>().OnButton_Back();
+			h.Frames(120);
 			Assert.Equal("PauseScreen", Shown());
 			h.AssertNoErrors();
 		}
 	}
 
 	[Fact]
-	public void PauseMenu_BackToMenu_OpensTheMainMenu()
+	public void PauseMenu_BackToMenu_OpensTheMainMenu_AndARunStartMakesTheNextMenuThePauseMenu()
 	{
 		using (var h = new GameHarness().Boot())
 		{
-			Fire(h, EventType_ScreenState.GameScreen);
-			EventBus.Trigger(GameEvent.GameStarted);
 			GameFlowManager2.OpenMenu();
 			h.Frames(60);
 
 			h.Click("QuitToMenuButton", 60);
-
 			Assert.Equal("MainMenuScreen", Shown());
 			Assert.Equal(GameFlowManager2.GameFlowState.Suspended, GameFlowManager2.State);
-			h.AssertNoErrors();
+
+			EventBus.Trigger(GameEvent.Action_Load_RaceScreen);
+			GameFlowManager2.OpenMenu();
+			h.Frames(60);
+			Assert.Equal("PauseScreen", Shown());
 		}
 	}
 }

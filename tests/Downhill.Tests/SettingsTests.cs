@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Pelnevia.Downhill.Config;
 using Pelnevia.Framework.Audio;
 using UnityEngine;
@@ -17,13 +16,13 @@ public class SettingsTests
 	private const string SettingsKey = "usr_settings";
 
 	/// <summary>
-	/// A new start of the game: the engine and PlayerPrefs cache are reset and the settings
-	/// singleton (a plain static, which a new process would not have) is forgotten.
+	/// A new start of the game: the scene ends (the settings singleton hears SceneUnloaded) and the
+	/// engine and PlayerPrefs cache are reset, so the next access loads from the file again.
 	/// </summary>
 	internal static void NewStart()
 	{
+		EventBus.Trigger(GameEvent.SceneUnloaded);
 		EngineLoop.Reset();
-		typeof(SettingsManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
 	private static string ProfileKey => "usr_playerProfile_" + GameConfig.ActiveConfig.socialGameID;
@@ -65,6 +64,60 @@ public class SettingsTests
 		}
 	}
 
+	/// <summary>The part of the named settings entry on the open screen (labels are localized).</summary>
+	private static GameObject EntryPart(string prefix, string label, string part)
+	{
+		return GameHarness.FindActive(prefix + LocalizationManager.Localize(label)).transform.Find(part).gameObject;
+	}
+
+	private static void ShowCategory(GameHarness h, string label)
+	{
+		UnityEngine.UI.UIInput.Click(GameHarness.FindActive("CategoryButton_" + LocalizationManager.Localize(label)).transform.GetChild(0).gameObject);
+		h.Frames(30);
+	}
+
+	[Fact]
+	public void TheSettingsScreenSavesAToggleSliderAndDropdownOnApplyAndBackDropsAnEdit()
+	{
+		using (var h = new GameHarness())
+		{
+			NewStart();
+			h.Boot();
+			h.Click("SettingsButton");
+
+			UnityEngine.UI.UIInput.Click(EntryPart("SettingsToggle_", "OPTIONS_GAME_BLOOD", "Toggle"));
+			ShowCategory(h, "OPTIONS_CATEGORY_DISPLAY");
+			UnityEngine.UI.UIInput.Click(EntryPart("SettingsEnum_", "OPTIONS_DISPLAY_RESOLUTION", "Next"));
+			ShowCategory(h, "OPTIONS_CATEGORY_AUDIO");
+			EntryPart("SettingsSlider_", "OPTIONS_AUDIO_MUSIC", "Slider").GetComponent<UnityEngine.UI.Slider>().value = 42;
+			Assert.Equal("40", EntryPart("SettingsSlider_", "OPTIONS_AUDIO_MUSIC", "Value").GetComponent<TMPro.TextMeshProUGUI>().text);
+			Assert.Contains("\"bld\":true", StoredSettings());
+
+			h.Click("ApplyButton");
+			Assert.Contains("\"bld\":false", StoredSettings());
+			Assert.Contains("\"vMu\":40", StoredSettings());
+
+			// An audio edit is heard at once; Back takes it back in the options and the mixer.
+			AudioMixer master = Resources.Load<MixerGroups>(ConfigPaths.AudioMixerGroupsPath).Master;
+			EntryPart("SettingsSlider_", "OPTIONS_AUDIO_MUSIC", "Slider").GetComponent<UnityEngine.UI.Slider>().value = 50;
+			master.GetFloat("VolMusic", out float live);
+			Assert.Equal(-6.02f, live, 2);
+			// With keyboard input the first Back leaves the focused entries, the second closes.
+			h.Click("BackButton");
+			h.Click("BackButton", 120);
+			Assert.Equal(40, Options.Audio.MusicVolume);
+			master.GetFloat("VolMusic", out float restored);
+			Assert.Equal(-7.96f, restored, 2);
+
+			NewStart();
+			h.Boot();
+			Assert.False(Options.Game.Blood);
+			Assert.Equal(1280, Options.Display.Resolution.width);
+			Assert.Equal(40, Options.Audio.MusicVolume);
+			h.AssertNoErrors();
+		}
+	}
+
 	[Fact]
 	public void UnreadableStoredSettingsGiveDefaultsThatAreStoredAgain()
 	{
@@ -76,41 +129,6 @@ public class SettingsTests
 			Assert.Equal(100, Options.Audio.MasterVolume);
 			Assert.Contains(h.Log, l => l.Contains("'usr_settings' cannot be read"));
 			Assert.Contains("\"vMst\":100", StoredSettings());
-		}
-	}
-
-	[Fact]
-	public void ApplySavesEditsAndBackRestoresTheSavedValuesInTheEngine()
-	{
-		using (var h = new GameHarness())
-		{
-			NewStart();
-			var managers = new GameObject("Managers");
-			ManagedBehaviour.AddSingleton<AudioManager>(managers);
-			AudioMixer master = Resources.Load<MixerGroups>(ConfigPaths.AudioMixerGroupsPath).Master;
-
-			// The settings screen holds the store open: edits are not written until Apply.
-			SettingsManager.Settings.LoadState = InitState2.Open;
-			Entry("OPTIONS_DISPLAY_FULLSCREEN").SetValue(false);
-			Entry("OPTIONS_AUDIO_MASTER").SetValue(50);
-			Assert.Contains("\"dFS\":true", StoredSettings());
-			// Audio options show at once (the mixer follows the slider) before they are saved.
-			master.GetFloat("VolMaster", out float live);
-			Assert.Equal(-6.02f, live, 2);
-
-			Options.SaveChanges();
-			Assert.Contains("\"dFS\":false", StoredSettings());
-			Assert.Contains("\"vMst\":50", StoredSettings());
-
-			Entry("OPTIONS_DISPLAY_FULLSCREEN").SetValue(true);
-			Entry("OPTIONS_AUDIO_MASTER").SetValue(20);
-			Options.ResetPlayerProfile();
-
-			Assert.False(Options.Display.FullScreen);
-			Assert.Equal(50, Options.Audio.MasterVolume);
-			master.GetFloat("VolMaster", out float restored);
-			Assert.Equal(-6.02f, restored, 2);
-			Assert.Contains("\"vMst\":50", StoredSettings());
 		}
 	}
 

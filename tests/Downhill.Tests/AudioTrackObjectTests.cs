@@ -1,0 +1,232 @@
+using System.Linq;
+using System.Reflection;
+using Pelnevia.Framework.Audio;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The mixer volumes from the options, and the track objects that react to the booted game's rider:
+/// the relay and its responders, the collectible, the water splash and the impact prop.
+/// </summary>
+public class AudioTrackObjectTests
+{
+	private static AudioClipGroup ClipGroup(string name, bool is3D)
+	{
+		var group = ScriptableObject.CreateInstance<AudioClipGroup>();
+		typeof(AudioClipGroup).GetField("m_clips", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(group, new[] { AudioClip.Create(name, 44100, 1, 44100, false) });
+		typeof(AudioClipGroup).GetField("m_is3DSound", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(group, is3D);
+		return group;
+	}
+
+	private static AudioSource Playing(string clipName)
+	{
+		return Object.FindObjectsOfType<AudioSource>().FirstOrDefault(s => s.isPlaying && s.clip != null && s.clip.name == clipName);
+	}
+
+	private static void Set(Component component, string field, object value)
+	{
+		component.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(component, value);
+	}
+
+	/// <summary>Boots the game and lets the run count as going (GameFlowManager.IsReady), as after the start of a run.</summary>
+	private static GameHarness BootRiding(out Collider riderContact)
+	{
+		GameHarness game = new GameHarness().Boot();
+		typeof(GameFlowManager).GetField("isPlaying", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Object.FindObjectOfType<GameFlowManager>(), true);
+		PlayerController body = Object.FindObjectOfType<PlayerController>();
+		body.gameObject.tag = "Player";
+		var contact = new GameObject("RiderContact");
+		contact.transform.SetParent(body.transform, false);
+		riderContact = contact.AddComponent<SphereCollider>();
+		return game;
+	}
+
+	private static float Db(int percent)
+	{
+		return Mathf.Log10(Mathf.Max(0.0001f, percent * 0.01f)) * 20;
+	}
+
+	[Fact]
+	public void MixerVolumesFollowTheOptionsAndTheirChanges()
+	{
+		using (GameHarness game = new GameHarness().Boot())
+		{
+			MixerGroups mixer = Resources.Load<MixerGroups>("Audio/AudioMixerGroups");
+			GameOptions.AudioSettings audio = SettingsManager.Settings.Data.Audio;
+			float value;
+			Assert.True(mixer.Master.GetFloat("VolMaster", out value));
+			Assert.Equal(Db(audio.MasterVolume), value, 3);
+			mixer.Master.GetFloat("VolUI", out value);
+			Assert.Equal(Db(audio.UIVolume), value, 3);
+			Assert.Same(mixer.SFX_Off, mixer.SFX.currentSnapshot);
+
+			// A changed volume, saved as the settings screen does: 50 % is about -6 dB, 0 % is -80 dB.
+			audio.MusicVolume = 50;
+			audio.FXVolume = 0;
+			audio.Persist();
+			mixer.Master.GetFloat("VolMusic", out value);
+			Assert.Equal(-6.0206f, value, 3);
+			mixer.Master.GetFloat("VolSFX", out value);
+			Assert.Equal(-80f, value, 3);
+			game.AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void RiderEnteringARelayTriggersEachResponderKind()
+	{
+		Collider rider;
+		using (GameHarness game = BootRiding(out rider))
+		{
+			var relayObject = new GameObject("Relay");
+			relayObject.AddComponent<BoxCollider>();
+			var target = new GameObject("Gate");
+			var toggle = relayObject.AddComponent<GameObjectToggle>();
+			Set(toggle, "m_target", target);
+			Set(toggle, "m_reset", true);
+			var animated = new GameObject("Animated");
+			animated.AddComponent<Animator>();
+			var animatorTrigger = animated.AddComponent<AnimatorTrigger>();
+			Set(animatorTrigger, "m_animatorTriggerName", "Open");
+			animated.SetActive(false);
+			animated.SetActive(true);
+			var sign = new GameObject("Sign");
+			sign.AddComponent<TextMeshPro>().text = "Old text";
+			var clearer = sign.AddComponent<TextClearer>();
+			var audioTrigger = relayObject.AddComponent<AudioGroupTrigger>();
+			Set(audioTrigger, "m_audioClipGroup", ClipGroup("Bell", true));
+			var relay = relayObject.AddComponent<EventRelay>();
+			Set(relay, "m_eventReceiver", new System.Collections.Generic.List<Component> { toggle, animatorTrigger, clearer, audioTrigger, relayObject.transform });
+			relay.Reset();
+			Assert.False(target.activeSelf);
+			Assert.True(relayObject.GetComponent<BoxCollider>().isTrigger);
+
+			relay.OnTriggerEnter(rider);
+
+			Assert.True(target.activeSelf);
+			Assert.True(animated.GetComponent<Animator>().GetBool("Open"));
+			Assert.Equal(string.Empty, sign.GetComponent<TextMeshPro>().text);
+			AudioSource bell = Playing("Bell");
+			Assert.NotNull(bell);
+			Assert.Equal(relayObject.transform.position, bell.transform.position);
+
+			// Reset puts the toggle back and queues the animator's reset.
+			relay.Reset();
+			Assert.False(target.activeSelf);
+			Assert.True(animated.GetComponent<Animator>().GetBool("Reset"));
+			game.AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void ContactsBeforeTheRunAndDuringTheCooldownAreIgnored()
+	{
+		Collider rider;
+		using (GameHarness game = BootRiding(out rider))
+		{
+			var relayObject = new GameObject("Relay");
+			relayObject.AddComponent<BoxCollider>();
+			var target = new GameObject("Gate");
+			var toggle = relayObject.AddComponent<GameObjectToggle>();
+			Set(toggle, "m_target", target);
+			var relay = relayObject.AddComponent<EventRelay>();
+			Set(relay, "m_eventReceiver", new System.Collections.Generic.List<Component> { toggle });
+			relay.Reset();
+
+			relay.OnTriggerEnter(rider);
+			target.SetActive(false);
+			relay.OnTriggerEnter(rider);
+			Assert.False(target.activeSelf);
+			game.Frames(40);
+			typeof(GameFlowManager).GetField("isPlaying", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Object.FindObjectOfType<GameFlowManager>(), false);
+			relay.OnTriggerEnter(rider);
+			Assert.False(target.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void CollectibleIsCollectedOncePerReset()
+	{
+		Collider rider;
+		using (GameHarness game = BootRiding(out rider))
+		{
+			var collectible = new GameObject("Coin");
+			collectible.AddComponent<SphereCollider>();
+			Collectible coin = collectible.AddComponent<Collectible>();
+			coin.Reset();
+
+			coin.OnTriggerEnter(rider);
+			game.Frames(40);
+			coin.OnTriggerEnter(rider);
+			Assert.Single(game.Log, l => l.Contains("Collected 'TrackCollectible'"));
+			coin.Reset();
+			coin.OnTriggerEnter(rider);
+			Assert.Equal(2, game.Log.Count(l => l.Contains("Collected 'TrackCollectible'")));
+		}
+	}
+
+	[Fact]
+	public void WaterSplashPlaysItsSoundWithTheVolumeOfTheSpeed()
+	{
+		Collider rider;
+		using (GameHarness game = BootRiding(out rider))
+		{
+			var water = new GameObject("Water");
+			water.AddComponent<BoxCollider>().isTrigger = true;
+			WaterSplashEmitter emitter = water.AddComponent<WaterSplashEmitter>();
+			var splash = new GameObject("Splash");
+			splash.AddComponent<ParticleSystem>();
+			splash.AddComponent<VelocityParticles>();
+			Set(emitter, "m_waterParticlePrefab", splash);
+			Set(emitter, "m_splashAudioGroup", ClipGroup("Splash", true));
+			game.Frames(1);
+
+			rider.gameObject.layer = LayerNames.BikeLayer;
+			rider.attachedRigidbody.velocity = new Vector3(0f, 0f, 3f);
+			water.SendMessage("OnTriggerEnter", rider);
+
+			AudioSource sound = Playing("Splash");
+			Assert.NotNull(sound);
+			Assert.Equal(9f * 0.05f, sound.volume, 4);
+			Assert.Single(water.GetComponentsInChildren<VelocityParticles>(), p => p.gameObject != splash);
+		}
+	}
+
+	[Fact]
+	public void GroundPieceImpactEmitsAndPlaysItsSoundByTheImpactForce()
+	{
+		Collider rider;
+		using (GameHarness game = BootRiding(out rider))
+		{
+			var rock = new GameObject("Rock");
+			rock.AddComponent<BoxCollider>();
+			var shake = new GameObject("Shake");
+			shake.transform.SetParent(rock.transform, false);
+			var dust = new GameObject("Dust");
+			dust.AddComponent<ParticleSystem>();
+			dust.AddComponent<WindForce>();
+			rock.SetActive(false);
+			ImpactEffect effect = rock.AddComponent<ImpactEffect>();
+			Set(effect, "m_shakeOnCrash", true);
+			Set(effect, "m_shakeTransform", shake.transform);
+			Set(effect, "m_particlePrefab", dust);
+			Set(effect, "m_emissionCount", 5f);
+			Set(effect, "m_impactAudioGroup", ClipGroup("Rock", false));
+			rock.SetActive(true);
+			effect.Reset();
+
+			// An impact of force 0.6: the sound at volume 0.6 and a burst of 5 x 0.6 = 3 particles.
+			effect.OnCollisionEnter(new Collision(rider, new Vector3(0f, 0f, -0.6f)));
+			game.Frames(1);
+
+			AudioSource sound = Playing("Rock");
+			Assert.NotNull(sound);
+			Assert.Equal(0.6f, sound.volume, 4);
+			Assert.Equal(3, rock.GetComponentInChildren<ParticleSystem>().particleCount);
+			game.Frames(60);
+			Assert.Equal(Quaternion.identity, shake.transform.localRotation);
+			game.AssertNoErrors();
+		}
+	}
+}

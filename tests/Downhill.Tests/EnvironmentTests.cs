@@ -1,0 +1,265 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Pelnevia.Downhill.Environment.Weather;
+using Pelnevia.Downhill.TerrainSystem.Data;
+using UnityEngine;
+using UnityEngine.Rendering.PostProcessing;
+using Xunit;
+
+/// <summary>
+/// Wind, sun light and cloud shadows as a route scene holds them; the terrain instance of a scene
+/// with its chunks, its editing tools, and the ground sampler on the bike.
+/// </summary>
+public class EnvironmentTests
+{
+	private static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+	}
+
+	private static WindArea AddWindArea(float strength, float direction)
+	{
+		WindArea area = new GameObject("WindArea").AddComponent<WindArea>();
+		area.Parameters = new WindParameter { windStrength = strength, windDirection = direction };
+		return area;
+	}
+
+	[Fact]
+	public void WindAreasDriveTheWindGlobalAndTheParticleForce()
+	{
+		using var h = new GameHarness();
+		// A scene's wind area may be enabled before the scene's GlobalWind has woken.
+		var scene = new GameObject("Weather");
+		scene.SetActive(false);
+		scene.AddComponent<WindArea>().Parameters = new WindParameter { windStrength = 2f, windDirection = 90f };
+		scene.AddComponent<GlobalWind>();
+		scene.SetActive(true);
+		WindArea north = AddWindArea(4f, 0f);
+		ParticleSystem particles = new GameObject("Dust").AddComponent<ParticleSystem>();
+		WindForce force = particles.gameObject.AddComponent<WindForce>();
+		h.Frames(1);
+
+		// The last enabled area sets the wind: 4 toward +z (y of _Wind), and the particles are
+		// pushed along +z by 0.9..1.1 of it times the scale of 10.
+		Vector4 wind = Shader.GetGlobalVector("_Wind");
+		Assert.Equal(0f, wind.x, 4);
+		Assert.Equal(4f, wind.y, 4);
+		force.UpdateWind();
+		Assert.Equal(36f, particles.forceOverLifetime.z.constantMin, 3);
+		Assert.Equal(44f, particles.forceOverLifetime.z.constantMax, 3);
+		Assert.Equal(0f, particles.forceOverLifetime.x.constantMax, 3);
+
+		north.enabled = false;
+		h.Frames(1);
+		wind = Shader.GetGlobalVector("_Wind");
+		Assert.Equal(2f, wind.x, 4);
+		Assert.Equal(0f, wind.y, 4);
+		h.AssertNoErrors();
+	}
+
+	private static SunParameter AddSunVolume(float priority, float intensity, Color color, float shadowStrength)
+	{
+		var volumeObject = new GameObject("SunVolume" + priority);
+		PostProcessVolume volume = volumeObject.AddComponent<PostProcessVolume>();
+		volume.priority = priority;
+		volume.sharedProfile = ScriptableObject.CreateInstance<PostProcessProfile>();
+		volumeObject.AddComponent<BoxCollider>().size = new Vector3(50f, 50f, 50f);
+		SunParameter sun = volumeObject.AddComponent<SunParameter>();
+		sun.m_params = new SunParameter.SunParams { m_intensity = intensity, m_color = color, m_shadowStrength = shadowStrength };
+		return sun;
+	}
+
+	[Fact]
+	public void SunLightTakesTheHighestPriorityVolumeAroundTheCamera()
+	{
+		using var h = new GameHarness();
+		ManagedBehaviour.AddSingleton<ScreenManager2>(new GameObject("Main"));
+		EventBus.FireEvent(ActorEventId.ShowOptions);
+		AddSunVolume(1f, 0.4f, Color.blue, 0.9f);
+		AddSunVolume(5f, 1.5f, Color.red, 0.3f);
+		AddSunVolume(3f, 0.8f, Color.green, 0.6f);
+		Light sun = new GameObject("Sun").AddComponent<Light>();
+		sun.gameObject.AddComponent<SunLightBlender>();
+		h.Frames(3);
+
+		Assert.Equal(1.5f, sun.intensity, 4);
+		Assert.Equal(Color.red, sun.color);
+		Assert.Equal(0.3f, sun.shadowStrength, 4);
+		h.AssertNoErrors();
+	}
+
+	[Fact]
+	public void CloudShadowsScrollOnEveryProjector()
+	{
+		using var h = new GameHarness();
+		new GameObject("Sun").AddComponent<Light>().type = LightType.Directional;
+		var projectors = new List<Transform>();
+		for (int i = 0; i < 2; i++)
+		{
+			var projectorObject = new GameObject("Clouds" + i);
+			projectorObject.SetActive(false);
+			CloudShadowProjector projector = projectorObject.AddComponent<CloudShadowProjector>();
+			Set(projector, "m_cloudSpeed", new Vector2(1f, 0f));
+			Set(projector, "m_cloudTexture", new Texture2D(64, 64));
+			Set(projector, "m_cloudScale", 100f);
+			projectorObject.SetActive(true);
+			projectors.Add(projectorObject.transform);
+		}
+		h.Frames(60);
+
+		Assert.InRange(projectors[0].position.x, 0.9f, 1.1f);
+		Assert.InRange(projectors[1].position.x, 0.9f, 1.1f);
+		Assert.NotNull(Object.FindObjectOfType<Light>().cookie);
+		h.AssertNoErrors();
+	}
+
+	private static Ground MakeGround(float grip, float drag)
+	{
+		Ground ground = ScriptableObject.CreateInstance<Ground>();
+		Set(ground, "m_grip", grip);
+		Set(ground, "m_drag", drag);
+		return ground;
+	}
+
+	/// <summary>
+	/// A scene's terrain as SceneLoader shows it: its data with two ground types, chunks added
+	/// with the editor's AddChunk.
+	/// </summary>
+	private static TerrainInstanceController MakeTerrain(params int[] chunks)
+	{
+		SceneTerrainData data = ScriptableObject.CreateInstance<SceneTerrainData>();
+		data.ELOJLLBPDBG();
+		data.m_groundTypes.Add(MakeGround(0.8f, 0.2f));
+		data.m_groundTypes.Add(MakeGround(0.3f, 0.6f));
+		var terrainObject = new GameObject("Terrain");
+		terrainObject.SetActive(false);
+		TerrainInstanceController terrain = terrainObject.AddComponent<TerrainInstanceController>();
+		Set(terrain, "m_sceneTerrainData", data);
+		terrainObject.SetActive(true);
+		terrain.m_sceneTerrainInstance.HPFCKKIPLLI(new Rect(-10000f, -10000f, 20000f, 20000f), true);
+		foreach (int chunk in chunks)
+		{
+			terrain.AddChunk(chunk);
+		}
+		return terrain;
+	}
+
+	private static ChunkData Chunk(TerrainInstanceController terrain, int index)
+	{
+		return terrain.TerrainData.m_chunks.Find(c => c.index == index);
+	}
+
+	[Fact]
+	public void TerrainBuildsItsChunksAndBlendsANewChunkIntoItsNeighbours()
+	{
+		using var h = new GameHarness();
+		// Chunks 8255 and 8257 lie west and east of 8256 (world x 0..32, z 0..32).
+		TerrainInstanceController terrain = MakeTerrain(8255, 8257);
+		var heights = new TerrainHeightEditor(terrain.TerrainData, terrain.m_sceneTerrainInstance);
+		heights.LoadHeightsFromChunks();
+		heights.SetRegionHeights(new Rect(-32f, 0f, 32f, 32f), (value, x, z) => 10f);
+
+		terrain.AddChunk(8256);
+		h.Frames(1);
+
+		ChunkData middle = Chunk(terrain, 8256);
+		Assert.Same(Chunk(terrain, 8255), middle.connectionx);
+		Assert.Same(Chunk(terrain, 8257), middle.connectionX);
+		// Near the west edge the new chunk takes the west neighbour's height, near the east edge
+		// the east one's, in between a mix.
+		Assert.InRange(middle.MLFOKLBBAAP(0, 16), 9.5f, 10f);
+		Assert.InRange(middle.MLFOKLBBAAP(31, 16), 0f, 0.5f);
+		Assert.InRange(middle.MLFOKLBBAAP(16, 16), 3f, 7f);
+		var built = new List<string>();
+		foreach (MeshRenderer chunk in terrain.GetComponentsInChildren<MeshRenderer>())
+		{
+			built.Add(chunk.name);
+		}
+		built.Sort();
+		Assert.Equal(new[] { "Chunk_8255", "Chunk_8256", "Chunk_8257" }, built);
+
+		// The last chunk of the next-to-last row (16255) blends with the chunk north of it.
+		terrain.AddChunk(16383);
+		heights.LoadHeightsFromChunks();
+		heights.SetRegionHeights(new Rect(2016f, 2016f, 32f, 32f), (value, x, z) => 5f);
+		terrain.AddChunk(16255);
+		Assert.Same(Chunk(terrain, 16383), Chunk(terrain, 16255).connectionZ);
+		Assert.Equal(5f, Chunk(terrain, 16255).MLFOKLBBAAP(0, 31), 3);
+		h.AssertNoErrors();
+	}
+
+	private sealed class SurfaceReader : MonoBehaviour, IParticleHost
+	{
+		public GroundSampler Surface;
+
+		public GroundSampler GroundSurface { set { Surface = value; } }
+	}
+
+	/// <summary>Paints ground slot <paramref name="slot"/> inside the circle.</summary>
+	private static ChunkModifier PaintCircle(Vector2 center, float radius, int slot)
+	{
+		return (data, x, z) =>
+		{
+			if ((new Vector2(x, z) - center).magnitude <= radius)
+			{
+				data.groundWeights = new byte[8];
+				data.groundWeights[slot] = 255;
+			}
+			return data;
+		};
+	}
+
+	[Fact]
+	public void PainterStrokeChangesTheGroundThatTheBikeSamples()
+	{
+		using var h = new GameHarness();
+		TerrainInstanceController terrain = MakeTerrain(8256);
+		var painter = new TerrainGroundPainter(terrain.TerrainData, terrain.m_sceneTerrainInstance);
+		// The bike's ground sampler, as it sits on the bike.
+		var bike = new GameObject("Bike");
+		bike.SetActive(false);
+		SurfaceReader reader = bike.AddComponent<SurfaceReader>();
+		bike.AddComponent<TrackRegionChecker>();
+		bike.transform.position = new Vector3(16f, 0f, 16f);
+		bike.SetActive(true);
+		h.Frames(1);
+		Assert.Equal(0.8f, reader.Surface.Grip, 3);
+		Assert.Equal(0.2f, reader.Surface.Drag, 3);
+
+		painter.PaintGround(new Rect(13f, 13f, 6f, 6f), PaintCircle(new Vector2(16f, 16f), 2f, 1), true);
+		h.Frames(1);
+		Assert.Equal(1, painter.GetDominantGround(16f, 16f));
+		Assert.Equal(0, painter.GetDominantGround(16f, 19f));
+		Assert.Equal(0.3f, reader.Surface.Grip, 3);
+		Assert.Equal(0.6f, reader.Surface.Drag, 3);
+
+		bike.transform.position = new Vector3(5f, 0f, 5f);
+		h.Frames(1);
+		Assert.Equal(0.8f, reader.Surface.Grip, 3);
+
+		// The chunk's far corner tile, and a slot with no ground type: it adds no grip.
+		painter.PaintGround(new Rect(31.7f, 31.7f, 0.3f, 0.3f), PaintCircle(new Vector2(32f, 32f), 0.2f, 5), true);
+		Assert.Equal(5, painter.GetDominantGround(31.97f, 31.97f));
+		bike.transform.position = new Vector3(31.9f, 0f, 31.9f);
+		h.Frames(1);
+		Assert.Equal(0f, reader.Surface.Grip, 3);
+		h.AssertNoErrors();
+	}
+
+	[Fact]
+	public void WheelDustPausesWithTheMenuAndResumesAfter()
+	{
+		using var h = new GameHarness();
+		var emitterObject = new GameObject("Dust");
+		emitterObject.SetActive(false);
+		ParticleSystem particles = emitterObject.AddComponent<ParticleSystem>();
+		Set(emitterObject.AddComponent<GroundParticleEmitter>(), "m_particleSystem", particles);
+		emitterObject.SetActive(true);
+		particles.Play();
+
+		EventBus.FireEvent(ActorEventId.ShowMenu);
+		Assert.True(particles.isPaused);
+		EventBus.FireEvent(ActorEventId.HideMenu);
+		Assert.True(particles.isPlaying);
+	}
+}

@@ -1,0 +1,174 @@
+using System.Collections.Generic;
+using Pelnevia.Downhill.Input;
+using Pelnevia.Downhill.Input.Devices;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The player's input handler (Input/InputAdaptive) as InputManager creates it, over the Rewired
+/// input manager asset and the device stand-in.
+/// </summary>
+public class InputTests
+{
+	private static int Count(List<string> fired, string name) => fired.FindAll(e => e == name).Count;
+
+	[Fact]
+	public void KeysDriveTheMenusAndTheRiderAndAPadTakesOver()
+	{
+		using (GameHarness h = BikeTests.Fresh())
+		{
+			h.Boot();
+			PlayerInputBehaviour handler = InputManager.FirstHandler;
+			Assert.IsType<AdaptiveSwitchInputMethod>(handler);
+			List<string> fired = new List<string>();
+			EventBus.AddListener(InputAction2.Down, () => fired.Add("Down"));
+			EventBus.AddListener(InputAction2.Confirm, () => fired.Add("Confirm"));
+
+			// Menu mode: menu keys become menu actions, the gameplay map is off.
+			h.Press(KeyCode.DownArrow);
+			h.Press(KeyCode.Return);
+			Assert.Equal(new[] { "Down", "Confirm" }, fired);
+			DeviceState.Hold(KeyCode.D, true);
+			h.Frames(2);
+			handler.ReadInput(out float steer, out float throttle);
+			Assert.Equal(0f, steer);
+
+			// Play mode from the race start: steering and throttle keys.
+			EventBus.Trigger(GameEvent.RaceStarted);
+			DeviceState.Hold(KeyCode.W, true);
+			h.Frames(30);
+			handler.ReadInput(out steer, out throttle);
+			Assert.Equal((1f, 1f), (steer, throttle));
+			Assert.Equal(InputDevice.Keyboard, handler.Device);
+			h.Press(KeyCode.DownArrow);
+			Assert.Equal(1, Count(fired, "Down"));
+			DeviceState.Hold(KeyCode.D, false);
+			DeviceState.Hold(KeyCode.W, false);
+			h.Frames(10);
+
+			// A pad's trigger takes over; the keyboard takes back on its next key.
+			int pad = DeviceState.ConnectJoystick("Pad");
+			DeviceState.SetJoystickAxis(pad, 5, 1f);
+			h.Frames(2);
+			Assert.Equal(InputDevice.Gamepad, handler.Device);
+			handler.ReadInput(out steer, out throttle);
+			Assert.Equal(1f, throttle);
+			DeviceState.SetJoystickAxis(pad, 5, 0f);
+			DeviceState.Hold(KeyCode.S, true);
+			h.Frames(2);
+			Assert.Equal(InputDevice.Keyboard, handler.Device);
+			DeviceState.Hold(KeyCode.S, false);
+			DeviceState.DisconnectJoystick(pad);
+		}
+	}
+
+	[Fact]
+	public void AbsolutePadSteeringTurnsTowardTheStickAsSeenFromTheCamera()
+	{
+		using (GameHarness h = BikeTests.Fresh())
+		{
+			h.Boot();
+			Transform camera = new GameObject("Camera").transform;
+			Transform rider = new GameObject("Rider").transform;
+			GamepadInput pad = new GamepadInput();
+			pad.Initialize(Rewired.ReInput.players.GetPlayer(0), () => camera, () => rider);
+			pad.Configuration = GamepadConfigurations.Absolute;
+			int joystick = DeviceState.ConnectJoystick("Pad");
+
+			float Steer(float x, float y)
+			{
+				DeviceState.SetJoystickAxis(joystick, 0, x);
+				DeviceState.SetJoystickAxis(joystick, 1, y);
+				h.Frames(1);
+				pad.UpdateInput();
+				return pad.Steering;
+			}
+
+			// Camera behind the rider, on level ground: right is right, ahead is straight on.
+			Assert.Equal(1f, Steer(1f, 0f), 2);
+			Assert.Equal(-1f, Steer(-1f, 0f), 2);
+			Assert.Equal(0f, Steer(0f, 1f), 2);
+			Assert.Equal(0f, Steer(0.05f, 0f));
+
+			// Rider turned to face the camera's right: the stick's "up" now lies to his left.
+			rider.rotation = Quaternion.Euler(0f, 90f, 0f);
+			Assert.Equal(-1f, Steer(0f, 1f), 2);
+			Assert.Equal(0f, Steer(1f, 0f), 2);
+
+			pad.Configuration = GamepadConfigurations.Relative;
+			Assert.Equal(0f, Steer(0f, 1f));
+			DeviceState.DisconnectJoystick(joystick);
+		}
+	}
+
+	[Fact]
+	public void MenuActionsMapBothWaysAndTheScreensDirectionsAreAmongThem()
+	{
+		using (GameHarness h = new GameHarness())
+		{
+			foreach (int id in new[] { 4, 5, 10, 11, 12, 13, 17, 18, 19, 20, 21, 22 })
+			{
+				Assert.Equal(id, InputActionMap.ToActionId(InputActionMap.ToEventType(id)));
+			}
+			Assert.Equal(InputAction2.Left, InputActionMap.ToEventType(12));
+			Assert.Equal(InputAction2.Up, InputActionMap.ToEventType(13));
+			Assert.Equal(0, (int)InputActionMap.ToEventType(3));
+			Assert.Equal(-1, InputActionMap.ToActionId(InputAction2.DataCoreLoginState_LoggedInChanged));
+			Assert.Equal(InputAction2.MenuRight, InputActionMap.ToEventType(11));
+			Assert.Equal(InputAction2.NavDown, InputActionMap.ToEventType(10));
+		}
+	}
+
+	[Fact]
+	public void ControlsPanelSwitchesThePadModeAndSavesIt()
+	{
+		using (GameHarness h = BikeTests.Fresh())
+		{
+			h.Boot();
+			GameObject panelObject = Object.Instantiate(Resources.Load<GameObject>(SubscreenPaths.ControlsSelectionPath));
+			ControlsSelectionPanel panel = panelObject.GetComponent<ControlsSelectionPanel>();
+			panel.Initialize();
+			panel.Show();
+			Assert.Equal(GamepadConfigurations.Absolute, SettingsManager.Settings.Data.Input.AdaptiveGamepad);
+
+			h.Press(KeyCode.RightArrow);
+			Assert.Equal(GamepadConfigurations.Relative, SettingsManager.Settings.Data.Input.AdaptiveGamepad);
+			Assert.True(panelObject.transform.Find("RelativeGamepadExplanation").gameObject.activeSelf);
+			Assert.Equal(GamepadConfigurations.Relative, new UserSettings().Data.Input.AdaptiveGamepad);
+
+			panel.OnNextKeyboardMouseControls();
+			Assert.Equal(MouseConfigurations.WithKeyboard, new UserSettings().Data.Input.AdaptiveMouse);
+			panel.Hide();
+			h.Press(KeyCode.RightArrow);
+			Assert.Equal(GamepadConfigurations.Relative, SettingsManager.Settings.Data.Input.AdaptiveGamepad);
+		}
+	}
+
+	[Fact]
+	public void DebugKeysToggleTheHudItemsUnlessTheNamePopupIsOpen()
+	{
+		using (GameHarness h = BikeTests.Fresh())
+		{
+			h.Boot();
+			// The shortcut keys of a build whose config enables them.
+			Pelnevia.Downhill.Config.GameConfig.ActiveConfig.uiConfigShortkeysEnabled = true;
+			List<string> fired = new List<string>();
+			EventBus.AddListener(ArrowEventKind.ToggleArrow, () => fired.Add("T"));
+			EventBus.AddListener(ArrowEventKind.ToggleStaminaBar, () => fired.Add("U"));
+			EventBus.AddListener(ArrowEventKind.ToggleOverlay, () => fired.Add("Z"));
+			EventBus.AddListener(ArrowEventKind.ToggleLiveTime, () => fired.Add("O"));
+			foreach (KeyCode key in new[] { KeyCode.T, KeyCode.U, KeyCode.Z, KeyCode.O })
+			{
+				h.Press(key);
+			}
+			Assert.Equal(new[] { "T", "U", "Z", "O" }, fired);
+
+			EventBus.Trigger(GameEvent.HighscoreListManagerState_OpenNameEntryPopup);
+			h.Press(KeyCode.T);
+			Assert.Equal(1, Count(fired, "T"));
+			EventBus.Trigger(GameEvent.HighscoreListManagerState_CloseNameEntryPopup);
+			h.Press(KeyCode.T);
+			Assert.Equal(2, Count(fired, "T"));
+		}
+	}
+}
