@@ -30,6 +30,14 @@ public static class Program
 
 		var scene0 = new GameObject("Main");
 		scene0.AddComponent<GameBootstrapper>();
+		// Loading scene 0 again (a hard reset) brings its object with GameBootstrapper back.
+		UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
+		{
+			if (scene.buildIndex == 0 && mode == UnityEngine.SceneManagement.LoadSceneMode.Single)
+			{
+				new GameObject("Main").AddComponent<GameBootstrapper>();
+			}
+		};
 		EngineLoop.Frames(FramesPerStep);
 
 		foreach (string line in lines.GetConsumingEnumerable())

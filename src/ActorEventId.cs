@@ -36,8 +36,10 @@ public enum ActorEventId
     NEXT_GAME = 3032,
     RETRY_GAME = 3033,
 
-    SCENE_GAME_ENABLE = 3040,
-    SCENE_GAME_DISABLE = 3041,
+    // Joins GameFlowManager's run start (GameEvent.Action_Load_RaceScreen) and the run's end
+    // (Game_PlayFinished, the main menu opened) with CheatController, whose keys work in a run.
+    SCENE_GAME_ENABLE = GameEvent.Action_Load_RaceScreen,
+    SCENE_GAME_DISABLE = Game_PlayFinished,
 
     EVENTS_LEVELWINNOTIFIED = 3050,
     EVENTS_LEVELWINNOTIFIEDCLOSED = 3051,

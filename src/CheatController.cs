@@ -219,6 +219,8 @@ public class CheatController : MonoBehaviour
         // The input manager is destroyed before scene 0 is loaded in Single mode, which unloads
         // every other scene.
         InputManager.DestroyManager();
+        // Scene 0 ends: its scene-bound singletons (SettingsManager) are built anew with it.
+        EventBus.Trigger(GameEvent.SceneUnloaded);
         SceneManager.LoadScene(0, LoadSceneMode.Single);
     }
 

@@ -81,8 +81,8 @@ public class DemoTimer : MonoBehaviour
 
 		RemoteSettings.Updated += Refresh;
 
-		// Set as a bare duration, not added to the current time.
-		m_endTime = GetEndTime();
+		// Counted from now: the game clock goes on across a restart from scene 0.
+		m_endTime = GetEndTime() + GameTime.GetTime();
 
 		EventBus.AddListener(GameEvent.RunFinished, RunFinished);
 

@@ -46,6 +46,13 @@ public class GameBootstrapper : MonoBehaviour
 		{
 			Extensions.GetComponent<IdleTimeout>(gameObject, true);
 		}
+		// The one-minute demo: demo mode, its timer, and the demo-end overlay when the time is out.
+		if (GameConfig.ActiveConfig.oneMinuteDemo)
+		{
+			StartDemo(GameConfig.ActiveConfig.niceBuildName);
+			Extensions.GetComponent<DemoTimer>(gameObject, true);
+			EventBus.AddListener(GameEvent.OutOfDemoTime, OnOutOfDemoTime);
+		}
 		
 		// The managers exist now: the application-wide overlays (OverlayManager) start.
 		EventBus.Trigger(ArrowEventKind.ApplicationStarted);
@@ -70,6 +77,13 @@ public class GameBootstrapper : MonoBehaviour
 		{
 			EventBus.Trigger(EventType_ScreenState.MainMenu);
 		}
+	}
+
+	void OnOutOfDemoTime()
+	{
+		// The run stops and the demo-end overlay fades in over it.
+		GameTime.Pause();
+		OverlayManager.Show(Pelnevia.Downhill.ResourceCollection.UI.Overlays.Types.OneMinuteDemo);
 	}
 
 	public void StartDemo(string title)

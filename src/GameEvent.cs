@@ -117,7 +117,9 @@ public enum GameEvent
     // Joins the bike's start of driving (RaceStartCountdownCompleted) with the bike sound.
     RideStarted = RaceStartCountdownCompleted,
     RunStarted = 217,
-    RunFinished = 218,
+    // Joins TrackRoute's "section reached" (OOFGFGOOLBJ, the end of a section's run) with
+    // DemoTimer, which extends the demo after a run without crashes.
+    RunFinished = OOFGFGOOLBJ,
     // Joins GameFlowManager's run start (Action_Load_RaceScreen) with the capture overlay's reset.
     RUN_RESET = Action_Load_RaceScreen,
     // Joins Checkpoint's "check for progress" event (CheckpointCrossed) with TrackRoute's
@@ -149,7 +151,9 @@ public enum GameEvent
     DEMO_RESET = 402,
     MotionLose_Done = 402,
     OutOfDemoTime = 403,
-    RestartDemo = 404,
+    // Joins the demo-end overlay's Restart (RestartDemo) with CheatController's hard reset
+    // (RELOAD_SCENE): the game starts again from scene 0.
+    RestartDemo = RELOAD_SCENE,
 
     // Text entry popups: InputManager blocks its shortcut keys on (GameEvent)700 and unblocks
     // them on (GameEvent)701.

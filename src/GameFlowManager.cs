@@ -143,6 +143,7 @@ public class GameFlowManager : Singleton<GameFlowManager>
 		EventBus.RemoveListener(GameEvent.UI_Menu_ResumePressed, OnResumePressed);
 		EventBus.RemoveListener(FeedbackEvent.UI_Menu_AbortCancelPressed, OnAbortCancelPressed);
 		EventBus.RemoveListener(ArrowEventKind.RESTART_SECTION, OnRetrySection);
+		EventBus.RemoveListener(ArrowEventKind.RESTART_SECTION, OnRestartSection);
 
 		// Time stays paused until StartRun resumes it in the next session.
 		GameTime.Pause();
@@ -246,6 +247,13 @@ public class GameFlowManager : Singleton<GameFlowManager>
 		// the next section.
 		EventBus.RemoveListener(ArrowEventKind.UI_Menu_RetryPressed, OnRetryPressed);
 		EventBus.AddListener(ArrowEventKind.UI_Menu_RetryPressed, OnRetryPressed);
+		// During the ride a section restart (CheatController's keys) starts the current section again.
+		EventBus.AddListener(ArrowEventKind.RESTART_SECTION, OnRestartSection);
+	}
+
+	private void OnRestartSection()
+	{
+		StartRun(false);
 	}
 
 	private void OnResumePressed()
@@ -302,6 +310,7 @@ public class GameFlowManager : Singleton<GameFlowManager>
 		EventBus.RemoveListener(ArrowEventKind.UI_Menu_RetryPressed, OnRetryPressed);
 		EventBus.RemoveListener(ArrowEventKind.UI_Menu_ContinuePressed, OnContinuePressed);
 		EventBus.AddListener(ArrowEventKind.UI_Menu_EditResultOpened, OnEditResultOpened);
+		EventBus.RemoveListener(ArrowEventKind.RESTART_SECTION, OnRestartSection);
 		EventBus.AddListener(ArrowEventKind.RESTART_SECTION, OnRetrySection);
 		GameTime.Pause();
 

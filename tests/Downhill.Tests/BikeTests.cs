@@ -8,16 +8,6 @@ using Xunit;
 /// </summary>
 public class BikeTests
 {
-	/// <summary>
-	/// A harness whose settings and profile are loaded from its own data folder: SettingsManager
-	/// keeps its instance across engine resets (the game clears it only on SceneUnloaded).
-	/// </summary>
-	internal static GameHarness Fresh()
-	{
-		typeof(SettingsManager).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-		return new GameHarness();
-	}
-
 	private static Transform BuildTrack()
 	{
 		// The ground box a route scene would hold, on the Ground layer the bike's rays look for.
@@ -46,7 +36,7 @@ public class BikeTests
 	[Fact]
 	public void RiderIsBuiltRiddenTiredCrashedAndRespawned()
 	{
-		using (GameHarness h = Fresh())
+		using (GameHarness h = new GameHarness())
 		{
 			h.Boot();
 			h.Errors.Clear();
@@ -106,7 +96,7 @@ public class BikeTests
 	[Fact]
 	public void BikeOnlyBrakesBeforeTheCountdownCompletes()
 	{
-		using (GameHarness h = Fresh())
+		using (GameHarness h = new GameHarness())
 		{
 			h.Boot();
 			StartRun(h, BuildTrack());
@@ -120,7 +110,7 @@ public class BikeTests
 	[Fact]
 	public void StaminaRunsOutUnderBoostAndRecoversAtRest()
 	{
-		using (GameHarness h = Fresh())
+		using (GameHarness h = new GameHarness())
 		{
 			StaminaController stamina = new GameObject("Rider").AddComponent<StaminaController>();
 			stamina.Reset();

@@ -4,13 +4,6 @@ using Xunit;
 
 public class BootTests
 {
-	// SettingsManager keeps the settings of the previous boot in a static (the harness does not
-	// clear it), so each test starts from a fresh one.
-	public BootTests()
-	{
-		typeof(SettingsManager).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-	}
-
 	[Fact]
 	public void Boot_AddsAllManagers_LogsNoError_AndOpensTheMainMenuUnderTheUiRoot()
 	{

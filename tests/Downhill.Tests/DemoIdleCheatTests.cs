@@ -111,6 +111,50 @@ public class DemoIdleCheatTests
 		}
 	}
 
+	private static GameObject Overlay()
+	{
+		DemoEndOverlay overlay = GameHarness.FindActive<DemoEndOverlay>();
+		return overlay == null ? null : overlay.gameObject;
+	}
+
+	[Fact]
+	public void TheDemoEndsTheRunAfterAMinuteOfGameTimeAndRestartStartsItAgain()
+	{
+		using (var game = new Game())
+		{
+			game.Config.oneMinuteDemo = true;
+			// Demo mode goes straight into the run (options first), not to the main menu.
+			game.Boot();
+			Assert.True(GameBootstrapper.IsDemoMode);
+			Assert.True(game.Harness.RunUntil(() => GameFlowManager.IsReady && game.Route != null, 300), "demo run did not start");
+			Assert.Null(GameHarness.FindActive<MainMenuScreen>());
+			float start = GameTime.GetTime();
+
+			Assert.True(game.Harness.RunUntil(() => Overlay() != null, 60 * 70), "no demo-end overlay");
+			Assert.InRange(GameTime.GetTime(), 59f, 61f);
+			Assert.False(GameTime.IsRunning());
+
+			// The background and then the buttons fade in.
+			var group = Overlay().transform.Find("Group").GetComponent<CanvasGroup>();
+			game.Harness.Frames(60 * 5);
+			Assert.Equal(1f, group.alpha, 2);
+			Assert.True(group.interactable);
+
+			// Restart: the game starts again from scene 0, in demo mode with a fresh minute.
+			game.Route = null;
+			game.Harness.Click("RestartDemoButton", 120);
+			Assert.Equal(2, game.Boots);
+			bool restarted = game.Harness.RunUntil(() => GameFlowManager.IsReady && game.Route != null, 300);
+			System.IO.File.WriteAllLines("/tmp/dic.log", game.Harness.Log.Concat(game.Harness.Errors));
+			Assert.True(restarted, "demo did not restart");
+			Assert.Null(Overlay());
+			game.Harness.Frames(60 * 30);
+			Assert.Null(Overlay());
+			Assert.True(game.Harness.RunUntil(() => Overlay() != null, 60 * 40), "no demo-end overlay after the restart");
+			game.Harness.AssertNoErrors();
+		}
+	}
+
 	[Fact]
 	public void Probe()
 	{

@@ -34,7 +34,6 @@ public class HighscoreTests
 	/// <summary>Boots a fresh game (settings and profile forgotten) and waits for the sign-in.</summary>
 	private static GameHarness Start()
 	{
-		typeof(SettingsManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		var h = new GameHarness().Boot();
 		Assert.True(h.RunUntil(() => SocialService.Instance2.IsLoggedIn), "not signed in");
 		return h;

@@ -15,7 +15,7 @@ public class InputTests
 	[Fact]
 	public void KeysDriveTheMenusAndTheRiderAndAPadTakesOver()
 	{
-		using (GameHarness h = BikeTests.Fresh())
+		using (GameHarness h = new GameHarness())
 		{
 			h.Boot();
 			PlayerInputBehaviour handler = InputManager.FirstHandler;
@@ -65,7 +65,7 @@ public class InputTests
 	[Fact]
 	public void AbsolutePadSteeringTurnsTowardTheStickAsSeenFromTheCamera()
 	{
-		using (GameHarness h = BikeTests.Fresh())
+		using (GameHarness h = new GameHarness())
 		{
 			h.Boot();
 			Transform camera = new GameObject("Camera").transform;
@@ -122,7 +122,7 @@ public class InputTests
 	[Fact]
 	public void ControlsPanelSwitchesThePadModeAndSavesIt()
 	{
-		using (GameHarness h = BikeTests.Fresh())
+		using (GameHarness h = new GameHarness())
 		{
 			h.Boot();
 			GameObject panelObject = Object.Instantiate(Resources.Load<GameObject>(SubscreenPaths.ControlsSelectionPath));
@@ -147,7 +147,7 @@ public class InputTests
 	[Fact]
 	public void DebugKeysToggleTheHudItemsUnlessTheNamePopupIsOpen()
 	{
-		using (GameHarness h = BikeTests.Fresh())
+		using (GameHarness h = new GameHarness())
 		{
 			h.Boot();
 			// The shortcut keys of a build whose config enables them.

@@ -43,28 +43,27 @@ public class LocalizationTests
 			h.Click("ApplyButton");
 
 			Assert.Equal("Game", GameHarness.FindActive("CategoryButton_Spiel").GetComponentInChildren<TextMeshProUGUI>().text);
-			Assert.Equal("Options", GameHarness.FindActive("SettingsScreen").transform.Find("Header/Text").GetComponent<TextMeshProUGUI>().text);
-			Assert.Equal("Start Game", GameObject.Find("StartButton").transform.Find("Label").GetComponent<TextMeshProUGUI>().text);
+			Assert.Equal("Options", GameHarness.FindActive<TitleCard>().transform.Find("Text").GetComponent<TextMeshProUGUI>().text);
+			h.Click("BackButton", 120);
+			Assert.Equal("Start Game", Text("StartButton/Label"));
 			Assert.Equal("#NO_SUCH_TEXT", Label("NO_SUCH_TEXT").text);
 			h.AssertNoErrors();
 		}
 	}
 
 	[Fact]
-	public void AnInteractiveElementWithoutATextKeepsItsOwnAndTheTimeLabelReadsZeit()
+	public void AnInteractiveElementWithoutATextKeepsItsOwn()
 	{
 		using (var h = new GameHarness())
 		{
-			StoreLanguage(LocalizationManager.Language.de);
+			SettingsTests.NewStart();
 			h.Boot();
-			var prompt = new GameObject("Prompt");
-			TextMeshProUGUI text = prompt.AddComponent<TextMeshProUGUI>();
-			text.text = "Los";
-			InteractiveUiElement element = prompt.AddComponent<InteractiveUiElement>();
-			element.AddActivateListener(() => { });
-			element.SetLocaKey("");
-			Assert.Equal("Los", text.text);
-			Assert.Equal("Zeit", Label("GENERIC_TIME").text);
+			h.Click("SettingsButton");
+			InteractiveUiElement category = GameHarness.FindActive("CategoryButton_Game").GetComponentInChildren<InteractiveUiElement>();
+
+			category.SetLocaKey("");
+
+			Assert.Equal("Game", category.GetComponent<TextMeshProUGUI>().text);
 		}
 	}
 

@@ -8,12 +8,10 @@ using Xunit;
 
 public class ScreenTests : IDisposable
 {
-	// SettingsManager keeps the settings of the previous boot in a static (the harness does not
-	// clear it), so each test starts from a fresh one. Scenes are not written: the menu scene
-	// gets the environment settings that the menu's SceneController applies.
+	// Scenes are not written: the menu scene gets the environment settings that the menu's
+	// SceneController applies.
 	public ScreenTests()
 	{
-		typeof(SettingsManager).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		SceneManager.sceneLoaded += BuildMenuScene;
 	}
 

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine (engine): RemoteSettings. The remote values come from the JSON object
 // file "remotesettings.json" in Application.persistentDataPath (e.g. {"someKey": 3, "flag": false,
 // "text": "abc"}); without that file every getter returns its default. As in Unity, the values are
-// "fetched" once at start: on the first frame the file is read and Updated is raised. ForceUpdate
+// "fetched" once at start: at the end of the first frame the file is read and Updated is raised. ForceUpdate
 // reads the file again and raises Updated.
 using System;
 using System.Collections.Generic;
@@ -25,7 +25,7 @@ namespace UnityEngine
         static RemoteSettings()
         {
             EngineLoop.OnReset += OnReset;
-            EngineLoop.FrameStarted += OnFrameStarted;
+            EngineLoop.AfterLateUpdate += OnFrameEnded;
         }
 
         /// <summary>A reset is a fresh start: values are fetched again and nobody listens yet.</summary>
@@ -36,7 +36,7 @@ namespace UnityEngine
             Updated = null;
         }
 
-        private static void OnFrameStarted()
+        private static void OnFrameEnded()
         {
             if (!s_fetched)
             {
