@@ -299,7 +299,9 @@ public class GameFlowManager : Singleton<GameFlowManager>
 
 		TrackRouteService.Reset();
 		EventBus.Dispatch(GameEvent.Action_Abort_Run);
-		EventBus.RemoveListener(GameEvent.UI_Exit_OldScreen, ContinueWithNextSection);
+		// Here ContinueWithNextSection is added, not removed. It runs whenever the old screen
+		// exits.
+		EventBus.AddListener(GameEvent.UI_Exit_OldScreen, ContinueWithNextSection);
 		ReturnToMainMenu();
 	}
 

@@ -52,6 +52,10 @@ public class DemoIdleCheatTests
 
 		private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
 		{
+			if (scene.name == ScenePaths.MenuScenePath)
+			{
+				SceneManager.MoveGameObjectToScene(new GameObject("MenuLight", typeof(EnvironmentSettings)), scene);
+			}
 			if (scene.buildIndex == 0 && mode == LoadSceneMode.Single)
 			{
 				// Scene 0 holds the object with GameBootstrapper.
@@ -144,9 +148,7 @@ public class DemoIdleCheatTests
 			game.Route = null;
 			game.Harness.Click("RestartDemoButton", 120);
 			Assert.Equal(2, game.Boots);
-			bool restarted = game.Harness.RunUntil(() => GameFlowManager.IsReady && game.Route != null, 300);
-			System.IO.File.WriteAllLines("/tmp/dic.log", game.Harness.Log.Concat(game.Harness.Errors));
-			Assert.True(restarted, "demo did not restart");
+			Assert.True(game.Harness.RunUntil(() => GameFlowManager.IsReady && game.Route != null, 300), "demo did not restart");
 			Assert.Null(Overlay());
 			game.Harness.Frames(60 * 30);
 			Assert.Null(Overlay());
@@ -156,15 +158,125 @@ public class DemoIdleCheatTests
 	}
 
 	[Fact]
-	public void Probe()
+	public void ARunWithoutCrashesExtendsTheDemoAndTheLinkOpensTheLandingPageAndQuits()
+	{
+		using (var game = new Game())
+		{
+			game.Config.oneMinuteDemo = true;
+			game.Boot();
+			Assert.True(game.Harness.RunUntil(() => GameFlowManager.IsReady && game.Route != null, 300), "demo run did not start");
+			game.Harness.Frames(60 * 40);
+
+			// The first section ends without a crash: the demo runs a minute from then.
+			Collider rider = Object.FindObjectsOfType<PlayerController>().Select(p => p.GetComponent<Collider>()).First(c => c != null);
+			game.Checkpoints[1].OnTriggerEnter(rider);
+			game.Harness.Frames(30);
+			float extendedFrom = GameTime.GetTime();
+			game.Harness.Click("NextSectionButton");
+			Assert.True(game.Harness.RunUntil(() => Overlay() != null, 60 * 70), "no demo-end overlay");
+			Assert.InRange(GameTime.GetTime() - extendedFrom, 59f, 61f);
+
+			game.Harness.Frames(60 * 5);
+			game.Harness.Click("DemoLinkButton", 2);
+			Assert.StartsWith("http://studio.example/oneminutedemo_landingpage", Application.LastOpenedUrl);
+			Assert.True(Application.QuitRequested);
+			game.Harness.AssertNoErrors();
+		}
+	}
+
+	private static GameObject Warning()
+	{
+		return GameHarness.FindActive("ResetWarning");
+	}
+
+	[Fact]
+	public void IdleWarnsAfterFiftySecondsAndResetsToTheMenuAtSixtyWhileAKeyPressRestartsTheCount()
 	{
 		using (var game = new Game())
 		{
 			game.Config.idleTimeout = true;
+			game.Boot().StartRun();
+			// The count starts with the first input.
+			game.Harness.Press(KeyCode.UpArrow, 1);
+			game.Harness.Frames(60 * 49);
+			Assert.Null(Warning());
+			game.Harness.Frames(60 * 2);
+			Assert.NotNull(Warning());
+			Assert.StartsWith("Reset demo in ", Warning().GetComponent<TMPro.TextMeshProUGUI>().text);
+
+			// A key press takes the warning away and starts the count again.
+			game.Harness.Press(KeyCode.UpArrow, 2);
+			Assert.Null(Warning());
+			game.Harness.Frames(60 * 45);
+			Assert.Null(Warning());
+			Assert.True(GameFlowManager.IsReady);
+
+			// 60 s without input: the menu opens; from the ride that is the pause menu, and the run waits.
+			game.Harness.Frames(60 * 16);
+			Assert.Null(Warning());
+			Assert.NotNull(GameHarness.FindActive<PauseScreen>());
+			Assert.False(GameTime.IsRunning());
+			game.Harness.AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void CtrlPlusAndMinusChangeTheIdleTimeoutWithinItsBoundsAndSaveIt()
+	{
+		using (var game = new Game())
+		{
+			game.Config.idleTimeout = true;
+			game.Boot();
+			DeviceState.Hold(KeyCode.LeftControl, true);
+			game.Harness.Press(KeyCode.Plus);
+			Assert.Equal(70f, PlayerPrefs.GetFloat("demoResetTimer", 0f));
+			for (int i = 0; i < 10; i++)
+			{
+				game.Harness.Press(KeyCode.Minus);
+			}
+			DeviceState.Hold(KeyCode.LeftControl, false);
+			Assert.Equal(15f, PlayerPrefs.GetFloat("demoResetTimer", 0f));
+			game.Harness.AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void WithCheatsANumberKeyMovesTheRunToThatSectionAndF5ReloadsTheGame()
+	{
+		using (var game = new Game())
+		{
 			game.Config.cheatsEnabled = true;
 			game.Boot().StartRun();
-			game.Harness.Frames(120);
-			System.Console.WriteLine("PROBE time=" + GameTime.GetTime());
+			// Keys are taken one second after the run starts.
+			game.Harness.Frames(70);
+			game.Harness.Press(KeyCode.Alpha2, 90);
+			Assert.Equal(1, game.Route.CurrentSection);
+			Vector3 rider = PlayerManager.FirstPlayer.Controller.ActiveRoot.position;
+			Assert.True(Vector3.Distance(game.Checkpoints[1].SpawnPoint.position, rider) < 0.5f);
+			Assert.NotNull(GameHarness.FindActive<PlayScreen>());
+			Assert.True(GameFlowManager.IsReady);
+
+			// The restarted section takes keys again after its one second.
+			game.Harness.Frames(60);
+			game.Harness.Press(KeyCode.F5, 120);
+			Assert.Contains("Will reload scene 0 -> hard reset!", game.Harness.Log);
+			Assert.Equal(2, game.Boots);
+			Assert.True(game.Harness.RunUntil(() => GameHarness.FindActive<MainMenuScreen>() != null, 300), "no main menu after the reload");
+			game.Harness.AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void WithoutTheCheatsConfigTheKeysDoNothing()
+	{
+		using (var game = new Game())
+		{
+			game.Boot().StartRun();
+			game.Harness.Frames(70);
+			game.Harness.Press(KeyCode.Alpha2, 90);
+			game.Harness.Press(KeyCode.F5, 120);
+			Assert.Equal(0, game.Route.CurrentSection);
+			Assert.Equal(1, game.Boots);
 			game.Harness.AssertNoErrors();
 		}
 	}
