@@ -16,7 +16,9 @@ public enum ActorEventId
 
     Spawned = 3010,
     Despawned = 3011,
-    Respawned = 3012,
+    // Joins GameFlowManager's run start (GameEvent.Action_Load_EndOfRun, the rider placed at the
+    // section's spawn) with the play camera's reset.
+    Respawned = GameEvent.Action_Load_EndOfRun,
     // Joins the bike's crash (GameEvent.StopRaceSession = 300) with the bike sound
     // (RiderCrashed) and the steering arrow (PlayerDied).
     RiderCrashed = 300,

@@ -25,6 +25,7 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
     private MouseInput m_mouse;
 
     private InputDevice m_device = InputDevice.Keyboard;
+    private ControllerType m_lastControllerType = ControllerType.Keyboard;
 
     private GamepadConfigurations m_gamepadConfiguration;
     private KeyboardConfigurations m_keyboardConfiguration;
@@ -170,7 +171,18 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
         m_keyboard.UpdateInput();
         m_mouse.UpdateInput();
 
+        InputDevice previous = m_device;
         SelectDevice();
+        // The prompts' glyphs follow the last used controller, in menus too, where the devices'
+        // gameplay maps are off.
+        Controller last = m_player.controllers.GetLastActiveController();
+        ControllerType lastType = last != null ? last.type : ControllerType.Keyboard;
+        if (m_device != previous || lastType != m_lastControllerType)
+        {
+            m_lastControllerType = lastType;
+            // The settings screen and the button prompts (ICONS_UPDATED) follow the device.
+            EventBus.FireEvent(GameEvent.InputDeviceChanged);
+        }
 
         for (int i = 0; i < s_menuActions.Length; i++)
         {

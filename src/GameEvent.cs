@@ -61,8 +61,10 @@ public enum GameEvent
     // Joins GameFlowManager's run start (Action_Load_RaceScreen) with GameFlowManager2, whose
     // state turns Active again, so that opening the menu from play shows the pause menu.
     GameStarted = Action_Load_RaceScreen,
-    MenuOpened = 101,
-    PauseMenuOpened = 102,
+    // Join the main menu and pause menu screens (EventType_ScreenState MainMenuScreen and
+    // PauseScreen) with the input handler's return to menu mode.
+    MenuOpened = Pelnevia.Framework.EventSystem.EventType_ScreenState.MainMenuScreen,
+    PauseMenuOpened = Pelnevia.Framework.EventSystem.EventType_ScreenState.PauseScreen,
     MENUENTER = 103,
     RESET_TIMER = 104,
     UI_Menu_PausePressed = 105,
@@ -94,12 +96,15 @@ public enum GameEvent
     // Levels and runs
     LevelSelected = 200,
     LevelLoaded = 201,
-    LevelStart = 202,
+    // Joins GameFlowManager's run start (Action_Load_EndOfRun, raised in StartRun right after the
+    // play screen is shown) with the HUD's level start, which then listens for RunStarted.
+    LevelStart = Action_Load_EndOfRun,
     // Joins GameFlowManager's run start (Action_Load_RaceScreen) and return to the menu
     // (Action_Load_MainMenu) with the play camera's activation (CameraController).
     LevelStarted = Action_Load_RaceScreen,
     LevelEnded = Action_Load_MainMenu,
-    LevelReset = 205,
+    // Joins the run's restart of the current section (ArrowEventKind.RESTART_SECTION) with the HUD.
+    LevelReset = ArrowEventKind.RESTART_SECTION,
     ResetToLevelStart = 206,
     // Joins GameFlowManager's run start (Action_Load_RaceScreen) with AnalyticsManager's vehicle
     // caching (Gameplay).
@@ -108,15 +113,20 @@ public enum GameEvent
     // prefab pooling, whose first pass answers SceneLoader's onPrefabsReady, and TargetEnabler.
     NIFKEMNOFCK = Action_Load_EndOfDay,
     MNHCFIINHCI = 209,
-    RaceStarted = 210,
-    RaceStartCountdownCompleted = 211,
+    // Joins GameFlowManager's run start (Action_Load_EndOfRun, riders placed and activated) with
+    // the input handlers, which switch to play mode, and the steering arrow.
+    RaceStarted = Action_Load_EndOfRun,
+    // Joins the run's go (Action_Load_RaceScreen, on which the timer starts; the game has no
+    // countdown) with the bike's start of driving (VehicleController2, activated before it).
+    RaceStartCountdownCompleted = Action_Load_RaceScreen,
     RacePaused = 212,
     RaceRestarted = 213,
     RaceFinished = 214,
     RaceCleanup = 215,
     // Joins the bike's start of driving (RaceStartCountdownCompleted) with the bike sound.
     RideStarted = RaceStartCountdownCompleted,
-    RunStarted = 217,
+    // Joins the run's go (Action_Load_RaceScreen) with the HUD's run start (after LevelStart).
+    RunStarted = Action_Load_RaceScreen,
     // Joins TrackRoute's "section reached" (OOFGFGOOLBJ, the end of a section's run) with
     // DemoTimer, which extends the demo after a run without crashes.
     RunFinished = OOFGFGOOLBJ,
@@ -126,9 +136,13 @@ public enum GameEvent
     // checkpoint handler (OONOGIGPIKM).
     CheckpointCrossed = 220,
     OONOGIGPIKM = 220,
-    PlayerSpawned = 221,
-    PlayerRespawned = 222,
-    PlayerRestart = 223,
+    // Join GameFlowManager's run start (Action_Load_EndOfRun, the rider placed at the section's
+    // spawn, again on each restart) with the HUD.
+    PlayerSpawned = Action_Load_EndOfRun,
+    PlayerRespawned = Action_Load_EndOfRun,
+    // Joins the HUD's restart button after a crash (PlayerRestart) with the run's restart of the
+    // current section (RESTART_SECTION: GameFlowManager starts it again from its spawn).
+    PlayerRestart = ArrowEventKind.RESTART_SECTION,
     WheelCollisionThresholdExceeded = 224,
     StrafeToggled = 225,
 

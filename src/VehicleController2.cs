@@ -616,7 +616,9 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
 
     private void FixedUpdate()
     {
-        if(!m_isSimulating)
+        // No physics step while the game time stands (GetFixedDeltaTime is 0: the pitch step
+        // divides by it), as Unity takes none while its time is paused.
+        if(!m_isSimulating || !GameTime.IsRunning())
             return;
 
         if (IsRagdoll)

@@ -62,6 +62,32 @@ public class InputTests
 		}
 	}
 
+	// The settings screen's back prompt ("{0} Back" on the cancel action) shows the glyph of the
+	// controller used last: the key's label, the pad's button sprite from the icon provider.
+	[Fact]
+	public void PromptGlyphSwitchesBetweenKeyboardAndPad()
+	{
+		using (GameHarness h = new GameHarness())
+		{
+			h.Boot();
+			h.Click("SettingsButton", 120);
+			TMPro.TextMeshProUGUI prompt = GameHarness.FindActive("BackButton").GetComponent<TMPro.TextMeshProUGUI>();
+			Assert.Equal("<color=#e9ac50>[Escape]</color> Back", prompt.text);
+
+			int pad = DeviceState.ConnectJoystick("Pad", new System.Guid("d74a350e-fe8b-4e9e-bbcd-efff16d34115"));
+			DeviceState.SetJoystickAxis(pad, 1, -1f);
+			h.Frames(2);
+			DeviceState.SetJoystickAxis(pad, 1, 0f);
+			h.Frames(2);
+			Assert.Equal("<sprite=7> Back", prompt.text);
+
+			h.Press(KeyCode.UpArrow);
+			Assert.Equal("<color=#e9ac50>[Escape]</color> Back", prompt.text);
+			DeviceState.DisconnectJoystick(pad);
+			h.AssertNoErrors();
+		}
+	}
+
 	[Fact]
 	public void AbsolutePadSteeringTurnsTowardTheStickAsSeenFromTheCamera()
 	{

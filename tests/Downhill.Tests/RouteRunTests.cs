@@ -190,10 +190,12 @@ public class RouteRunTests
 	{
 		using (var run = new Run().Start())
 		{
-			// The menu opened during a run pauses it; the scene stays.
+			// The menu opened during a run pauses it, the input returns to menu mode, and the scene
+			// stays.
 			GameFlowManager2.OpenMenu();
 			run.Game.Frames(30);
 			Assert.NotNull(GameHarness.FindActive<PauseScreen>());
+			Assert.Contains("InputMethod now in menu mode. [Player: 0]", run.Game.Log);
 			Assert.False(GameTime.IsRunning());
 			Assert.True(run.SceneLoaded);
 
@@ -207,6 +209,38 @@ public class RouteRunTests
 			Assert.Equal(0, GameFlowManager.CurrentRun.CurrentSection);
 			Assert.NotNull(GameHarness.FindActive<PlayScreen>());
 			run.Game.AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void TheKeyboardRidesTheBikeAndTheHudRestartAfterACrashPutsItBackAtTheSpawn()
+	{
+		using (var run = new Run().Start())
+		{
+			GameHarness game = run.Game;
+			Transform bike = PlayerManager.FirstPlayer.Controller.ActiveRoot;
+			DeviceState.Hold(KeyCode.W, true);
+			DeviceState.Hold(KeyCode.D, true);
+			game.Frames(120);
+			DeviceState.Hold(KeyCode.W, false);
+			DeviceState.Hold(KeyCode.D, false);
+			Assert.True(bike.position.z > 2f && bike.position.x > 0f, "not ridden: " + bike.position);
+			Assert.InRange(bike.eulerAngles.y, 5f, 90f);
+
+			// The kill zone contact, as the physics would send it, crashes the bike: the restart panel shows.
+			var killZone = new GameObject("KillZone");
+			killZone.AddComponent<BoxCollider>().isTrigger = true;
+			killZone.AddComponent<KillZone>().OnTriggerEnter(Object.FindObjectsOfType<PlayerController>().Select(p => p.GetComponent<Collider>()).First(c => c != null));
+			game.Frames(60);
+			Assert.True(((VehicleController2)PlayerManager.FirstPlayer.Controller.State).IsRagdoll);
+			Assert.True(GameHarness.FindActive("RestartPanel").GetComponent<CanvasGroup>().interactable);
+
+			game.Click("RestartButton");
+			Assert.False(((VehicleController2)PlayerManager.FirstPlayer.Controller.State).IsRagdoll);
+			Assert.True(Vector3.Distance(run.Checkpoints[0].SpawnPoint.position, RiderPosition()) < 0.5f);
+			Assert.False(GameHarness.FindActive("RestartPanel").GetComponent<CanvasGroup>().interactable);
+			Assert.Equal(0, run.Route.CurrentSection);
+			game.AssertNoErrors();
 		}
 	}
 

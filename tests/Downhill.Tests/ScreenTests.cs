@@ -67,6 +67,35 @@ public class ScreenTests : IDisposable
 		}
 	}
 
+	// The Rewired UI input module moves the selection to the nearest button in the direction and
+	// submits the selected one; Escape activates the settings screen's back prompt.
+	[Fact]
+	public void MenuKeys_MoveTheSelection_AndSubmitTheSelectedButton()
+	{
+		using (var h = new GameHarness().Boot())
+		{
+			UnityEngine.EventSystems.EventSystem events = UnityEngine.EventSystems.EventSystem.current;
+			Assert.Equal("StartButton", events.currentSelectedGameObject.name);
+			h.Press(KeyCode.DownArrow);
+			Assert.Equal("SettingsButton", events.currentSelectedGameObject.name);
+			h.Press(KeyCode.Return, 120);
+			Assert.Equal("SettingsScreen", Shown());
+
+			h.Press(KeyCode.DownArrow);
+			Assert.Equal("CategoryButton_Display", events.currentSelectedGameObject.transform.parent.name);
+			h.Press(KeyCode.Escape, 120);
+			Assert.Equal("MainMenuScreen", Shown());
+
+			h.Press(KeyCode.Return, 60);
+			Assert.Equal("GameMenuScreen", Shown());
+			Assert.Equal("GameMenuNext", events.currentSelectedGameObject.name);
+			h.Press(KeyCode.LeftArrow);
+			h.Press(KeyCode.Return, 60);
+			Assert.Equal("MainMenuScreen", Shown());
+			h.AssertNoErrors();
+		}
+	}
+
 	[Fact]
 	public void MainMenuEvent_ReturnsToTheMainMenu()
 	{

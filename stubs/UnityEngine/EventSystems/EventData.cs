@@ -36,3 +36,26 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
     }
 }
+
+namespace UnityEngine.EventSystems
+{
+    public enum MoveDirection
+    {
+        Left,
+        Up,
+        Right,
+        Down,
+        None,
+    }
+
+    /// <summary>A navigation move, sent by the input module to the selected object.</summary>
+    public class AxisEventData : BaseEventData
+    {
+        public AxisEventData(EventSystem eventSystem) : base(eventSystem)
+        {
+        }
+
+        public Vector2 moveVector { get; set; }
+        public MoveDirection moveDir { get; set; }
+    }
+}

@@ -36,3 +36,16 @@ namespace UnityEngine.EventSystems
         void OnDeselect(BaseEventData eventData);
     }
 }
+
+namespace UnityEngine.EventSystems
+{
+    public interface IMoveHandler : IEventSystemHandler
+    {
+        void OnMove(AxisEventData eventData);
+    }
+
+    public interface ISubmitHandler : IEventSystemHandler
+    {
+        void OnSubmit(BaseEventData eventData);
+    }
+}

@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.UI (package): EventSystem. Keeps the enabled event systems (the first one is
 // `current`) and the selected object; selecting sends OnDeselect/OnSelect to the handlers on the old and
 // new objects. Pointer and navigation input are not processed here: UI clicks go through the stand-in
-// call UnityEngine.UI.UIInput.Click.
+// call UnityEngine.UI.UIInput.Click, moves and submits through the input module on its object
+// (Rewired's RewiredStandaloneInputModule).
 using System;
 using System.Collections.Generic;
 

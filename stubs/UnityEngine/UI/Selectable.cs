@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.UI (package): Selectable, ColorBlock, Button, Toggle and Slider. They keep
 // their interactable state, colours and values; Toggle and Slider raise onValueChanged when their value
-// changes, and Button/Toggle react to a click delivered by the stand-in call UIInput.Click.
+// changes, and Button/Toggle react to a click delivered by the stand-in call UIInput.Click. A move from the
+// input module selects the nearest selectable in its direction (Unity's automatic navigation, with UI
+// positions taken as the sum of the local and anchored positions up the parents); a submit clicks a Button.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -21,7 +23,7 @@ namespace UnityEngine.UI
         public float colorMultiplier { get { return m_ColorMultiplier; } set { m_ColorMultiplier = value; } }
     }
 
-    public class Selectable : UIBehaviour
+    public class Selectable : UIBehaviour, IMoveHandler
     {
         [SerializeField] private bool m_Interactable = true;
         [SerializeField] private Graphic m_TargetGraphic;
@@ -85,9 +87,70 @@ namespace UnityEngine.UI
             }
             system.SetSelectedGameObject(gameObject);
         }
+
+        public virtual void OnMove(AxisEventData eventData)
+        {
+            Vector3 dir;
+            switch (eventData.moveDir)
+            {
+                case MoveDirection.Left: dir = Vector3.left; break;
+                case MoveDirection.Right: dir = Vector3.right; break;
+                case MoveDirection.Up: dir = Vector3.up; break;
+                case MoveDirection.Down: dir = Vector3.down; break;
+                default: return;
+            }
+            Selectable next = FindSelectable(dir);
+            if (next != null && EventSystem.current != null)
+            {
+                EventSystem.current.SetSelectedGameObject(next.gameObject, eventData);
+            }
+        }
+
+        /// <summary>The active, interactable selectable that scores best in the direction (dot / squared distance).</summary>
+        public Selectable FindSelectable(Vector3 dir)
+        {
+            Vector3 from = UIPosition(transform);
+            Selectable best = null;
+            float bestScore = float.NegativeInfinity;
+            foreach (Selectable candidate in FindObjectsOfType<Selectable>())
+            {
+                if (candidate == this || !candidate.isActiveAndEnabled || !candidate.IsInteractable())
+                {
+                    continue;
+                }
+                Vector3 v = UIPosition(candidate.transform) - from;
+                float dot = Vector3.Dot(dir, v);
+                if (dot <= 0f)
+                {
+                    continue;
+                }
+                float score = dot / v.sqrMagnitude;
+                if (score > bestScore)
+                {
+                    bestScore = score;
+                    best = candidate;
+                }
+            }
+            return best;
+        }
+
+        private static Vector3 UIPosition(Transform t)
+        {
+            Vector3 p = Vector3.zero;
+            for (; t != null; t = t.parent)
+            {
+                p += t.localPosition;
+                RectTransform rt = t as RectTransform;
+                if (rt != null)
+                {
+                    p += (Vector3)rt.anchoredPosition;
+                }
+            }
+            return p;
+        }
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent
@@ -103,6 +166,15 @@ namespace UnityEngine.UI
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (!IsActive() || !IsInteractable())
+            {
+                return;
+            }
+            m_OnClick.Invoke();
+        }
+
+        public virtual void OnSubmit(BaseEventData eventData)
         {
             if (!IsActive() || !IsInteractable())
             {
