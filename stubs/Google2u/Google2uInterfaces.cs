@@ -5,12 +5,10 @@ namespace Google2u
     /// <summary>A generated table row; a cell is read by its column name.</summary>
     public interface IGoogle2uRow
     {
-        string GetStringData(string colID);
     }
 
     /// <summary>A generated table; a row is looked up by its key.</summary>
     public interface IGoogle2uDB
     {
-        IGoogle2uRow GetGenRow(string rowString);
     }
 }

@@ -25,11 +25,7 @@ namespace Rewired
         /// <summary>Unscaled time of the last input on this controller (negative infinity when none yet).</summary>
         public abstract float GetLastTimeActive();
 
-        public bool GetButtonById(int elementIdentifierId) => ButtonState(elementIdentifierId, 0);
         public bool GetButtonDownById(int elementIdentifierId) => ButtonState(elementIdentifierId, 1);
-        public bool GetButtonUpById(int elementIdentifierId) => ButtonState(elementIdentifierId, 2);
-
-        public float GetAxisById(int elementIdentifierId) => AxisValue(elementIdentifierId);
 
         /// <summary>0 = held, 1 = went down this frame, 2 = went up this frame.</summary>
         internal virtual bool ButtonState(int elementIdentifierId, int query)
@@ -54,8 +50,6 @@ namespace Rewired
 
         internal abstract bool IsAxis(int elementIdentifierId);
 
-        internal virtual string ElementName(int elementIdentifierId) => IsAxis(elementIdentifierId) ? "Axis " + elementIdentifierId : "Button " + elementIdentifierId;
-
         public override string ToString() => name;
     }
 
@@ -67,16 +61,10 @@ namespace Rewired
 
         public override float GetLastTimeActive() => DeviceState.KeyboardLastActiveTime;
 
-        public bool GetKey(KeyCode key) => DeviceState.IsDown(key);
-        public bool GetKeyDown(KeyCode key) => DeviceState.WentDown(key);
-        public bool GetKeyUp(KeyCode key) => DeviceState.WentUp(key);
-
         internal override KeyCode ButtonKey(int elementIdentifierId)
             => elementIdentifierId > 0 && elementIdentifierId < (int)KeyCode.Mouse0 ? (KeyCode)elementIdentifierId : KeyCode.None;
 
         internal override bool IsAxis(int elementIdentifierId) => false;
-
-        internal override string ElementName(int elementIdentifierId) => ((KeyboardKeyCode)elementIdentifierId).ToString();
     }
 
     public sealed class Mouse : Controller
@@ -90,7 +78,6 @@ namespace Rewired
         }
 
         public Vector2 screenPosition => DeviceState.mousePosition;
-        public Vector2 screenPositionDelta => DeviceState.MouseDelta;
 
         public override float GetLastTimeActive() => DeviceState.MouseLastActiveTime;
 
@@ -142,8 +129,6 @@ namespace Rewired
             m_vibration[1] = Mathf.Clamp01(rightMotorLevel);
         }
 
-        public void SetVibration(int motorIndex, float motorLevel) => m_vibration[motorIndex] = Mathf.Clamp01(motorLevel);
-        public float GetVibration(int motorIndex) => m_vibration[motorIndex];
         public void StopVibration() => Array.Clear(m_vibration, 0, m_vibration.Length);
 
         public override float GetLastTimeActive() => DeviceState.JoystickLastActiveTime(deviceIndex);

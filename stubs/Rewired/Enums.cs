@@ -5,8 +5,7 @@ namespace Rewired
     {
         Keyboard = 0,
         Mouse = 1,
-        Joystick = 2,
-        Custom = 20
+        Joystick = 2
     }
 
     /// <summary>Which part of an axis an element map uses.</summary>

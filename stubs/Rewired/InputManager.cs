@@ -10,8 +10,6 @@ namespace Rewired
     {
         [SerializeField] private UserData _userData;
 
-        public UserData userData => _userData;
-
         private void Awake()
         {
             ReInput.Initialize(_userData);

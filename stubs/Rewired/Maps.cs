@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using Rewired.Data;
-using UnityEngine;
 
 namespace Rewired
 {
@@ -59,9 +58,7 @@ namespace Rewired
         public Pole axisContribution { get; }
         public bool invert { get; }
         public KeyboardKeyCode keyboardKeyCode { get; }
-        public KeyCode keyCode => (KeyCode)(int)keyboardKeyCode;
         public bool enabled { get; set; } = true;
-        public string elementIdentifierName => controllerMap.controller.ElementName(elementIdentifierId);
 
         /// <summary>True when the element is a button (or key); false for an axis.</summary>
         internal bool IsDigital => !controllerMap.controller.IsAxis(elementIdentifierId);
@@ -123,7 +120,6 @@ namespace Rewired
         public int id { get; }
         public Controller controller { get; }
         public ControllerType controllerType { get; }
-        public int controllerId => controller.id;
         public int categoryId { get; }
         public int layoutId { get; }
         public bool enabled { get; set; }
@@ -139,18 +135,6 @@ namespace Rewired
                     yield return m;
                 }
             }
-        }
-
-        public bool ContainsAction(int actionId)
-        {
-            foreach (ActionElementMap m in m_elementMaps)
-            {
-                if (m.actionId == actionId)
-                {
-                    return true;
-                }
-            }
-            return false;
         }
     }
 }

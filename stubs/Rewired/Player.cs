@@ -22,7 +22,7 @@ namespace Rewired
             public float simulated;
             public float analog;
             public bool button, prevButton;
-            public bool negativeButton, prevNegativeButton;
+            public bool negativeButton;
         }
 
         private readonly Dictionary<int, ActionState> m_states = new Dictionary<int, ActionState>();
@@ -38,49 +38,15 @@ namespace Rewired
         public int id { get; }
         public string name { get; }
         public string descriptiveName { get; }
-        public bool isPlaying { get; set; } = true;
         public ControllerHelper controllers { get; }
 
         public bool GetButton(int actionId) => State(actionId).button;
         public bool GetButtonDown(int actionId) { ActionState s = State(actionId); return s.button && !s.prevButton; }
-        public bool GetButtonUp(int actionId) { ActionState s = State(actionId); return !s.button && s.prevButton; }
-        public bool GetNegativeButton(int actionId) => State(actionId).negativeButton;
-        public bool GetNegativeButtonDown(int actionId) { ActionState s = State(actionId); return s.negativeButton && !s.prevNegativeButton; }
-        public bool GetNegativeButtonUp(int actionId) { ActionState s = State(actionId); return !s.negativeButton && s.prevNegativeButton; }
         public float GetAxis(int actionId) { ActionState s = State(actionId); return Mathf.Clamp(s.simulated + s.analog, -1f, 1f); }
         public float GetAxisRaw(int actionId) => State(actionId).raw;
 
-        public bool GetButton(string actionName) => GetButton(ActionId(actionName));
         public bool GetButtonDown(string actionName) => GetButtonDown(ActionId(actionName));
-        public bool GetButtonUp(string actionName) => GetButtonUp(ActionId(actionName));
-        public bool GetNegativeButton(string actionName) => GetNegativeButton(ActionId(actionName));
-        public bool GetNegativeButtonDown(string actionName) => GetNegativeButtonDown(ActionId(actionName));
-        public float GetAxis(string actionName) => GetAxis(ActionId(actionName));
         public float GetAxisRaw(string actionName) => GetAxisRaw(ActionId(actionName));
-
-        public bool GetAnyButton()
-        {
-            foreach (ActionState s in m_states.Values)
-            {
-                if (s.button)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        public bool GetAnyButtonDown()
-        {
-            foreach (ActionState s in m_states.Values)
-            {
-                if (s.button && !s.prevButton)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
 
         private static int ActionId(string actionName)
         {
@@ -151,7 +117,6 @@ namespace Rewired
                     s.simulated = d;
                 }
                 s.prevButton = s.button;
-                s.prevNegativeButton = s.negativeButton;
                 s.button = s.raw > ButtonDeadZone || (d > 0f && action.type == InputActionType.Button);
                 s.negativeButton = s.raw < -ButtonDeadZone;
             }
@@ -186,8 +151,6 @@ namespace Rewired
             public IList<Joystick> Joysticks => m_joysticks.AsReadOnly();
             public int joystickCount => m_joysticks.Count;
 
-            public int controllerCount => m_joysticks.Count + (m_hasKeyboard ? 1 : 0) + (m_hasMouse ? 1 : 0);
-
             public IEnumerable<Controller> Controllers
             {
                 get
@@ -207,8 +170,6 @@ namespace Rewired
                     default: return controller is Joystick j && m_joysticks.Contains(j);
                 }
             }
-
-            public bool ContainsController(Controller controller) => controller != null && Owns(controller);
 
             /// <summary>Assigns the controller (and its maps) to the player.</summary>
             public void AddController(Controller controller, bool removeFromOtherPlayers)
@@ -304,70 +265,10 @@ namespace Rewired
 
             internal void ClearInternal() => m_maps.Clear();
 
-            public IEnumerable<ControllerMap> GetAllMaps()
-            {
-                ReInput.EnsureReady();
-                return m_maps.ToArray();
-            }
-
-            public IEnumerable<ControllerMap> GetAllMaps(ControllerType controllerType)
-            {
-                ReInput.EnsureReady();
-                return m_maps.FindAll(m => m.controllerType == controllerType);
-            }
-
-            public IEnumerable<ControllerMap> GetMaps(ControllerType controllerType, int controllerId)
-            {
-                ReInput.EnsureReady();
-                return m_maps.FindAll(m => m.controllerType == controllerType && m.controllerId == controllerId);
-            }
-
-            public IEnumerable<ControllerMap> GetAllMapsInCategory(int categoryId)
-            {
-                ReInput.EnsureReady();
-                return m_maps.FindAll(m => m.categoryId == categoryId);
-            }
-
             public IEnumerable<ControllerMap> GetAllMapsInCategory(int categoryId, ControllerType controllerType)
             {
                 ReInput.EnsureReady();
                 return m_maps.FindAll(m => m.categoryId == categoryId && m.controllerType == controllerType);
-            }
-
-            public ControllerMap GetMap(ControllerType controllerType, int controllerId, int categoryId, int layoutId)
-            {
-                ReInput.EnsureReady();
-                return m_maps.Find(m => m.controllerType == controllerType && m.controllerId == controllerId && m.categoryId == categoryId && m.layoutId == layoutId);
-            }
-
-            public void SetAllMapsEnabled(bool state)
-            {
-                ReInput.EnsureReady();
-                m_maps.ForEach(m => m.enabled = state);
-            }
-
-            public void SetMapsEnabled(bool state, int categoryId)
-            {
-                ReInput.EnsureReady();
-                m_maps.FindAll(m => m.categoryId == categoryId).ForEach(m => m.enabled = state);
-            }
-
-            public void SetMapsEnabled(bool state, int categoryId, int layoutId)
-            {
-                ReInput.EnsureReady();
-                m_maps.FindAll(m => m.categoryId == categoryId && m.layoutId == layoutId).ForEach(m => m.enabled = state);
-            }
-
-            public void SetMapsEnabled(bool state, ControllerType controllerType, int categoryId)
-            {
-                ReInput.EnsureReady();
-                m_maps.FindAll(m => m.controllerType == controllerType && m.categoryId == categoryId).ForEach(m => m.enabled = state);
-            }
-
-            public void SetMapsEnabled(bool state, ControllerType controllerType, int categoryId, int layoutId)
-            {
-                ReInput.EnsureReady();
-                m_maps.FindAll(m => m.controllerType == controllerType && m.categoryId == categoryId && m.layoutId == layoutId).ForEach(m => m.enabled = state);
             }
 
             /// <summary>The first binding of the action among this controller's maps (enabled maps only when asked).</summary>
@@ -386,20 +287,6 @@ namespace Rewired
                     }
                 }
                 return null;
-            }
-
-            public IEnumerable<ActionElementMap> ElementMapsWithAction(int actionId, bool skipDisabledMaps)
-            {
-                ReInput.EnsureReady();
-                List<ActionElementMap> result = new List<ActionElementMap>();
-                foreach (ControllerMap map in m_maps)
-                {
-                    if (!skipDisabledMaps || map.enabled)
-                    {
-                        result.AddRange(map.ElementMapsWithAction(actionId));
-                    }
-                }
-                return result;
             }
         }
     }

@@ -168,9 +168,6 @@ namespace Rewired
             {
             }
 
-            public int playerCount { get { EnsureReady(); return s_players.Count; } }
-            public IList<Player> Players { get { EnsureReady(); return s_players.AsReadOnly(); } }
-
             public IList<Player> AllPlayers
             {
                 get
@@ -187,18 +184,6 @@ namespace Rewired
                 EnsureReady();
                 return playerId == SystemPlayerId ? s_systemPlayer : s_players.Find(p => p.id == playerId);
             }
-
-            public Player GetPlayer(string playerName)
-            {
-                EnsureReady();
-                return playerName == s_systemPlayer.name ? s_systemPlayer : s_players.Find(p => p.name == playerName);
-            }
-
-            public Player GetSystemPlayer()
-            {
-                EnsureReady();
-                return s_systemPlayer;
-            }
         }
 
         public sealed class ControllerHelper
@@ -211,45 +196,6 @@ namespace Rewired
             public Mouse Mouse { get { EnsureReady(); return s_mouse; } }
             public IList<Joystick> Joysticks { get { EnsureReady(); SyncJoysticks(); return s_joysticks.AsReadOnly(); } }
             public int joystickCount { get { EnsureReady(); SyncJoysticks(); return s_joysticks.Count; } }
-            public int controllerCount => joystickCount + 2;
-
-            public Joystick GetJoystick(int joystickId)
-            {
-                EnsureReady();
-                SyncJoysticks();
-                return s_joysticks.Find(j => j.id == joystickId);
-            }
-
-            public Controller GetController(ControllerType controllerType, int controllerId)
-            {
-                switch (controllerType)
-                {
-                    case ControllerType.Keyboard: return Keyboard;
-                    case ControllerType.Mouse: return Mouse;
-                    case ControllerType.Joystick: return GetJoystick(controllerId);
-                    default: return null;
-                }
-            }
-
-            /// <summary>The controller used most recently, or null when none has been used yet.</summary>
-            public Controller GetLastActiveController()
-            {
-                EnsureReady();
-                Controller best = null;
-                float bestTime = float.NegativeInfinity;
-                List<Controller> all = new List<Controller> { s_keyboard, s_mouse };
-                all.AddRange(s_joysticks);
-                foreach (Controller c in all)
-                {
-                    float t = c.GetLastTimeActive();
-                    if (t > float.NegativeInfinity && (best == null || t >= bestTime))
-                    {
-                        best = c;
-                        bestTime = t;
-                    }
-                }
-                return best;
-            }
         }
 
         public sealed class MappingHelper
@@ -259,8 +205,6 @@ namespace Rewired
             }
 
             internal IList<InputAction> ActionsInternal => s_actions;
-
-            public IList<InputAction> Actions { get { EnsureReady(); return s_actions.AsReadOnly(); } }
 
             public InputAction GetAction(int actionId)
             {
@@ -273,8 +217,6 @@ namespace Rewired
                 EnsureReady();
                 return s_actions.Find(a => a.name == actionName);
             }
-
-            public int GetActionId(string actionName) => GetAction(actionName)?.id ?? -1;
         }
 
         public sealed class TimeHelper
@@ -284,7 +226,6 @@ namespace Rewired
             }
 
             public float unscaledTime => Time.unscaledTime;
-            public float unscaledDeltaTime => Time.unscaledDeltaTime;
         }
     }
 }

@@ -26,7 +26,6 @@ namespace Servers
 
         private const int FilterGlobal = 1;
         private const int ScopeMask = 1 | 2 | 4;
-        private const int FilterDaily = 8;
         private const int FilterWeekly = 16;
         private const int FilterMonthly = 32;
         private const int PeriodMask = 8 | 16 | 32;

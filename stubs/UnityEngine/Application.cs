@@ -14,12 +14,7 @@ namespace UnityEngine
         OSXEditor = 0,
         OSXPlayer = 1,
         WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
-        WebGLPlayer = 17,
+        LinuxPlayer = 13
     }
 
     public enum ThreadPriority
@@ -27,7 +22,7 @@ namespace UnityEngine
         Low = 0,
         BelowNormal = 1,
         Normal = 2,
-        High = 4,
+        High = 4
     }
 
     public delegate void LogCallback(string condition, string stackTrace, LogType type);

@@ -19,7 +19,6 @@ namespace UnityEngine
 
     public abstract class PropertyAttribute : Attribute
     {
-        public int order { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
@@ -57,17 +56,6 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class MinAttribute : PropertyAttribute
-    {
-        public readonly float min;
-
-        public MinAttribute(float min)
-        {
-            this.min = min;
-        }
-    }
-
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class SpaceAttribute : PropertyAttribute
     {
@@ -77,11 +65,6 @@ namespace UnityEngine
         {
             height = 8f;
         }
-
-        public SpaceAttribute(float height)
-        {
-            this.height = height;
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -89,12 +72,6 @@ namespace UnityEngine
     {
         public readonly int minLines;
         public readonly int maxLines;
-
-        public TextAreaAttribute()
-        {
-            minLines = 3;
-            maxLines = 3;
-        }
 
         public TextAreaAttribute(int minLines, int maxLines)
         {
@@ -104,49 +81,15 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed class MultilineAttribute : PropertyAttribute
-    {
-        public readonly int lines;
-
-        public MultilineAttribute()
-        {
-            lines = 3;
-        }
-
-        public MultilineAttribute(int lines)
-        {
-            this.lines = lines;
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
     public sealed class ColorUsageAttribute : PropertyAttribute
     {
         public readonly bool showAlpha;
         public readonly bool hdr;
 
-        public ColorUsageAttribute(bool showAlpha)
-        {
-            this.showAlpha = showAlpha;
-        }
-
         public ColorUsageAttribute(bool showAlpha, bool hdr)
         {
             this.showAlpha = showAlpha;
             this.hdr = hdr;
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class ContextMenuItemAttribute : PropertyAttribute
-    {
-        public readonly string name;
-        public readonly string function;
-
-        public ContextMenuItemAttribute(string name, string function)
-        {
-            this.name = name;
-            this.function = function;
         }
     }
 
@@ -161,19 +104,6 @@ namespace UnityEngine
         {
             m_Type0 = requiredComponent;
         }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-            m_Type2 = requiredComponent3;
-        }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -183,11 +113,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ExecuteInEditMode : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ExecuteAlways : Attribute
     {
     }
 
@@ -207,11 +132,6 @@ namespace UnityEngine
         public readonly string componentMenu;
         public readonly int componentOrder;
 
-        public AddComponentMenu(string menuName)
-        {
-            componentMenu = menuName;
-        }
-
         public AddComponentMenu(string menuName, int order)
         {
             componentMenu = menuName;
@@ -225,49 +145,5 @@ namespace UnityEngine
         public string menuName { get; set; }
         public string fileName { get; set; }
         public int order { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
-    public sealed class ContextMenu : Attribute
-    {
-        public readonly string menuItem;
-
-        public ContextMenu(string itemName)
-        {
-            menuItem = itemName;
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class DefaultExecutionOrder : Attribute
-    {
-        public int order { get; private set; }
-
-        public DefaultExecutionOrder(int order)
-        {
-            this.order = order;
-        }
-    }
-
-    public enum RuntimeInitializeLoadType
-    {
-        AfterSceneLoad = 0,
-        BeforeSceneLoad = 1,
-    }
-
-    [AttributeUsage(AttributeTargets.Method)]
-    public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
-    {
-        public RuntimeInitializeLoadType loadType { get; private set; }
-
-        public RuntimeInitializeOnLoadMethodAttribute()
-        {
-            loadType = RuntimeInitializeLoadType.AfterSceneLoad;
-        }
-
-        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType)
-        {
-            this.loadType = loadType;
-        }
     }
 }

@@ -136,11 +136,10 @@ namespace UnityEngine
     }
 
     /// <summary>A load that completes on a later frame (scene loads, LoadAsync). While allowSceneActivation
-    /// is false it stops at progress 0.9.</summary>
+    /// is false it does not complete.</summary>
     public class AsyncOperation : YieldInstruction
     {
         private bool m_isDone;
-        private float m_progress;
         private Action<AsyncOperation> m_completed;
         internal int m_startFrame;
         internal Action m_onComplete;
@@ -155,11 +154,6 @@ namespace UnityEngine
         public bool isDone
         {
             get { return m_isDone; }
-        }
-
-        public float progress
-        {
-            get { return m_isDone ? 1f : m_progress; }
         }
 
         public int priority { get; set; }
@@ -200,7 +194,6 @@ namespace UnityEngine
             }
             if (!allowSceneActivation)
             {
-                m_progress = 0.9f;
                 return false;
             }
             Complete();
@@ -214,7 +207,6 @@ namespace UnityEngine
                 return;
             }
             m_isDone = true;
-            m_progress = 1f;
             if (m_onComplete != null)
             {
                 m_onComplete();

@@ -16,10 +16,6 @@ namespace UnityEngine
 
     public class UnityException : Exception
     {
-        public UnityException()
-        {
-        }
-
         public UnityException(string message) : base(message)
         {
         }
@@ -47,12 +43,6 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) { Write(LogType.Warning, message, null); }
         public static void LogError(object message) { Write(LogType.Error, message, null); }
         public static void LogError(object message, Object context) { Write(LogType.Error, message, null); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args), null); }
-        public static void LogFormat(Object context, string format, params object[] args) { Write(LogType.Log, string.Format(format, args), null); }
-        public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args), null); }
-        public static void LogWarningFormat(Object context, string format, params object[] args) { Write(LogType.Warning, string.Format(format, args), null); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args), null); }
-        public static void LogErrorFormat(Object context, string format, params object[] args) { Write(LogType.Error, string.Format(format, args), null); }
 
         public static void LogException(Exception exception)
         {
@@ -70,9 +60,6 @@ namespace UnityEngine
             Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.InnerException != null ? exception.ToString() : exception.StackTrace);
         }
 
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
     }
 }

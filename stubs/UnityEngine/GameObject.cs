@@ -10,8 +10,7 @@ namespace UnityEngine
 {
     public enum SendMessageOptions
     {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1,
+        RequireReceiver = 0
     }
 
     public sealed class GameObject : Object
@@ -115,11 +114,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string tag)
-        {
-            return m_tag == tag;
-        }
-
         public void SetActive(bool value)
         {
             if (m_activeSelf == value)
@@ -166,12 +160,6 @@ namespace UnityEngine
             return null;
         }
 
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
@@ -191,19 +179,6 @@ namespace UnityEngine
             }
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in m_components)
-            {
-                if (type.IsInstanceOfType(c))
-                {
-                    list.Add(c);
-                }
-            }
-            return list.ToArray();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return GetComponentInChildren<T>(false);
@@ -218,23 +193,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            foreach (Component c in EnumerateInChildren<Component>(transform, includeInactive))
-            {
-                if (type.IsInstanceOfType(c))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return GetComponentsInChildren<T>(false);
@@ -245,28 +203,10 @@ namespace UnityEngine
             return new List<T>(EnumerateInChildren<T>(transform, includeInactive)).ToArray();
         }
 
-        public void GetComponentsInChildren<T>(List<T> results)
-        {
-            GetComponentsInChildren(false, results);
-        }
-
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
         {
             result.Clear();
             result.AddRange(EnumerateInChildren<T>(transform, includeInactive));
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in EnumerateInChildren<Component>(transform, includeInactive))
-            {
-                if (type.IsInstanceOfType(c))
-                {
-                    list.Add(c);
-                }
-            }
-            return list.ToArray();
         }
 
         public T GetComponentInParent<T>()
@@ -281,23 +221,6 @@ namespace UnityEngine
                 return t;
             }
             return default(T);
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            foreach (Component c in EnumerateInParents<Component>(false))
-            {
-                if (type.IsInstanceOfType(c))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            return new List<T>(EnumerateInParents<T>(includeInactive)).ToArray();
         }
 
         private static IEnumerable<T> EnumerateInChildren<T>(Transform root, bool includeInactive)
@@ -344,19 +267,9 @@ namespace UnityEngine
 
         // ---- Messages ----
 
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
         public void SendMessage(string methodName, object value)
         {
             SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
         }
 
         /// <summary>Calls the method of that name (0 or 1 parameter) on every MonoBehaviour of this object.</summary>
@@ -367,45 +280,6 @@ namespace UnityEngine
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
-        }
-
-        /// <summary>SendMessage on this object and every active child below it.</summary>
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool received = Broadcast(transform, methodName, parameter);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        private static bool Broadcast(Transform t, string methodName, object parameter)
-        {
-            if (!t.m_gameObject.activeInHierarchy)
-            {
-                return false;
-            }
-            bool received = Lifecycle.SendMessageTo(t.m_gameObject, methodName, parameter);
-            foreach (Transform child in t.m_Children.ToArray())
-            {
-                received |= Broadcast(child, methodName, parameter);
-            }
-            return received;
         }
 
         // ---- Static finders (active objects in loaded scenes) ----
@@ -455,19 +329,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in Lifecycle.AllSceneObjects())
-            {
-                if (go.activeInHierarchy && go.m_tag == tag)
-                {
-                    list.Add(go);
-                }
-            }
-            return list.ToArray();
         }
     }
 }

@@ -21,11 +21,6 @@ namespace UnityEngine
         internal bool m_delegatesBound;
         internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
 
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null)

@@ -108,22 +108,6 @@ namespace UnityEngine
             return Lifecycle.Instantiate(original, parent, true, false, default(Vector3), default(Quaternion));
         }
 
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            Object copy = Lifecycle.Instantiate(original, parent, !instantiateInWorldSpace, false, default(Vector3), default(Quaternion));
-            return copy;
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Lifecycle.Instantiate(original, null, false, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Lifecycle.Instantiate(original, parent, true, true, position, rotation);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Instantiate((Object)original);
@@ -134,42 +118,11 @@ namespace UnityEngine
             return (T)Instantiate((Object)original, parent);
         }
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, worldPositionStays);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation, parent);
-        }
-
         // ---- Destroy ----
-
-        /// <summary>Destroys the object at the end of the frame (or once t seconds of game time have passed).</summary>
-        public static void Destroy(Object obj, float t)
-        {
-            Lifecycle.QueueDestroy(obj, t);
-        }
 
         public static void Destroy(Object obj)
         {
             Lifecycle.QueueDestroy(obj, 0f);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            Lifecycle.DestroyNow(obj);
-        }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            Lifecycle.DestroyNow(obj);
         }
 
         /// <summary>Moves the object's root to the DontDestroyOnLoad scene, so single scene loads keep it.</summary>
@@ -204,28 +157,6 @@ namespace UnityEngine
             foreach (object o in Lifecycle.FindObjects(typeof(T), false))
             {
                 list.Add((T)o);
-            }
-            return list.ToArray();
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            foreach (object o in Lifecycle.FindObjects(type, false))
-            {
-                return o as Object;
-            }
-            return null;
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            List<Object> list = new List<Object>();
-            foreach (object o in Lifecycle.FindObjects(type, false))
-            {
-                if (o is Object obj)
-                {
-                    list.Add(obj);
-                }
             }
             return list.ToArray();
         }

@@ -105,18 +105,8 @@ namespace UnityEngine
             s_values = null;
         }
 
-        public static void SetInt(string key, int value) { Values[key] = value; }
         public static void SetFloat(string key, float value) { Values[key] = value; }
         public static void SetString(string key, string value) { Values[key] = value ?? string.Empty; }
-
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static string GetString(string key) { return GetString(key, string.Empty); }
-
-        public static int GetInt(string key, int defaultValue)
-        {
-            return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        }
 
         public static float GetFloat(string key, float defaultValue)
         {
@@ -126,21 +116,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue)
         {
             return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
         }
     }
 }

@@ -35,12 +35,6 @@ namespace UnityEngine
             set { m_SizeDelta = value; }
         }
 
-        public Vector2 pivot
-        {
-            get { return m_Pivot; }
-            set { m_Pivot = value; }
-        }
-
         /// <summary>The rectangle in local space: its size is the parent's size spanned by the anchors plus sizeDelta.</summary>
         public Rect rect
         {

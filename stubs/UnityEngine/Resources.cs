@@ -60,11 +60,6 @@ namespace UnityEngine
             return (T)Load(path, typeof(T));
         }
 
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
-        }
-
         public static Object Load(string path, Type systemTypeInstance)
         {
             Type type = systemTypeInstance ?? typeof(Object);
@@ -75,11 +70,6 @@ namespace UnityEngine
         public static ResourceRequest LoadAsync<T>(string path) where T : Object
         {
             return LoadAsync(path, typeof(T));
-        }
-
-        public static ResourceRequest LoadAsync(string path)
-        {
-            return LoadAsync(path, typeof(Object));
         }
 
         /// <summary>Loads at once; the request completes on the next frame.</summary>

@@ -16,11 +16,6 @@ namespace UnityEngine
             return (T)CreateInstance(typeof(T));
         }
 
-        public static ScriptableObject CreateInstance(string className)
-        {
-            return CreateInstance(SerializedData.ResolveType(className));
-        }
-
         public static ScriptableObject CreateInstance(Type type)
         {
             if (type == null || !typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract)
@@ -65,11 +60,6 @@ namespace UnityEngine
                 }
                 return Encoding.UTF8.GetString(m_bytes);
             }
-        }
-
-        public byte[] bytes
-        {
-            get { return m_bytes != null && m_bytes.Length > 0 ? m_bytes : Encoding.UTF8.GetBytes(m_text ?? string.Empty); }
         }
 
         public override string ToString()

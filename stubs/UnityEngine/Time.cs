@@ -34,16 +34,6 @@ namespace UnityEngine
             get { return s_frameCount == 0 ? 0f : EngineLoop.FrameTime; }
         }
 
-        public static float realtimeSinceStartup
-        {
-            get { return (float)s_unscaledTime; }
-        }
-
-        public static float fixedTime
-        {
-            get { return (float)s_fixedTime; }
-        }
-
         public static float fixedDeltaTime
         {
             get { return s_fixedDeltaTime; }

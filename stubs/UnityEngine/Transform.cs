@@ -106,14 +106,6 @@ namespace UnityEngine
             return current;
         }
 
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_Children.ToArray())
-            {
-                child.SetParent(null, true);
-            }
-        }
-
         private List<Transform> Siblings
         {
             get { return m_Parent != null ? m_Parent.m_Children : Lifecycle.RootList(this); }
@@ -134,11 +126,6 @@ namespace UnityEngine
             }
             siblings.Remove(this);
             siblings.Insert(Math.Max(0, Math.Min(index, siblings.Count)), this);
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
         }
 
         public void SetAsLastSibling()
@@ -229,12 +216,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-        {
-            this.position = position;
-            this.rotation = rotation;
-        }
-
         // ---- Conversions between local and world space ----
 
         public Vector3 TransformPoint(Vector3 p)
@@ -243,20 +224,10 @@ namespace UnityEngine
             return m_Parent == null ? local : m_Parent.TransformPoint(local);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
-        }
-
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 local = m_Parent == null ? p : m_Parent.InverseTransformPoint(p);
             return DivideScale(Quaternion.Inverse(m_LocalRotation) * (local - m_LocalPosition), m_LocalScale);
-        }
-
-        public Vector3 InverseTransformPoint(float x, float y, float z)
-        {
-            return InverseTransformPoint(new Vector3(x, y, z));
         }
 
         public Vector3 TransformDirection(Vector3 d)
@@ -264,31 +235,9 @@ namespace UnityEngine
             return rotation * d;
         }
 
-        public Vector3 TransformDirection(float x, float y, float z)
-        {
-            return TransformDirection(new Vector3(x, y, z));
-        }
-
         public Vector3 InverseTransformDirection(Vector3 d)
         {
             return Quaternion.Inverse(rotation) * d;
-        }
-
-        public Vector3 InverseTransformDirection(float x, float y, float z)
-        {
-            return InverseTransformDirection(new Vector3(x, y, z));
-        }
-
-        public Vector3 TransformVector(Vector3 v)
-        {
-            Vector3 local = m_LocalRotation * Vector3.Scale(m_LocalScale, v);
-            return m_Parent == null ? local : m_Parent.TransformVector(local);
-        }
-
-        public Vector3 InverseTransformVector(Vector3 v)
-        {
-            Vector3 local = m_Parent == null ? v : m_Parent.InverseTransformVector(v);
-            return DivideScale(Quaternion.Inverse(m_LocalRotation) * local, m_LocalScale);
         }
 
         private static Vector3 DivideScale(Vector3 v, Vector3 s)
@@ -298,34 +247,14 @@ namespace UnityEngine
 
         // ---- Movement ----
 
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
-        }
-
         public void Translate(Vector3 translation, Space relativeTo)
         {
             position += relativeTo == Space.World ? translation : TransformDirection(translation);
         }
 
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z), Space.Self);
-        }
-
         public void Translate(float x, float y, float z, Space relativeTo)
         {
             Translate(new Vector3(x, y, z), relativeTo);
-        }
-
-        public void Translate(Vector3 translation, Transform relativeTo)
-        {
-            position += relativeTo == null ? translation : relativeTo.TransformDirection(translation);
-        }
-
-        public void Rotate(Vector3 eulers)
-        {
-            Rotate(eulers, Space.Self);
         }
 
         public void Rotate(Vector3 eulers, Space relativeTo)
@@ -346,37 +275,11 @@ namespace UnityEngine
             Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
         }
 
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-        }
-
-        public void Rotate(Vector3 axis, float angle)
-        {
-            Rotate(axis, angle, Space.Self);
-        }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            Vector3 worldAxis = relativeTo == Space.Self ? TransformDirection(axis) : axis;
-            rotation = Quaternion.AngleAxis(angle, worldAxis) * rotation;
-        }
-
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {
             Quaternion q = Quaternion.AngleAxis(angle, axis);
             position = point + q * (position - point);
             rotation = q * rotation;
-        }
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position, Vector3.up);
-        }
-
-        public void LookAt(Transform target, Vector3 worldUp)
-        {
-            LookAt(target.position, worldUp);
         }
 
         public void LookAt(Vector3 worldPosition)

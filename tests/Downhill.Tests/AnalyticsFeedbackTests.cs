@@ -41,6 +41,21 @@ public class AnalyticsFeedbackTests
 	}
 
 	[Fact]
+	public void FinishingASectionOfARouteRunRecordsTheRunEnd()
+	{
+		using (var run = new RouteRunTests.Run().Start())
+		{
+			run.Game.Frames(60);
+			run.Enter(1);
+			string log = AnalyticsLog(run.Game);
+			Assert.Contains("event=TrackingRunEnd&priority=Full", log);
+			// The section just ended (the route's first) with its route.
+			Assert.Contains("Location=testmtn_r1&TrackName=testmtn_r1_000&", log);
+			run.Game.AssertNoErrors();
+		}
+	}
+
+	[Fact]
 	public void RemoteProfileThatSwitchesTheUiGroupOffStopsUiEventsOnly()
 	{
 		// Remote profile Gameplay (2): UI None, Finish Full.

@@ -47,6 +47,40 @@ public class AudioTrackObjectTests
 		return Mathf.Log10(Mathf.Max(0.0001f, percent * 0.01f)) * 20;
 	}
 
+	private static float RollingVolume()
+	{
+		return Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying && s.clip != null && s.clip.name == "Roll").Select(s => s.volume).DefaultIfEmpty(0f).Max();
+	}
+
+	[Fact]
+	public void TheBikesRollingLoopFollowsTheRideAndTheRestartAfterACrash()
+	{
+		using (var run = new RouteRunTests.Run().Start())
+		{
+			// The route scene's ground rolls with the clip "Roll" (RouteRunTests.Run): silent at the
+			// spawn, heard once the bike rolls.
+			run.Game.Frames(10);
+			Assert.Equal(0f, RollingVolume(), 3);
+			DeviceState.Hold(KeyCode.W, true);
+			run.Game.Frames(120);
+			DeviceState.Hold(KeyCode.W, false);
+			Assert.True(RollingVolume() > 0.05f, "rolling loop silent while riding");
+
+			// The crash ends the ride's sound (OnRideStopped stops the wind and the clicks; the ground
+			// loops keep their last volume); the restart rides again from the spawn, where the loop
+			// falls silent.
+			var killZone = new GameObject("KillZone");
+			killZone.AddComponent<BoxCollider>().isTrigger = true;
+			killZone.AddComponent<KillZone>().OnTriggerEnter(Object.FindObjectsOfType<PlayerController>().Select(p => p.GetComponent<Collider>()).First(c => c != null));
+			run.Game.Frames(60);
+			Assert.True(((VehicleController2)PlayerManager.FirstPlayer.Controller.State).IsRagdoll);
+			run.Game.Click("RestartButton");
+			run.Game.Frames(60);
+			Assert.Equal(0f, RollingVolume(), 3);
+			run.Game.AssertNoErrors();
+		}
+	}
+
 	[Fact]
 	public void MixerVolumesFollowTheOptionsAndTheirChanges()
 	{

@@ -15,6 +15,8 @@ public class BikeTests
 		ground.layer = LayerNames.GroundLayer;
 		ground.transform.position = new Vector3(0f, -0.5f, 0f);
 		ground.AddComponent<BoxCollider>().size = new Vector3(400f, 1f, 400f);
+		// The scene's terrain, whose ground types the bike samples for its ground sounds.
+		new GameObject("TerrainInstance").AddComponent<TerrainInstanceController>().TerrainData.m_groundTypes.Add(RouteRunTests.TrailGround());
 		return new GameObject("Spawn").transform;
 	}
 

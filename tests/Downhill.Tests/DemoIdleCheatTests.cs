@@ -77,7 +77,7 @@ public class DemoIdleCheatTests
 				.SetValue(pool.AddComponent<PrefabPoolManager>(), collection);
 			pool.SetActive(true);
 			var terrain = new GameObject("TerrainInstance");
-			terrain.AddComponent<TerrainInstanceController>();
+			terrain.AddComponent<TerrainInstanceController>().TerrainData.m_groundTypes.Add(RouteRunTests.TrailGround());
 			var ground = new GameObject("Ground") { layer = 9 };
 			ground.transform.position = new Vector3(0f, -2f, 50f);
 			ground.AddComponent<BoxCollider>().size = new Vector3(400f, 2f, 400f);

@@ -16,7 +16,7 @@ public class RouteRunTests
 {
 	private const string SceneName = "TestMountainScene";
 
-	private sealed class Run : System.IDisposable
+	internal sealed class Run : System.IDisposable
 	{
 		public readonly GameHarness Game = new GameHarness();
 		public TrackRoute Route;
@@ -55,8 +55,9 @@ public class RouteRunTests
 			{
 				return;
 			}
+			// The scene's terrain data holds its ground types, whose sounds the bike plays.
 			var terrain = new GameObject("TerrainInstance");
-			terrain.AddComponent<TerrainInstanceController>();
+			terrain.AddComponent<TerrainInstanceController>().TerrainData.m_groundTypes.Add(TrailGround());
 			var pool = new GameObject("PrefabPool");
 			pool.SetActive(false);
 			var collection = ScriptableObject.CreateInstance<PrefabMetaDataCollection>();
@@ -111,6 +112,22 @@ public class RouteRunTests
 			SceneManager.sceneLoaded -= OnSceneLoaded;
 			Game.Dispose();
 		}
+	}
+
+	/// <summary>A ground type of a route scene's terrain data, with its rolling, sliding and impact sounds (clips "Roll", "Slide", "Impact").</summary>
+	internal static Ground TrailGround()
+	{
+		const System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+		var audio = ScriptableObject.CreateInstance<Pelnevia.Downhill.Tracks.Grounds.GroundAudioGroup>();
+		foreach (string sound in new[] { "Roll", "Slide", "Impact" })
+		{
+			var clips = ScriptableObject.CreateInstance<Pelnevia.Framework.Audio.AudioClipGroup>();
+			typeof(Pelnevia.Framework.Audio.AudioClipGroup).GetField("m_clips", Private).SetValue(clips, new[] { AudioClip.Create(sound, 44100, 1, 44100, false) });
+			audio.GetType().GetField("m_" + sound.ToLowerInvariant() + "Audio", Private).SetValue(audio, clips);
+		}
+		var ground = ScriptableObject.CreateInstance<Ground>();
+		typeof(Ground).GetField("m_groundAudioGroup", Private).SetValue(ground, audio);
+		return ground;
 	}
 
 	private static Vector3 RiderPosition()

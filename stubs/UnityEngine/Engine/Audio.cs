@@ -1,21 +1,11 @@
-// Stand-in for UnityEngine (engine): AudioSource, AudioClip, AudioListener, AudioRolloffMode.
-// Nothing is heard. A clip is a blank placeholder with a length (asset field m_length, seconds).
-// A source keeps its settings and its playback position, which runs on unscaled time times pitch
-// (audio ignores Time.timeScale, as in Unity): it plays until the clip's end unless it loops, and
-// PlayOneShot keeps it playing until that clip's end.
-using System;
+// Stand-in for UnityEngine (engine): AudioSource, AudioClip. Nothing is heard. A clip is a blank
+// placeholder with a length (asset field m_length, seconds). A source keeps its settings and its
+// playback position, which runs on unscaled time times pitch (audio ignores Time.timeScale, as in
+// Unity): it plays until the clip's end unless it loops.
 using System.Collections.Generic;
-using UnityEngine.Audio;
 
 namespace UnityEngine
 {
-    public enum AudioRolloffMode
-    {
-        Logarithmic = 0,
-        Linear = 1,
-        Custom = 2
-    }
-
     public sealed class AudioClip : Object
     {
         [SerializeField] private float m_length;
@@ -27,9 +17,6 @@ namespace UnityEngine
         }
 
         public float length => m_length;
-        public int frequency => m_frequency;
-        public int channels => m_channels;
-        public int samples => (int)(m_length * m_frequency);
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
@@ -43,36 +30,14 @@ namespace UnityEngine
         }
     }
 
-    public sealed class AudioListener : Behaviour
-    {
-        static AudioListener()
-        {
-            EngineLoop.OnReset += () =>
-            {
-                volume = 1f;
-                pause = false;
-            };
-        }
-
-        public static float volume { get; set; } = 1f;
-
-        public static bool pause { get; set; }
-    }
-
     public sealed class AudioSource : Behaviour
     {
         [SerializeField] private AudioClip m_clip;
-        [SerializeField] private AudioMixerGroup m_outputAudioMixerGroup;
         [SerializeField] private float m_volume = 1f;
         [SerializeField] private float m_pitch = 1f;
         [SerializeField] private bool m_loop;
-        [SerializeField] private bool m_mute;
         [SerializeField] private bool m_playOnAwake = true;
         [SerializeField] private float m_spatialBlend;
-        [SerializeField] private int m_priority = 128;
-        [SerializeField] private float m_minDistance = 1f;
-        [SerializeField] private float m_maxDistance = 500f;
-        [SerializeField] private AudioRolloffMode m_rolloffMode = AudioRolloffMode.Logarithmic;
 
         private bool m_playing;
         private bool m_paused;
@@ -81,20 +46,11 @@ namespace UnityEngine
         private readonly List<float> m_oneShotEnds = new List<float>();
 
         public AudioClip clip { get => m_clip; set => m_clip = value; }
-        public AudioMixerGroup outputAudioMixerGroup { get => m_outputAudioMixerGroup; set => m_outputAudioMixerGroup = value; }
         public float volume { get => m_volume; set => m_volume = Mathf.Clamp01(value); }
         public float pitch { get => m_pitch; set => m_pitch = value; }
         public bool loop { get => m_loop; set => m_loop = value; }
-        public bool mute { get => m_mute; set => m_mute = value; }
         public bool playOnAwake { get => m_playOnAwake; set => m_playOnAwake = value; }
         public float spatialBlend { get => m_spatialBlend; set => m_spatialBlend = Mathf.Clamp01(value); }
-        public int priority { get => m_priority; set => m_priority = value; }
-        public float minDistance { get => m_minDistance; set => m_minDistance = value; }
-        public float maxDistance { get => m_maxDistance; set => m_maxDistance = value; }
-        public AudioRolloffMode rolloffMode { get => m_rolloffMode; set => m_rolloffMode = value; }
-
-        /// <summary>Number of PlayOneShot calls (stand-in only).</summary>
-        public int oneShotCount { get; private set; }
 
         private static float Now => Time.unscaledTime;
 
@@ -102,25 +58,6 @@ namespace UnityEngine
 
         /// <summary>Seconds into the clip (negative while a PlayDelayed start is pending).</summary>
         private float RawPosition => m_paused || !m_playing ? m_position : m_position + (Now - m_startTime) * m_pitch;
-
-        public float time
-        {
-            get
-            {
-                float position = Math.Max(0f, RawPosition);
-                float length = ClipLength;
-                if (length <= 0f)
-                {
-                    return 0f;
-                }
-                return m_loop ? position % length : Math.Min(position, length);
-            }
-            set
-            {
-                m_position = value;
-                m_startTime = Now;
-            }
-        }
 
         public bool isPlaying
         {
@@ -154,42 +91,6 @@ namespace UnityEngine
             m_paused = false;
             m_position = -delay * m_pitch;
             m_startTime = Now;
-        }
-
-        public void PlayOneShot(AudioClip clip)
-        {
-            PlayOneShot(clip, 1f);
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null)
-            {
-                return;
-            }
-            oneShotCount++;
-            if (clip.length > 0f && m_pitch > 0f)
-            {
-                m_oneShotEnds.Add(Now + clip.length / m_pitch);
-            }
-        }
-
-        public void Pause()
-        {
-            if (m_playing && !m_paused)
-            {
-                m_position = RawPosition;
-                m_paused = true;
-            }
-        }
-
-        public void UnPause()
-        {
-            if (m_paused)
-            {
-                m_paused = false;
-                m_startTime = Now;
-            }
         }
 
         public void Stop()

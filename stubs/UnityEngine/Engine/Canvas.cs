@@ -1,22 +1,9 @@
-// Stand-in for UnityEngine (engine): Canvas, RenderMode, CanvasGroup. Plain holders (serialized
-// as m_renderMode, m_sortingOrder, m_alpha, m_interactable, m_blocksRaycasts,
-// m_ignoreParentGroups).
+// Stand-in for UnityEngine (engine): Canvas, CanvasGroup. Plain holders (serialized as m_alpha,
+// m_interactable, m_blocksRaycasts, m_ignoreParentGroups).
 namespace UnityEngine
 {
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay = 0,
-        ScreenSpaceCamera = 1,
-        WorldSpace = 2
-    }
-
     public sealed class Canvas : Behaviour
     {
-        [SerializeField] private RenderMode m_renderMode = RenderMode.ScreenSpaceOverlay;
-        [SerializeField] private int m_sortingOrder;
-
-        public RenderMode renderMode { get => m_renderMode; set => m_renderMode = value; }
-        public int sortingOrder { get => m_sortingOrder; set => m_sortingOrder = value; }
     }
 
     public sealed class CanvasGroup : Behaviour

@@ -40,9 +40,6 @@ namespace UnityEngine
             };
         }
 
-        /// <summary>True while the projection is the 0..1 orthographic one (stand-in only).</summary>
-        public static bool isOrtho => s_ortho;
-
         public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor)
         {
             Clear(clearDepth, clearColor, backgroundColor, 1f);

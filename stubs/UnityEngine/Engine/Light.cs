@@ -1,21 +1,12 @@
-// Stand-in for UnityEngine (engine): Light, LightType, LightShadows. A plain holder of the light's
-// settings (serialized as m_type, m_color, m_intensity, m_range, m_spotAngle, m_shadows,
-// m_shadowStrength, m_cookieSize).
+// Stand-in for UnityEngine (engine): Light, LightType. A plain holder of the light's settings
+// (serialized as m_type, m_color, m_intensity, m_shadowStrength, m_cookieSize).
 namespace UnityEngine
 {
     public enum LightType
     {
         Spot = 0,
         Directional = 1,
-        Point = 2,
-        Area = 3
-    }
-
-    public enum LightShadows
-    {
-        None = 0,
-        Hard = 1,
-        Soft = 2
+        Point = 2
     }
 
     public class Light : Behaviour
@@ -23,9 +14,6 @@ namespace UnityEngine
         [SerializeField] private LightType m_type = LightType.Point;
         [SerializeField] private Color m_color = Color.white;
         [SerializeField] private float m_intensity = 1f;
-        [SerializeField] private float m_range = 10f;
-        [SerializeField] private float m_spotAngle = 30f;
-        [SerializeField] private LightShadows m_shadows = LightShadows.None;
         [SerializeField] private float m_shadowStrength = 1f;
         [SerializeField] private Texture m_cookie;
         [SerializeField] private float m_cookieSize = 10f;
@@ -33,9 +21,6 @@ namespace UnityEngine
         public LightType type { get => m_type; set => m_type = value; }
         public Color color { get => m_color; set => m_color = value; }
         public float intensity { get => m_intensity; set => m_intensity = value; }
-        public float range { get => m_range; set => m_range = value; }
-        public float spotAngle { get => m_spotAngle; set => m_spotAngle = value; }
-        public LightShadows shadows { get => m_shadows; set => m_shadows = value; }
         public float shadowStrength { get => m_shadowStrength; set => m_shadowStrength = value; }
         public Texture cookie { get => m_cookie; set => m_cookie = value; }
         public float cookieSize { get => m_cookieSize; set => m_cookieSize = value; }

@@ -49,8 +49,6 @@ namespace UnityEngine
         /// <summary>False after UploadMeshData(true) (stand-in keeps the data readable anyway).</summary>
         public bool isReadable { get; private set; } = true;
 
-        public bool isDynamic { get; private set; }
-
         private List<int[]> SubMeshes => m_subMeshes ??= new List<int[]> { m_triangles ?? new int[0] };
 
         public Vector3[] vertices
@@ -75,12 +73,6 @@ namespace UnityEngine
         {
             get => (Vector2[])m_uv2.Clone();
             set => m_uv2 = Copy(value);
-        }
-
-        public Color[] colors
-        {
-            get => (Color[])m_colors.Clone();
-            set => m_colors = Copy(value);
         }
 
         public Color32[] colors32
@@ -152,11 +144,6 @@ namespace UnityEngine
             }
         }
 
-        public int[] GetTriangles(int submesh)
-        {
-            return (int[])SubMeshes[submesh].Clone();
-        }
-
         public void SetTriangles(int[] triangles, int submesh)
         {
             if (submesh >= SubMeshes.Count)
@@ -182,11 +169,6 @@ namespace UnityEngine
             m_normals = inNormals.ToArray();
         }
 
-        public void SetColors(List<Color> inColors)
-        {
-            m_colors = inColors.ToArray();
-        }
-
         public void SetColors(List<Color32> inColors)
         {
             colors32 = inColors.ToArray();
@@ -205,29 +187,6 @@ namespace UnityEngine
                 default:
                     throw new ArgumentOutOfRangeException(nameof(channel), "The stand-in mesh keeps UV channels 0 and 1.");
             }
-        }
-
-        public void Clear()
-        {
-            Clear(true);
-        }
-
-        public void Clear(bool keepVertexLayout)
-        {
-            m_vertices = new Vector3[0];
-            m_normals = new Vector3[0];
-            m_uv = new Vector2[0];
-            m_uv2 = new Vector2[0];
-            m_colors = new Color[0];
-            m_boneWeights = new BoneWeight[0];
-            m_subMeshes = new List<int[]> { new int[0] };
-            SyncTriangles();
-            m_bounds = new Bounds();
-        }
-
-        public void MarkDynamic()
-        {
-            isDynamic = true;
         }
 
         /// <summary>Bounds that enclose every vertex.</summary>
@@ -279,30 +238,6 @@ namespace UnityEngine
             {
                 isReadable = false;
             }
-        }
-
-        /// <summary>A deep copy of this mesh (stand-in only; used where Unity copies a shared mesh).</summary>
-        public Mesh Copy()
-        {
-            var copy = new Mesh
-            {
-                name = name,
-                m_vertices = Copy(m_vertices),
-                m_normals = Copy(m_normals),
-                m_uv = Copy(m_uv),
-                m_uv2 = Copy(m_uv2),
-                m_colors = Copy(m_colors),
-                m_boneWeights = Copy(m_boneWeights),
-                m_bindposes = Copy(m_bindposes),
-                m_bounds = m_bounds,
-                m_subMeshes = new List<int[]>()
-            };
-            foreach (int[] indices in SubMeshes)
-            {
-                copy.m_subMeshes.Add(Copy(indices));
-            }
-            copy.SyncTriangles();
-            return copy;
         }
 
         private void SyncTriangles()

@@ -6,7 +6,7 @@
 // counts as stopped once its duration has passed since Play. As in Unity, the modules are structs
 // over the system, so a module copy writes through to it. Serialized settings: m_playOnAwake,
 // m_loop, m_duration, m_maxParticles, m_startColor, m_startSpeed, m_startSize, m_gravityModifier,
-// m_emissionEnabled, m_rateOverTime, m_rateOverDistance, m_bursts, m_inheritVelocityEnabled,
+// m_emissionEnabled, m_rateOverTime, m_rateOverDistance, m_bursts,
 // m_inheritVelocity, m_velocityEnabled, m_velocityX/Y/Z, m_forceEnabled, m_forceX/Y/Z; a MinMaxCurve
 // is {m_Mode, m_ConstantMin, m_ConstantMax, m_CurveMultiplier, m_CurveMin, m_CurveMax}.
 using System;
@@ -24,10 +24,7 @@ namespace UnityEngine
 
     public enum ParticleSystemGradientMode
     {
-        Color = 0,
-        Gradient = 1,
-        TwoColors = 2,
-        TwoGradients = 3
+        Color = 0
     }
 
     public sealed class ParticleSystem : Component
@@ -55,13 +52,6 @@ namespace UnityEngine
                 m_ConstantMax = max;
             }
 
-            public MinMaxCurve(float multiplier, AnimationCurve curve) : this()
-            {
-                m_Mode = ParticleSystemCurveMode.Curve;
-                m_CurveMultiplier = multiplier;
-                m_CurveMax = curve;
-            }
-
             public MinMaxCurve(float multiplier, AnimationCurve min, AnimationCurve max) : this()
             {
                 m_Mode = ParticleSystemCurveMode.TwoCurves;
@@ -74,10 +64,6 @@ namespace UnityEngine
             public float constant { get => m_ConstantMax; set => m_ConstantMax = value; }
             public float constantMin { get => m_ConstantMin; set => m_ConstantMin = value; }
             public float constantMax { get => m_ConstantMax; set => m_ConstantMax = value; }
-            public float curveMultiplier { get => m_CurveMultiplier; set => m_CurveMultiplier = value; }
-            public AnimationCurve curve { get => m_CurveMax; set => m_CurveMax = value; }
-            public AnimationCurve curveMin { get => m_CurveMin; set => m_CurveMin = value; }
-            public AnimationCurve curveMax { get => m_CurveMax; set => m_CurveMax = value; }
 
             /// <summary>
             /// The scalar a module's xxxMultiplier reads and writes: the constant, the upper
@@ -142,10 +128,7 @@ namespace UnityEngine
         public struct MinMaxGradient
         {
             [SerializeField] private ParticleSystemGradientMode m_Mode;
-            [SerializeField] private Color m_ColorMin;
             [SerializeField] private Color m_ColorMax;
-            [SerializeField] private Gradient m_GradientMin;
-            [SerializeField] private Gradient m_GradientMax;
 
             public MinMaxGradient(Color color) : this()
             {
@@ -153,33 +136,9 @@ namespace UnityEngine
                 m_ColorMax = color;
             }
 
-            public MinMaxGradient(Color min, Color max) : this()
-            {
-                m_Mode = ParticleSystemGradientMode.TwoColors;
-                m_ColorMin = min;
-                m_ColorMax = max;
-            }
-
-            public MinMaxGradient(Gradient gradient) : this()
-            {
-                m_Mode = ParticleSystemGradientMode.Gradient;
-                m_GradientMax = gradient;
-            }
-
-            public ParticleSystemGradientMode mode { get => m_Mode; set => m_Mode = value; }
-            public Color color { get => m_ColorMax; set => m_ColorMax = value; }
-            public Color colorMin { get => m_ColorMin; set => m_ColorMin = value; }
-            public Color colorMax { get => m_ColorMax; set => m_ColorMax = value; }
-            public Gradient gradient { get => m_GradientMax; set => m_GradientMax = value; }
-
             public static implicit operator MinMaxGradient(Color color)
             {
                 return new MinMaxGradient(color);
-            }
-
-            public static implicit operator MinMaxGradient(Gradient gradient)
-            {
-                return new MinMaxGradient(gradient);
             }
         }
 
@@ -195,13 +154,6 @@ namespace UnityEngine
                 m_Count = count;
             }
 
-            public Burst(float time, MinMaxCurve count)
-            {
-                m_Time = time;
-                m_Count = count;
-            }
-
-            public float time { get => m_Time; set => m_Time = value; }
             public MinMaxCurve count { get => m_Count; set => m_Count = value; }
         }
 
@@ -218,13 +170,7 @@ namespace UnityEngine
             public MinMaxCurve startSpeed { get => m_system.m_startSpeed; set => m_system.m_startSpeed = value; }
             public float startSpeedMultiplier { get => m_system.m_startSpeed.Multiplier; set => m_system.m_startSpeed.Multiplier = value; }
             public MinMaxCurve startSize { get => m_system.m_startSize; set => m_system.m_startSize = value; }
-            public float startSizeMultiplier { get => m_system.m_startSize.Multiplier; set => m_system.m_startSize.Multiplier = value; }
             public MinMaxCurve gravityModifier { get => m_system.m_gravityModifier; set => m_system.m_gravityModifier = value; }
-            public float gravityModifierMultiplier { get => m_system.m_gravityModifier.Multiplier; set => m_system.m_gravityModifier.Multiplier = value; }
-            public int maxParticles { get => m_system.m_maxParticles; set => m_system.m_maxParticles = value; }
-            public bool playOnAwake { get => m_system.m_playOnAwake; set => m_system.m_playOnAwake = value; }
-            public bool loop { get => m_system.m_loop; set => m_system.m_loop = value; }
-            public float duration { get => m_system.m_duration; set => m_system.m_duration = value; }
         }
 
         public struct EmissionModule
@@ -236,35 +182,18 @@ namespace UnityEngine
                 m_system = system;
             }
 
-            public bool enabled { get => m_system.m_emissionEnabled; set => m_system.m_emissionEnabled = value; }
-
             /// <summary>Unity's older name of rateOverTime.</summary>
             public MinMaxCurve rate { get => rateOverTime; set => rateOverTime = value; }
 
             public MinMaxCurve rateOverTime { get => m_system.m_rateOverTime; set => m_system.m_rateOverTime = value; }
             public float rateOverTimeMultiplier { get => m_system.m_rateOverTime.Multiplier; set => m_system.m_rateOverTime.Multiplier = value; }
             public MinMaxCurve rateOverDistance { get => m_system.m_rateOverDistance; set => m_system.m_rateOverDistance = value; }
-            public float rateOverDistanceMultiplier { get => m_system.m_rateOverDistance.Multiplier; set => m_system.m_rateOverDistance.Multiplier = value; }
-
-            public int burstCount => m_system.m_bursts.Length;
-
-            public void SetBursts(Burst[] bursts)
-            {
-                SetBursts(bursts, bursts.Length);
-            }
 
             public void SetBursts(Burst[] bursts, int size)
             {
                 var copy = new Burst[Math.Min(size, bursts.Length)];
                 Array.Copy(bursts, copy, copy.Length);
                 m_system.m_bursts = copy;
-            }
-
-            public int GetBursts(Burst[] bursts)
-            {
-                int count = Math.Min(bursts.Length, m_system.m_bursts.Length);
-                Array.Copy(m_system.m_bursts, bursts, count);
-                return count;
             }
         }
 
@@ -277,9 +206,7 @@ namespace UnityEngine
                 m_system = system;
             }
 
-            public bool enabled { get => m_system.m_inheritVelocityEnabled; set => m_system.m_inheritVelocityEnabled = value; }
             public MinMaxCurve curve { get => m_system.m_inheritVelocity; set => m_system.m_inheritVelocity = value; }
-            public float curveMultiplier { get => m_system.m_inheritVelocity.Multiplier; set => m_system.m_inheritVelocity.Multiplier = value; }
         }
 
         public struct VelocityOverLifetimeModule
@@ -313,9 +240,6 @@ namespace UnityEngine
             public MinMaxCurve x { get => m_system.m_forceX; set => m_system.m_forceX = value; }
             public MinMaxCurve y { get => m_system.m_forceY; set => m_system.m_forceY = value; }
             public MinMaxCurve z { get => m_system.m_forceZ; set => m_system.m_forceZ = value; }
-            public float xMultiplier { get => m_system.m_forceX.Multiplier; set => m_system.m_forceX.Multiplier = value; }
-            public float yMultiplier { get => m_system.m_forceY.Multiplier; set => m_system.m_forceY.Multiplier = value; }
-            public float zMultiplier { get => m_system.m_forceZ.Multiplier; set => m_system.m_forceZ.Multiplier = value; }
         }
 
         private enum State
@@ -337,7 +261,6 @@ namespace UnityEngine
         [SerializeField] private MinMaxCurve m_rateOverTime = new MinMaxCurve(10f);
         [SerializeField] private MinMaxCurve m_rateOverDistance = new MinMaxCurve(0f);
         [SerializeField] private Burst[] m_bursts = new Burst[0];
-        [SerializeField] private bool m_inheritVelocityEnabled;
         [SerializeField] private MinMaxCurve m_inheritVelocity = new MinMaxCurve(0f);
         [SerializeField] private bool m_velocityEnabled;
         [SerializeField] private MinMaxCurve m_velocityX = new MinMaxCurve(0f);
@@ -381,8 +304,6 @@ namespace UnityEngine
 
         public bool isPlaying => CurrentState == State.Playing;
         public bool isPaused => CurrentState == State.Paused;
-        public bool isStopped => CurrentState == State.Stopped;
-        public bool isEmitting => CurrentState == State.Playing && m_emissionEnabled;
 
         /// <summary>Particles alive: emitted since the last Clear, up to maxParticles.</summary>
         public int particleCount => m_particleCount;
@@ -435,19 +356,6 @@ namespace UnityEngine
             foreach (ParticleSystem system in Systems(withChildren))
             {
                 system.SetState(State.Paused);
-            }
-        }
-
-        public void Stop()
-        {
-            Stop(true);
-        }
-
-        public void Stop(bool withChildren)
-        {
-            foreach (ParticleSystem system in Systems(withChildren))
-            {
-                system.SetState(State.Stopped);
             }
         }
 

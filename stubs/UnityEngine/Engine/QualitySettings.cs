@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine (engine): QualitySettings, ShadowQuality, ShadowResolution,
 // ShadowProjection, AnisotropicFiltering. A plain holder: every setting keeps what was set.
-using System;
 
 namespace UnityEngine
 {
@@ -15,8 +14,7 @@ namespace UnityEngine
     {
         Low = 0,
         Medium = 1,
-        High = 2,
-        VeryHigh = 3
+        High = 2
     }
 
     public enum ShadowProjection
@@ -28,13 +26,11 @@ namespace UnityEngine
     public enum AnisotropicFiltering
     {
         Disable = 0,
-        Enable = 1,
-        ForceEnable = 2
+        Enable = 1
     }
 
     public static class QualitySettings
     {
-        private static readonly string[] s_names = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
         private static int s_level;
 
         static QualitySettings()
@@ -57,21 +53,9 @@ namespace UnityEngine
             softParticles = true;
         }
 
-        public static string[] names => (string[])s_names.Clone();
-
         public static int GetQualityLevel()
         {
             return s_level;
-        }
-
-        public static void SetQualityLevel(int index)
-        {
-            SetQualityLevel(index, true);
-        }
-
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges)
-        {
-            s_level = Math.Clamp(index, 0, s_names.Length - 1);
         }
 
         public static int vSyncCount { get; set; }

@@ -81,21 +81,11 @@ namespace UnityEngine
             return values;
         }
 
-        public static bool HasKey(string key)
-        {
-            return key != null && Values.ContainsKey(key);
-        }
-
         public static string[] GetKeys()
         {
             var keys = new string[Values.Count];
             Values.Keys.CopyTo(keys, 0);
             return keys;
-        }
-
-        public static string GetString(string key)
-        {
-            return GetString(key, "");
         }
 
         public static string GetString(string key, string defaultValue)
@@ -107,29 +97,9 @@ namespace UnityEngine
             return value.ValueKind == JsonValueKind.String ? value.GetString() : value.GetRawText();
         }
 
-        public static int GetInt(string key)
-        {
-            return GetInt(key, 0);
-        }
-
         public static int GetInt(string key, int defaultValue)
         {
             return TryGetNumber(key, out double number) ? (int)number : defaultValue;
-        }
-
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            return TryGetNumber(key, out double number) ? (float)number : defaultValue;
-        }
-
-        public static bool GetBool(string key)
-        {
-            return GetBool(key, false);
         }
 
         public static bool GetBool(string key, bool defaultValue)

@@ -7,7 +7,6 @@ namespace UnityEngine
     public enum FogMode
     {
         Linear = 1,
-        Exponential = 2,
         ExponentialSquared = 3
     }
 
@@ -40,13 +39,6 @@ namespace UnityEngine
         public static Color ambientEquatorColor { get; set; }
 
         public static Color ambientGroundColor { get; set; }
-
-        /// <summary>Unity's ambientLight is the sky colour under another name.</summary>
-        public static Color ambientLight
-        {
-            get => ambientSkyColor;
-            set => ambientSkyColor = value;
-        }
 
         public static bool fog { get; set; }
 

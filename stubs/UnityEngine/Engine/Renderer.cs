@@ -1,8 +1,7 @@
 // Stand-in for UnityEngine (engine): Renderer, MeshRenderer, SkinnedMeshRenderer, MeshFilter.
 // Plain holders: enabled flag, materials (serialized as m_materials; `material` makes the
-// renderer's own copy on first use, as Unity does), property block, shadow settings; the skinned
-// renderer keeps its bones, root bone, mesh and local bounds.
-using UnityEngine.Rendering;
+// renderer's own copy on first use, as Unity does), property block; the skinned renderer keeps its
+// bones, root bone, mesh and local bounds.
 
 namespace UnityEngine
 {
@@ -10,16 +9,10 @@ namespace UnityEngine
     {
         [SerializeField] private bool m_enabled = true;
         [SerializeField] private Material[] m_materials = new Material[0];
-        [SerializeField] private ShadowCastingMode m_shadowCastingMode = ShadowCastingMode.On;
-        [SerializeField] private bool m_receiveShadows = true;
         private bool m_instanced;
         private MaterialPropertyBlock m_propertyBlock;
 
         public bool enabled { get => m_enabled; set => m_enabled = value; }
-
-        public ShadowCastingMode shadowCastingMode { get => m_shadowCastingMode; set => m_shadowCastingMode = value; }
-
-        public bool receiveShadows { get => m_receiveShadows; set => m_receiveShadows = value; }
 
         public Material sharedMaterial
         {
@@ -34,12 +27,6 @@ namespace UnityEngine
             }
         }
 
-        public Material[] sharedMaterials
-        {
-            get => (Material[])m_materials.Clone();
-            set => m_materials = value != null ? (Material[])value.Clone() : new Material[0];
-        }
-
         /// <summary>This renderer's own material: the shared one is copied on first use.</summary>
         public Material material
         {
@@ -51,20 +38,6 @@ namespace UnityEngine
             set
             {
                 sharedMaterial = value;
-                m_instanced = true;
-            }
-        }
-
-        public Material[] materials
-        {
-            get
-            {
-                Instance();
-                return sharedMaterials;
-            }
-            set
-            {
-                sharedMaterials = value;
                 m_instanced = true;
             }
         }
@@ -83,11 +56,6 @@ namespace UnityEngine
                 }
             }
             m_instanced = true;
-        }
-
-        public bool HasPropertyBlock()
-        {
-            return m_propertyBlock != null;
         }
 
         /// <summary>Copies the renderer's block into <paramref name="properties"/> (cleared when there is none).</summary>
@@ -140,7 +108,6 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         [SerializeField] private Mesh m_mesh;
-        private bool m_instanced;
 
         public Mesh sharedMesh
         {
@@ -148,26 +115,6 @@ namespace UnityEngine
             set
             {
                 m_mesh = value;
-                m_instanced = false;
-            }
-        }
-
-        /// <summary>This filter's own mesh: the shared one is copied on first use.</summary>
-        public Mesh mesh
-        {
-            get
-            {
-                if (!m_instanced && m_mesh != null)
-                {
-                    m_mesh = m_mesh.Copy();
-                }
-                m_instanced = true;
-                return m_mesh;
-            }
-            set
-            {
-                m_mesh = value;
-                m_instanced = true;
             }
         }
     }

@@ -1,8 +1,7 @@
-// Stand-in for UnityEngine (engine): Screen, Resolution, FullScreenMode, Cursor, CursorLockMode,
-// ScreenCapture. The screen is a plain holder: 1920x1080 windowed at 60 Hz until SetResolution
-// changes it; the available resolutions are a fixed list for this machine.
+// Stand-in for UnityEngine (engine): Screen, Resolution, FullScreenMode, ScreenCapture. The screen is a
+// plain holder: 1920x1080 windowed at 60 Hz until SetResolution changes it; the available resolutions
+// are a fixed list for this machine.
 using System;
-using System.IO;
 
 namespace UnityEngine
 {
@@ -10,7 +9,6 @@ namespace UnityEngine
     {
         ExclusiveFullScreen = 0,
         FullScreenWindow = 1,
-        MaximizedWindow = 2,
         Windowed = 3
     }
 
@@ -72,17 +70,6 @@ namespace UnityEngine
             set => s_mode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed;
         }
 
-        public static FullScreenMode fullScreenMode
-        {
-            get => s_mode;
-            set => s_mode = value;
-        }
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            SetResolution(width, height, fullscreen, 0);
-        }
-
         public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
         {
             s_width = width;
@@ -93,51 +80,10 @@ namespace UnityEngine
             }
             fullScreen = fullscreen;
         }
-
-        public static void SetResolution(int width, int height, FullScreenMode mode, int preferredRefreshRate = 0)
-        {
-            SetResolution(width, height, mode != FullScreenMode.Windowed, preferredRefreshRate);
-            s_mode = mode;
-        }
-    }
-
-    public enum CursorLockMode
-    {
-        None = 0,
-        Locked = 1,
-        Confined = 2
-    }
-
-    public static class Cursor
-    {
-        static Cursor()
-        {
-            EngineLoop.OnReset += () =>
-            {
-                visible = true;
-                lockState = CursorLockMode.None;
-            };
-        }
-
-        public static bool visible { get; set; } = true;
-
-        public static CursorLockMode lockState { get; set; }
     }
 
     public static class ScreenCapture
     {
-        /// <summary>Writes a blank PNG of the screen size (there is no picture to grab).</summary>
-        public static void CaptureScreenshot(string filename)
-        {
-            string path = Path.IsPathRooted(filename) ? filename : Path.Combine(Application.persistentDataPath, filename);
-            string folder = Path.GetDirectoryName(path);
-            if (!string.IsNullOrEmpty(folder))
-            {
-                Directory.CreateDirectory(folder);
-            }
-            File.WriteAllBytes(path, CaptureScreenshotAsTexture().EncodeToPNG());
-        }
-
         public static Texture2D CaptureScreenshotAsTexture()
         {
             return new Texture2D(Screen.width, Screen.height);

@@ -16,16 +16,8 @@ namespace UnityEngine
         public static string processorType =>
             RuntimeInformation.ProcessArchitecture + " (" + Environment.ProcessorCount + " logical processors)";
 
-        public static int processorCount => Environment.ProcessorCount;
-
         /// <summary>Physical memory in megabytes, as the runtime reports it.</summary>
         public static int systemMemorySize =>
             (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024L * 1024L));
-
-        public static string operatingSystem => RuntimeInformation.OSDescription;
-
-        public static string deviceModel => Environment.MachineName;
-
-        public static string deviceUniqueIdentifier => "n/a";
     }
 }

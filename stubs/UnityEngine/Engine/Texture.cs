@@ -2,7 +2,7 @@
 // RenderTextureFormat, FilterMode, TextureWrapMode. Textures keep a real pixel array (row 0 at
 // the bottom, as in Unity), blank (transparent black) until pixels are set. An asset may set
 // m_width, m_height and m_pixels (row by row, bottom first). GL.Clear fills the active render
-// texture; ReadPixels copies from it (the screen itself is blank).
+// texture.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,8 +13,7 @@ namespace UnityEngine
     public enum FilterMode
     {
         Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
+        Bilinear = 1
     }
 
     public enum TextureWrapMode
@@ -27,17 +26,12 @@ namespace UnityEngine
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
+        RGBA32 = 4
     }
 
     public enum RenderTextureFormat
     {
         ARGB32 = 0,
-        Depth = 1,
-        ARGBHalf = 2,
         Default = 7
     }
 
@@ -139,20 +133,6 @@ namespace UnityEngine
             return Pixels[Wrap(y, m_height) * m_width + Wrap(x, m_width)];
         }
 
-        public Color[] GetPixels()
-        {
-            return (Color[])Pixels.Clone();
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= m_width || y >= m_height)
-            {
-                return;
-            }
-            Pixels[y * m_width + x] = color;
-        }
-
         public void SetPixels(Color[] colors)
         {
             if (colors.Length != m_width * m_height)
@@ -165,31 +145,6 @@ namespace UnityEngine
         public void Apply()
         {
             applyCount++;
-        }
-
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false)
-        {
-            applyCount++;
-        }
-
-        /// <summary>Copies the source rectangle of the active render texture to (destX, destY).</summary>
-        public void ReadPixels(Rect source, int destX, int destY)
-        {
-            RenderTexture active = RenderTexture.active;
-            int x0 = (int)source.x;
-            int y0 = (int)source.y;
-            for (int y = 0; y < (int)source.height; y++)
-            {
-                for (int x = 0; x < (int)source.width; x++)
-                {
-                    Color color = Color.clear;
-                    if (active != null && x0 + x < active.width && y0 + y < active.height && x0 + x >= 0 && y0 + y >= 0)
-                    {
-                        color = active.Pixels[(y0 + y) * active.width + x0 + x];
-                    }
-                    SetPixel(destX + x, destY + y, color);
-                }
-            }
         }
 
         /// <summary>A real PNG (8-bit RGBA) of the pixels.</summary>
@@ -232,54 +187,12 @@ namespace UnityEngine
 
         public RenderTextureFormat format { get; set; }
 
-        public bool IsCreated() => m_created;
-
-        private bool m_created;
-
-        public bool Create()
-        {
-            m_created = true;
-            return true;
-        }
-
-        public void Release()
-        {
-            m_created = false;
-            m_pixels = null;
-        }
-
         internal void Fill(Color color)
         {
             Color[] pixels = Pixels;
             for (int i = 0; i < pixels.Length; i++)
             {
                 pixels[i] = color;
-            }
-        }
-
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0,
-            RenderTextureFormat format = RenderTextureFormat.Default)
-        {
-            for (int i = 0; i < s_pool.Count; i++)
-            {
-                RenderTexture pooled = s_pool[i];
-                if (pooled != null && pooled.width == width && pooled.height == height &&
-                    pooled.depth == depthBuffer && pooled.format == format)
-                {
-                    s_pool.RemoveAt(i);
-                    return pooled;
-                }
-            }
-            var texture = new RenderTexture(width, height, depthBuffer, format);
-            texture.Create();
-            return texture;
-        }
-
-        public static void ReleaseTemporary(RenderTexture temp)
-        {
-            if (temp != null && !s_pool.Contains(temp))
-            {
-                s_pool.Add(temp);
             }
         }
     }

@@ -23,7 +23,6 @@ namespace UnityEngine.EventSystems
 
     public interface IDragHandler : IEventSystemHandler
     {
-        void OnDrag(PointerEventData eventData);
     }
 
     public interface ISelectHandler : IEventSystemHandler

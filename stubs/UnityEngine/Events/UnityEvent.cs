@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Events (engine core): UnityAction (0..4 arguments) and UnityEvent
-// (0..4 arguments). Runtime listeners are added with AddListener; persistent (inspector) calls are the
+// Stand-in for UnityEngine.Events (engine core): UnityAction (0..2 arguments) and UnityEvent
+// (0..1 argument). Runtime listeners are added with AddListener; persistent (inspector) calls are the
 // serialized list m_PersistentCalls, which an asset may fill:
 //   "m_PersistentCalls": [{"m_Target": {"ref": "Child:SomeType"}, "m_MethodName": "DoIt"}]
 // A persistent call passes the event's arguments when the method takes them, otherwise its own
@@ -14,8 +14,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     [Serializable]
     public class PersistentCall
@@ -113,36 +111,11 @@ namespace UnityEngine.Events
             return m_PersistentCalls == null ? 0 : m_PersistentCalls.Count;
         }
 
-        public string GetPersistentMethodName(int index)
-        {
-            return m_PersistentCalls[index].m_MethodName;
-        }
-
-        public Object GetPersistentTarget(int index)
-        {
-            return m_PersistentCalls[index].m_Target;
-        }
-
-        /// <summary>Removes the runtime listeners (not the persistent calls), as in Unity.</summary>
-        public void RemoveAllListeners()
-        {
-            m_Listeners.Clear();
-        }
-
         protected void AddDelegate(Delegate d)
         {
             if (d != null)
             {
                 m_Listeners.Add(d);
-            }
-        }
-
-        protected void RemoveDelegate(Delegate d)
-        {
-            int index = m_Listeners.IndexOf(d);
-            if (index >= 0)
-            {
-                m_Listeners.RemoveAt(index);
             }
         }
 
@@ -163,7 +136,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { AddDelegate(call); }
-        public void RemoveListener(UnityAction call) { RemoveDelegate(call); }
 
         public void Invoke()
         {
@@ -178,58 +150,12 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { AddDelegate(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveDelegate(call); }
 
         public void Invoke(T0 arg0)
         {
             foreach (Delegate d in Prepare(new object[] { arg0 }))
             {
                 ((UnityAction<T0>)d)(arg0);
-            }
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) { AddDelegate(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { RemoveDelegate(call); }
-
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            foreach (Delegate d in Prepare(new object[] { arg0, arg1 }))
-            {
-                ((UnityAction<T0, T1>)d)(arg0, arg1);
-            }
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2> call) { AddDelegate(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2> call) { RemoveDelegate(call); }
-
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2)
-        {
-            foreach (Delegate d in Prepare(new object[] { arg0, arg1, arg2 }))
-            {
-                ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2);
-            }
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2, T3> call) { AddDelegate(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) { RemoveDelegate(call); }
-
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3)
-        {
-            foreach (Delegate d in Prepare(new object[] { arg0, arg1, arg2, arg3 }))
-            {
-                ((UnityAction<T0, T1, T2, T3>)d)(arg0, arg1, arg2, arg3);
             }
         }
     }

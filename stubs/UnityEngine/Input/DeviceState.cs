@@ -1,9 +1,8 @@
-// Stand-in only (no Unity counterpart): the input device. The host or a test sets keys, mouse, named axes, touches
-// and joysticks here; UnityEngine.Input and Rewired read it. At the start of each frame (EngineLoop.FrameStarted)
-// the held and pressed keys become the frame's key state, and down/up edges are the difference from the previous
-// frame. Everything is cleared on EngineLoop.OnReset.
+// Stand-in only (no Unity counterpart): the input device. The host or a test sets keys, mouse and joysticks here;
+// UnityEngine.Input and Rewired read it. At the start of each frame (EngineLoop.FrameStarted) the held and pressed
+// keys become the frame's key state, and down/up edges are the difference from the previous frame. Everything is
+// cleared on EngineLoop.OnReset.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -12,8 +11,7 @@ namespace UnityEngine
         None = 0,
         Keyboard = 1,
         Mouse = 2,
-        Joystick = 3,
-        Touch = 4
+        Joystick = 3
     }
 
     public static class DeviceState
@@ -37,8 +35,6 @@ namespace UnityEngine
         private static readonly bool[] s_pending = new bool[KeyCount];
         private static bool[] s_prev = new bool[KeyCount];
         private static bool[] s_cur = new bool[KeyCount];
-        private static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
-        private static readonly List<Touch> s_touches = new List<Touch>();
         private static readonly JoystickSlot[] s_joysticks = new JoystickSlot[MaxJoysticks];
         private static Vector3 s_mousePosition;
         private static Vector3 s_frameMousePosition;
@@ -83,8 +79,6 @@ namespace UnityEngine
         /// <summary>Holds the key down from the next frame on, until released with false.</summary>
         public static void Hold(KeyCode key, bool down) => s_hold[Index(key)] = down;
 
-        public static void SetMouseButton(int button, bool down) => Hold(MouseKey(button), down);
-
         public static Vector3 mousePosition
         {
             get => s_mousePosition;
@@ -93,21 +87,6 @@ namespace UnityEngine
 
         /// <summary>The accelerometer (device tilt) until set again; zero like a desktop without one.</summary>
         public static Vector3 acceleration { get; set; }
-
-        /// <summary>Scroll wheel movement reported during the next frame only.</summary>
-        public static void Scroll(Vector2 delta) => s_pendingScroll += delta;
-
-        /// <summary>Sets a named axis (Input.GetAxis, Input.GetAxisRaw) until it is set again.</summary>
-        public static void SetAxis(string name, float value) => s_axes[name] = value;
-
-        // ---- touches ----
-
-        public static void AddTouch(Touch touch) => s_touches.Add(touch);
-
-        public static void AddTouch(int fingerId, Vector2 position, TouchPhase phase)
-            => AddTouch(new Touch { fingerId = fingerId, position = position, phase = phase, tapCount = 1 });
-
-        public static void ClearTouches() => s_touches.Clear();
 
         // ---- joysticks (0-based index; Unity's Joystick1 is index 0) ----
 
@@ -142,9 +121,6 @@ namespace UnityEngine
         public static string JoystickName(int joystick) => IsJoystickConnected(joystick) ? s_joysticks[joystick].name : "";
         public static Guid JoystickHardwareGuid(int joystick) => IsJoystickConnected(joystick) ? s_joysticks[joystick].hardwareTypeGuid : Guid.Empty;
 
-        public static void SetJoystickButton(int joystick, int button, bool down) => Hold(JoystickKey(joystick, button), down);
-        public static void PressJoystickButton(int joystick, int button) => Press(JoystickKey(joystick, button));
-
         public static void SetJoystickAxis(int joystick, int axis, float value)
         {
             if (!IsJoystickConnected(joystick))
@@ -166,21 +142,6 @@ namespace UnityEngine
         internal static bool WentUp(KeyCode key) => !s_cur[Index(key)] && s_prev[Index(key)];
         internal static Vector2 ScrollDelta => s_scroll;
         internal static Vector3 MouseDelta => s_mouseDelta;
-        internal static IList<Touch> Touches => s_touches;
-
-        internal static bool AnyDown(bool edgeOnly)
-        {
-            for (int i = 1; i < KeyCount; i++)
-            {
-                if (s_cur[i] && (!edgeOnly || !s_prev[i]))
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        internal static bool TryGetAxis(string name, out float value) => s_axes.TryGetValue(name, out value);
 
         private static int Index(KeyCode key)
         {
@@ -266,10 +227,6 @@ namespace UnityEngine
                     LastJoystickUsed = j;
                 }
             }
-            if (s_touches.Count > 0)
-            {
-                LastDeviceUsed = InputDeviceKind.Touch;
-            }
         }
 
         public static void Reset()
@@ -278,8 +235,6 @@ namespace UnityEngine
             Array.Clear(s_pending, 0, KeyCount);
             Array.Clear(s_prev, 0, KeyCount);
             Array.Clear(s_cur, 0, KeyCount);
-            s_axes.Clear();
-            s_touches.Clear();
             Array.Clear(s_joysticks, 0, MaxJoysticks);
             s_mousePosition = s_frameMousePosition = s_mouseDelta = Vector3.zero;
             s_pendingScroll = s_scroll = Vector2.zero;

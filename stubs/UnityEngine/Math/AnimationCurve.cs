@@ -7,12 +7,10 @@ namespace UnityEngine
 {
     public enum WrapMode
     {
-        Once = 1,
         Loop = 2,
         PingPong = 4,
         Default = 0,
-        ClampForever = 8,
-        Clamp = 1
+        ClampForever = 8
     }
 
     [Serializable]
@@ -23,7 +21,6 @@ namespace UnityEngine
         public float inTangent;
         public float outTangent;
 
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
         public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
@@ -43,42 +40,6 @@ namespace UnityEngine
             Array.Sort(this.keys, (a, b) => a.time.CompareTo(b.time));
         }
 
-        public int length => keys == null ? 0 : keys.Length;
-
-        public Keyframe this[int index] => keys[index];
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value) => Linear(timeStart, value, timeEnd, value);
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd)
-            {
-                return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            }
-            float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            if (timeStart == timeEnd)
-            {
-                return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            }
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-        }
-
-        /// <summary>Adds a key with smooth tangents through its neighbours; -1 if a key already has that time.</summary>
-        public int AddKey(float time, float value)
-        {
-            int index = AddKey(new Keyframe(time, value));
-            if (index >= 0)
-            {
-                SmoothTangents(index);
-            }
-            return index;
-        }
-
         /// <summary>Inserts the key in time order; -1 if a key already has that time.</summary>
         public int AddKey(Keyframe key)
         {
@@ -95,38 +56,6 @@ namespace UnityEngine
             list.Insert(index, key);
             keys = list.ToArray();
             return index;
-        }
-
-        public int MoveKey(int index, Keyframe key)
-        {
-            RemoveKey(index);
-            return AddKey(key);
-        }
-
-        public void RemoveKey(int index)
-        {
-            List<Keyframe> list = new List<Keyframe>(keys);
-            list.RemoveAt(index);
-            keys = list.ToArray();
-        }
-
-        private void SmoothTangents(int index)
-        {
-            Keyframe k = keys[index];
-            float tangent = 0f;
-            if (index > 0 && index < keys.Length - 1)
-            {
-                Keyframe prev = keys[index - 1], next = keys[index + 1];
-                tangent = (next.value - prev.value) / (next.time - prev.time);
-            }
-            else if (keys.Length > 1)
-            {
-                Keyframe other = index == 0 ? keys[1] : keys[index - 1];
-                tangent = (other.value - k.value) / (other.time - k.time);
-            }
-            k.inTangent = tangent;
-            k.outTangent = tangent;
-            keys[index] = k;
         }
 
         public float Evaluate(float time)

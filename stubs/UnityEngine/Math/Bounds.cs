@@ -27,50 +27,11 @@ namespace UnityEngine
 
         public void Encapsulate(Vector3 point) => SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
 
-        public void Encapsulate(Bounds bounds)
-        {
-            Encapsulate(bounds.center - bounds.extents);
-            Encapsulate(bounds.center + bounds.extents);
-        }
-
-        public void Expand(float amount) => extents += new Vector3(amount, amount, amount) * 0.5f;
-        public void Expand(Vector3 amount) => extents += amount * 0.5f;
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min, hi = max;
-            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-        }
-
-        public bool Intersects(Bounds bounds)
-        {
-            Vector3 lo = min, hi = max, olo = bounds.min, ohi = bounds.max;
-            return lo.x <= ohi.x && hi.x >= olo.x && lo.y <= ohi.y && hi.y >= olo.y && lo.z <= ohi.z && hi.z >= olo.z;
-        }
-
         /// <summary>The point of the box nearest to point (point itself when inside).</summary>
         public Vector3 ClosestPoint(Vector3 point)
         {
             Vector3 lo = min, hi = max;
             return new Vector3(Mathf.Clamp(point.x, lo.x, hi.x), Mathf.Clamp(point.y, lo.y, hi.y), Mathf.Clamp(point.z, lo.z, hi.z));
-        }
-
-        public float SqrDistance(Vector3 point) => (ClosestPoint(point) - point).sqrMagnitude;
-
-        public bool IntersectRay(Ray ray) => IntersectRay(ray, out _);
-
-        /// <summary>Slab test; distance is 0 when the origin is inside.</summary>
-        public bool IntersectRay(Ray ray, out float distance)
-        {
-            if (!IntersectSlabs(ray.origin, ray.direction, min, max, out distance, out _, out _))
-            {
-                return false;
-            }
-            if (distance < 0f)
-            {
-                distance = 0f;
-            }
-            return true;
         }
 
         /// <summary>Ray against the box [lo, hi]; tEnter may be negative when the origin is inside.</summary>
@@ -112,9 +73,6 @@ namespace UnityEngine
             }
             return tExit >= 0f;
         }
-
-        public static bool operator ==(Bounds a, Bounds b) => a.center == b.center && a.extents == b.extents;
-        public static bool operator !=(Bounds a, Bounds b) => !(a == b);
 
         public bool Equals(Bounds other) => center.Equals(other.center) && extents.Equals(other.extents);
         public override bool Equals(object other) => other is Bounds b && Equals(b);

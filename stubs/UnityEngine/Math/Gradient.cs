@@ -35,14 +35,6 @@ namespace UnityEngine
         public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
         public GradientMode mode = GradientMode.Blend;
 
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-        {
-            this.colorKeys = (GradientColorKey[])colorKeys.Clone();
-            this.alphaKeys = (GradientAlphaKey[])alphaKeys.Clone();
-            Array.Sort(this.colorKeys, (a, b) => a.time.CompareTo(b.time));
-            Array.Sort(this.alphaKeys, (a, b) => a.time.CompareTo(b.time));
-        }
-
         public Color Evaluate(float time)
         {
             time = Mathf.Clamp01(time);

@@ -35,8 +35,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask mask) => mask.value;
         public static implicit operator LayerMask(int intVal) => new LayerMask { value = intVal };
 
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? (s_layerNames[layer] ?? "") : "";
-
         public static int NameToLayer(string layerName)
         {
             for (int i = 0; i < 32; i++)

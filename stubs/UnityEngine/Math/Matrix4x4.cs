@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine (math): Matrix4x4 — column-vector 4x4 matrices (TRS, products, inverse, point and
-// vector transforms) as Unity lays them out (mRowColumn fields, index = row + column * 4).
+// Stand-in for UnityEngine (math): Matrix4x4 — column-vector 4x4 matrices (TRS, rotation, products) as Unity lays them out (mRowColumn fields, index = row + column * 4).
 using System;
 using System.Globalization;
 
@@ -12,14 +11,6 @@ namespace UnityEngine
         public float m01, m11, m21, m31;
         public float m02, m12, m22, m32;
         public float m03, m13, m23, m33;
-
-        public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3)
-        {
-            m00 = column0.x; m10 = column0.y; m20 = column0.z; m30 = column0.w;
-            m01 = column1.x; m11 = column1.y; m21 = column1.z; m31 = column1.w;
-            m02 = column2.x; m12 = column2.y; m22 = column2.z; m32 = column2.w;
-            m03 = column3.x; m13 = column3.y; m23 = column3.z; m33 = column3.w;
-        }
 
         public float this[int row, int column]
         {
@@ -53,27 +44,9 @@ namespace UnityEngine
             }
         }
 
-        public static Matrix4x4 zero => new Matrix4x4();
         public static Matrix4x4 identity => new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f };
 
         public Vector4 GetColumn(int index) => new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
-        public Vector4 GetRow(int index) => new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]);
-        public void SetColumn(int index, Vector4 column) { this[0, index] = column.x; this[1, index] = column.y; this[2, index] = column.z; this[3, index] = column.w; }
-        public void SetRow(int index, Vector4 row) { this[index, 0] = row.x; this[index, 1] = row.y; this[index, 2] = row.z; this[index, 3] = row.w; }
-
-        public static Matrix4x4 Translate(Vector3 v)
-        {
-            Matrix4x4 m = identity;
-            m.m03 = v.x; m.m13 = v.y; m.m23 = v.z;
-            return m;
-        }
-
-        public static Matrix4x4 Scale(Vector3 v)
-        {
-            Matrix4x4 m = identity;
-            m.m00 = v.x; m.m11 = v.y; m.m22 = v.z;
-            return m;
-        }
 
         public static Matrix4x4 Rotate(Quaternion q)
         {
@@ -96,121 +69,6 @@ namespace UnityEngine
             return m;
         }
 
-        public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
-
-        public Matrix4x4 transpose
-        {
-            get
-            {
-                Matrix4x4 t = new Matrix4x4();
-                for (int r = 0; r < 4; r++)
-                {
-                    for (int c = 0; c < 4; c++)
-                    {
-                        t[r, c] = this[c, r];
-                    }
-                }
-                return t;
-            }
-        }
-
-        public static Matrix4x4 Inverse(Matrix4x4 m) => m.inverse;
-
-        /// <summary>Gauss-Jordan inverse; a singular matrix gives the zero matrix, as in Unity.</summary>
-        public Matrix4x4 inverse
-        {
-            get
-            {
-                double[,] a = new double[4, 8];
-                for (int r = 0; r < 4; r++)
-                {
-                    for (int c = 0; c < 4; c++)
-                    {
-                        a[r, c] = this[r, c];
-                    }
-                    a[r, r + 4] = 1.0;
-                }
-                for (int col = 0; col < 4; col++)
-                {
-                    int pivot = col;
-                    for (int r = col + 1; r < 4; r++)
-                    {
-                        if (Math.Abs(a[r, col]) > Math.Abs(a[pivot, col]))
-                        {
-                            pivot = r;
-                        }
-                    }
-                    if (Math.Abs(a[pivot, col]) < 1e-12)
-                    {
-                        return zero;
-                    }
-                    if (pivot != col)
-                    {
-                        for (int c = 0; c < 8; c++)
-                        {
-                            double tmp = a[col, c]; a[col, c] = a[pivot, c]; a[pivot, c] = tmp;
-                        }
-                    }
-                    double inv = 1.0 / a[col, col];
-                    for (int c = 0; c < 8; c++)
-                    {
-                        a[col, c] *= inv;
-                    }
-                    for (int r = 0; r < 4; r++)
-                    {
-                        if (r == col || a[r, col] == 0.0)
-                        {
-                            continue;
-                        }
-                        double f = a[r, col];
-                        for (int c = 0; c < 8; c++)
-                        {
-                            a[r, c] -= f * a[col, c];
-                        }
-                    }
-                }
-                Matrix4x4 result = new Matrix4x4();
-                for (int r = 0; r < 4; r++)
-                {
-                    for (int c = 0; c < 4; c++)
-                    {
-                        result[r, c] = (float)a[r, c + 4];
-                    }
-                }
-                return result;
-            }
-        }
-
-        public bool isIdentity => this == identity;
-
-        /// <summary>Full projective transform of a point (divides by w).</summary>
-        public Vector3 MultiplyPoint(Vector3 p)
-        {
-            float x = m00 * p.x + m01 * p.y + m02 * p.z + m03;
-            float y = m10 * p.x + m11 * p.y + m12 * p.z + m13;
-            float z = m20 * p.x + m21 * p.y + m22 * p.z + m23;
-            float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-            w = 1f / w;
-            return new Vector3(x * w, y * w, z * w);
-        }
-
-        /// <summary>Affine transform of a point (the bottom row is ignored).</summary>
-        public Vector3 MultiplyPoint3x4(Vector3 p)
-        {
-            return new Vector3(
-                m00 * p.x + m01 * p.y + m02 * p.z + m03,
-                m10 * p.x + m11 * p.y + m12 * p.z + m13,
-                m20 * p.x + m21 * p.y + m22 * p.z + m23);
-        }
-
-        public Vector3 MultiplyVector(Vector3 v)
-        {
-            return new Vector3(
-                m00 * v.x + m01 * v.y + m02 * v.z,
-                m10 * v.x + m11 * v.y + m12 * v.z,
-                m20 * v.x + m21 * v.y + m22 * v.z);
-        }
-
         public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
         {
             Matrix4x4 r = new Matrix4x4();
@@ -223,18 +81,6 @@ namespace UnityEngine
             }
             return r;
         }
-
-        public static Vector4 operator *(Matrix4x4 m, Vector4 v)
-        {
-            return new Vector4(
-                m.m00 * v.x + m.m01 * v.y + m.m02 * v.z + m.m03 * v.w,
-                m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
-                m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
-                m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
-        }
-
-        public static bool operator ==(Matrix4x4 a, Matrix4x4 b) => a.GetColumn(0) == b.GetColumn(0) && a.GetColumn(1) == b.GetColumn(1) && a.GetColumn(2) == b.GetColumn(2) && a.GetColumn(3) == b.GetColumn(3);
-        public static bool operator !=(Matrix4x4 a, Matrix4x4 b) => !(a == b);
 
         public bool Equals(Matrix4x4 other) => GetColumn(0).Equals(other.GetColumn(0)) && GetColumn(1).Equals(other.GetColumn(1)) && GetColumn(2).Equals(other.GetColumn(2)) && GetColumn(3).Equals(other.GetColumn(3));
         public override bool Equals(object other) => other is Matrix4x4 m && Equals(m);

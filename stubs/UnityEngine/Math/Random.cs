@@ -66,25 +66,5 @@ namespace UnityEngine
         }
 
         public static Vector3 insideUnitSphere => onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0);
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = Range(0f, 2f * Mathf.PI);
-                float r = Mathf.Sqrt(value);
-                return new Vector2(r * Mathf.Cos(angle), r * Mathf.Sin(angle));
-            }
-        }
-
-        public static Quaternion rotation
-        {
-            get
-            {
-                float u1 = value, u2 = value * 2f * Mathf.PI, u3 = value * 2f * Mathf.PI;
-                float a = Mathf.Sqrt(1f - u1), b = Mathf.Sqrt(u1);
-                return new Quaternion(a * Mathf.Sin(u2), a * Mathf.Cos(u2), b * Mathf.Sin(u3), b * Mathf.Cos(u3));
-            }
-        }
     }
 }

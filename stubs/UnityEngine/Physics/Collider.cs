@@ -21,17 +21,6 @@ namespace UnityEngine
         /// <summary>The point of the collider nearest to position (position itself when inside).</summary>
         public virtual Vector3 ClosestPoint(Vector3 position) => bounds.ClosestPoint(position);
 
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            hitInfo = default;
-            if (!CastRay(ray.origin, ray.direction, out float distance, out Vector3 normal) || distance > maxDistance)
-            {
-                return false;
-            }
-            hitInfo = new RaycastHit(this, ray.GetPoint(distance), normal, distance);
-            return true;
-        }
-
         /// <summary>Ray (normalized direction) against the shape, from outside only, as Unity's queries.</summary>
         internal virtual bool CastRay(Vector3 origin, Vector3 direction, out float distance, out Vector3 normal)
         {
@@ -73,7 +62,6 @@ namespace UnityEngine
         [SerializeField] private Vector3 m_Center;
         [SerializeField] private Vector3 m_Size = Vector3.one;
 
-        public Vector3 center { get => m_Center; set => m_Center = value; }
         public Vector3 size { get => m_Size; set => m_Size = value; }
 
         public override Bounds bounds => LocalBoxToWorld(m_Center, m_Size);
@@ -111,7 +99,6 @@ namespace UnityEngine
         [SerializeField] private Vector3 m_Center;
         [SerializeField] private float m_Radius = 0.5f;
 
-        public Vector3 center { get => m_Center; set => m_Center = value; }
         public float radius { get => m_Radius; set => m_Radius = value; }
 
         private Vector3 WorldCenter => transform.TransformPoint(m_Center);
@@ -169,10 +156,8 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         [SerializeField] private Mesh m_Mesh;
-        [SerializeField] private bool m_Convex;
 
         public Mesh sharedMesh { get => m_Mesh; set => m_Mesh = value; }
-        public bool convex { get => m_Convex; set => m_Convex = value; }
 
         public override Bounds bounds
         {

@@ -4,21 +4,7 @@ namespace UnityEngine
 {
     public struct ContactPoint
     {
-        /// <summary>Stand-in only: a contact at point with the given normal between two colliders.</summary>
-        public ContactPoint(Vector3 point, Vector3 normal, Collider thisCollider, Collider otherCollider, float separation = 0f)
-        {
-            this.point = point;
-            this.normal = normal;
-            this.thisCollider = thisCollider;
-            this.otherCollider = otherCollider;
-            this.separation = separation;
-        }
-
         public Vector3 point { get; }
-        public Vector3 normal { get; }
-        public Collider thisCollider { get; }
-        public Collider otherCollider { get; }
-        public float separation { get; }
     }
 
     public class Collision
@@ -39,10 +25,8 @@ namespace UnityEngine
         /// <summary>The other collider's Rigidbody, or null.</summary>
         public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
         public Transform transform => rigidbody != null ? rigidbody.transform : (collider != null ? collider.transform : null);
-        public GameObject gameObject => transform != null ? transform.gameObject : null;
         public Vector3 relativeVelocity { get; }
         public Vector3 impulse { get; }
-        public ContactPoint[] contacts => (ContactPoint[])m_contacts.Clone();
         public int contactCount => m_contacts.Length;
         public ContactPoint GetContact(int index) => m_contacts[index];
     }

@@ -28,17 +28,10 @@ namespace UnityEngine
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
         public float distance { get; set; }
-        public Collider collider => m_Collider;
-        public Transform transform => m_Collider != null ? m_Collider.transform : null;
-        public Rigidbody rigidbody => m_Collider != null ? m_Collider.attachedRigidbody : null;
     }
 
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 1 << 2;
-        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
-
         private static readonly Vector3 s_defaultGravity = new Vector3(0f, -9.81f, 0f);
         private static readonly HashSet<(Collider, Collider)> s_ignored = new HashSet<(Collider, Collider)>();
 
@@ -62,8 +55,6 @@ namespace UnityEngine
             s_ignored.Clear();
         }
 
-        public static void IgnoreCollision(Collider collider1, Collider collider2) => IgnoreCollision(collider1, collider2, true);
-
         /// <summary>Records that the two colliders do not collide (ray casts are not affected, as in Unity).</summary>
         public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore)
         {
@@ -79,22 +70,8 @@ namespace UnityEngine
             }
         }
 
-        public static bool GetIgnoreCollision(Collider collider1, Collider collider2) => s_ignored.Contains((collider1, collider2));
-
         // ---- Raycast ----
 
-        public static bool Raycast(Vector3 origin, Vector3 direction)
-            => Raycast(origin, direction, out _, float.PositiveInfinity, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
-            => Raycast(origin, direction, out _, maxDistance, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
-            => Raycast(origin, direction, out _, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
-            => Raycast(origin, direction, out _, maxDistance, layerMask, queryTriggerInteraction);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
-            => Raycast(origin, direction, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
-            => Raycast(origin, direction, out hitInfo, maxDistance, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal);
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
             => Raycast(origin, direction, out hitInfo, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal);
 
@@ -113,21 +90,6 @@ namespace UnityEngine
             }
             return found;
         }
-
-        public static bool Raycast(Ray ray)
-            => Raycast(ray.origin, ray.direction, out _, float.PositiveInfinity, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal);
-        public static bool Raycast(Ray ray, float maxDistance)
-            => Raycast(ray.origin, ray.direction, out _, maxDistance, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal);
-        public static bool Raycast(Ray ray, float maxDistance, int layerMask)
-            => Raycast(ray.origin, ray.direction, out _, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-            => Raycast(ray.origin, ray.direction, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-            => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, DefaultRaycastLayers, QueryTriggerInteraction.UseGlobal);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
-            => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
-            => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
 
         private static List<RaycastHit> CastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, QueryTriggerInteraction qti)
         {

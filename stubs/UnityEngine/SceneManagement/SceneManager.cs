@@ -39,11 +39,6 @@ namespace UnityEngine.SceneManagement
             get { return SceneManager.Lookup(m_Handle); }
         }
 
-        public int handle
-        {
-            get { return m_Handle; }
-        }
-
         public string name
         {
             get { SceneData d = Data; return d == null ? null : d.name; }
@@ -62,11 +57,6 @@ namespace UnityEngine.SceneManagement
         public bool isLoaded
         {
             get { SceneData d = Data; return d != null && d.isLoaded; }
-        }
-
-        public int rootCount
-        {
-            get { SceneData d = Data; return d == null ? 0 : d.roots.Count; }
         }
 
         public bool IsValid()
@@ -193,35 +183,9 @@ namespace UnityEngine.SceneManagement
             Lifecycle.PlaceInScene(root, s_dontDestroyOnLoad);
         }
 
-        public static int sceneCount
-        {
-            get { return s_loaded.Count; }
-        }
-
-        public static Scene GetSceneAt(int index)
-        {
-            return new Scene(s_loaded[index].handle);
-        }
-
         public static Scene GetActiveScene()
         {
             return new Scene(s_active.handle);
-        }
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            SceneData data = scene.Data;
-            if (data == null || !s_loaded.Contains(data))
-            {
-                return false;
-            }
-            if (data != s_active)
-            {
-                Scene previous = GetActiveScene();
-                s_active = data;
-                activeSceneChanged?.Invoke(previous, scene);
-            }
-            return true;
         }
 
         public static Scene GetSceneByName(string name)
@@ -229,18 +193,6 @@ namespace UnityEngine.SceneManagement
             foreach (SceneData data in s_loaded)
             {
                 if (data.name == name)
-                {
-                    return new Scene(data.handle);
-                }
-            }
-            return default(Scene);
-        }
-
-        public static Scene GetSceneByBuildIndex(int buildIndex)
-        {
-            foreach (SceneData data in s_loaded)
-            {
-                if (data.buildIndex == buildIndex)
                 {
                     return new Scene(data.handle);
                 }
@@ -261,29 +213,9 @@ namespace UnityEngine.SceneManagement
 
         // ---- Loading ----
 
-        public static void LoadScene(string sceneName)
-        {
-            LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        }
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
-        {
-            LoadSceneAsync(sceneName, mode);
-        }
-
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
-        }
-
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
         {
             LoadSceneAsync(sceneBuildIndex, mode);
-        }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
-        {
-            return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
         }
 
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode)
@@ -294,11 +226,6 @@ namespace UnityEngine.SceneManagement
                 return null;
             }
             return LoadSceneAsync(s_buildNames[sceneBuildIndex], mode);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            return LoadSceneAsync(sceneName, LoadSceneMode.Single);
         }
 
         /// <summary>Creates the (empty) scene on the next frame and raises sceneLoaded.</summary>
@@ -334,11 +261,6 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation UnloadSceneAsync(string sceneName)
         {
             return UnloadSceneAsync(GetSceneByName(sceneName));
-        }
-
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex)
-        {
-            return UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
         }
 
         /// <summary>Destroys the scene's objects on the next frame and raises sceneUnloaded. The last loaded

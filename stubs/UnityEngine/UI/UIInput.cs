@@ -26,16 +26,6 @@ namespace UnityEngine.UI
             return EventHandlers.Execute<IPointerDownHandler>(target, h => h.OnPointerDown(eventData));
         }
 
-        public static bool Drag(GameObject target, Vector2 position)
-        {
-            if (!Reachable(target))
-            {
-                return false;
-            }
-            PointerEventData eventData = Data(position);
-            return EventHandlers.Execute<IDragHandler>(target, h => h.OnDrag(eventData));
-        }
-
         public static bool PointerUp(GameObject target, Vector2 position)
         {
             if (!Reachable(target))
@@ -60,11 +50,6 @@ namespace UnityEngine.UI
             }
             PointerEventData eventData = Data(Vector2.zero);
             return EventHandlers.Execute<IPointerClickHandler>(target, h => h.OnPointerClick(eventData)) || handled;
-        }
-
-        public static bool Click(Component target)
-        {
-            return target != null && Click(target.gameObject);
         }
 
         private static bool Reachable(GameObject target)

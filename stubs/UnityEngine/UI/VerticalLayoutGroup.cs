@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.UI (package): VerticalLayoutGroup. SetLayoutVertical stacks the active child
-// rects from the top down, `spacing` apart.
+// rects from the top down, m_Spacing apart.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -7,12 +7,6 @@ namespace UnityEngine.UI
     public class VerticalLayoutGroup : UIBehaviour
     {
         [SerializeField] private float m_Spacing;
-
-        public float spacing
-        {
-            get { return m_Spacing; }
-            set { m_Spacing = value; }
-        }
 
         public void SetLayoutVertical()
         {

@@ -10,7 +10,6 @@ namespace Rewired.Data.Mapping
         [SerializeField] private string controllerName;
         [SerializeField] private string guid;
 
-        public string ControllerName => controllerName;
         public Guid Guid => Guid.TryParse(guid, out Guid g) ? g : Guid.Empty;
     }
 }

@@ -10,8 +10,7 @@ namespace UnityEngine.Rendering.PostProcessing
     {
         Small = 0,
         Medium = 1,
-        Large = 2,
-        VeryLarge = 3
+        Large = 2
     }
 
     public enum AmbientOcclusionMode
@@ -25,8 +24,7 @@ namespace UnityEngine.Rendering.PostProcessing
         Lowest = 0,
         Low = 1,
         Medium = 2,
-        High = 3,
-        Ultra = 4
+        High = 3
     }
 
     [Serializable]

@@ -22,26 +22,10 @@ namespace UnityEngine.Rendering.PostProcessing
         {
         }
 
-        public ParameterOverride(T value) : this(value, false)
-        {
-        }
-
         public ParameterOverride(T value, bool overrideState)
         {
             this.value = value;
             this.overrideState = overrideState;
-        }
-
-        /// <summary>Sets the value and marks it as overridden.</summary>
-        public void Override(T x)
-        {
-            overrideState = true;
-            value = x;
-        }
-
-        public static implicit operator T(ParameterOverride<T> prop)
-        {
-            return prop.value;
         }
     }
 
@@ -80,13 +64,6 @@ namespace UnityEngine.Rendering.PostProcessing
             }
             outSetting = null;
             return false;
-        }
-
-        public T GetSetting<T>() where T : PostProcessEffectSettings
-        {
-            T setting;
-            TryGetSettings(out setting);
-            return setting;
         }
 
         public bool HasSettings<T>() where T : PostProcessEffectSettings
