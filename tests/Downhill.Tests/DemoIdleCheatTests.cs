@@ -26,11 +26,7 @@ public class DemoIdleCheatTests
 		public Game()
 		{
 			SceneManager.sceneLoaded += OnSceneLoaded;
-			Mountain mountain = ScriptableObject.CreateInstance<Mountain>();
-			JsonUtility.FromJsonOverwrite("{\"m_mountainID\":\"demomtn\",\"m_sceneName\":\"" + SceneName + "\"," +
-				"\"m_mountainInfo\":{\"m_mountainNameLocaKey\":\"MTN\"}," +
-				"\"m_trackRouteInfos\":[{\"m_sectionCountInclLast\":3,\"m_fullTrackRouteID\":\"demomtn_r1\",\"m_nameLocakey\":\"R1\"}]}", mountain);
-			Config.includedMountains = new[] { mountain };
+			Config.includedMountains = new[] { RouteRunTests.TestMountain("demomtn", SceneName) };
 		}
 
 		public GameConfigSettings Config => GameConfig.ActiveConfig;
@@ -52,59 +48,16 @@ public class DemoIdleCheatTests
 
 		private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
 		{
-			if (scene.name == ScenePaths.MenuScenePath)
-			{
-				SceneManager.MoveGameObjectToScene(new GameObject("MenuLight", typeof(EnvironmentSettings)), scene);
-			}
+			RouteRunTests.BuildMenuScene(scene);
 			if (scene.buildIndex == 0 && mode == LoadSceneMode.Single)
 			{
 				// Scene 0 holds the object with GameBootstrapper.
 				new GameObject("Main").AddComponent<GameBootstrapper>();
 				Boots++;
-				return;
 			}
-			if (scene.name != SceneName)
+			else if (scene.name == SceneName)
 			{
-				return;
-			}
-			var pool = new GameObject("PrefabPool");
-			pool.SetActive(false);
-			var collection = ScriptableObject.CreateInstance<PrefabMetaDataCollection>();
-			collection.m_prefabMetaData = new System.Collections.Generic.List<PrefabMetaData>();
-			collection.m_prefabsID = new System.Collections.Generic.List<int>();
-			collection.m_prefabsGO = new System.Collections.Generic.List<GameObject>();
-			typeof(PrefabPoolManager).GetField("m_prefabMetaDataCollection", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-				.SetValue(pool.AddComponent<PrefabPoolManager>(), collection);
-			pool.SetActive(true);
-			var terrain = new GameObject("TerrainInstance");
-			terrain.AddComponent<TerrainInstanceController>().TerrainData.m_groundTypes.Add(RouteRunTests.TrailGround());
-			var ground = new GameObject("Ground") { layer = 9 };
-			ground.transform.position = new Vector3(0f, -2f, 50f);
-			ground.AddComponent<BoxCollider>().size = new Vector3(400f, 2f, 400f);
-			var sun = new GameObject("Sun") { tag = "Sun" };
-			sun.AddComponent<Light>();
-			var routeGo = new GameObject("Route_r1");
-			Route = routeGo.AddComponent<TrackRoute>();
-			Checkpoints = new Checkpoint[3];
-			for (int i = 0; i < 3; i++)
-			{
-				var cp = new GameObject("Checkpoint" + i);
-				cp.SetActive(false);
-				cp.transform.SetParent(routeGo.transform);
-				cp.transform.position = new Vector3(0f, 0f, i * 50f);
-				cp.AddComponent<BoxCollider>().isTrigger = true;
-				new GameObject("Label").AddComponent<BestScoreLabel>().transform.SetParent(cp.transform);
-				Checkpoints[i] = cp.AddComponent<Checkpoint>();
-				JsonUtility.FromJsonOverwrite("{\"m_hasSpawnPoint\":true}", Checkpoints[i]);
-				Checkpoints[i].Route = Route;
-				cp.SetActive(true);
-			}
-			Route.Sections = Checkpoints;
-			JsonUtility.FromJsonOverwrite("{\"m_trackRouteID\":\"r1\"}", Route);
-			Route.UpdateRouteInfo("demomtn");
-			foreach (GameObject go in new[] { terrain, pool, ground, sun, routeGo })
-			{
-				SceneManager.MoveGameObjectToScene(go, scene);
+				Route = RouteRunTests.BuildRouteScene(scene, "demomtn", out Checkpoints);
 			}
 		}
 

@@ -30,11 +30,7 @@ public class RouteRunTests
 		/// <summary>Boots, selects the mountain and route as the game menu does, fires its Start.</summary>
 		public Run Start()
 		{
-			Mountain mountain = ScriptableObject.CreateInstance<Mountain>();
-			JsonUtility.FromJsonOverwrite("{\"m_mountainID\":\"testmtn\",\"m_sceneName\":\"" + SceneName + "\"," +
-				"\"m_mountainInfo\":{\"m_mountainNameLocaKey\":\"MTN\"}," +
-				"\"m_trackRouteInfos\":[{\"m_sectionCountInclLast\":3,\"m_fullTrackRouteID\":\"testmtn_r1\",\"m_nameLocakey\":\"R1\"}]}", mountain);
-			GameConfig.ActiveConfig.includedMountains = new[] { mountain };
+			GameConfig.ActiveConfig.includedMountains = new[] { TestMountain("testmtn", SceneName) };
 			Game.Boot();
 			MountainManager.SelectMountain(MountainManager.GetMountainAt(0));
 			MountainManager.SelectTrackRoute(0);
@@ -45,55 +41,10 @@ public class RouteRunTests
 
 		private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
 		{
-			if (scene.name == ScenePaths.MenuScenePath)
+			BuildMenuScene(scene);
+			if (scene.name == SceneName)
 			{
-				var light = new GameObject("MenuLight");
-				light.AddComponent<EnvironmentSettings>();
-				SceneManager.MoveGameObjectToScene(light, scene);
-			}
-			if (scene.name != SceneName)
-			{
-				return;
-			}
-			// The scene's terrain data holds its ground types, whose sounds the bike plays.
-			var terrain = new GameObject("TerrainInstance");
-			terrain.AddComponent<TerrainInstanceController>().TerrainData.m_groundTypes.Add(TrailGround());
-			var pool = new GameObject("PrefabPool");
-			pool.SetActive(false);
-			var collection = ScriptableObject.CreateInstance<PrefabMetaDataCollection>();
-			collection.m_prefabMetaData = new System.Collections.Generic.List<PrefabMetaData>();
-			collection.m_prefabsID = new System.Collections.Generic.List<int>();
-			collection.m_prefabsGO = new System.Collections.Generic.List<GameObject>();
-			typeof(PrefabPoolManager).GetField("m_prefabMetaDataCollection", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-				.SetValue(pool.AddComponent<PrefabPoolManager>(), collection);
-			pool.SetActive(true);
-			var ground = new GameObject("Ground") { layer = 9 };
-			ground.transform.position = new Vector3(0f, -2f, 50f);
-			ground.AddComponent<BoxCollider>().size = new Vector3(400f, 2f, 400f);
-			var sun = new GameObject("Sun") { tag = "Sun" };
-			sun.AddComponent<Light>();
-			var routeGo = new GameObject("Route_r1");
-			Route = routeGo.AddComponent<TrackRoute>();
-			Checkpoints = new Checkpoint[3];
-			for (int i = 0; i < 3; i++)
-			{
-				var cp = new GameObject("Checkpoint" + i);
-				cp.SetActive(false);
-				cp.transform.SetParent(routeGo.transform);
-				cp.transform.position = new Vector3(0f, 0f, i * 50f);
-				cp.AddComponent<BoxCollider>().isTrigger = true;
-				new GameObject("Label").AddComponent<BestScoreLabel>().transform.SetParent(cp.transform);
-				Checkpoints[i] = cp.AddComponent<Checkpoint>();
-				JsonUtility.FromJsonOverwrite("{\"m_hasSpawnPoint\":true}", Checkpoints[i]);
-				Checkpoints[i].Route = Route;
-				cp.SetActive(true);
-			}
-			Route.Sections = Checkpoints;
-			JsonUtility.FromJsonOverwrite("{\"m_trackRouteID\":\"r1\"}", Route);
-			Route.UpdateRouteInfo("testmtn");
-			foreach (GameObject go in new[] { terrain, pool, ground, sun, routeGo })
-			{
-				SceneManager.MoveGameObjectToScene(go, scene);
+				Route = BuildRouteScene(scene, "testmtn", out Checkpoints);
 			}
 		}
 
@@ -112,6 +63,74 @@ public class RouteRunTests
 			SceneManager.sceneLoaded -= OnSceneLoaded;
 			Game.Dispose();
 		}
+	}
+
+	/// <summary>A mountain asset with one route of three spawn checkpoints in the given scene.</summary>
+	internal static Mountain TestMountain(string id, string sceneName)
+	{
+		Mountain mountain = ScriptableObject.CreateInstance<Mountain>();
+		JsonUtility.FromJsonOverwrite("{\"m_mountainID\":\"" + id + "\",\"m_sceneName\":\"" + sceneName + "\"," +
+			"\"m_mountainInfo\":{\"m_mountainNameLocaKey\":\"MTN\"}," +
+			"\"m_trackRouteInfos\":[{\"m_sectionCountInclLast\":3,\"m_fullTrackRouteID\":\"" + id + "_r1\",\"m_nameLocakey\":\"R1\"}]}", mountain);
+		return mountain;
+	}
+
+	/// <summary>The menu scene holds the environment settings that its SceneController applies.</summary>
+	internal static void BuildMenuScene(Scene scene)
+	{
+		if (scene.name == ScenePaths.MenuScenePath)
+		{
+			SceneManager.MoveGameObjectToScene(new GameObject("MenuLight", typeof(EnvironmentSettings)), scene);
+		}
+	}
+
+	/// <summary>
+	/// The objects a route scene holds: its terrain (with a ground type), the prefab pool, a ground
+	/// box on the Ground layer, the sun, and a route of three spawn checkpoints 50 units apart.
+	/// </summary>
+	internal static TrackRoute BuildRouteScene(Scene scene, string mountainId, out Checkpoint[] checkpoints)
+	{
+		// The scene's terrain data holds its ground types, whose sounds the bike plays.
+		var terrain = new GameObject("TerrainInstance");
+		terrain.AddComponent<TerrainInstanceController>().TerrainData.m_groundTypes.Add(TrailGround());
+		var pool = new GameObject("PrefabPool");
+		pool.SetActive(false);
+		var collection = ScriptableObject.CreateInstance<PrefabMetaDataCollection>();
+		collection.m_prefabMetaData = new System.Collections.Generic.List<PrefabMetaData>();
+		collection.m_prefabsID = new System.Collections.Generic.List<int>();
+		collection.m_prefabsGO = new System.Collections.Generic.List<GameObject>();
+		typeof(PrefabPoolManager).GetField("m_prefabMetaDataCollection", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+			.SetValue(pool.AddComponent<PrefabPoolManager>(), collection);
+		pool.SetActive(true);
+		var ground = new GameObject("Ground") { layer = 9 };
+		ground.transform.position = new Vector3(0f, -2f, 50f);
+		ground.AddComponent<BoxCollider>().size = new Vector3(400f, 2f, 400f);
+		var sun = new GameObject("Sun") { tag = "Sun" };
+		sun.AddComponent<Light>();
+		var routeGo = new GameObject("Route_r1");
+		TrackRoute route = routeGo.AddComponent<TrackRoute>();
+		checkpoints = new Checkpoint[3];
+		for (int i = 0; i < 3; i++)
+		{
+			var cp = new GameObject("Checkpoint" + i);
+			cp.SetActive(false);
+			cp.transform.SetParent(routeGo.transform);
+			cp.transform.position = new Vector3(0f, 0f, i * 50f);
+			cp.AddComponent<BoxCollider>().isTrigger = true;
+			new GameObject("Label").AddComponent<BestScoreLabel>().transform.SetParent(cp.transform);
+			checkpoints[i] = cp.AddComponent<Checkpoint>();
+			JsonUtility.FromJsonOverwrite("{\"m_hasSpawnPoint\":true}", checkpoints[i]);
+			checkpoints[i].Route = route;
+			cp.SetActive(true);
+		}
+		route.Sections = checkpoints;
+		JsonUtility.FromJsonOverwrite("{\"m_trackRouteID\":\"r1\"}", route);
+		route.UpdateRouteInfo(mountainId);
+		foreach (GameObject go in new[] { terrain, pool, ground, sun, routeGo })
+		{
+			SceneManager.MoveGameObjectToScene(go, scene);
+		}
+		return route;
 	}
 
 	/// <summary>A ground type of a route scene's terrain data, with its rolling, sliding and impact sounds (clips "Roll", "Slide", "Impact").</summary>
