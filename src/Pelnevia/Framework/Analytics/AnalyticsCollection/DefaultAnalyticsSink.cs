@@ -50,6 +50,14 @@ namespace Pelnevia.Framework.Analytics.AnalyticsCollection
                 AppendField(form, "friction", ToText(friction));
             }
 
+            if (!position.HasValue)
+            {
+                // Path samples are many; the other events are logged as they are sent.
+                object name;
+                parameters.TryGetValue(ParameterNames.EventName, out name);
+                Logger.Log(LogLevel.Analytics, "Analytics event {0} {1}", eventName, ToText(name));
+            }
+
             var request = new UnityWebRequest(CollectUrl, "POST");
             request.uploadHandler = new UploadHandlerRaw(Encoding.UTF8.GetBytes(form.ToString()));
             request.downloadHandler = new DownloadHandlerBuffer();
