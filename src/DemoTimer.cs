@@ -81,8 +81,8 @@ public class DemoTimer : MonoBehaviour
 
 		RemoteSettings.Updated += Refresh;
 
-		// Counted from now: the game clock goes on across a restart from scene 0.
-		m_endTime = GetEndTime() + GameTime.GetTime();
+		// Set as a bare duration, not added to the current time.
+		m_endTime = GetEndTime();
 
 		EventBus.AddListener(GameEvent.RunFinished, RunFinished);
 

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Pelnevia.CoreServices;
-using Pelnevia.Utils;
 
 /// <summary>
 /// The game's clock, run timer and scheduler.
@@ -15,7 +14,8 @@ using Pelnevia.Utils;
 ///   APNANHAGHHH) or frames (InvokeAfterFrames; Schedule without a delay means the next frame).
 ///   Scheduled calls run while the game is paused too.
 /// The state lives on a hidden host object (Pelnevia.CoreServices.GameTimeHost) that is created
-/// on first use and kept across scene loads.
+/// on first use in scene 0 and kept across the additive scene loads; a new load of scene 0 (a hard
+/// reset) ends it, and the next use starts a new clock.
 /// </summary>
 public static class GameTime
 {
@@ -32,7 +32,9 @@ public static class GameTime
         {
             if (s_host == null)
             {
-                s_host = PersistentHost.Create<GameTimeHost>("GameTime");
+                GameObject hostObject = new GameObject("GameTime");
+                hostObject.hideFlags = HideFlags.HideAndDontSave;
+                s_host = hostObject.AddComponent<GameTimeHost>();
             }
             return s_host;
         }

@@ -6,6 +6,7 @@ namespace UnityEngine
     public static class Time
     {
         internal static double s_time;
+        internal static double s_levelLoadTime;
         internal static double s_unscaledTime;
         internal static double s_fixedTime;
         internal static float s_deltaTime;
@@ -17,6 +18,12 @@ namespace UnityEngine
         public static float time
         {
             get { return (float)(s_inFixedStep ? s_fixedTime : s_time); }
+        }
+
+        /// <summary>Game time since the last non-additive scene load finished.</summary>
+        public static float timeSinceLevelLoad
+        {
+            get { return (float)(s_time - s_levelLoadTime); }
         }
 
         public static float deltaTime
@@ -54,6 +61,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_time = 0;
+            s_levelLoadTime = 0;
             s_unscaledTime = 0;
             s_fixedTime = 0;
             s_deltaTime = 0f;

@@ -8,8 +8,8 @@ namespace Pelnevia.CoreServices
     /// The hidden object behind GameTime: it holds the game clock, the run timer and the scheduled
     /// calls, and runs the calls that are due in its Update. GameTime creates it on first use, so
     /// its state lives as long as the object does.
-    /// - The game clock follows Unity's time but stops while paused: it reads Time.time minus the
-    ///   time spent paused.
+    /// - The game clock follows Unity's time since scene 0 was (re)loaded but stops while paused: it
+    ///   reads Time.timeSinceLevelLoad minus the time spent paused since then.
     /// - The run timer counts game-clock time between StartTimer and StopTimer, so a pause also
     ///   stops it.
     /// - Scheduled calls are due after some seconds of Unity time or after some frames. They do not
@@ -42,7 +42,7 @@ namespace Pelnevia.CoreServices
 
         public float ClockTime
         {
-            get { return (m_paused ? m_pauseStartTime : Time.time) - m_pausedDuration; }
+            get { return (m_paused ? m_pauseStartTime : Time.timeSinceLevelLoad) - m_pausedDuration; }
         }
 
         public float TimerElapsed
@@ -55,7 +55,7 @@ namespace Pelnevia.CoreServices
             if (!m_paused)
             {
                 m_paused = true;
-                m_pauseStartTime = Time.time;
+                m_pauseStartTime = Time.timeSinceLevelLoad;
             }
         }
 
@@ -64,7 +64,7 @@ namespace Pelnevia.CoreServices
             if (m_paused)
             {
                 m_paused = false;
-                m_pausedDuration += Time.time - m_pauseStartTime;
+                m_pausedDuration += Time.timeSinceLevelLoad - m_pauseStartTime;
             }
         }
 

@@ -249,6 +249,7 @@ namespace UnityEngine.SceneManagement
                 Scene previous = new Scene(s_active.handle);
                 s_loaded.Add(data);
                 s_active = data;
+                Time.s_levelLoadTime = Time.s_time;
                 activeSceneChanged?.Invoke(previous, new Scene(data.handle));
             }
             else
