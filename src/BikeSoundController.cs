@@ -99,6 +99,11 @@ public class BikeSoundController : MonoBehaviour
 	{
 		isActive = false;
 		m_windAudio.Stop();
+		// The ground loops fall silent with the ride; the next ride's Update raises them again.
+		m_tarmacAudio.SetIntesity(0f);
+		m_tarmacAudio.Update();
+		m_landtypeAudio.SetIntesity(0f);
+		m_landtypeAudio.Update();
 
 		StopCoroutine("PlayWheeleClick");
 

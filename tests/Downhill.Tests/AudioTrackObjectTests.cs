@@ -66,17 +66,19 @@ public class AudioTrackObjectTests
 			DeviceState.Hold(KeyCode.W, false);
 			Assert.True(RollingVolume() > 0.05f, "rolling loop silent while riding");
 
-			// The crash ends the ride's sound (OnRideStopped stops the wind and the clicks; the ground
-			// loops keep their last volume); the restart rides again from the spawn, where the loop
-			// falls silent.
+			// The crash ends the ride's sound: the rolling loop falls silent; the restart rides again
+			// from the spawn.
 			var killZone = new GameObject("KillZone");
 			killZone.AddComponent<BoxCollider>().isTrigger = true;
 			killZone.AddComponent<KillZone>().OnTriggerEnter(Object.FindObjectsOfType<PlayerController>().Select(p => p.GetComponent<Collider>()).First(c => c != null));
 			run.Game.Frames(60);
 			Assert.True(((VehicleController2)PlayerManager.FirstPlayer.Controller.State).IsRagdoll);
-			run.Game.Click("RestartButton");
-			run.Game.Frames(60);
 			Assert.Equal(0f, RollingVolume(), 3);
+			run.Game.Click("RestartButton");
+			DeviceState.Hold(KeyCode.W, true);
+			run.Game.Frames(120);
+			DeviceState.Hold(KeyCode.W, false);
+			Assert.True(RollingVolume() > 0.05f, "rolling loop silent on the ride after the restart");
 			run.Game.AssertNoErrors();
 		}
 	}
