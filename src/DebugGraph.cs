@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Value plots for debugging: a graph holds one or more named series, each keeping its last
-/// values (a fixed number of samples per series, oldest dropped first) and a colour.
+/// values (a fixed number of samples per series, oldest dropped first); the colour is not kept.
 /// Log writes a graph with a single series, MultiLog one series of a graph with several.
 /// </summary>
 public static class DebugGraph
@@ -12,7 +12,6 @@ public static class DebugGraph
 
     public class Series
     {
-        public Color color;
         public readonly List<float> values = new List<float>(SamplesPerSeries);
     }
 
@@ -37,25 +36,10 @@ public static class DebugGraph
             entry = new Series();
             graphSeries.Add(series, entry);
         }
-        entry.color = color;
         if (entry.values.Count == SamplesPerSeries)
         {
             entry.values.RemoveAt(0);
         }
         entry.values.Add(value);
-    }
-
-    /// <summary>
-    /// The kept values of one series of a graph, oldest first, or null when it was never logged.
-    /// </summary>
-    public static Series GetSeries(string graph, string series)
-    {
-        Dictionary<string, Series> graphSeries;
-        Series entry;
-        if (s_graphs.TryGetValue(graph, out graphSeries) && graphSeries.TryGetValue(series, out entry))
-        {
-            return entry;
-        }
-        return null;
     }
 }

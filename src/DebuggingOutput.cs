@@ -12,13 +12,4 @@ public static class DebuggingOutput
     {
         s_lines[key] = text;
     }
-
-    /// <summary>
-    /// The current line of a key, or null when nothing was written under it.
-    /// </summary>
-    public static string GetOutput(string key)
-    {
-        string text;
-        return s_lines.TryGetValue(key, out text) ? text : null;
-    }
 }

@@ -237,7 +237,7 @@ public class DefaultSocialService : ISocialService
         RouteQuery session;
         if (!m_sessions.TryGetValue(name, out session))
         {
-            session = new RouteQuery(this, m_nextSessionId++, name, mode);
+            session = new RouteQuery(this, m_nextSessionId++, name);
             m_sessions.Add(name, session);
         }
         return session;

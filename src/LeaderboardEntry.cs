@@ -16,8 +16,6 @@ public class LeaderboardEntry
     private int vehicle;
     [SerializeField]
     private long rank;
-    [SerializeField]
-    private long timestamp;
 
     public string GetPlayerId()
     {

@@ -12,15 +12,13 @@ public class RouteQuery
     private readonly DefaultSocialService m_service;
     private readonly long m_id;
     private readonly string m_name;
-    private readonly RequestMode m_mode;
     private List<LeaderboardEntry> m_receivedEntries = new List<LeaderboardEntry>();
 
-    public RouteQuery(DefaultSocialService service, long id, string name, RequestMode mode)
+    public RouteQuery(DefaultSocialService service, long id, string name)
     {
         m_service = service;
         m_id = id;
         m_name = name;
-        m_mode = mode;
     }
 
     public long Id

@@ -1,20 +1,10 @@
 using System;
-using UnityEngine;
 
 /// <summary>
 /// One item the backend keeps for the user (content uploaded before), as returned by FetchItems.
+/// None of an item's fields is read, so none is declared.
 /// </summary>
 [Serializable]
 public class SocialItem
 {
-    [SerializeField]
-    private string id;
-    [SerializeField]
-    private string kind;
-    [SerializeField]
-    private string name;
-    [SerializeField]
-    private string data;
-    [SerializeField]
-    private long timestamp;
 }

@@ -181,10 +181,5 @@ namespace Pelnevia.Framework
         {
             return new Vector2(vector.x, vector.z);
         }
-
-        public override string ToString()
-        {
-            return "(" + x.ToString("F2") + ", " + z.ToString("F2") + ")";
-        }
     }
 }

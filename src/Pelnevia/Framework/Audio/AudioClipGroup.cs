@@ -29,10 +29,6 @@ namespace Pelnevia.Framework.Audio
 
 		public float Volume => m_volume;
 
-		public float MinPitch => m_minPitch;
-
-		public float MaxPitch => m_maxPitch;
-
 		public int ClipCount => m_clips.Length;
 
 		public AudioClip GetClip(int index)
