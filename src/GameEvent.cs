@@ -161,9 +161,10 @@ public enum GameEvent
     // Joins IdleTimeout's "warning off" (WARNING_OFF) with the HUD (MotionLose).
     WARNING_OFF = 401,
     MotionLose = 401,
-    // Joins IdleTimeout's reset (DEMO_RESET) with the HUD (MotionLose_Done).
-    DEMO_RESET = 402,
-    MotionLose_Done = 402,
+    // Joins IdleTimeout's reset (DEMO_RESET) with the HUD (MotionLose_Done) and with
+    // CheatController's hard reset (RELOAD_SCENE): the demo starts again from scene 0.
+    DEMO_RESET = RELOAD_SCENE,
+    MotionLose_Done = RELOAD_SCENE,
     OutOfDemoTime = 403,
     // Joins the demo-end overlay's Restart (RestartDemo) with CheatController's hard reset
     // (RELOAD_SCENE): the game starts again from scene 0.

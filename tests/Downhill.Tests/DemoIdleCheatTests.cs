@@ -164,11 +164,10 @@ public class DemoIdleCheatTests
 			Assert.Null(Warning());
 			Assert.True(GameFlowManager.IsReady);
 
-			// 60 s without input: the menu opens; from the ride that is the pause menu, and the run waits.
+			// 60 s without input: the demo is reset, the game starts again from scene 0 at the main menu.
 			game.Harness.Frames(60 * 16);
 			Assert.Null(Warning());
-			Assert.NotNull(GameHarness.FindActive<PauseScreen>());
-			Assert.False(GameTime.IsRunning());
+			Assert.True(game.Harness.RunUntil(() => game.Boots == 2 && GameHarness.FindActive<MainMenuScreen>() != null, 300), "not reset to the main menu");
 			game.Harness.AssertNoErrors();
 		}
 	}
