@@ -13,15 +13,11 @@ namespace DG.Tweening
     {
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
+            return FloatTween.To(target, duration, endValue, () => target.localPosition.x, x =>
             {
-                float from = target.localPosition.x;
-                return p =>
-                {
-                    Vector3 pos = target.localPosition;
-                    pos.x = from + (endValue - from) * p;
-                    target.localPosition = pos;
-                };
+                Vector3 pos = target.localPosition;
+                pos.x = x;
+                target.localPosition = pos;
             });
         }
 
@@ -46,29 +42,16 @@ namespace DG.Tweening
     {
         public static Tweener DOFade(this Image target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float from = target.color.a;
-                return p =>
-                {
-                    Color c = target.color;
-                    c.a = from + (endValue - from) * p;
-                    target.color = c;
-                };
-            });
+            return FloatTween.Fade(target, endValue, duration);
         }
 
         public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
+            return FloatTween.To(target, duration, endValue, () => target.anchoredPosition.x, x =>
             {
-                float from = target.anchoredPosition.x;
-                return p =>
-                {
-                    Vector2 pos = target.anchoredPosition;
-                    pos.x = from + (endValue - from) * p;
-                    target.anchoredPosition = pos;
-                };
+                Vector2 pos = target.anchoredPosition;
+                pos.x = x;
+                target.anchoredPosition = pos;
             });
         }
 
@@ -92,11 +75,7 @@ namespace DG.Tweening
 
         public static Tweener DOValue(this Slider target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float from = target.value;
-                return p => target.value = from + (endValue - from) * p;
-            });
+            return FloatTween.To(target, duration, endValue, () => target.value, v => target.value = v);
         }
     }
 
@@ -104,15 +83,30 @@ namespace DG.Tweening
     {
         public static Tweener DOFade(this TMP_Text target, float endValue, float duration)
         {
+            return FloatTween.Fade(target, endValue, duration);
+        }
+    }
+
+    /// <summary>The one-float tween behind the shortcuts: from the value at the first update to endValue.</summary>
+    internal static class FloatTween
+    {
+        internal static Tweener To(object target, float duration, float endValue, Func<float> get, Action<float> set)
+        {
             return new Tweener(target, duration, () =>
             {
-                float from = target.color.a;
-                return p =>
-                {
-                    Color c = target.color;
-                    c.a = from + (endValue - from) * p;
-                    target.color = c;
-                };
+                float from = get();
+                return p => set(from + (endValue - from) * p);
+            });
+        }
+
+        /// <summary>Fades a graphic's alpha, keeping its colour.</summary>
+        internal static Tweener Fade(Graphic target, float endValue, float duration)
+        {
+            return To(target, duration, endValue, () => target.color.a, a =>
+            {
+                Color c = target.color;
+                c.a = a;
+                target.color = c;
             });
         }
     }
