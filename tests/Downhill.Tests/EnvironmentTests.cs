@@ -113,6 +113,40 @@ public class EnvironmentTests
 		h.AssertNoErrors();
 	}
 
+	[Fact]
+	public void RipplesTrailTheRiderAndCrittersFlyAroundTheirHome()
+	{
+		using var h = new GameHarness();
+		var rider = new GameObject("Rider");
+		RippleController ripples = rider.AddComponent<RippleController>();
+		FlyingCritter critter = new GameObject("Critter").AddComponent<FlyingCritter>();
+		Set(critter, "m_maxRange", 5f);
+		Set(critter, "m_maxWaitTime", 0.5f);
+		for (int i = 0; i < 90; i++)
+		{
+			rider.transform.position += new Vector3(0.1f, 0f, 0f);
+			h.Frames(1);
+		}
+
+		// Three ripples of the rider's path at 6 m/s: about 0.05, 0.55 and 1.05 s behind, fading.
+		Assert.Equal(3, Shader.GetGlobalInt("_ColliderCount"));
+		Vector4[] trail = Shader.GetGlobalVectorArray("_ColliderPosition");
+		Assert.InRange(trail[0].x, 8.5f, 8.9f);
+		Assert.InRange(trail[1].x, 5.5f, 5.9f);
+		Assert.InRange(trail[2].x, 2.5f, 2.9f);
+		Assert.True(trail[0].w > trail[1].w && trail[1].w > trail[2].w && trail[2].w > 0f);
+		Assert.NotEqual(Vector3.zero, critter.transform.localPosition);
+		Assert.InRange(critter.transform.localPosition.magnitude, 0f, 10f);
+
+		// A jump counts as a teleport: no trail streaks back to the old place.
+		rider.transform.position = new Vector3(100f, 0f, 0f);
+		h.Frames(1);
+		Assert.All(Shader.GetGlobalVectorArray("_ColliderPosition"), ripple => Assert.Equal(100f, ripple.x, 3));
+		ripples.enabled = false;
+		Assert.Equal(0, Shader.GetGlobalInt("_ColliderCount"));
+		h.AssertNoErrors();
+	}
+
 	private static Ground MakeGround(float grip, float drag)
 	{
 		Ground ground = ScriptableObject.CreateInstance<Ground>();

@@ -150,6 +150,9 @@ public class ScreenTests : IDisposable
 			GameFlowManager2.OpenMenu();
 			h.Frames(60);
 			Assert.Equal("PauseScreen", Shown());
+			// The menu scene's environment lights it: trilight ambient and linear fog.
+			Assert.Equal(UnityEngine.Rendering.AmbientMode.Trilight, RenderSettings.ambientMode);
+			Assert.True(RenderSettings.fog && RenderSettings.fogMode == FogMode.Linear);
 
 			h.Click("OptionsButton", 60);
 			Assert.Equal("SettingsScreen", Shown());

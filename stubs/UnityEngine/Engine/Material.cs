@@ -110,12 +110,14 @@ namespace UnityEngine
         }
 
         public static void SetGlobalInt(int nameID, int value) => s_globals.Floats[nameID] = value;
+        public static int GetGlobalInt(string name) => (int)s_globals.Floats.GetValueOrDefault(PropertyToID(name));
 
         public static void SetGlobalVector(int nameID, Vector4 value) => s_globals.Vectors[nameID] = value;
         public static Vector4 GetGlobalVector(string name) => GetGlobalVector(PropertyToID(name));
         public static Vector4 GetGlobalVector(int nameID) => s_globals.GetVector(nameID);
 
         public static void SetGlobalVectorArray(int nameID, Vector4[] values) => s_globals.VectorArrays[nameID] = (Vector4[])values.Clone();
+        public static Vector4[] GetGlobalVectorArray(string name) => s_globals.VectorArrays.GetValueOrDefault(PropertyToID(name));
     }
 
     public class Material : Object
