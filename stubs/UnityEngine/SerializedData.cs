@@ -81,6 +81,26 @@ namespace UnityEngine
             return t.IsArray ? t.GetElementType() : IsList(t) ? t.GetGenericArguments()[0] : null;
         }
 
+        /// <summary>The items as an array or list of type t, whose elements are of type et.</summary>
+        private static object ToCollection(List<object> items, Type t, Type et)
+        {
+            if (t.IsArray)
+            {
+                Array array = Array.CreateInstance(et, items.Count);
+                for (int i = 0; i < items.Count; i++)
+                {
+                    array.SetValue(items[i], i);
+                }
+                return array;
+            }
+            IList list = (IList)Activator.CreateInstance(t);
+            foreach (object item in items)
+            {
+                list.Add(item);
+            }
+            return list;
+        }
+
         internal static bool IsSerializableType(Type t)
         {
             if (t.IsPrimitive)
@@ -345,21 +365,7 @@ namespace UnityEngine
                 {
                     items.Add(Read(item, et, et.IsValueType ? Activator.CreateInstance(et) : null, resolver, context, depth + 1));
                 }
-                if (t.IsArray)
-                {
-                    Array array = Array.CreateInstance(et, items.Count);
-                    for (int i = 0; i < items.Count; i++)
-                    {
-                        array.SetValue(items[i], i);
-                    }
-                    return array;
-                }
-                IList list = (IList)Activator.CreateInstance(t);
-                foreach (object item in items)
-                {
-                    list.Add(item);
-                }
-                return list;
+                return ToCollection(items, t, et);
             }
             if (depth > MaxDepth)
             {
@@ -526,21 +532,7 @@ namespace UnityEngine
                         items.Add(Copy(item, et, map, depth + 1));
                     }
                 }
-                if (t.IsArray)
-                {
-                    Array array = Array.CreateInstance(et, items.Count);
-                    for (int i = 0; i < items.Count; i++)
-                    {
-                        array.SetValue(items[i], i);
-                    }
-                    return array;
-                }
-                IList list = (IList)Activator.CreateInstance(t);
-                foreach (object item in items)
-                {
-                    list.Add(item);
-                }
-                return list;
+                return ToCollection(items, t, et);
             }
             if (depth > MaxDepth)
             {
