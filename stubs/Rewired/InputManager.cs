@@ -1,6 +1,5 @@
 // Stand-in for Rewired: InputManager — the "Rewired Input Manager" component. Its asset holds the input data
-// (actions, players, controller maps) in _userData; when it wakes it starts ReInput with that data, or with the
-// built-in default map (UserData.CreateDefault) when the asset sets none.
+// (actions, players, controller maps) in _userData; when it wakes it starts ReInput with that data.
 using Rewired.Data;
 using UnityEngine;
 

@@ -1,7 +1,7 @@
 // Stand-in for Rewired: ReInput — the input system: players, controllers (the keyboard, the mouse and the
 // joysticks plugged into UnityEngine.DeviceState), the action mapping and time. It starts from the data of the
-// Rewired input manager (Rewired.InputManager) or, when none has started, from UserData.CreateDefault(). Action
-// values are computed once per frame, right after DeviceState computes the frame's input.
+// Rewired input manager (Rewired.InputManager) and its asset; before one has started it has no actions, players
+// or maps. Action values are computed once per frame, right after DeviceState computes the frame's input.
 using System;
 using System.Collections.Generic;
 using Rewired.Data;
@@ -39,7 +39,7 @@ namespace Rewired
         internal static IList<ControllerMapData> MapData => (IList<ControllerMapData>)s_data?.maps ?? Array.Empty<ControllerMapData>();
 
         /// <summary>
-        /// Starts the input system with the given data, or with the default map when it has none. Once started,
+        /// Starts the input system with the given data, or with none (no actions, players or maps). Once started,
         /// data that is empty or already in use changes nothing; new data rebuilds the maps but keeps the
         /// Player, Keyboard and Mouse objects that callers may hold.
         /// </summary>
@@ -50,7 +50,7 @@ namespace Rewired
             {
                 return;
             }
-            s_data = chosen ?? UserData.CreateDefault();
+            s_data = chosen ?? new UserData();
             s_actions.Clear();
             foreach (InputActionData a in s_data.actions)
             {
