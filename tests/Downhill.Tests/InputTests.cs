@@ -145,28 +145,41 @@ public class InputTests
 		}
 	}
 
+	// The pause screen's controls panel warns of the devices the player lacks; Right flips the pad
+	// mode, which is saved and steers the next ride.
 	[Fact]
-	public void ControlsPanelSwitchesThePadModeAndSavesIt()
+	public void PauseScreensControlsPanelWarnsOfAMissingPadAndItsPadModeSteersTheRide()
 	{
-		using (GameHarness h = new GameHarness())
+		using (var run = new RouteRunTests.Run().Start())
 		{
-			h.Boot();
-			GameObject panelObject = Object.Instantiate(Resources.Load<GameObject>(SubscreenPaths.ControlsSelectionPath));
-			ControlsSelectionPanel panel = panelObject.GetComponent<ControlsSelectionPanel>();
-			panel.Initialize();
-			panel.Show();
-			Assert.Equal(GamepadConfigurations.Absolute, SettingsManager.Settings.Data.Input.AdaptiveGamepad);
+			GameHarness h = run.Game;
+			GameFlowManager2.OpenMenu();
+			h.Frames(30);
+			Assert.NotNull(GameHarness.FindActive("NoControllerInfoDisplay"));
+			Assert.Null(GameHarness.FindActive("NoKeyboardInfoDisplay"));
+			Assert.NotNull(GameHarness.FindActive("AbsoluteGamepadExplanation"));
 
+			int pad = DeviceState.ConnectJoystick("Pad");
 			h.Press(KeyCode.RightArrow);
-			Assert.Equal(GamepadConfigurations.Relative, SettingsManager.Settings.Data.Input.AdaptiveGamepad);
-			Assert.True(panelObject.transform.Find("RelativeGamepadExplanation").gameObject.activeSelf);
+			Assert.Null(GameHarness.FindActive("NoControllerInfoDisplay"));
+			Assert.NotNull(GameHarness.FindActive("RelativeGamepadExplanation"));
 			Assert.Equal(GamepadConfigurations.Relative, new UserSettings().Data.Input.AdaptiveGamepad);
-
-			panel.OnNextKeyboardMouseControls();
+			GameHarness.FindActive<ControlsSelectionPanel>().OnNextKeyboardMouseControls();
 			Assert.Equal(MouseConfigurations.WithKeyboard, new UserSettings().Data.Input.AdaptiveMouse);
-			panel.Hide();
+
+			// The hidden panel takes no keys; in the next ride the stick's sideways part alone steers.
+			h.Click("QuitToMenuButton");
 			h.Press(KeyCode.RightArrow);
 			Assert.Equal(GamepadConfigurations.Relative, SettingsManager.Settings.Data.Input.AdaptiveGamepad);
+			GameFlowManager2.OpenOptions();
+			Assert.True(h.RunUntil(() => GameFlowManager.IsReady && run.SceneLoaded, 300), "no second ride");
+			DeviceState.SetJoystickAxis(pad, 0, 0.6f);
+			DeviceState.SetJoystickAxis(pad, 1, 0.8f);
+			h.Frames(2);
+			InputManager.FirstHandler.ReadInput(out float steer, out float throttle);
+			Assert.Equal(0.6f, steer, 2);
+			DeviceState.DisconnectJoystick(pad);
+			h.AssertNoErrors();
 		}
 	}
 
