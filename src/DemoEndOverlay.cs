@@ -135,6 +135,8 @@ public class DemoEndOverlay : MonoBehaviour, IRaceState
         // visible.
         m_group.interactable = true;
         m_group.blocksRaycasts = true;
+        // The input handlers switch to menu mode, whose submit presses the selected button.
+        EventBus.Trigger(ArrowEventKind.Shown);
         StartSelectDefault();
         TweenFactory.Animate(0, 1, m_fadeInDuration, SetBackGroundAlpha, EaseCurves.Smooth);
     }

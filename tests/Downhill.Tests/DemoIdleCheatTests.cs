@@ -97,9 +97,10 @@ public class DemoIdleCheatTests
 			Assert.Equal(1f, group.alpha, 2);
 			Assert.True(group.interactable);
 
-			// Restart: the game starts again from scene 0, in demo mode with a fresh minute.
+			// Return presses the selected Restart: the game starts again from scene 0, in demo mode
+			// with a fresh minute.
 			game.Route = null;
-			game.Harness.Click("RestartDemoButton", 120);
+			game.Harness.Press(KeyCode.Return, 120);
 			Assert.Equal(2, game.Boots);
 			Assert.True(game.Harness.RunUntil(() => GameFlowManager.IsReady && game.Route != null, 300), "demo did not restart");
 			Assert.Null(Overlay());

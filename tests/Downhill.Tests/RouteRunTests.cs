@@ -176,6 +176,13 @@ public class RouteRunTests
 			Assert.Equal(1, run.Route.CurrentSection);
 			Assert.NotNull(GameHarness.FindActive<ResultScreen>());
 			Assert.False(GameTime.IsRunning());
+			// The menu keys move the list's selected (green) row: Up to the next, Down back.
+			LeaderboardSectionEntry[] rows = GameHarness.FindActive<ResultScreen>().GetComponentsInChildren<LeaderboardSectionEntry>();
+			Color Tint(int row) => rows[row].transform.Find("SectionNr").GetComponent<TMPro.TextMeshProUGUI>().color;
+			game.Press(KeyCode.UpArrow);
+			Assert.Equal((ColorPalette.White, ColorPalette.AccentGreen), (Tint(0), Tint(1)));
+			game.Press(KeyCode.DownArrow);
+			Assert.Equal((ColorPalette.AccentGreen, ColorPalette.White), (Tint(0), Tint(1)));
 
 			// Next section: the second section starts at checkpoint 1's spawn.
 			game.Click("NextSectionButton");

@@ -80,6 +80,9 @@ namespace Pelnevia.Downhill.UI.Screens
 		protected override void OnBeforeShow()
 		{
 			RegisterNavigationCallbacks();
+			// The screen opens from the ride: the input handlers switch to menu mode, whose actions
+			// navigate the list. The ride's start (RaceStarted) switches them back.
+			EventBus.Trigger(ArrowEventKind.Shown);
 
 			// Read here so navigation bounds are valid before the rows are refreshed.
 			m_trackRouteTotalSections_p = MountainManager.GetSelectedMountain().GetTrackRoute(MountainManager.SelectedTrackRoute).SectionCountInclLast;
