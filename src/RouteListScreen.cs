@@ -73,7 +73,7 @@ public class RouteListScreen : Pelnevia.Downhill.UI.Screens.GameMenuSubScreen
     public override void RefreshTitle()
     {
         base.RefreshTitle();
-        // The title shows the selected mountain's name in place of a fixed screen title.
+        // The subheader shows the selected mountain's name under the screen's title.
         m_gameMenuAnimations.SetSubheader(LocalizationManager.Localize(MountainManager.GetSelectedMountain().mountainInfo.m_mountainNameLocaKey));
     }
 

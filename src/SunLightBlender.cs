@@ -77,7 +77,7 @@ public class SunLightBlender : MonoBehaviour
 			}
 		}
 		// Lower-priority volumes are lerped first and higher ones last, so a higher volume at
-		// weight 1 hides those before it. The break skips everything below the top fully covering
+		// weight 1 hides those before it. The continue skips everything below the top fully covering
 		// priority.
 		for (int l = this.influences.Count - 1; l > -1; l--)
 		{
