@@ -255,7 +255,7 @@ public class GroundSampler
         float num1 = 0.0f;
         // Only channels that were actually read compete. Ties keep the lower index, and a strict
         // greater-than keeps the old index when all weights are zero.
-        for (int index = 0; index < Mathf.Min(num, this.m_grounds.Count); ++index)
+        for (int index = 0; index < num; ++index)
         {
             if ((double) num1 < (double) this.m_weights[index])
             {

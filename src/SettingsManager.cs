@@ -273,9 +273,7 @@ public class SplitTimer
 
         // The lambda captures sectionIndex and filter by value, so each reply writes into its own
         // slot even if it arrives out of order.
-        // A reply for a query that no longer holds this slot (a reset or another route) is dropped.
-        RouteQuery query = sectionQueries[sectionIndex];
-        query.RequestEntries(rankContext, filter, (entries) => { if (sectionQueries.Count > sectionIndex && sectionQueries[sectionIndex] == query) OnBestTimesReceived(sectionIndex, entries, filter); });
+        sectionQueries[sectionIndex].RequestEntries(rankContext, filter, (entries) => OnBestTimesReceived(sectionIndex, entries, filter));
     }
 
     private void OnBestTimesReceived(int sectionIndex, List<LeaderboardEntry> entries, LeaderboardFilter filter)

@@ -111,7 +111,7 @@ public class TerrainGroundPainter {
             ChunkData chunk = m_sceneTerrainData.m_chunks.Find(c => c.index == m_affectedChunks[0].FELHABMAAGL);
             Bounds chunkBounds = m_affectedChunks[0].MGGKHOJGKKN;
             GetChunkLocalTileIndex(worldX - chunkBounds.min.x, worldZ - chunkBounds.min.z, out int tileX, out int tileZ);
-            ChunkGroundData groundData = chunk.FLONOMFLLKO(Mathf.Min(255, tileX), Mathf.Min(255, tileZ));
+            ChunkGroundData groundData = chunk.FLONOMFLLKO(tileX, tileZ);
             byte[] weights = groundData.groundWeights;
             // Ties go to the lower index, because only a strictly greater weight replaces the
             // current maximum.

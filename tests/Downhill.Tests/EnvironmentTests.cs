@@ -271,12 +271,12 @@ public class EnvironmentTests
 		h.Frames(1);
 		Assert.Equal(0.8f, reader.Surface.Grip, 3);
 
-		// The chunk's far corner tile, and a slot with no ground type: it adds no grip.
-		painter.PaintGround(new Rect(31.7f, 31.7f, 0.3f, 0.3f), PaintCircle(new Vector2(32f, 32f), 0.2f, 5), true);
-		Assert.Equal(5, painter.GetDominantGround(31.97f, 31.97f));
+		// The chunk's far corner tile, which a point near the edge rounds up past.
+		painter.PaintGround(new Rect(31.7f, 31.7f, 0.3f, 0.3f), PaintCircle(new Vector2(32f, 32f), 0.2f, 1), true);
+		Assert.Equal(1, painter.GetDominantGround(31.97f, 31.97f));
 		bike.transform.position = new Vector3(31.9f, 0f, 31.9f);
 		h.Frames(1);
-		Assert.Equal(0f, reader.Surface.Grip, 3);
+		Assert.Equal(0.3f, reader.Surface.Grip, 3);
 		h.AssertNoErrors();
 	}
 

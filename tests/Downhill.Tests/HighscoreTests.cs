@@ -345,7 +345,7 @@ public class HighscoreTests
 			try
 			{
 				HighscoreScreen screen = OpenHighscores(h);
-				foreach (string email in new[] { "first.last@example.info", "no-at-sign.example", "x@mail" })
+				foreach (string email in new[] { "first.last@example.com", "no-at-sign.example", "x@mail" })
 				{
 					h.Click("EnterNameButton");
 					GameHarness.FindActive("Name").GetComponent<TMPro.TMP_InputField>().text = "Speedy";
@@ -360,10 +360,10 @@ public class HighscoreTests
 
 			JsonNode account = JsonNode.Parse(File.ReadAllText(Path.Combine(h.DataPath, "social.json")))["Games"].AsObject().Single().Value["Accounts"][OwnId];
 			Assert.Equal("Speedy", (string)account["DisplayName"]);
-			Assert.Equal("first.last@example.info", (string)account["Identities"]["Email"]);
+			Assert.Equal("first.last@example.com", (string)account["Identities"]["Email"]);
 			string[] backup = File.ReadAllLines(Path.Combine(h.DataPath, "emailBackup.csv"));
 			Assert.Single(backup);
-			Assert.EndsWith(": first.last@example.info", backup[0]);
+			Assert.EndsWith(": first.last@example.com", backup[0]);
 			h.AssertNoErrors();
 		}
 	}

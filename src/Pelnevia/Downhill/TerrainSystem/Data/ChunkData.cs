@@ -64,13 +64,14 @@ namespace Pelnevia.Downhill.TerrainSystem.Data
 		}
 
 		/// <summary>
-		/// A copy of ground tile i (east) j (north), 0..255.
+		/// A copy of ground tile i (east) j (north), 0..255; 256, a point rounded up at the far edge,
+		/// reads tile 255.
 		/// </summary>
 		public ChunkGroundData FLONOMFLLKO(int i, int j)
 		{
 			ChunkGroundData data = new ChunkGroundData();
 			data.groundWeights = new byte[GroundTypes];
-			System.Array.Copy(GroundWeights, TileOffset(i, j), data.groundWeights, 0, GroundTypes);
+			System.Array.Copy(GroundWeights, TileOffset(Mathf.Min(i, GroundTiles - 1), Mathf.Min(j, GroundTiles - 1)), data.groundWeights, 0, GroundTypes);
 			return data;
 		}
 

@@ -314,7 +314,7 @@ namespace Pelnevia.Downhill.UI.Screens
             {
                 return false;
             }
-            var regex = new System.Text.RegularExpressions.Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
+            var regex = new System.Text.RegularExpressions.Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
             var match = regex.Match(email);
             return match.Success;
         }
