@@ -465,11 +465,13 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
         m_state = DriveState.Braking;
     }
 
-    public void TriggerCrash()
+    void TriggerCrash()
     {
         if(!IsRagdoll)
         Crash(CrashReason.ExternalTrigger);
     }
+
+    void VehicleHealth.Kill() => TriggerCrash();
     
     public void TriggerLoseControl()
     {

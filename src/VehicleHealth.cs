@@ -1,10 +1,10 @@
 /// <summary>
-/// Lets track pieces crash the vehicle: TriggerCrash crashes at once, OnCollisionImpact lets the
-/// impact strength decide.
+/// Lets track pieces crash the vehicle: Kill crashes at once, OnCollisionImpact lets the impact
+/// strength decide.
 /// </summary>
 public interface VehicleHealth
 {
-	void TriggerCrash();
+	void Kill();
 
 	void OnCollisionImpact(AudioEventData impact);
 
