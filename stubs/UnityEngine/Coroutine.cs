@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine (engine core): Coroutine and the yield instructions (WaitForSeconds on
-// scaled time, WaitForSecondsRealtime, WaitForEndOfFrame, WaitForFixedUpdate, WaitUntil, WaitWhile,
+// scaled time, WaitForSecondsRealtime, WaitForEndOfFrame, WaitForFixedUpdate,
 // CustomYieldInstruction), AsyncOperation and ResourceRequest. A coroutine runs to its first yield
 // when started; the frame loop resumes it: `yield return null` / WaitForSeconds / AsyncOperation /
 // any other object after Update, WaitForFixedUpdate after a fixed step, WaitForEndOfFrame at the end
@@ -102,36 +102,6 @@ namespace UnityEngine
         public override void Reset()
         {
             m_waitUntil = -1;
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !m_Predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return m_Predicate(); }
         }
     }
 

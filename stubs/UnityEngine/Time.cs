@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine (engine core): Time. Deterministic: every frame lasts EngineLoop.FrameTime
-// (1/60 s) of unscaled time and FrameTime * timeScale of game time; fixed steps of fixedDeltaTime
+// (1/60 s) of unscaled time and of game time; fixed steps of fixedDeltaTime
 // follow game time. Inside FixedUpdate, time and deltaTime report the fixed step's values, as in Unity.
 namespace UnityEngine
 {
@@ -12,7 +12,6 @@ namespace UnityEngine
         internal static float s_deltaTime;
         internal static int s_frameCount;
         internal static bool s_inFixedStep;
-        private static float s_timeScale = 1f;
         private static float s_fixedDeltaTime = 0.02f;
 
         public static float time
@@ -47,12 +46,6 @@ namespace UnityEngine
             set { s_fixedDeltaTime = value > 0.0001f ? value : 0.0001f; }
         }
 
-        public static float timeScale
-        {
-            get { return s_timeScale; }
-            set { s_timeScale = value < 0f ? 0f : value; }
-        }
-
         public static int frameCount
         {
             get { return s_frameCount; }
@@ -67,7 +60,6 @@ namespace UnityEngine
             s_deltaTime = 0f;
             s_frameCount = 0;
             s_inFixedStep = false;
-            s_timeScale = 1f;
             s_fixedDeltaTime = 0.02f;
         }
 
@@ -75,7 +67,7 @@ namespace UnityEngine
         internal static void BeginFrame()
         {
             s_frameCount++;
-            s_deltaTime = EngineLoop.FrameTime * s_timeScale;
+            s_deltaTime = EngineLoop.FrameTime;
             s_time += s_deltaTime;
             s_unscaledTime += EngineLoop.FrameTime;
         }

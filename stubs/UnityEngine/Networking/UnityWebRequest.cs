@@ -55,7 +55,6 @@ namespace UnityEngine.Networking
     public class UnityWebRequest : IDisposable
     {
         public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbHEAD = "HEAD";
 
         public enum Result
         {
@@ -170,11 +169,6 @@ namespace UnityEngine.Networking
         public static UnityWebRequest Get(string uri)
         {
             return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
-        }
-
-        public static UnityWebRequest Head(string uri)
-        {
-            return new UnityWebRequest(uri, kHttpVerbHEAD);
         }
     }
 
