@@ -1,19 +1,6 @@
 /// <summary>
-/// The menu camera rig's animations (ScreenManager2.Menu).
+/// The menu camera rig (ScreenManager2.Menu).
 /// </summary>
 public interface ICameraSway
 {
-	void SwayHorizontal(int direction, bool animate);
-
-	void PlayDepthSway();
-
-	void PlayQuickSway();
-
-	void PlaySlowSway();
-
-	void PlayFullSway();
-
-	void PlayRecenter();
-
-	void PlayHeightSettle();
 }
