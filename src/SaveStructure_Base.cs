@@ -185,7 +185,14 @@ public abstract class SaveableData
             if (_owner != null)
             {
                 _owner.MarkDirty();
-                if (_owner is PlayerProfile) SettingsManager.Controls.SaveProfile(); else SettingsManager.Settings.SaveSettings(forceSave);
+                if (_owner is PlayerProfile)
+                {
+                    SettingsManager.Controls.SaveProfile();
+                }
+                else
+                {
+                    SettingsManager.Settings.SaveSettings(forceSave);
+                }
                 if (forceSave || PersistOnChange)
                 {
                     _isSaving = true;

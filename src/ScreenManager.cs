@@ -54,7 +54,15 @@ public class ScreenManager : Singleton<ScreenManager>
 			}
 			// The name of the screen class is equal to its corresponding event's name (of an aliased
 			// value's names, the one that names a class):
-			string screenName = Array.Find(Enum.GetNames(typeof(EventType_ScreenState)), n => Enum.Parse<EventType_ScreenState>(n) == eventEnum && Type.GetType(namespaceWithDot + n) != null) ?? eventEnum.ToString();
+			string screenName = eventEnum.ToString();
+			foreach (string name in Enum.GetNames(typeof(EventType_ScreenState)))
+			{
+				if (Enum.Parse<EventType_ScreenState>(name) == eventEnum && Type.GetType(namespaceWithDot + name) != null)
+				{
+					screenName = name;
+					break;
+				}
+			}
 
 			Type screenClassType = null;
 			try
