@@ -247,8 +247,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Turns a typed word into a key: a KeyCode name (any case), a single character (a-z, 0-9 and the
-        /// punctuation keys), "space", "enter"/"return", "esc"/"escape", "up"/"down"/"left"/"right" (arrows).
+        /// Turns a typed word into a key: a KeyCode name (any case), a single character (the letters, digits and
+        /// punctuation that KeyCode holds), "space", "enter"/"return", "esc"/"escape", "up"/"down"/"left"/"right" (arrows).
         /// </summary>
         public static bool KeyFromName(string name, out KeyCode key)
         {
