@@ -211,10 +211,14 @@ public class DemoIdleCheatTests
 
 			// The restarted section takes keys again after its one second.
 			game.Harness.Frames(60);
+			int logged = game.Harness.Log.Count;
 			game.Harness.Press(KeyCode.F5, 120);
 			Assert.Contains("Will reload scene 0 -> hard reset!", game.Harness.Log);
 			Assert.Equal(2, game.Boots);
 			Assert.True(game.Harness.RunUntil(() => GameHarness.FindActive<MainMenuScreen>() != null, 300), "no main menu after the reload");
+			// The old scene's screen bindings went with it: one main menu, its event sent once.
+			Assert.Single(Object.FindObjectsOfType<MainMenuScreen>(), s => s.gameObject.activeInHierarchy);
+			Assert.Single(game.Harness.Log.Skip(logged), l => l == "Analytics event UiEvent MainMenuScreen");
 			game.Harness.AssertNoErrors();
 		}
 	}

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 
 namespace Pelnevia.Utils
@@ -23,11 +24,14 @@ namespace Pelnevia.Utils
 
         /// <summary>
         /// True when the delegate belongs to an engine object that has been destroyed, so it must
-        /// no longer be called.
+        /// no longer be called. A lambda using its object's members belongs to that object, which
+        /// its closure holds in the field "<>4__this".
         /// </summary>
         public static bool IsDestroyedTarget(Delegate callback)
         {
-            UnityEngine.Object owner = callback.Target as UnityEngine.Object;
+            object target = callback.Target;
+            FieldInfo self = target == null ? null : target.GetType().GetField("<>4__this");
+            UnityEngine.Object owner = (self != null ? self.GetValue(target) : target) as UnityEngine.Object;
             return !ReferenceEquals(owner, null) && owner == null;
         }
     }
