@@ -213,7 +213,8 @@ public class GameOptions : SaveableData {
 
         #endregion
 
-        private bool m_isCustom;
+        // Read from the preset, so it also follows a preset loaded from the save.
+        private bool m_isCustom => qLv == (int)RenderQuality.Disabled;
 
         /// <summary>
         /// Set while a preset writes several options, so their setters do not flip the preset to
@@ -241,7 +242,6 @@ public class GameOptions : SaveableData {
                     qLv = (int)value;
                     // Choosing Disabled marks the settings as custom and leaves each option as it
                     // is.
-                    m_isCustom = value == RenderQuality.Disabled;
                     ApplyPreset();
                     SaveChanges(false);
                     // Raised after the save, so listeners already see the new preset and its

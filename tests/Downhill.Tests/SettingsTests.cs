@@ -212,6 +212,12 @@ public class SettingsTests
 					Assert.True(entry.ReferenceBinding.Choices.Choices.ContainsValue(entry.GetValue<int>()), entry + " at " + preset);
 				}
 			}
+
+			// The saved preset is read back after a restart, and a manual tier still makes it custom.
+			NewStart();
+			Assert.Equal(RenderQuality.Extreme, Options.Graphics.QualityLevel);
+			Options.Graphics.ShadowQuality = BoostLevel.Light;
+			Assert.Equal(RenderQuality.Disabled, Options.Graphics.QualityLevel);
 		}
 	}
 
