@@ -57,6 +57,12 @@ public class SettingsEntryGroup : MonoBehaviour
         EventBus.RemoveListener(InputAction2.Left, DecreaseSelected);
     }
 
+    private void OnEnable()
+    {
+        // The entries show the options as they are each time the group is shown.
+        Refresh();
+    }
+
     private void OnDisable()
     {
         Unfocus();

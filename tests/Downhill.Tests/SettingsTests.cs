@@ -108,6 +108,9 @@ public class SettingsTests
 			Assert.Equal(40, Options.Audio.MusicVolume);
 			master.GetFloat("VolMusic", out float restored);
 			Assert.Equal(-7.96f, restored, 2);
+			// Reopened, the screen shows the stored value, not the dropped one.
+			h.Click("SettingsButton");
+			Assert.Equal("40", EntryPart("SettingsSlider_", "OPTIONS_AUDIO_MUSIC", "Value").GetComponent<TMPro.TextMeshProUGUI>().text);
 
 			NewStart();
 			h.Boot();
