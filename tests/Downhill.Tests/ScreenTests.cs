@@ -110,16 +110,21 @@ public class ScreenTests : IDisposable
 		}
 	}
 
+	// Escape is the back buttons' cancel action.
 	[Fact]
-	public void StartButton_OpensTheGameMenu_AndBackReturnsToTheMainMenu()
+	public void StartButton_OpensTheGameMenu_ItsHighscoreButtonTheHighscores_AndEscapeGoesBack()
 	{
 		using (var h = new GameHarness().Boot())
 		{
 			h.Click("StartButton", 60);
 			Assert.Equal("GameMenuScreen", Shown());
+			h.Click("MountainHighscore", 60);
+			Assert.Equal("HighscoreScreen", Shown());
 
-			GameHarness.FindActive<GameMenuScreen>().OnBack();
-			h.Frames(60);
+			h.Press(KeyCode.Escape, 60);
+			Assert.Equal("MainMenuScreen", Shown());
+			h.Click("StartButton", 60);
+			h.Press(KeyCode.Escape, 60);
 			Assert.Equal("MainMenuScreen", Shown());
 			h.AssertNoErrors();
 		}
