@@ -50,6 +50,8 @@ public class GameFlowManager2 : Singleton<GameFlowManager2>
         m_CurrentMenuMode = GameFlowState.Active;
         EventBus.BindToEvents(GameEvent.GameStarted, OnGameStarted);
         EventBus.BindToEvents(ArrowEventKind.QuitGame, QuitGame);
+        // The HUD's pause prompt (the cancel action during a ride) opens the pause menu.
+        EventBus.BindToEvents(ArrowEventKind.PAUSE_GAME, PauseGame);
     }
 
     private void ShowMainMenu()
@@ -65,6 +67,11 @@ public class GameFlowManager2 : Singleton<GameFlowManager2>
     private void QuitGame()
     {
         Application.Quit();
+    }
+
+    private void PauseGame()
+    {
+        OpenMenu();
     }
 
     private void OnGameStarted()

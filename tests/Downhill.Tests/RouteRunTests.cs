@@ -233,10 +233,10 @@ public class RouteRunTests
 	{
 		using (var run = new Run().Start())
 		{
-			// The menu opened during a run pauses it, the input returns to menu mode, and the scene
-			// stays.
-			GameFlowManager2.OpenMenu();
-			run.Game.Frames(30);
+			// Escape during a ride (the HUD shown) opens the pause menu: the run pauses, the input
+			// returns to menu mode, and the scene stays.
+			run.Game.Frames(60);
+			run.Game.Press(KeyCode.Escape, 30);
 			Assert.NotNull(GameHarness.FindActive<PauseScreen>());
 			Assert.Contains("InputMethod now in menu mode. [Player: 0]", run.Game.Log);
 			Assert.False(GameTime.IsRunning());
