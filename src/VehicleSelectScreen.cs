@@ -48,7 +48,9 @@ public class VehicleSelectScreen : GameMenuSubScreen
         // The variation list is rebuilt on every show; indices stored from a previous show refer
         // to this new list and must still be in range.
         m_vehicleVariations = GameConfig.ActiveConfig.vehicleDB.GetVariationsOfVehicle(SettingsManager.Controls.Profile.Unlock.IsUnlocked);
-        // Reopening starts from the last confirmed variant rather than from the first entry.
+        // Reopening starts from the last confirmed variant, the saved active vehicle, rather than
+        // from the first entry.
+        m_confirmedBikeVariation = Mathf.Max(0, m_vehicleVariations.FindIndex(vehicle => vehicle.ID == SettingsManager.Controls.Profile.Customization.ActiveVehicle));
         m_bikeVariation = m_confirmedBikeVariation;
         ChangeBikeProperties(m_bikeVariation);
         // The marker may not exist yet when the screen opens, so it is polled once per frame until

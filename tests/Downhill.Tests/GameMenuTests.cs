@@ -64,6 +64,17 @@ public class GameMenuTests
 		Assert.True(game.RunUntil(() => loadedScene != null, 10));
 		Assert.Equal("Mountain_T1", loadedScene);
 		Assert.Equal("T1_02", MountainManager.GetSelectedTrackRoute().FullTrackRouteID);
+
+		// The next start in the same data folder opens the bike page on the saved bike and rides it.
+		SettingsTests.NewStart();
+		game.Boot();
+		new GameObject("PlayerPosition");
+		game.Click("StartButton", 60);
+		game.Click("GameMenuNext");
+		game.Click("StartRoute");
+		Assert.Equal("Test Bike 2", Text("BikeName"));
+		game.Click("Play", 1);
+		Assert.Equal(1, SettingsManager.Controls.Profile.Customization.ActiveVehicle);
 	}
 
 	[Fact]
