@@ -27,15 +27,16 @@ public class RouteRunTests
 			SceneManager.sceneLoaded += OnSceneLoaded;
 		}
 
-		/// <summary>Boots, selects the mountain and route as the game menu does, fires its Start.</summary>
+		/// <summary>Boots, opens the game menu, selects the mountain and route as it does, fires its Start.</summary>
 		public Run Start()
 		{
 			GameConfig.ActiveConfig.includedMountains = new[] { TestMountain("testmtn", SceneName) };
 			Game.Boot();
+			Game.Click("StartButton", 60);
 			MountainManager.SelectMountain(MountainManager.GetMountainAt(0));
 			MountainManager.SelectTrackRoute(0);
 			GameFlowManager2.OpenOptions();
-			Assert.True(Game.RunUntil(() => GameFlowManager.IsReady, 300), "run did not start");
+			Assert.True(Game.RunUntil(() => GameFlowManager.IsReady && GameHarness.FindActive<PlayScreen>() != null, 300), "run did not start");
 			return this;
 		}
 
@@ -70,7 +71,7 @@ public class RouteRunTests
 	{
 		Mountain mountain = ScriptableObject.CreateInstance<Mountain>();
 		JsonUtility.FromJsonOverwrite("{\"m_mountainID\":\"" + id + "\",\"m_sceneName\":\"" + sceneName + "\"," +
-			"\"m_mountainInfo\":{\"m_mountainNameLocaKey\":\"MTN\"}," +
+			"\"m_mountainInfo\":{\"m_mountainNameLocaKey\":\"MTN\",\"m_locationNameLocaKey\":\"LOC\"}," +
 			"\"m_trackRouteInfos\":[{\"m_sectionCountInclLast\":3,\"m_fullTrackRouteID\":\"" + id + "_r1\",\"m_nameLocakey\":\"R1\"}]}", mountain);
 		return mountain;
 	}
@@ -170,6 +171,14 @@ public class RouteRunTests
 			Assert.NotNull(GameHarness.FindActive<PlayScreen>());
 			game.Frames(60);
 			Assert.NotEqual("0.0", HudTime());
+			// The play screen shows after the game menu has hidden; still, a sprint that tires the
+			// rider shows the stamina bar.
+			DeviceState.Hold(KeyCode.W, true);
+			DeviceState.Hold(KeyCode.Space, true);
+			game.Frames(60);
+			DeviceState.Hold(KeyCode.W, false);
+			DeviceState.Hold(KeyCode.Space, false);
+			Assert.Equal(1f, GameHarness.FindActive("StaminaBar").GetComponent<CanvasGroup>().alpha);
 
 			// The first section ends at checkpoint 1: its result is shown and time stands still.
 			run.Enter(1);

@@ -199,7 +199,9 @@ namespace Pelnevia.Downhill.UI.Screens
 
             m_updateRoutine = StartCoroutine(UpdateUI());
 
-            m_staminaBar.Enabled = false;
+            // A show that comes after the run's start (the game menu hides first) missed the spawn
+            // that enables the bar.
+            m_staminaBar.Enabled = GameFlowManager.IsReady;
             // Sets the finish overlay from the current run state and runs the level-start logic,
             // which also fetches the best time and resets the timer text.
             DisableEndDemoTimer();
