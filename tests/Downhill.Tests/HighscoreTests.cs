@@ -84,11 +84,11 @@ public class HighscoreTests
 	}
 
 	/// <summary>The scores the backend has stored on a board, in the order they came.</summary>
-	private static long[] Stored(GameHarness h, int section)
+	internal static long[] Stored(GameHarness h, int section, string route = Route)
 	{
 		JsonNode store = JsonNode.Parse(File.ReadAllText(Path.Combine(h.DataPath, "social.json")));
 		JsonNode game = store["Games"].AsObject().Single().Value;
-		JsonNode board = game["Boards"][TrackRouteService.BuildRouteKey(Route, section)];
+		JsonNode board = game["Boards"][TrackRouteService.BuildRouteKey(route, section)];
 		return board == null ? new long[0] : board.AsArray().Select(s => (long)s["Value"]).ToArray();
 	}
 

@@ -229,10 +229,21 @@ public class RouteRunTests
 			Assert.True(GameTime.IsRunning());
 			Assert.True(GameTime.GetPlayTime() < 1f);
 
-			// Checkpoint 1 counts again, and its section ends once more.
+			// Checkpoint 1 counts again, and its section ends once more: slower than the first try,
+			// the retry is no best.
+			run.Game.Frames(60);
 			run.Enter(1);
 			Assert.Equal(1, run.Route.CurrentSection);
 			Assert.NotNull(GameHarness.FindActive<ResultScreen>());
+			Assert.DoesNotContain("best", run.Checkpoints[1].GetComponentInChildren<TMPro.TextMeshPro>().text);
+
+			// The finish sends the route's total, a retry of the last section does not send it again.
+			run.Game.Click("NextSectionButton");
+			run.Enter(2);
+			run.Game.Click("RetryButton");
+			run.Game.Frames(60);
+			run.Enter(2);
+			Assert.Single(HighscoreTests.Stored(run.Game, -1, "testmtn_r1"));
 			run.Game.AssertNoErrors();
 		}
 	}
