@@ -47,9 +47,8 @@ public enum GameEvent
     // SceneController pauses and resumes game time) with the wheel particles (GamePaused/Resumed).
     GamePaused = ActorEventId.ShowMenu,
     GameResumed = ActorEventId.HideMenu,
-    // Joins FeedbackReporter's wait for the pause (Paused) with its own request (PauseRequested):
-    // nothing else answers the request, so the request is the answer.
-    Paused = PauseRequested,
+    // SceneController answers a PauseRequested (the feedback form) with Paused.
+    Paused = 22,
     PauseRequested = 23,
     ResumeRequested = 24,
     RESUME_GAME = 25,

@@ -11,6 +11,27 @@ public class SceneController : Singleton<SceneController>
         EventBus.AddListener((ActorEventId)3000, OnMenuOpened);
         EventBus.AddListener((ActorEventId)3001, OnMenuClosed);
         EventBus.AddListener((ArrowEventKind)4250, ApplyLightSettings);
+        EventBus.AddListener(GameEvent.PauseRequested, OnPauseRequested);
+    }
+
+    /// <summary>
+    /// A form over the game (feedback) pauses game time; its ResumeRequested resumes it only if
+    /// this request stopped it.
+    /// </summary>
+    private void OnPauseRequested()
+    {
+        if (GameTime.IsRunning())
+        {
+            EventBus.AddListener(GameEvent.ResumeRequested, OnResumeRequested);
+        }
+        GameTime.Pause();
+        EventBus.Trigger(GameEvent.Paused);
+    }
+
+    private void OnResumeRequested()
+    {
+        EventBus.RemoveListener(GameEvent.ResumeRequested, OnResumeRequested);
+        GameTime.Resume();
     }
 
     private void OnMenuOpened()

@@ -107,11 +107,13 @@ public class AnalyticsFeedbackTests
 	}
 
 	[Fact]
-	public void SubmittedFeedbackReportLandsOnTheServerWithDescriptionAndSystemInfo()
+	public void FeedbackSentDuringARunLandsOnTheServerWithDescriptionAndSystemInfo()
 	{
-		using (GameHarness game = new GameHarness().Boot())
+		using (var run = new RouteRunTests.Run().Start())
 		{
+			GameHarness game = run.Game;
 			game.Click("FeedbackOpenButton", 5);
+			float openedAt = GameTime.GetPlayTime();
 			Assert.NotNull(GameHarness.FindActive("FeedbackSendButton"));
 			Assert.Contains("Version", GameHarness.FindActive("Version").GetComponent<TextMeshProUGUI>().text);
 
@@ -123,10 +125,13 @@ public class AnalyticsFeedbackTests
 			Assert.Contains("systemInfo: " + SystemInfoProvider.GetSystemInfo(true).Split('\n')[0], report);
 			Assert.Contains("FeedbackService: Submitting FeedbackMessage successfully", game.Log);
 
-			// The form closes 2 s after the upload.
+			// The run's time stands while the form is open. The form closes 2 s after the upload, and
+			// the time goes on.
+			Assert.Equal(openedAt, GameTime.GetPlayTime());
 			game.Frames(150);
 			Assert.Null(GameHarness.FindActive("FeedbackSendButton"));
 			Assert.NotNull(GameHarness.FindActive("FeedbackOpenButton"));
+			Assert.True(GameTime.GetPlayTime() > openedAt);
 		}
 	}
 
