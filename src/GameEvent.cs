@@ -93,7 +93,9 @@ public enum GameEvent
     GUI_TOGGLE_AUTOPILOT_BUTTON_SET = 119,
 
     // Levels and runs
-    LevelSelected = 200,
+    // Joins GameFlowManager's run start (Action_Load_EndOfRun, at each section's start) with
+    // AnalyticsManager's track info, so the section's events carry its name.
+    LevelSelected = Action_Load_EndOfRun,
     LevelLoaded = 201,
     // Joins GameFlowManager's run start (Action_Load_EndOfRun, raised in StartRun right after the
     // play screen is shown) with the HUD's level start, which then listens for RunStarted.

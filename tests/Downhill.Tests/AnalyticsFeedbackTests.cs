@@ -41,7 +41,7 @@ public class AnalyticsFeedbackTests
 	}
 
 	[Fact]
-	public void FinishingASectionOfARouteRunRecordsTheRunEnd()
+	public void FinishingEachSectionOfARouteRunRecordsItsRunEnd()
 	{
 		using (var run = new RouteRunTests.Run().Start())
 		{
@@ -51,6 +51,9 @@ public class AnalyticsFeedbackTests
 			Assert.Contains("event=TrackingRunEnd&priority=Full", log);
 			// The section just ended (the route's first) with its route.
 			Assert.Contains("Location=testmtn_r1&TrackName=testmtn_r1_000&", log);
+			run.Game.Click("NextSectionButton");
+			run.Enter(2);
+			Assert.Contains("Location=testmtn_r1&TrackName=testmtn_r1_001&", AnalyticsLog(run.Game));
 			run.Game.AssertNoErrors();
 		}
 	}
