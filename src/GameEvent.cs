@@ -106,7 +106,9 @@ public enum GameEvent
     LevelEnded = Action_Load_MainMenu,
     // Joins the run's restart of the current section (ArrowEventKind.RESTART_SECTION) with the HUD.
     LevelReset = ArrowEventKind.RESTART_SECTION,
-    ResetToLevelStart = 206,
+    // Joins the run's restart of the current section (ArrowEventKind.RESTART_SECTION: the HUD's
+    // Restart, the retry) with AnalyticsManager's PlayerReset.
+    ResetToLevelStart = ArrowEventKind.RESTART_SECTION,
     // Joins GameFlowManager's run start (Action_Load_RaceScreen) with AnalyticsManager's vehicle
     // caching (Gameplay).
     Gameplay = Action_Load_RaceScreen,

@@ -12,7 +12,7 @@ using Xunit;
 /// </summary>
 public class AnalyticsFeedbackTests
 {
-	private static string AnalyticsLog(GameHarness game)
+	internal static string AnalyticsLog(GameHarness game)
 	{
 		string path = Path.Combine(game.DataPath, "analytics.log");
 		return File.Exists(path) ? File.ReadAllText(path) : string.Empty;

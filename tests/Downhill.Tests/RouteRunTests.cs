@@ -299,6 +299,7 @@ public class RouteRunTests
 			Assert.True(GameHarness.FindActive("RestartPanel").GetComponent<CanvasGroup>().interactable);
 
 			game.Click("RestartButton");
+			Assert.Contains("event=PlayerReset", AnalyticsFeedbackTests.AnalyticsLog(game));
 			Assert.False(((VehicleController2)PlayerManager.FirstPlayer.Controller.State).IsRagdoll);
 			Assert.True(Vector3.Distance(run.Checkpoints[0].SpawnPoint.position, RiderPosition()) < 0.5f);
 			Assert.False(GameHarness.FindActive("RestartPanel").GetComponent<CanvasGroup>().interactable);
