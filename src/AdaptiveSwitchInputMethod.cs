@@ -146,9 +146,11 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
         m_keyboard = new KeyboardInput();
         m_mouse = new MouseInput();
 
-        m_gamepad.Initialize(m_player, GetCameraTransform, GetPlayerTransform);
-        m_keyboard.Initialize(m_player, GetCameraTransform, GetPlayerTransform);
-        m_mouse.Initialize(m_player, GetCameraTransform, GetPlayerTransform);
+        // The devices take the rider's getter first and the camera's second: MouseInput reads the
+        // Camera from the second, GamepadInput turns the first's heading into the second's space.
+        m_gamepad.Initialize(m_player, GetPlayerTransform, GetCameraTransform);
+        m_keyboard.Initialize(m_player, GetPlayerTransform, GetCameraTransform);
+        m_mouse.Initialize(m_player, GetPlayerTransform, GetCameraTransform);
 
         ApplyConfigurations(true);
     }

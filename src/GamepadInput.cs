@@ -107,10 +107,8 @@ public class GamepadInput : SteeringInputBase
             return true;
         }
 
-        // The steering takes the rider's heading in the (pitched) camera's space, as MouseInput
-        // does: the flattened forward is the rider's, the space the camera's.
-        _cameraForward = _GetCharacter();
-        _characterForward = _GetCamera();
+        _cameraForward = _GetCamera();
+        _characterForward = _GetCharacter();
 
         return _cameraForward != null && _characterForward != null;
     }
@@ -174,7 +172,7 @@ public class GamepadInput : SteeringInputBase
             /*Cache*/_leftStick.x = localForward.x;
             float angle =
                 (localForward.y == /*Zero*/0f)
-                ? /*Zero*/0f
+                ? ((localForward.x > /*Zero*/0f) ? /*Zero*/0f : /*PI*/3.1415927f)
                 : UnityEngine.Mathf.Atan(localForward.y / localForward.z);
             /*Cache*/_leftStick.z = localForward.z / UnityEngine.Mathf.Cos(angle);
 

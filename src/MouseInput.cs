@@ -16,11 +16,11 @@ public class MouseInput : SteeringInputBase
     private System.Func<UnityEngine.Transform> _GetCharacter;
 
     /// <summary>
-    /// Cached transform returned by the character getter.
+    /// Cached transform returned by the camera getter.
     /// </summary>
     private Transform _cameraParent;
     /// <summary>
-    /// Cached transform returned by the camera getter.
+    /// Cached transform returned by the character getter.
     /// </summary>
     private Transform _camera;
     /// <summary>
@@ -146,15 +146,15 @@ public class MouseInput : SteeringInputBase
     /// <returns> Has the transforms been acquired succesfully. </returns>
     private bool AcquireTransforms()
     {
-        // The camera component is read from the transform returned by the camera getter, so
+        // The camera component is read from the transform returned by the character getter, so
         // that transform must carry a Camera.
         if (_cameraParent != null && _cameraComponent != null && _camera != null)
         {
             return true;
         }
 
-        _cameraParent = _GetCharacter();
-        _camera = _GetCamera();
+        _cameraParent = _GetCamera();
+        _camera = _GetCharacter();
 
         if (_camera != null)
         {
