@@ -30,6 +30,7 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
     private GamepadConfigurations m_gamepadConfiguration;
     private KeyboardConfigurations m_keyboardConfiguration;
     private MouseConfigurations m_mouseConfiguration;
+    private int m_joystickCount;
 
     public bool HasGamepad => m_player.controllers.joystickCount > 0;
 
@@ -174,10 +175,10 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
         m_mouse.UpdateInput();
 
         InputDevice previous = m_device;
-        SelectDevice();
+        Controller last = m_player.controllers.GetLastActiveController();
+        SelectDevice(last);
         // The prompts' glyphs follow the last used controller, in menus too, where the devices'
         // gameplay maps are off.
-        Controller last = m_player.controllers.GetLastActiveController();
         ControllerType lastType = last != null ? last.type : ControllerType.Keyboard;
         if (m_device != previous || lastType != m_lastControllerType)
         {
@@ -197,24 +198,26 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
 
     /// <summary>
     /// Switches to the device that has input this frame; without input the last device stays.
+    /// In menus, where the gameplay maps are off, the controller used last is the device.
     /// </summary>
-    private void SelectDevice()
+    private void SelectDevice(Controller last)
     {
         bool isCombined = m_mouseConfiguration == MouseConfigurations.WithKeyboard;
+        bool isMenu = IsInMenuMode || !IsInputEnabled;
 
-        // The gamepad reads the player's actions, which the keyboard also drives, so it counts
-        // only when a joystick was the last controller used.
-        if (m_gamepad.IsActive && m_player.controllers.GetLastActiveController() is Joystick)
+        // The gamepad reads the player's actions, which the keyboard also drives, and the mouse
+        // steers while it rests, so each counts only when its controller was the last one used.
+        if (last is Joystick && (isMenu || m_gamepad.IsActive))
         {
             m_device = InputDevice.Gamepad;
         }
-        else if (m_mouse.IsActive)
-        {
-            m_device = isCombined ? InputDevice.MouseAndKeyboard : InputDevice.Mouse;
-        }
-        else if (m_keyboard.IsActive)
+        else if (last is Keyboard && m_keyboard.IsActive)
         {
             m_device = isCombined ? InputDevice.MouseAndKeyboard : InputDevice.Keyboard;
+        }
+        else if (last is Mouse && (isMenu || m_mouse.IsActive))
+        {
+            m_device = isCombined ? InputDevice.MouseAndKeyboard : InputDevice.Mouse;
         }
         else if (m_device != InputDevice.Gamepad)
         {
@@ -232,20 +235,24 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
     }
 
     /// <summary>
-    /// Takes the device configurations from the input settings; the maps follow when they change.
+    /// Takes the device configurations from the input settings; the maps follow when they change
+    /// or a pad is assigned.
     /// </summary>
     private void ApplyConfigurations(bool force)
     {
+        int joystickCount = m_player.controllers.joystickCount;
         GameOptions.InputSettings settings = SettingsManager.Settings.Data.Input;
         GamepadConfigurations gamepad = settings.AdaptiveGamepad;
         MouseConfigurations mouse = settings.AdaptiveMouse;
         // Mouse steering with keyboard throttle needs the keyboard layout without steering.
         KeyboardConfigurations keyboard = mouse == MouseConfigurations.WithKeyboard ? KeyboardConfigurations.MouseSteering : settings.AdaptiveKeyboard;
 
-        if (!force && gamepad == m_gamepadConfiguration && keyboard == m_keyboardConfiguration && mouse == m_mouseConfiguration)
+        if (!force && gamepad == m_gamepadConfiguration && keyboard == m_keyboardConfiguration && mouse == m_mouseConfiguration && joystickCount == m_joystickCount)
         {
             return;
         }
+
+        m_joystickCount = joystickCount;
 
         m_gamepadConfiguration = gamepad;
         m_keyboardConfiguration = keyboard;

@@ -63,9 +63,10 @@ public class InputTests
 	}
 
 	// The settings screen's back prompt ("{0} Back" on the cancel action) shows the glyph of the
-	// controller used last: the key's label, the pad's button sprite from the icon provider.
+	// controller used last: the key's label, the pad's button sprite from the icon provider. The
+	// mouse makes the device the mouse, and the selected category takes the mouse's colours.
 	[Fact]
-	public void PromptGlyphSwitchesBetweenKeyboardAndPad()
+	public void PromptGlyphSwitchesBetweenKeyboardAndPadAndTheMenusSeeTheMouse()
 	{
 		using (GameHarness h = new GameHarness())
 		{
@@ -84,46 +85,87 @@ public class InputTests
 			h.Press(KeyCode.UpArrow);
 			Assert.Equal("<color=#e9ac50>[Escape]</color> Back", prompt.text);
 			DeviceState.DisconnectJoystick(pad);
+
+			DeviceState.mousePosition = new Vector3(200f, 300f, 0f);
+			h.Frames(2);
+			Assert.Equal(InputDevice.Mouse, InputManager.FirstHandler.Device);
+			Assert.Equal(ColorPalette.AccentGreen, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.GetComponent<UnityEngine.UI.Button>().colors.normalColor);
 			h.AssertNoErrors();
 		}
 	}
 
-	[Fact]
-	public void AbsolutePadSteeringTurnsTowardTheStickAsSeenFromTheCamera()
+	/// <summary>The screen position of a point in the world, as the play camera shows it.</summary>
+	private static Vector3 OnScreen(Vector3 world)
 	{
-		using (GameHarness h = new GameHarness())
+		Camera camera = ScreenManager2.Hud.TargetCamera;
+		Vector3 viewport = camera.WorldToViewportPoint(world);
+		return new Vector3(viewport.x * camera.pixelRect.width, viewport.y * camera.pixelRect.height, 0f);
+	}
+
+	[Fact]
+	public void TheMouseSteersTowardThePointerAndAKeyTakesOverAtOnce()
+	{
+		using (var run = new RouteRunTests.Run().Start())
 		{
-			h.Boot();
-			Transform camera = new GameObject("Camera").transform;
-			Transform rider = new GameObject("Rider").transform;
-			GamepadInput pad = new GamepadInput();
-			pad.Initialize(Rewired.ReInput.players.GetPlayer(0), () => camera, () => rider);
-			pad.Configuration = GamepadConfigurations.Absolute;
-			int joystick = DeviceState.ConnectJoystick("Pad");
+			PlayerInputBehaviour handler = InputManager.FirstHandler;
+			Transform bike = PlayerManager.FirstPlayer.Controller.ActiveRoot;
+			// Distance-based (the default): a button held, the pointer ahead and to the rider's right.
+			DeviceState.mousePosition = OnScreen(bike.position + bike.forward * 3f + bike.right * 3f);
+			DeviceState.Hold(KeyCode.Mouse0, true);
+			run.Game.Frames(2);
+			handler.ReadInput(out float steer, out float throttle);
+			Assert.Equal(InputDevice.Mouse, handler.Device);
+			Assert.True(steer > 0.3f, "steer " + steer);
+			run.Game.Frames(60);
+			DeviceState.Hold(KeyCode.Mouse0, false);
+			Assert.InRange(bike.eulerAngles.y, 5f, 90f);
+
+			// Button-based: the resting pointer off the heading steers, yet a held key wins.
+			SettingsManager.Settings.Data.Input.AdaptiveMouse = MouseConfigurations.ButtonBased;
+			DeviceState.Hold(KeyCode.A, true);
+			run.Game.Frames(2);
+			handler.ReadInput(out steer, out throttle);
+			DeviceState.Hold(KeyCode.A, false);
+			Assert.Equal(InputDevice.Keyboard, handler.Device);
+			Assert.True(steer < 0f, "steer " + steer);
+			run.Game.AssertNoErrors();
+		}
+	}
+
+	[Fact]
+	public void APadPluggedInMidRideFollowsTheSchemeAndSteersAsTheCameraSeesIt()
+	{
+		using (var run = new RouteRunTests.Run().Start())
+		{
+			PlayerInputBehaviour handler = InputManager.FirstHandler;
+			SettingsManager.Settings.Data.Input.AdaptiveGamepad = GamepadConfigurations.RelativeInverted;
+			run.Game.Frames(2);
+			int pad = DeviceState.ConnectJoystick("Pad");
 
 			float Steer(float x, float y)
 			{
-				DeviceState.SetJoystickAxis(joystick, 0, x);
-				DeviceState.SetJoystickAxis(joystick, 1, y);
-				h.Frames(1);
-				pad.UpdateInput();
-				return pad.Steering;
+				DeviceState.SetJoystickAxis(pad, 0, x);
+				DeviceState.SetJoystickAxis(pad, 1, y);
+				run.Game.Frames(2);
+				handler.ReadInput(out float steer, out float throttle);
+				return steer;
 			}
 
-			// Camera behind the rider, on level ground: right is right, ahead is straight on.
-			Assert.Equal(1f, Steer(1f, 0f), 2);
-			Assert.Equal(-1f, Steer(-1f, 0f), 2);
-			Assert.Equal(0f, Steer(0f, 1f), 2);
-			Assert.Equal(0f, Steer(0.05f, 0f));
+			// Relative inverted, with the trigger: the stick to the right turns the rider left.
+			DeviceState.SetJoystickAxis(pad, 5, 1f);
+			Assert.Equal(-1f, Steer(1f, 0f), 2);
+			Assert.Equal(InputDevice.Gamepad, handler.Device);
+			run.Game.Frames(30);
+			DeviceState.SetJoystickAxis(pad, 5, 0f);
 
-			// Rider turned to face the camera's right: the stick's "up" now lies to his left.
-			rider.rotation = Quaternion.Euler(0f, 90f, 0f);
-			Assert.Equal(-1f, Steer(0f, 1f), 2);
-			Assert.Equal(0f, Steer(1f, 0f), 2);
-
-			pad.Configuration = GamepadConfigurations.Relative;
-			Assert.Equal(0f, Steer(0f, 1f));
-			DeviceState.DisconnectJoystick(joystick);
+			// Absolute: the stick pointed where the rider heads on screen keeps him on his way.
+			SettingsManager.Settings.Data.Input.AdaptiveGamepad = GamepadConfigurations.Absolute;
+			Transform bike = PlayerManager.FirstPlayer.Controller.ActiveRoot;
+			Vector3 heading = ScreenManager2.Hud.TargetCamera.transform.InverseTransformDirection(bike.forward);
+			Assert.InRange(bike.eulerAngles.y, 270f, 355f);
+			Assert.Equal(0f, Steer(heading.x, heading.z), 2);
+			DeviceState.DisconnectJoystick(pad);
+			run.Game.AssertNoErrors();
 		}
 	}
 
