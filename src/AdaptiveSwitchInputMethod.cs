@@ -94,6 +94,18 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
         }
     }
 
+    /// <summary>
+    /// Whether any of the player's controllers had input just now, in menus too.
+    /// </summary>
+    public override bool HasAnyInput
+    {
+        get
+        {
+            Controller last = m_player.controllers.GetLastActiveController();
+            return last != null && ReInput.time.unscaledTime - last.GetLastTimeActive() < 0.1f;
+        }
+    }
+
     public override void ReadInput(out float horizontal, out float vertical)
     {
         switch (m_device)

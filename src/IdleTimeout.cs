@@ -138,7 +138,7 @@ public class IdleTimeout : MonoBehaviour
         CheckInput();
 
         // Any input re-arms the countdown; it only runs after activity.
-        if (InputManager.FirstHandler.IsPaused)
+        if (InputManager.FirstHandler.HasAnyInput)
         {
             OnActionResetTimer();
         }

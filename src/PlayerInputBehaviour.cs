@@ -185,6 +185,14 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
         get;
     }
 
+    /// <summary>
+    /// Whether the player gives any input on any device of this input method, in menus too.
+    /// </summary>
+    public abstract bool HasAnyInput
+    {
+        get;
+    }
+
     public abstract void OnDestroy();
 
     public abstract string InputDeviceName

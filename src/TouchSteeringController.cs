@@ -72,6 +72,8 @@ public class TouchSteeringController : PlayerInputBehaviour
 
     public override bool HasActiveInput => mousePrimaryDown;
 
+    public override bool HasAnyInput => IsPaused || HasActiveInput;
+
     public SteerMode ControlMode 
     { 
         set 

@@ -169,6 +169,19 @@ public class DemoIdleCheatTests
 			game.Harness.Frames(60 * 16);
 			Assert.Null(Warning());
 			Assert.True(game.Harness.RunUntil(() => game.Boots == 2 && GameHarness.FindActive<MainMenuScreen>() != null, 300), "not reset to the main menu");
+
+			// In the menu a pad's stick counts as input too: moved every 10 s, it keeps the reset away.
+			game.Harness.Press(KeyCode.UpArrow, 1);
+			int pad = DeviceState.ConnectJoystick("Pad");
+			for (int i = 0; i < 7; i++)
+			{
+				DeviceState.SetJoystickAxis(pad, 0, 1f);
+				game.Harness.Frames(2);
+				DeviceState.SetJoystickAxis(pad, 0, 0f);
+				game.Harness.Frames(60 * 10);
+			}
+			Assert.Equal(2, game.Boots);
+			DeviceState.DisconnectJoystick(pad);
 			game.Harness.AssertNoErrors();
 		}
 	}
