@@ -96,6 +96,28 @@ public class BikeTests
 	}
 
 	[Fact]
+	public void TheTKeyShowsTheSteeringArrowOnTheRiderWhileItRides()
+	{
+		using (var run = new RouteRunTests.Run().Start())
+		{
+			// The shortcut keys of a build whose config enables them.
+			Pelnevia.Downhill.Config.GameConfig.ActiveConfig.uiConfigShortkeysEnabled = true;
+			SteeringArrow arrow = Object.FindObjectOfType<SteeringArrow>();
+			Renderer arrowRenderer = arrow.GetComponent<Renderer>();
+			Transform bike = PlayerManager.FirstPlayer.Controller.ActiveRoot;
+			Hold(run.Game, KeyCode.W, true, 30);
+			Assert.False(arrowRenderer.enabled);
+
+			run.Game.Press(KeyCode.T, 30);
+			Assert.True(arrowRenderer.enabled);
+			Assert.Equal(bike.position, arrow.transform.position);
+			Assert.Equal(bike.eulerAngles.y, arrow.transform.eulerAngles.y, 3);
+			Hold(run.Game, KeyCode.W, false, 0);
+			run.Game.AssertNoErrors();
+		}
+	}
+
+	[Fact]
 	public void BikeOnlyBrakesBeforeTheCountdownCompletes()
 	{
 		using (GameHarness h = new GameHarness())

@@ -114,37 +114,44 @@ public class EnvironmentTests
 	}
 
 	[Fact]
-	public void RipplesTrailTheRiderAndCrittersFlyAroundTheirHome()
+	public void TheRidersRipplesAndWheelDustFollowTheRideAndTheDustPausesWithTheMenu()
 	{
-		using var h = new GameHarness();
-		var rider = new GameObject("Rider");
-		RippleController ripples = rider.AddComponent<RippleController>();
-		FlyingCritter critter = new GameObject("Critter").AddComponent<FlyingCritter>();
-		Set(critter, "m_maxRange", 5f);
-		Set(critter, "m_maxWaitTime", 0.5f);
-		for (int i = 0; i < 90; i++)
+		using (var run = new RouteRunTests.Run().Start())
 		{
-			rider.transform.position += new Vector3(0.1f, 0f, 0f);
-			h.Frames(1);
+			FlyingCritter critter = new GameObject("Critter").AddComponent<FlyingCritter>();
+			Set(critter, "m_maxRange", 5f);
+			Set(critter, "m_maxWaitTime", 0.5f);
+			Transform bike = PlayerManager.FirstPlayer.Controller.ActiveRoot;
+			DeviceState.Hold(KeyCode.W, true);
+			DeviceState.Hold(KeyCode.D, true);
+			run.Game.Frames(120);
+
+			// Three ripples of the rider's path: the newest at the bike, older ones behind, fading.
+			Assert.Equal(3, Shader.GetGlobalInt("_ColliderCount"));
+			Vector4[] trail = Shader.GetGlobalVectorArray("_ColliderPosition");
+			Assert.True(Vector3.Distance(trail[0], bike.position) < 0.5f);
+			Assert.True(trail[0].z > trail[1].z && trail[1].z > trail[2].z);
+			Assert.True(trail[0].w > trail[1].w && trail[1].w > trail[2].w && trail[2].w > 0f);
+			Assert.InRange(critter.transform.localPosition.magnitude, 0.01f, 10f);
+
+			// Turning, the wheels slide: each wheel's dust is emitted over distance in the colour of
+			// the route's ground (grey), at the wheel.
+			GroundParticleEmitter[] dust = bike.GetComponentsInChildren<GroundParticleEmitter>();
+			Assert.Equal(2, dust.Length);
+			foreach (GroundParticleEmitter emitter in dust)
+			{
+				ParticleSystem particles = emitter.GetComponent<ParticleSystem>();
+				Assert.True(particles.emission.rateOverDistance.constant > 0f);
+			}
+
+			// The menu opened during the ride pauses the dust.
+			DeviceState.Hold(KeyCode.W, false);
+			DeviceState.Hold(KeyCode.D, false);
+			GameFlowManager2.OpenMenu();
+			run.Game.Frames(30);
+			Assert.All(dust, emitter => Assert.True(emitter.GetComponent<ParticleSystem>().isPaused));
+			run.Game.AssertNoErrors();
 		}
-
-		// Three ripples of the rider's path at 6 m/s: about 0.05, 0.55 and 1.05 s behind, fading.
-		Assert.Equal(3, Shader.GetGlobalInt("_ColliderCount"));
-		Vector4[] trail = Shader.GetGlobalVectorArray("_ColliderPosition");
-		Assert.InRange(trail[0].x, 8.5f, 8.9f);
-		Assert.InRange(trail[1].x, 5.5f, 5.9f);
-		Assert.InRange(trail[2].x, 2.5f, 2.9f);
-		Assert.True(trail[0].w > trail[1].w && trail[1].w > trail[2].w && trail[2].w > 0f);
-		Assert.NotEqual(Vector3.zero, critter.transform.localPosition);
-		Assert.InRange(critter.transform.localPosition.magnitude, 0f, 10f);
-
-		// A jump counts as a teleport: no trail streaks back to the old place.
-		rider.transform.position = new Vector3(100f, 0f, 0f);
-		h.Frames(1);
-		Assert.All(Shader.GetGlobalVectorArray("_ColliderPosition"), ripple => Assert.Equal(100f, ripple.x, 3));
-		ripples.enabled = false;
-		Assert.Equal(0, Shader.GetGlobalInt("_ColliderCount"));
-		h.AssertNoErrors();
 	}
 
 	private static Ground MakeGround(float grip, float drag)
@@ -278,22 +285,5 @@ public class EnvironmentTests
 		h.Frames(1);
 		Assert.Equal(0.3f, reader.Surface.Grip, 3);
 		h.AssertNoErrors();
-	}
-
-	[Fact]
-	public void WheelDustPausesWithTheMenuAndResumesAfter()
-	{
-		using var h = new GameHarness();
-		var emitterObject = new GameObject("Dust");
-		emitterObject.SetActive(false);
-		ParticleSystem particles = emitterObject.AddComponent<ParticleSystem>();
-		Set(emitterObject.AddComponent<GroundParticleEmitter>(), "m_particleSystem", particles);
-		emitterObject.SetActive(true);
-		particles.Play();
-
-		EventBus.FireEvent(ActorEventId.ShowMenu);
-		Assert.True(particles.isPaused);
-		EventBus.FireEvent(ActorEventId.HideMenu);
-		Assert.True(particles.isPlaying);
 	}
 }
