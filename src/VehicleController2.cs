@@ -702,6 +702,8 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
                 AudioEventData impact = new AudioEventData(wheelFront, m_velocity2D, -penetration * 0.8f);
                 m_pitchVelocity += m_speed2D * 10;
                 OnCollisionImpact(impact);
+                // The rider's hit and groan (BikeSoundController).
+                EventBus.Publish(GameEvent.WheelCollisionThresholdExceeded);
             }
         }
         if (Physics.Raycast(wheelRear + CameraConstants.Up, CameraConstants.Down, out m_rearHit, GroundRayLength, m_groundLayerMask))

@@ -109,7 +109,7 @@ public class WaterSplashEmitter : MonoBehaviour
         float num = velocity.sqrMagnitude * 0.05f;
         if (num > 0.1f)
         {
-            AudioPlayer.Play(m_splashAudioGroup, num, target, 1f);
+            AudioPlayer.Play(m_splashAudioGroup, num, target);
             m_nextAudioTime = GameTime.GetTime() + m_minAudioInterval;
         }
     }

@@ -52,28 +52,70 @@ public class AudioTrackObjectTests
 		return Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying && s.clip != null && s.clip.name == "Roll").Select(s => s.volume).DefaultIfEmpty(0f).Max();
 	}
 
+	private static int PlayingCount(string clipName)
+	{
+		return Object.FindObjectsOfType<AudioSource>().Count(s => s.isPlaying && s.clip != null && s.clip.name == clipName);
+	}
+
+	/// <summary>Gives the blank clip at that Resources path a length of 1 s, so that its playing shows.</summary>
+	private static void Lengthen(string clipPath)
+	{
+		typeof(AudioClip).GetField("m_length", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Resources.Load<AudioClip>(clipPath), 1f);
+	}
+
+	/// <summary>A box of the route's ground (the Ground layer) whose top lies at the given height, from z onward.</summary>
+	private static void AddGround(float top, float z)
+	{
+		var ground = new GameObject("Ground") { layer = LayerNames.GroundLayer };
+		ground.transform.position = new Vector3(0f, top - 1f, z + 200f);
+		ground.AddComponent<BoxCollider>().size = new Vector3(400f, 2f, 400f);
+	}
+
 	[Fact]
-	public void TheBikesRollingLoopFollowsTheRideAndTheRestartAfterACrash()
+	public void TheBikesSoundsFollowTheRideItsLandingItsHitAndItsCrash()
 	{
 		using (var run = new RouteRunTests.Run().Start())
 		{
-			// The route scene's ground rolls with the clip "Roll" (RouteRunTests.Run): silent at the
-			// spawn, heard once the bike rolls.
+			// The route scene's trail (top at -1, RouteRunTests.Run) ends at z = 5 in a drop of 1 m;
+			// a step of 0.7 m rises at z = 9.
+			GameHarness.FindActive("Ground").transform.position = new Vector3(0f, -2f, -195f);
+			AddGround(-2f, 5f);
+			AddGround(-1.3f, 9f);
+			foreach (string clip in new[] { "Hit", "Groan", "RagdollImpact" })
+			{
+				Lengthen("Audio/Clips/" + clip);
+			}
+			// The ground rolls with the clip "Roll": silent at the spawn, heard once the bike rolls.
 			run.Game.Frames(10);
 			Assert.Equal(0f, RollingVolume(), 3);
 			DeviceState.Hold(KeyCode.W, true);
 			run.Game.Frames(120);
-			DeviceState.Hold(KeyCode.W, false);
 			Assert.True(RollingVolume() > 0.05f, "rolling loop silent while riding");
 
-			// The crash ends the ride's sound: the rolling loop falls silent; the restart rides again
-			// from the spawn.
-			var killZone = new GameObject("KillZone");
-			killZone.AddComponent<BoxCollider>().isTrigger = true;
-			killZone.AddComponent<KillZone>().OnTriggerEnter(Object.FindObjectsOfType<PlayerController>().Select(p => p.GetComponent<Collider>()).First(c => c != null));
+			// The landing plays the ground's impact once, at the pitch of its clip group's range.
+			Assert.True(run.Game.RunUntil(() => PlayingCount("Impact") > 0, 120), "no landing sound");
+			run.Game.Frames(15);
+			AudioSource landing = Playing("Impact");
+			Assert.Equal(1, PlayingCount("Impact"));
+			Assert.Equal(1f, landing.pitch, 3);
+			Assert.True(landing.volume > 0f);
+
+			// The front wheel hits the step: the rider's hit and groan, and a crash that ends the
+			// ride's sound.
+			var vehicle = (VehicleController2)PlayerManager.FirstPlayer.Controller.State;
+			Assert.True(run.Game.RunUntil(() => vehicle.IsRagdoll, 120), "no crash at the step");
+			DeviceState.Hold(KeyCode.W, false);
+			Assert.NotNull(Playing("Hit"));
+			Assert.NotNull(Playing("Groan"));
 			run.Game.Frames(60);
-			Assert.True(((VehicleController2)PlayerManager.FirstPlayer.Controller.State).IsRagdoll);
 			Assert.Equal(0f, RollingVolume(), 3);
+
+			// The ragdoll's limb hits the ground, as the physics would report it, at 8 m/s.
+			Rigidbody limb = PlayerManager.FirstPlayer.Controller.InactiveRoot.GetComponentInChildren<Rigidbody>();
+			limb.gameObject.SendMessage("OnCollisionEnter", new Collision(null, new Vector3(0f, 8f, 0f)));
+			Assert.Equal(0.7f, Playing("RagdollImpact").volume, 3);
+
+			// The restart rides again from the spawn.
 			run.Game.Click("RestartButton");
 			DeviceState.Hold(KeyCode.W, true);
 			run.Game.Frames(120);

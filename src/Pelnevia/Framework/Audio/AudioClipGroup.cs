@@ -49,14 +49,6 @@ namespace Pelnevia.Framework.Audio
 		}
 
 		/// <summary>
-		/// A pitch picked at random within the group's range.
-		/// </summary>
-		public float GetRandomPitch()
-		{
-			return Random.Range(m_minPitch, m_maxPitch);
-		}
-
-		/// <summary>
 		/// The pitch at a point of the group's range, 0 giving the lowest and 1 the highest.
 		/// </summary>
 		public float GetPitch(float t)

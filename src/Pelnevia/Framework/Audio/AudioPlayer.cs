@@ -14,16 +14,18 @@ namespace Pelnevia.Framework.Audio
 		private static GameObject s_root;
 
 		/// <summary>
-		/// Plays a random clip of the group at the given volume. With a transform the sound is
-		/// placed at its position (3D groups), without one it plays flat.
+		/// Plays a random clip of the group at the given volume and a random pitch of its range.
+		/// With a transform the sound is placed at its position (3D groups), without one it plays
+		/// flat.
 		/// </summary>
 		public static void Play(AudioClipGroup group, float volume, Transform at)
 		{
-			Play(group, volume, at, 1f);
+			Play(group, volume, at, Random.value);
 		}
 
 		/// <summary>
-		/// As Play, with the group's random pitch multiplied by pitch.
+		/// As Play, at the pitch found at that point of the group's range (0 the lowest, 1 the
+		/// highest), as the looping sounds take theirs.
 		/// </summary>
 		public static void Play(AudioClipGroup group, float volume, Transform at, float pitch)
 		{
@@ -36,7 +38,7 @@ namespace Pelnevia.Framework.Audio
 			source.clip = clip;
 			source.loop = false;
 			source.volume = Mathf.Clamp01(volume) * group.Volume;
-			source.pitch = group.GetRandomPitch() * pitch;
+			source.pitch = group.GetPitch(Mathf.Clamp01(pitch));
 			if (at != null && group.Is3DSound)
 			{
 				source.transform.position = at.position;
