@@ -17,10 +17,11 @@ public class TextClearer : MonoBehaviour, EventResponder
   }
 
   /// <summary>
-  /// Triggers and resets leave the text unchanged.
+  /// A trigger clears the text; a reset leaves it unchanged.
   /// </summary>
   public void OnTriggered(AudioEventData eventData)
   {
+    this.m_text.text = string.Empty;
   }
 
   public void Reset()

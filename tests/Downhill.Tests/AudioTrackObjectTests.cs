@@ -154,9 +154,10 @@ public class AudioTrackObjectTests
 	[Fact]
 	public void RiderEnteringARelayTriggersEachResponderKind()
 	{
-		Collider rider;
-		using (GameHarness game = BootRiding(out rider))
+		using (var run = new RouteRunTests.Run().Start())
 		{
+			GameHarness game = run.Game;
+			Collider rider = Object.FindObjectsOfType<PlayerController>().Select(p => p.GetComponent<Collider>()).First(c => c != null);
 			var relayObject = new GameObject("Relay");
 			relayObject.AddComponent<BoxCollider>();
 			var target = new GameObject("Gate");
@@ -170,8 +171,9 @@ public class AudioTrackObjectTests
 			animated.SetActive(false);
 			animated.SetActive(true);
 			var sign = new GameObject("Sign");
-			sign.AddComponent<TextMeshPro>().text = "Old text";
+			sign.AddComponent<TextMeshPro>();
 			var clearer = sign.AddComponent<TextClearer>();
+			sign.GetComponent<TextMeshPro>().text = "Gate closed";
 			var audioTrigger = relayObject.AddComponent<AudioGroupTrigger>();
 			Set(audioTrigger, "m_audioClipGroup", ClipGroup("Bell", true));
 			var relay = relayObject.AddComponent<EventRelay>();
