@@ -35,8 +35,10 @@ public enum ActorEventId
     // (EventType_ScreenState.MainMenuScreen = 5001): leaving for the main menu ends the run, while
     // OpenMenu during a run only opens the pause screen.
     Game_PlayFinished = 5001,
-    NEXT_GAME = 3032,
-    RETRY_GAME = 3033,
+    // Join the play camera's cleanup on next and retry with the result screen's next section
+    // (ArrowEventKind.UI_Menu_ApplyPressed) and retry (ArrowEventKind.RESTART_SECTION).
+    NEXT_GAME = ArrowEventKind.UI_Menu_ApplyPressed,
+    RETRY_GAME = ArrowEventKind.RESTART_SECTION,
 
     // Joins GameFlowManager's run start (GameEvent.Action_Load_RaceScreen) and the run's end
     // (Game_PlayFinished, the main menu opened) with CheatController, whose keys work in a run.

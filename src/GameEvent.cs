@@ -51,7 +51,8 @@ public enum GameEvent
     Paused = 22,
     PauseRequested = 23,
     ResumeRequested = 24,
-    RESUME_GAME = 25,
+    // Joins the play camera's cleanup on resume (RESUME_GAME) with the menu's close (GameResumed).
+    RESUME_GAME = GameResumed,
     PlayMusic = 26,
     StopMusic = 27,
     Audio_UI = 28,

@@ -150,8 +150,8 @@ public class OrbitCameraController : MonoBehaviour, ICameraController {
 			m_smartCameraOrganizer.ClearTargets();
 		}
 		
-		// Removes every target whose Enabled() returns true; note the same handler runs for pause,
-		// resume, retry and next.
+		// Drops the targets that were destroyed; the same handler runs for pause, resume, retry and
+		// next.
 		m_players.RemoveAll( i => i.IsDestroyed );
 		m_light1s.RemoveAll( i => i.IsDestroyed );
 		m_light2s.RemoveAll( i => i.IsDestroyed );
@@ -200,7 +200,10 @@ public class OrbitCameraController : MonoBehaviour, ICameraController {
 		m_camera = GetComponent<Camera>();
 		m_transform = transform;
 		
-		m_smartCameraOrganizer = CameraFollowTrigger.Create( m_transform );
+		// Created once: initialized again for the next run, the camera keeps its follow trigger.
+		if( m_smartCameraOrganizer == null ) {
+			m_smartCameraOrganizer = CameraFollowTrigger.Create( m_transform );
+		}
 		m_isInitialized = true;
 	}
 

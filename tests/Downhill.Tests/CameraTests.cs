@@ -75,6 +75,49 @@ public class CameraTests
 	}
 
 	[Fact]
+	public void TheCamerasOfARideFollowTheAppliedSettingsAndTheRunsShareOneFollowTrigger()
+	{
+		using (var run = new RouteRunTests.Run().Start())
+		{
+			// The play camera takes the stored settings (Strong: SMAA, aperture 4), then the applied ones.
+			CameraController camera = ScreenManager2.CameraRig;
+			PostProcessLayer layer = camera.GetComponent<PostProcessLayer>();
+			DepthOfField dof;
+			Assert.True(camera.GetComponent<PostProcessVolume>().sharedProfile.TryGetSettings(out dof));
+			Assert.Equal(PostProcessLayer.Antialiasing.SubpixelMorphologicalAntialiasing, layer.antialiasingMode);
+			Assert.Equal(4f, dof.aperture.value);
+			GameOptions.GraphicSettings graphics = SettingsManager.Settings.Data.Graphics;
+			graphics.AntiAliasing = BoostLevel.Extreme;
+			graphics.DepthOfField = BoostLevel.Extreme;
+			graphics.Persist();
+			Assert.Equal(PostProcessLayer.Antialiasing.TemporalAntialiasing, layer.antialiasingMode);
+			Assert.Equal(2.8f, dof.aperture.value);
+
+			// The follow trigger is inside a zone; the pause menu clears it, and the menu rig shows
+			// the applied depth of field at two thirds of its focal length.
+			var zone = new GameObject("Zone");
+			zone.AddComponent<SphereCollider>();
+			zone.AddComponent<InfluenceZone>();
+			GameObject follow = GameHarness.FindActive("FollowCamera_TriggerCollider");
+			follow.SendMessage("OnTriggerEnter", zone.GetComponent<Collider>());
+			GameFlowManager2.OpenMenu();
+			run.Game.Frames(30);
+			Assert.Empty(follow.GetComponent<CameraFollowTrigger>().GetTrackedTargets());
+			DepthOfField menuDof;
+			GameHarness.FindActive("Pivot").GetComponent<PostProcessVolume>().sharedProfile.TryGetSettings(out menuDof);
+			Assert.Equal(50f * 0.66f, menuDof.focalLength.value, 3);
+
+			// Back at the main menu and off on a second run, the camera keeps its one follow trigger.
+			run.Game.Click("QuitToMenuButton");
+			Assert.True(run.Game.RunUntil(() => !run.SceneLoaded, 120), "route scene still loaded");
+			GameFlowManager2.OpenOptions();
+			Assert.True(run.Game.RunUntil(() => GameFlowManager.IsReady && run.SceneLoaded, 300));
+			Assert.Single(Object.FindObjectsOfType<CameraFollowTrigger>());
+			run.Game.AssertNoErrors();
+		}
+	}
+
+	[Fact]
 	public void CameraStaysStillUntilTheRunStartsAndAfterItEnds()
 	{
 		using var h = new GameHarness();
