@@ -156,6 +156,8 @@ public class GameFlowManager : Singleton<GameFlowManager>
 	private void OnSceneUnloaded()
 	{
 		EventBus.AddListener(ActorEventId.Game_ScoreReceived, LoadLevel);
+		// Back at the menu with the route's light gone: SceneController applies the menu scene's light.
+		EventBus.Dispatch((ArrowEventKind)4250);
 	}
 
 	/// <summary>

@@ -110,6 +110,12 @@ public class RouteRunTests
 		sun.AddComponent<Light>();
 		var routeGo = new GameObject("Route_r1");
 		TrackRoute route = routeGo.AddComponent<TrackRoute>();
+		// The route's day light: fog from 80 to 400.
+		var dayLight = new GameObject("DayLight");
+		dayLight.transform.SetParent(routeGo.transform);
+		JsonUtility.FromJsonOverwrite("{\"m_fogStart\":80,\"m_fogEnd\":400}", dayLight.AddComponent<EnvironmentSettings>());
+		typeof(TrackRoute).GetField("m_lightSettingsDay", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+			.SetValue(route, dayLight.GetComponent<EnvironmentSettings>());
 		checkpoints = new Checkpoint[3];
 		for (int i = 0; i < 3; i++)
 		{
@@ -169,6 +175,7 @@ public class RouteRunTests
 			Assert.True(run.SceneLoaded);
 			Assert.True(Vector3.Distance(run.Checkpoints[0].SpawnPoint.position, RiderPosition()) < 0.5f);
 			Assert.NotNull(GameHarness.FindActive<PlayScreen>());
+			Assert.Equal(400f, RenderSettings.fogEndDistance);
 			game.Frames(60);
 			Assert.NotEqual("0.0", HudTime());
 			// The play screen shows after the game menu has hidden; still, a sprint that tires the
@@ -204,11 +211,12 @@ public class RouteRunTests
 			Assert.NotNull(GameHarness.FindActive<ResultScreen>());
 
 			// The end of the route: Continue opens the menu, which leads to the main menu; the route
-			// scene is unloaded.
+			// scene is unloaded and the menu scene's light (fog to 250) is back.
 			game.Click("ContinueButton");
 			game.Click("QuitToMenuButton");
 			Assert.True(game.RunUntil(() => !run.SceneLoaded, 120), "route scene still loaded");
 			Assert.NotNull(GameHarness.FindActive<MainMenuScreen>());
+			Assert.Equal(250f, RenderSettings.fogEndDistance);
 			Assert.False(GameTime.IsRunning());
 			game.AssertNoErrors();
 		}
