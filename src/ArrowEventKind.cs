@@ -11,9 +11,9 @@ public enum ArrowEventKind
     ApplicationStarted = 4000,
     Hidden = 4001,
     Shown = 4002,
-    // Joins the play camera's cleanup on pause (PAUSE_GAME) with GameFlowManager2.OpenMenu
-    // (ActorEventId.ShowMenu, on which SceneController pauses game time).
-    PAUSE_GAME = ActorEventId.ShowMenu,
+    // Raised by the HUD's pause prompt: GameFlowManager2 opens the pause menu and the play camera
+    // clears its targets.
+    PAUSE_GAME = 4003,
     QuitGame = 4004,
     RESTART_SECTION = 4005,
     FCIOCECNPAJ = 4006,

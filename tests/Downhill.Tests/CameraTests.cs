@@ -93,15 +93,15 @@ public class CameraTests
 			Assert.Equal(PostProcessLayer.Antialiasing.TemporalAntialiasing, layer.antialiasingMode);
 			Assert.Equal(2.8f, dof.aperture.value);
 
-			// The follow trigger is inside a zone; the pause menu clears it, and the menu rig shows
+			// The follow trigger is inside a zone; Escape's pause clears it, and the menu rig shows
 			// the applied depth of field at two thirds of its focal length.
 			var zone = new GameObject("Zone");
 			zone.AddComponent<SphereCollider>();
 			zone.AddComponent<InfluenceZone>();
 			GameObject follow = GameHarness.FindActive("FollowCamera_TriggerCollider");
 			follow.SendMessage("OnTriggerEnter", zone.GetComponent<Collider>());
-			GameFlowManager2.OpenMenu();
-			run.Game.Frames(30);
+			run.Game.Frames(60);
+			run.Game.Press(KeyCode.Escape, 30);
 			Assert.Empty(follow.GetComponent<CameraFollowTrigger>().GetTrackedTargets());
 			DepthOfField menuDof;
 			GameHarness.FindActive("Pivot").GetComponent<PostProcessVolume>().sharedProfile.TryGetSettings(out menuDof);
