@@ -49,13 +49,15 @@ public class RouteRunTests
 			}
 		}
 
-		/// <summary>The rider's collision body enters the checkpoint, as the physics would report.</summary>
+		/// <summary>The rider enters the checkpoint, as the physics would report.</summary>
 		public void Enter(int checkpoint)
 		{
-			Collider rider = Object.FindObjectsOfType<PlayerController>().Select(p => p.GetComponent<Collider>()).First(c => c != null);
-			Checkpoints[checkpoint].OnTriggerEnter(rider);
+			Checkpoints[checkpoint].OnTriggerEnter(Rider);
 			Game.Frames(30);
 		}
+
+		/// <summary>The rider's collision body, whose contacts the physics would report.</summary>
+		public Collider Rider => Object.FindObjectsOfType<PlayerController>().Select(p => p.GetComponent<Collider>()).First(c => c != null);
 
 		public bool SceneLoaded => SceneManager.GetSceneByName(SceneName).isLoaded;
 
@@ -273,6 +275,7 @@ public class RouteRunTests
 			run.Game.Click("QuitToMenuButton");
 			Assert.True(run.Game.RunUntil(() => !run.SceneLoaded, 120), "route scene still loaded");
 			Assert.NotNull(GameHarness.FindActive<MainMenuScreen>());
+			Assert.Equal(GameFlowManager2.GameFlowState.Suspended, GameFlowManager2.State);
 
 			// The unload hands the start back: the next Start loads the route afresh at section 0.
 			GameFlowManager2.OpenOptions();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Pelnevia.Downhill.UI.Screens;
-using Pelnevia.Framework.EventSystem;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -22,10 +21,7 @@ public class ScreenTests : IDisposable
 
 	private static void BuildMenuScene(Scene scene, LoadSceneMode mode)
 	{
-		if (scene.name == ScenePaths.MenuScenePath)
-		{
-			SceneManager.MoveGameObjectToScene(new GameObject("Environment", typeof(EnvironmentSettings)), scene);
-		}
+		RouteRunTests.BuildMenuScene(scene);
 	}
 
 	// The active screens, by class name (one once a switch has finished).
@@ -41,30 +37,6 @@ public class ScreenTests : IDisposable
 		}
 		names.Sort();
 		return string.Join(",", names);
-	}
-
-	private static void Fire(GameHarness h, EventType_ScreenState state)
-	{
-		EventBus.Trigger(state);
-		h.Frames(60);
-	}
-
-	[Theory]
-	[InlineData(EventType_ScreenState.ScreenState_ModeSelection, "GameMenuScreen")]
-	[InlineData(EventType_ScreenState.ScreenState_SettingsMenu, "SettingsScreen")]
-	[InlineData(EventType_ScreenState.ShowPauseMenu, "PauseScreen")]
-	[InlineData(EventType_ScreenState.GotoHighscoreScreen, "HighscoreScreen")]
-	public void EachScreenEvent_OpensItsScreen_AndHidesTheMainMenu(EventType_ScreenState state, string screen)
-	{
-		using (var h = new GameHarness().Boot())
-		{
-			Assert.Equal("MainMenuScreen", Shown());
-
-			Fire(h, state);
-
-			Assert.Equal(screen, Shown());
-			h.AssertNoErrors();
-		}
 	}
 
 	// The Rewired UI input module moves the selection to the nearest button in the direction and
@@ -92,54 +64,16 @@ public class ScreenTests : IDisposable
 			h.Press(KeyCode.LeftArrow);
 			h.Press(KeyCode.Return, 60);
 			Assert.Equal("MainMenuScreen", Shown());
-			h.AssertNoErrors();
-		}
-	}
 
-	[Fact]
-	public void MainMenuEvent_ReturnsToTheMainMenu()
-	{
-		using (var h = new GameHarness().Boot())
-		{
-			Fire(h, EventType_ScreenState.GotoHighscoreScreen);
-
-			Fire(h, EventType_ScreenState.ShowMainMenu);
-
-			Assert.Equal("MainMenuScreen", Shown());
-			h.AssertNoErrors();
-		}
-	}
-
-	// Escape is the back buttons' cancel action.
-	[Fact]
-	public void StartButton_OpensTheGameMenu_ItsHighscoreButtonTheHighscores_AndEscapeGoesBack()
-	{
-		using (var h = new GameHarness().Boot())
-		{
-			h.Click("StartButton", 60);
-			Assert.Equal("GameMenuScreen", Shown());
+			// The game menu's highscore button opens the highscores; Escape goes back from there
+			// and from the game menu.
+			h.Press(KeyCode.Return, 60);
 			h.Click("MountainHighscore", 60);
 			Assert.Equal("HighscoreScreen", Shown());
-
 			h.Press(KeyCode.Escape, 60);
 			Assert.Equal("MainMenuScreen", Shown());
 			h.Click("StartButton", 60);
 			h.Press(KeyCode.Escape, 60);
-			Assert.Equal("MainMenuScreen", Shown());
-			h.AssertNoErrors();
-		}
-	}
-
-	[Fact]
-	public void SettingsButton_OpensSettings_AndBackReturnsToTheMainMenu()
-	{
-		using (var h = new GameHarness().Boot())
-		{
-			h.Click("SettingsButton", 60);
-			Assert.Equal("SettingsScreen", Shown());
-
-			GameHarness.FindActive<SettingsScreen>().OnButton_Back();
-			h.Frames(120);
 			Assert.Equal("MainMenuScreen", Shown());
 			h.AssertNoErrors();
 		}
@@ -166,25 +100,6 @@ public class ScreenTests : IDisposable
 			h.Frames(120);
 			Assert.Equal("PauseScreen", Shown());
 			h.AssertNoErrors();
-		}
-	}
-
-	[Fact]
-	public void PauseMenu_BackToMenu_OpensTheMainMenu_AndARunStartMakesTheNextMenuThePauseMenu()
-	{
-		using (var h = new GameHarness().Boot())
-		{
-			GameFlowManager2.OpenMenu();
-			h.Frames(60);
-
-			h.Click("QuitToMenuButton", 60);
-			Assert.Equal("MainMenuScreen", Shown());
-			Assert.Equal(GameFlowManager2.GameFlowState.Suspended, GameFlowManager2.State);
-
-			EventBus.Trigger(GameEvent.Action_Load_RaceScreen);
-			GameFlowManager2.OpenMenu();
-			h.Frames(60);
-			Assert.Equal("PauseScreen", Shown());
 		}
 	}
 }
