@@ -292,26 +292,39 @@ public class RouteRunTests
 		using (var run = new Run().Start())
 		{
 			GameHarness game = run.Game;
+			// The bike and the ragdoll built from their prefabs, the bike's parts merged into one mesh.
 			Transform bike = PlayerManager.FirstPlayer.Controller.ActiveRoot;
+			Assert.NotNull(bike.Find("Model/mergedMesh"));
+			Assert.NotEmpty(PlayerManager.FirstPlayer.Controller.InactiveRoot.GetComponentsInChildren<RagdollLimb>(true));
 			DeviceState.Hold(KeyCode.W, true);
 			DeviceState.Hold(KeyCode.D, true);
 			game.Frames(120);
 			DeviceState.Hold(KeyCode.W, false);
 			DeviceState.Hold(KeyCode.D, false);
 			Assert.True(bike.position.z > 2f && bike.position.x > 0f, "not ridden: " + bike.position);
-			Assert.InRange(bike.eulerAngles.y, 5f, 90f);
+			float yaw = bike.eulerAngles.y;
+			Assert.InRange(yaw, 5f, 90f);
+			// Released, the bike settles on its new heading instead of spinning on.
+			game.Frames(60);
+			float settled = bike.eulerAngles.y;
+			Assert.InRange(settled - yaw, 0f, 10f);
+			game.Frames(60);
+			Assert.Equal(settled, bike.eulerAngles.y, 0);
 
 			// The kill zone contact, as the physics would send it, crashes the bike: the restart panel shows.
 			var killZone = new GameObject("KillZone");
 			killZone.AddComponent<BoxCollider>().isTrigger = true;
-			killZone.AddComponent<KillZone>().OnTriggerEnter(Object.FindObjectsOfType<PlayerController>().Select(p => p.GetComponent<Collider>()).First(c => c != null));
+			killZone.AddComponent<KillZone>().OnTriggerEnter(run.Rider);
 			game.Frames(60);
 			Assert.True(((VehicleController2)PlayerManager.FirstPlayer.Controller.State).IsRagdoll);
+			Assert.True(PlayerManager.FirstPlayer.Controller.InactiveRoot.gameObject.activeSelf);
+			Assert.Contains(game.Log, line => line.Contains("Crash because ExternalTrigger"));
 			Assert.True(GameHarness.FindActive("RestartPanel").GetComponent<CanvasGroup>().interactable);
 
 			game.Click("RestartButton");
 			Assert.Contains("event=PlayerReset", AnalyticsFeedbackTests.AnalyticsLog(game));
 			Assert.False(((VehicleController2)PlayerManager.FirstPlayer.Controller.State).IsRagdoll);
+			Assert.False(PlayerManager.FirstPlayer.Controller.InactiveRoot.gameObject.activeSelf);
 			Assert.True(Vector3.Distance(run.Checkpoints[0].SpawnPoint.position, RiderPosition()) < 0.5f);
 			Assert.False(GameHarness.FindActive("RestartPanel").GetComponent<CanvasGroup>().interactable);
 			Assert.Equal(0, run.Route.CurrentSection);
