@@ -6,8 +6,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The mixer volumes from the options, and the track objects that react to the booted game's rider:
-/// the relay and its responders, the collectible, the water splash and the impact prop.
+/// The mixer volumes from the options, and the track objects that react to the rider of a route
+/// run: the relay and its responders, the collectible, the water splash and the impact prop.
 /// </summary>
 public class AudioTrackObjectTests
 {
@@ -27,19 +27,6 @@ public class AudioTrackObjectTests
 	private static void Set(Component component, string field, object value)
 	{
 		component.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(component, value);
-	}
-
-	/// <summary>Boots the game and lets the run count as going (GameFlowManager.IsReady), as after the start of a run.</summary>
-	private static GameHarness BootRiding(out Collider riderContact)
-	{
-		GameHarness game = new GameHarness().Boot();
-		typeof(GameFlowManager).GetField("isPlaying", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Object.FindObjectOfType<GameFlowManager>(), true);
-		PlayerController body = Object.FindObjectOfType<PlayerController>();
-		body.gameObject.tag = "Player";
-		var contact = new GameObject("RiderContact");
-		contact.transform.SetParent(body.transform, false);
-		riderContact = contact.AddComponent<SphereCollider>();
-		return game;
 	}
 
 	private static float Db(int percent)
@@ -152,12 +139,12 @@ public class AudioTrackObjectTests
 	}
 
 	[Fact]
-	public void RiderEnteringARelayTriggersEachResponderKind()
+	public void RiderEnteringARelayTriggersEachResponderKindOncePerCooldownAndOnlyDuringTheRun()
 	{
 		using (var run = new RouteRunTests.Run().Start())
 		{
 			GameHarness game = run.Game;
-			Collider rider = Object.FindObjectsOfType<PlayerController>().Select(p => p.GetComponent<Collider>()).First(c => c != null);
+			Collider rider = run.Rider;
 			var relayObject = new GameObject("Relay");
 			relayObject.AddComponent<BoxCollider>();
 			var target = new GameObject("Gate");
@@ -191,46 +178,33 @@ public class AudioTrackObjectTests
 			Assert.NotNull(bell);
 			Assert.Equal(relayObject.transform.position, bell.transform.position);
 
+			// A second contact during the cooldown is ignored.
+			target.SetActive(false);
+			relay.OnTriggerEnter(rider);
+			Assert.False(target.activeSelf);
+
 			// Reset puts the toggle back and queues the animator's reset.
 			relay.Reset();
 			Assert.False(target.activeSelf);
 			Assert.True(animated.GetComponent<Animator>().GetBool("Reset"));
+
+			// Once the run is left through the pause menu, contacts are ignored.
+			game.Frames(60);
+			game.Press(KeyCode.Escape, 30);
+			game.Click("QuitToMenuButton");
+			relay.OnTriggerEnter(rider);
+			Assert.False(target.activeSelf);
 			game.AssertNoErrors();
-		}
-	}
-
-	[Fact]
-	public void ContactsBeforeTheRunAndDuringTheCooldownAreIgnored()
-	{
-		Collider rider;
-		using (GameHarness game = BootRiding(out rider))
-		{
-			var relayObject = new GameObject("Relay");
-			relayObject.AddComponent<BoxCollider>();
-			var target = new GameObject("Gate");
-			var toggle = relayObject.AddComponent<GameObjectToggle>();
-			Set(toggle, "m_target", target);
-			var relay = relayObject.AddComponent<EventRelay>();
-			Set(relay, "m_eventReceiver", new System.Collections.Generic.List<Component> { toggle });
-			relay.Reset();
-
-			relay.OnTriggerEnter(rider);
-			target.SetActive(false);
-			relay.OnTriggerEnter(rider);
-			Assert.False(target.activeSelf);
-			game.Frames(40);
-			typeof(GameFlowManager).GetField("isPlaying", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Object.FindObjectOfType<GameFlowManager>(), false);
-			relay.OnTriggerEnter(rider);
-			Assert.False(target.activeSelf);
 		}
 	}
 
 	[Fact]
 	public void CollectibleIsCollectedOncePerReset()
 	{
-		Collider rider;
-		using (GameHarness game = BootRiding(out rider))
+		using (var run = new RouteRunTests.Run().Start())
 		{
+			GameHarness game = run.Game;
+			Collider rider = run.Rider;
 			var collectible = new GameObject("Coin");
 			collectible.AddComponent<SphereCollider>();
 			Collectible coin = collectible.AddComponent<Collectible>();
@@ -249,8 +223,7 @@ public class AudioTrackObjectTests
 	[Fact]
 	public void WaterSplashPlaysItsSoundWithTheVolumeOfTheSpeed()
 	{
-		Collider rider;
-		using (GameHarness game = BootRiding(out rider))
+		using (var run = new RouteRunTests.Run().Start())
 		{
 			var water = new GameObject("Water");
 			water.AddComponent<BoxCollider>().isTrigger = true;
@@ -260,25 +233,26 @@ public class AudioTrackObjectTests
 			splash.AddComponent<VelocityParticles>();
 			Set(emitter, "m_waterParticlePrefab", splash);
 			Set(emitter, "m_splashAudioGroup", ClipGroup("Splash", true));
-			game.Frames(1);
-
-			rider.gameObject.layer = LayerNames.BikeLayer;
-			rider.attachedRigidbody.velocity = new Vector3(0f, 0f, 3f);
-			water.SendMessage("OnTriggerEnter", rider);
+			// The rider rides into the water: the volume is 0.05 of its speed squared.
+			DeviceState.Hold(KeyCode.W, true);
+			run.Game.Frames(90);
+			DeviceState.Hold(KeyCode.W, false);
+			Vector3 velocity = run.Rider.attachedRigidbody.velocity;
+			water.SendMessage("OnTriggerEnter", run.Rider);
 
 			AudioSource sound = Playing("Splash");
 			Assert.NotNull(sound);
-			Assert.Equal(9f * 0.05f, sound.volume, 4);
+			Assert.Equal(velocity.sqrMagnitude * 0.05f, sound.volume, 4);
 			Assert.Single(water.GetComponentsInChildren<VelocityParticles>(), p => p.gameObject != splash);
 		}
 	}
 
 	[Fact]
-	public void GroundPieceImpactEmitsAndPlaysItsSoundByTheImpactForce()
+	public void ARockHitEmitsAndSoundsByTheImpactForceAndOnlyAHardHitShakesTheCamera()
 	{
-		Collider rider;
-		using (GameHarness game = BootRiding(out rider))
+		using (var run = new RouteRunTests.Run().Start())
 		{
+			GameHarness game = run.Game;
 			var rock = new GameObject("Rock");
 			rock.AddComponent<BoxCollider>();
 			var shake = new GameObject("Shake");
@@ -295,9 +269,13 @@ public class AudioTrackObjectTests
 			Set(effect, "m_impactAudioGroup", ClipGroup("Rock", false));
 			rock.SetActive(true);
 			effect.Reset();
+			// The camera settles on the rider standing at the spawn.
+			game.Frames(300);
+			Transform camera = ScreenManager2.CameraRig.transform;
+			Vector3 rest = camera.position;
 
 			// An impact of force 0.6: the sound at volume 0.6 and a burst of 5 x 0.6 = 3 particles.
-			effect.OnCollisionEnter(new Collision(rider, new Vector3(0f, 0f, -0.6f)));
+			effect.OnCollisionEnter(new Collision(run.Rider, new Vector3(0f, 0f, -0.6f)));
 			game.Frames(1);
 
 			AudioSource sound = Playing("Rock");
@@ -306,6 +284,17 @@ public class AudioTrackObjectTests
 			Assert.Equal(3, rock.GetComponentInChildren<ParticleSystem>().particleCount);
 			game.Frames(60);
 			Assert.Equal(Quaternion.identity, shake.transform.localRotation);
+
+			// The hit reaches the bike: one of force 3 stays below the camera shake's threshold, one
+			// of 8 shakes the camera briefly.
+			effect.OnCollisionEnter(new Collision(run.Rider, new Vector3(0f, 0f, -3f)));
+			game.Frames(1);
+			Assert.Equal(rest, camera.position);
+			effect.OnCollisionEnter(new Collision(run.Rider, new Vector3(0f, 0f, -8f)));
+			game.Frames(1);
+			Assert.True(Vector3.Distance(rest, camera.position) > 0.01f);
+			game.Frames(30);
+			Assert.Equal(rest, camera.position);
 			game.AssertNoErrors();
 		}
 	}
