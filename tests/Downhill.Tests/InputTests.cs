@@ -158,10 +158,11 @@ public class InputTests
 			run.Game.Frames(30);
 			DeviceState.SetJoystickAxis(pad, 5, 0f);
 
-			// Absolute: the stick pointed where the rider heads on screen keeps him on his way.
+			// Absolute: the stick pointed where the rider heads as the camera's heading sees it (its
+			// pitch left out) keeps him on his way.
 			SettingsManager.Settings.Data.Input.AdaptiveGamepad = GamepadConfigurations.Absolute;
 			Transform bike = PlayerManager.FirstPlayer.Controller.ActiveRoot;
-			Vector3 heading = ScreenManager2.Hud.TargetCamera.transform.InverseTransformDirection(bike.forward);
+			Vector3 heading = Quaternion.Euler(0f, -ScreenManager2.Hud.TargetCamera.transform.eulerAngles.y, 0f) * bike.forward;
 			Assert.InRange(bike.eulerAngles.y, 270f, 355f);
 			Assert.Equal(0f, Steer(heading.x, heading.z), 2);
 			DeviceState.DisconnectJoystick(pad);

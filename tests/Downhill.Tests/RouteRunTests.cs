@@ -72,7 +72,7 @@ public class RouteRunTests
 	internal static Mountain TestMountain(string id, string sceneName)
 	{
 		Mountain mountain = ScriptableObject.CreateInstance<Mountain>();
-		JsonUtility.FromJsonOverwrite("{\"m_mountainID\":\"" + id + "\",\"m_sceneName\":\"" + sceneName + "\"," +
+		JsonUtility.FromJsonOverwrite("{\"m_mountainID\":\"" + id + "\",\"m_cameraHeading\":30,\"m_sceneName\":\"" + sceneName + "\"," +
 			"\"m_mountainInfo\":{\"m_mountainNameLocaKey\":\"MTN\",\"m_locationNameLocaKey\":\"LOC\"}," +
 			"\"m_trackRouteInfos\":[{\"m_sectionCountInclLast\":3,\"m_fullTrackRouteID\":\"" + id + "_r1\",\"m_nameLocakey\":\"R1\"}]}", mountain);
 		return mountain;
