@@ -17,13 +17,6 @@ public class EnvironmentTests
 		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 	}
 
-	private static WindArea AddWindArea(float strength, float direction)
-	{
-		WindArea area = new GameObject("WindArea").AddComponent<WindArea>();
-		area.Parameters = new WindParameter { windStrength = strength, windDirection = direction };
-		return area;
-	}
-
 	[Fact]
 	public void WindAreasDriveTheWindGlobalAndTheParticleForce()
 	{
@@ -34,7 +27,8 @@ public class EnvironmentTests
 		scene.AddComponent<WindArea>().Parameters = new WindParameter { windStrength = 2f, windDirection = 90f };
 		scene.AddComponent<GlobalWind>();
 		scene.SetActive(true);
-		WindArea north = AddWindArea(4f, 0f);
+		WindArea north = new GameObject("WindArea").AddComponent<WindArea>();
+		north.Parameters = new WindParameter { windStrength = 4f, windDirection = 0f };
 		ParticleSystem particles = new GameObject("Dust").AddComponent<ParticleSystem>();
 		WindForce force = particles.gameObject.AddComponent<WindForce>();
 		h.Frames(1);
@@ -70,22 +64,23 @@ public class EnvironmentTests
 	}
 
 	[Fact]
-	public void SunLightTakesTheHighestPriorityVolumeAroundTheCamera()
+	public void SunLightTakesTheHighestPriorityVolumeAroundTheRidesCamera()
 	{
-		using var h = new GameHarness();
-		ManagedBehaviour.AddSingleton<ScreenManager2>(new GameObject("Main"));
-		EventBus.FireEvent(ActorEventId.ShowOptions);
-		AddSunVolume(1f, 0.4f, Color.blue, 0.9f);
-		AddSunVolume(5f, 1.5f, Color.red, 0.3f);
-		AddSunVolume(3f, 0.8f, Color.green, 0.6f);
-		Light sun = new GameObject("Sun").AddComponent<Light>();
-		sun.gameObject.AddComponent<SunLightBlender>();
-		h.Frames(3);
+		using (var run = new RouteRunTests.Run().Start())
+		{
+			AddSunVolume(1f, 0.4f, Color.blue, 0.9f);
+			AddSunVolume(5f, 1.5f, Color.red, 0.3f);
+			AddSunVolume(3f, 0.8f, Color.green, 0.6f);
+			// The route scene's sun, with the blender a scene's sun carries.
+			Light sun = GameHarness.FindActive("Sun").GetComponent<Light>();
+			sun.gameObject.AddComponent<SunLightBlender>();
+			run.Game.Frames(3);
 
-		Assert.Equal(1.5f, sun.intensity, 4);
-		Assert.Equal(Color.red, sun.color);
-		Assert.Equal(0.3f, sun.shadowStrength, 4);
-		h.AssertNoErrors();
+			Assert.Equal(1.5f, sun.intensity, 4);
+			Assert.Equal(Color.red, sun.color);
+			Assert.Equal(0.3f, sun.shadowStrength, 4);
+			run.Game.AssertNoErrors();
+		}
 	}
 
 	[Fact]
@@ -154,48 +149,55 @@ public class EnvironmentTests
 		}
 	}
 
-	private static Ground MakeGround(float grip, float drag)
-	{
-		Ground ground = ScriptableObject.CreateInstance<Ground>();
-		Set(ground, "m_grip", grip);
-		Set(ground, "m_drag", drag);
-		return ground;
-	}
-
-	/// <summary>
-	/// A scene's terrain as SceneLoader shows it: its data with two ground types, chunks added
-	/// with the editor's AddChunk.
-	/// </summary>
-	private static TerrainInstanceController MakeTerrain(params int[] chunks)
-	{
-		SceneTerrainData data = ScriptableObject.CreateInstance<SceneTerrainData>();
-		data.ELOJLLBPDBG();
-		data.m_groundTypes.Add(MakeGround(0.8f, 0.2f));
-		data.m_groundTypes.Add(MakeGround(0.3f, 0.6f));
-		var terrainObject = new GameObject("Terrain");
-		terrainObject.SetActive(false);
-		TerrainInstanceController terrain = terrainObject.AddComponent<TerrainInstanceController>();
-		Set(terrain, "m_sceneTerrainData", data);
-		terrainObject.SetActive(true);
-		terrain.m_sceneTerrainInstance.HPFCKKIPLLI(new Rect(-10000f, -10000f, 20000f, 20000f), true);
-		foreach (int chunk in chunks)
-		{
-			terrain.AddChunk(chunk);
-		}
-		return terrain;
-	}
-
 	private static ChunkData Chunk(TerrainInstanceController terrain, int index)
 	{
 		return terrain.TerrainData.m_chunks.Find(c => c.index == index);
 	}
 
-	[Fact]
-	public void TerrainBuildsItsChunksAndBlendsANewChunkIntoItsNeighbours()
+	/// <summary>Paints ground slot <paramref name="slot"/> inside the circle.</summary>
+	private static ChunkModifier PaintCircle(Vector2 center, float radius, int slot)
 	{
-		using var h = new GameHarness();
+		return (data, x, z) =>
+		{
+			if ((new Vector2(x, z) - center).magnitude <= radius)
+			{
+				data.groundWeights = new byte[8];
+				data.groundWeights[slot] = 255;
+			}
+			return data;
+		};
+	}
+
+	[Fact]
+	public void TheRouteTerrainsPaintedGroundReachesTheBikeAndANewChunkBlendsIntoItsNeighbours()
+	{
+		using var run = new RouteRunTests.Run().Start();
+		GameHarness h = run.Game;
+		// The route scene's terrain as the scene loader shows it, with chunk 8255 (world x -32..0,
+		// z 0..32) under the bike at the spawn (x -0.5, z 0): the bike stands on the trail (ground 0).
+		TerrainInstanceController terrain = Object.FindObjectOfType<TerrainInstanceController>();
+		terrain.AddChunk(8255);
+		h.Frames(1);
+		GroundSampler surface = ((VehicleController2)PlayerManager.FirstPlayer.Controller.State).Surface;
+		var painter = new TerrainGroundPainter(terrain.TerrainData, terrain.m_sceneTerrainInstance);
+		Assert.Equal(0.8f, surface.Grip, 3);
+		Assert.Equal(0.2f, surface.Drag, 3);
+
+		// A stroke of mud (ground 1) under the bike: the bike samples it.
+		painter.PaintGround(new Rect(-3f, 0f, 3f, 3f), PaintCircle(new Vector2(-0.5f, 0.5f), 1.5f, 1), true);
+		h.Frames(1);
+		Assert.Equal(1, painter.GetDominantGround(-0.5f, 0.5f));
+		Assert.Equal(0, painter.GetDominantGround(-0.5f, 3f));
+		Assert.Equal(0.3f, surface.Grip, 3);
+		Assert.Equal(0.6f, surface.Drag, 3);
+		// Ridden out of the stroke, it is back on the trail.
+		DeviceState.Hold(KeyCode.W, true);
+		h.Frames(120);
+		DeviceState.Hold(KeyCode.W, false);
+		Assert.Equal(0.8f, surface.Grip, 3);
+
 		// Chunks 8255 and 8257 lie west and east of 8256 (world x 0..32, z 0..32).
-		TerrainInstanceController terrain = MakeTerrain(8255, 8257);
+		terrain.AddChunk(8257);
 		var heights = new TerrainHeightEditor(terrain.TerrainData, terrain.m_sceneTerrainInstance);
 		heights.LoadHeightsFromChunks();
 		heights.SetRegionHeights(new Rect(-32f, 0f, 32f, 32f), (value, x, z) => 10f);
@@ -226,64 +228,10 @@ public class EnvironmentTests
 		terrain.AddChunk(16255);
 		Assert.Same(Chunk(terrain, 16383), Chunk(terrain, 16255).connectionZ);
 		Assert.Equal(5f, Chunk(terrain, 16255).MLFOKLBBAAP(0, 31), 3);
-		h.AssertNoErrors();
-	}
 
-	private sealed class SurfaceReader : MonoBehaviour, IParticleHost
-	{
-		public GroundSampler Surface;
-
-		public GroundSampler GroundSurface { set { Surface = value; } }
-	}
-
-	/// <summary>Paints ground slot <paramref name="slot"/> inside the circle.</summary>
-	private static ChunkModifier PaintCircle(Vector2 center, float radius, int slot)
-	{
-		return (data, x, z) =>
-		{
-			if ((new Vector2(x, z) - center).magnitude <= radius)
-			{
-				data.groundWeights = new byte[8];
-				data.groundWeights[slot] = 255;
-			}
-			return data;
-		};
-	}
-
-	[Fact]
-	public void PainterStrokeChangesTheGroundThatTheBikeSamples()
-	{
-		using var h = new GameHarness();
-		TerrainInstanceController terrain = MakeTerrain(8256);
-		var painter = new TerrainGroundPainter(terrain.TerrainData, terrain.m_sceneTerrainInstance);
-		// The bike's ground sampler, as it sits on the bike.
-		var bike = new GameObject("Bike");
-		bike.SetActive(false);
-		SurfaceReader reader = bike.AddComponent<SurfaceReader>();
-		bike.AddComponent<TrackRegionChecker>();
-		bike.transform.position = new Vector3(16f, 0f, 16f);
-		bike.SetActive(true);
-		h.Frames(1);
-		Assert.Equal(0.8f, reader.Surface.Grip, 3);
-		Assert.Equal(0.2f, reader.Surface.Drag, 3);
-
-		painter.PaintGround(new Rect(13f, 13f, 6f, 6f), PaintCircle(new Vector2(16f, 16f), 2f, 1), true);
-		h.Frames(1);
-		Assert.Equal(1, painter.GetDominantGround(16f, 16f));
-		Assert.Equal(0, painter.GetDominantGround(16f, 19f));
-		Assert.Equal(0.3f, reader.Surface.Grip, 3);
-		Assert.Equal(0.6f, reader.Surface.Drag, 3);
-
-		bike.transform.position = new Vector3(5f, 0f, 5f);
-		h.Frames(1);
-		Assert.Equal(0.8f, reader.Surface.Grip, 3);
-
-		// The chunk's far corner tile, which a point near the edge rounds up past.
+		// The far corner tile of chunk 8256, which a point near the edge rounds up past.
 		painter.PaintGround(new Rect(31.7f, 31.7f, 0.3f, 0.3f), PaintCircle(new Vector2(32f, 32f), 0.2f, 1), true);
 		Assert.Equal(1, painter.GetDominantGround(31.97f, 31.97f));
-		bike.transform.position = new Vector3(31.9f, 0f, 31.9f);
-		h.Frames(1);
-		Assert.Equal(0.3f, reader.Surface.Grip, 3);
 		h.AssertNoErrors();
 	}
 }

@@ -93,9 +93,12 @@ public class RouteRunTests
 	/// </summary>
 	internal static TrackRoute BuildRouteScene(Scene scene, string mountainId, out Checkpoint[] checkpoints)
 	{
-		// The scene's terrain data holds its ground types, whose sounds the bike plays.
+		// The scene's terrain data holds its ground types, whose sounds the bike plays: the trail,
+		// and mud of less grip and more drag.
 		var terrain = new GameObject("TerrainInstance");
-		terrain.AddComponent<TerrainInstanceController>().TerrainData.m_groundTypes.Add(TrailGround());
+		Ground mud = TrailGround();
+		JsonUtility.FromJsonOverwrite("{\"m_grip\":0.3,\"m_drag\":0.6}", mud);
+		terrain.AddComponent<TerrainInstanceController>().TerrainData.m_groundTypes.AddRange(new[] { TrailGround(), mud });
 		var pool = new GameObject("PrefabPool");
 		pool.SetActive(false);
 		var collection = ScriptableObject.CreateInstance<PrefabMetaDataCollection>();
