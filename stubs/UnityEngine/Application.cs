@@ -11,7 +11,6 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
         OSXPlayer = 1,
         WindowsPlayer = 2,
         LinuxPlayer = 13

@@ -302,7 +302,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isPlaying => CurrentState == State.Playing;
         public bool isPaused => CurrentState == State.Paused;
 
         /// <summary>Particles alive: emitted since the last Clear, up to maxParticles.</summary>

@@ -19,7 +19,6 @@ namespace UnityEngine
 
     public enum ShadowProjection
     {
-        CloseFit = 0,
         StableFit = 1
     }
 

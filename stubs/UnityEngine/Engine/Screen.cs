@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum FullScreenMode
     {
-        ExclusiveFullScreen = 0,
         FullScreenWindow = 1,
         Windowed = 3
     }

@@ -12,7 +12,6 @@ namespace UnityEngine
 {
     public enum FilterMode
     {
-        Point = 0,
         Bilinear = 1
     }
 
@@ -31,8 +30,7 @@ namespace UnityEngine
 
     public enum RenderTextureFormat
     {
-        ARGB32 = 0,
-        Default = 7
+        ARGB32 = 0
     }
 
     public class Texture : Object
@@ -165,11 +163,6 @@ namespace UnityEngine
                 active = null;
                 s_pool.Clear();
             };
-        }
-
-        public RenderTexture(int width, int height, int depth)
-            : this(width, height, depth, RenderTextureFormat.Default)
-        {
         }
 
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)

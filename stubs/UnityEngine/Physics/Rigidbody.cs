@@ -15,7 +15,6 @@ namespace UnityEngine
         FreezeRotationX = 16,
         FreezeRotationY = 32,
         FreezeRotationZ = 64,
-        FreezePosition = 14,
         FreezeRotation = 112,
         FreezeAll = 126
     }
