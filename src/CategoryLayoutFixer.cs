@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Keeps the settings category list laid out: its vertical layout is applied again whenever the
-/// list is enabled or its children change.
+/// list is enabled.
 /// </summary>
 public class CategoryLayoutFixer : MonoBehaviour
 {
@@ -15,11 +15,6 @@ public class CategoryLayoutFixer : MonoBehaviour
     }
 
     private void OnEnable()
-    {
-        Relayout();
-    }
-
-    private void OnTransformChildrenChanged()
     {
         Relayout();
     }

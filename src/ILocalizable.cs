@@ -3,5 +3,4 @@
 /// </summary>
 public interface ILocalizable
 {
-    void SetLocaKey(string key);
 }

@@ -12,8 +12,6 @@ public interface IRagdoll
 	/// </summary>
 	int ActiveVehicle { get; }
 
-	bool IsLocked { get; set; }
-
 	bool IsActive { get; set; }
 
 	/// <summary>
@@ -22,10 +20,6 @@ public interface IRagdoll
 	void Initialize();
 
 	void Apply(bool withEffects);
-
-	void NotifySelected();
-
-	void Activate();
 
 	void Deactivate();
 

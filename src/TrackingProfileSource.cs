@@ -6,6 +6,4 @@ using Pelnevia.Downhill.Analytics;
 public interface TrackingProfileSource
 {
     TrackingProfile Profile { get; }
-
-    TrackingProfileMode Mode { get; }
 }
