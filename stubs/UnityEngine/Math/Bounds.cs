@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine
 {
     [Serializable]
-    public struct Bounds : IEquatable<Bounds>
+    public struct Bounds
     {
         public Vector3 center;
         public Vector3 extents;
@@ -73,11 +73,5 @@ namespace UnityEngine
             }
             return tExit >= 0f;
         }
-
-        public bool Equals(Bounds other) => center.Equals(other.center) && extents.Equals(other.extents);
-        public override bool Equals(object other) => other is Bounds b && Equals(b);
-        public override int GetHashCode() => center.GetHashCode() ^ (extents.GetHashCode() << 2);
-
-        public override string ToString() => "Center: " + center + ", Extents: " + extents;
     }
 }

@@ -113,7 +113,7 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public struct Color32 : IEquatable<Color32>
+    public struct Color32
     {
         public byte r;
         public byte g;
@@ -130,10 +130,5 @@ namespace UnityEngine
         public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
 
         private static byte ToByte(float v) => (byte)Math.Round(Mathf.Clamp01(v) * 255f);
-
-        public bool Equals(Color32 other) => r == other.r && g == other.g && b == other.b && a == other.a;
-        public override bool Equals(object other) => other is Color32 c && Equals(c);
-        public override int GetHashCode() => (r << 24) | (g << 16) | (b << 8) | a;
-        public override string ToString() => "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")";
     }
 }

@@ -1,11 +1,10 @@
 // Stand-in for UnityEngine (math): Matrix4x4 — column-vector 4x4 matrices (TRS, rotation, products) as Unity lays them out (mRowColumn fields, index = row + column * 4).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
     [Serializable]
-    public struct Matrix4x4 : IEquatable<Matrix4x4>
+    public struct Matrix4x4
     {
         public float m00, m10, m20, m30;
         public float m01, m11, m21, m31;
@@ -46,8 +45,6 @@ namespace UnityEngine
 
         public static Matrix4x4 identity => new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f };
 
-        public Vector4 GetColumn(int index) => new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
-
         public static Matrix4x4 Rotate(Quaternion q)
         {
             Vector3 c0 = q * Vector3.right, c1 = q * Vector3.up, c2 = q * Vector3.forward;
@@ -80,21 +77,6 @@ namespace UnityEngine
                 }
             }
             return r;
-        }
-
-        public bool Equals(Matrix4x4 other) => GetColumn(0).Equals(other.GetColumn(0)) && GetColumn(1).Equals(other.GetColumn(1)) && GetColumn(2).Equals(other.GetColumn(2)) && GetColumn(3).Equals(other.GetColumn(3));
-        public override bool Equals(object other) => other is Matrix4x4 m && Equals(m);
-        public override int GetHashCode() => GetColumn(0).GetHashCode() ^ (GetColumn(1).GetHashCode() << 2) ^ (GetColumn(2).GetHashCode() >> 2) ^ (GetColumn(3).GetHashCode() >> 1);
-
-        public override string ToString()
-        {
-            CultureInfo c = CultureInfo.InvariantCulture;
-            string s = "";
-            for (int r = 0; r < 4; r++)
-            {
-                s += this[r, 0].ToString("F5", c) + "\t" + this[r, 1].ToString("F5", c) + "\t" + this[r, 2].ToString("F5", c) + "\t" + this[r, 3].ToString("F5", c) + "\n";
-            }
-            return s;
         }
     }
 }

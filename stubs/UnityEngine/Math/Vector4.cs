@@ -1,11 +1,10 @@
 // Stand-in for UnityEngine (math): Vector4 — a 4D vector with Unity's operators and Vector3 conversions.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
     [Serializable]
-    public struct Vector4 : IEquatable<Vector4>
+    public struct Vector4
     {
         public float x;
         public float y;
@@ -25,16 +24,5 @@ namespace UnityEngine
 
         public static implicit operator Vector4(Vector3 v) => new Vector4(v.x, v.y, v.z, 0f);
         public static implicit operator Vector3(Vector4 v) => new Vector3(v.x, v.y, v.z);
-
-        public bool Equals(Vector4 other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
-        public override bool Equals(object other) => other is Vector4 v && Equals(v);
-        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
-
-        public override string ToString() => ToString("F1");
-        public string ToString(string format)
-        {
-            CultureInfo c = CultureInfo.InvariantCulture;
-            return "(" + x.ToString(format, c) + ", " + y.ToString(format, c) + ", " + z.ToString(format, c) + ", " + w.ToString(format, c) + ")";
-        }
     }
 }

@@ -93,16 +93,6 @@ namespace UnityEngine.SceneManagement
         {
             return lhs.m_Handle != rhs.m_Handle;
         }
-
-        public override bool Equals(object other)
-        {
-            return other is Scene s && s.m_Handle == m_Handle;
-        }
-
-        public override int GetHashCode()
-        {
-            return m_Handle;
-        }
     }
 
     public static class SceneManager
