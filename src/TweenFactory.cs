@@ -1,7 +1,6 @@
 using System;
 using Pelnevia.Utils;
 using Pelnevia.Utils.GUI;
-using UnityEngine;
 
 /// <summary>
 /// Starts the game's float tweens (see Tween). Restart and Animate with an existing tween stop it

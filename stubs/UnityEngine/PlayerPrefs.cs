@@ -4,7 +4,6 @@
 // forgets the values in memory, so the next use reads the file of the current data folder again.
 // As in Unity, a key holds one type: getting it as another type gives the default.
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text.Json;
 

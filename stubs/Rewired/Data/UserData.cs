@@ -2,7 +2,6 @@
 // maps) as [Serializable] classes with public fields, so a Resources JSON asset can hold it.
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 namespace Rewired.Data
 {

@@ -3,7 +3,6 @@
 // "text": "abc"}); without that file every getter returns its default. As in Unity, the values are
 // "fetched" once at start: at the end of the first frame the file is read and Updated is raised. ForceUpdate
 // reads the file again and raises Updated.
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine (physics): Physics, RaycastHit and QueryTriggerInteraction — ray casts against the
 // enabled box and sphere colliders of active objects, honouring layer masks and triggers; gravity; ignored pairs.
 // Trigger and collision messages are not detected here: whoever moves things sends them.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
