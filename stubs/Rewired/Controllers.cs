@@ -19,7 +19,6 @@ namespace Rewired
         public string name { get; }
         public string hardwareName { get; protected set; }
         public ControllerType type { get; }
-        public bool isConnected { get; internal set; } = true;
         public bool enabled { get; set; } = true;
 
         /// <summary>Unscaled time of the last input on this controller (negative infinity when none yet).</summary>

@@ -12,25 +12,18 @@ namespace Rewired
         {
             id = data.id;
             name = data.name ?? "";
-            descriptiveName = string.IsNullOrEmpty(data.descriptiveName) ? name : data.descriptiveName;
             type = data.type;
-            categoryId = data.categoryId;
         }
 
         public int id { get; }
         public string name { get; }
-        public string descriptiveName { get; }
         public InputActionType type { get; }
-        public int categoryId { get; }
     }
 
     public sealed class ActionElementMap
     {
-        private static int s_nextId;
-
         internal ActionElementMap(ControllerMap map, ActionElementMapData data)
         {
-            id = ++s_nextId;
             controllerMap = map;
             actionId = data.actionId;
             axisRange = data.axisRange;
@@ -40,19 +33,15 @@ namespace Rewired
             {
                 keyboardKeyCode = data.keyboardKeyCode;
                 elementIdentifierId = (int)data.keyboardKeyCode;
-                elementType = ControllerElementType.Button;
             }
             else
             {
                 elementIdentifierId = data.elementIdentifierId;
-                elementType = data.elementType;
             }
         }
 
-        public int id { get; }
         public ControllerMap controllerMap { get; }
         public int actionId { get; }
-        public ControllerElementType elementType { get; }
         public int elementIdentifierId { get; }
         public AxisRange axisRange { get; }
         public Pole axisContribution { get; }
@@ -94,12 +83,10 @@ namespace Rewired
 
     public sealed class ControllerMap
     {
-        private static int s_nextId;
         private readonly List<ActionElementMap> m_elementMaps = new List<ActionElementMap>();
 
         internal ControllerMap(Controller controller, ControllerMapData data)
         {
-            id = ++s_nextId;
             this.controller = controller;
             controllerType = data.controllerType;
             categoryId = data.categoryId;
@@ -117,7 +104,6 @@ namespace Rewired
             }
         }
 
-        public int id { get; }
         public Controller controller { get; }
         public ControllerType controllerType { get; }
         public int categoryId { get; }

@@ -22,7 +22,6 @@ namespace Rewired
             public float simulated;
             public float analog;
             public bool button, prevButton;
-            public bool negativeButton;
         }
 
         private readonly Dictionary<int, ActionState> m_states = new Dictionary<int, ActionState>();
@@ -31,13 +30,11 @@ namespace Rewired
         {
             this.id = id;
             this.name = name ?? ("Player" + id);
-            descriptiveName = this.name;
             controllers = new ControllerHelper(this);
         }
 
         public int id { get; }
         public string name { get; }
-        public string descriptiveName { get; }
         public ControllerHelper controllers { get; }
 
         public bool GetButton(int actionId) => State(actionId).button;
@@ -118,7 +115,6 @@ namespace Rewired
                 }
                 s.prevButton = s.button;
                 s.button = s.raw > ButtonDeadZone || (d > 0f && action.type == InputActionType.Button);
-                s.negativeButton = s.raw < -ButtonDeadZone;
             }
         }
 
@@ -139,7 +135,7 @@ namespace Rewired
             internal ControllerHelper(Player player)
             {
                 m_player = player;
-                maps = new MapHelper(player);
+                maps = new MapHelper();
             }
 
             public MapHelper maps { get; }
@@ -240,12 +236,10 @@ namespace Rewired
         /// <summary>Player.controllers.maps: the player's controller maps.</summary>
         public sealed class MapHelper
         {
-            private readonly Player m_player;
             private readonly List<ControllerMap> m_maps = new List<ControllerMap>();
 
-            internal MapHelper(Player player)
+            internal MapHelper()
             {
-                m_player = player;
             }
 
             internal List<ControllerMap> AllMapsInternal => m_maps;

@@ -61,10 +61,6 @@ namespace Rewired
             }
             s_keyboard = s_keyboard ?? new Keyboard();
             s_mouse = s_mouse ?? new Mouse();
-            foreach (Joystick j in s_joysticks)
-            {
-                j.isConnected = false;
-            }
             s_joysticks.Clear();
             List<Player> previous = new List<Player>(s_players);
             s_players.Clear();
@@ -141,7 +137,6 @@ namespace Rewired
                 Joystick j = s_joysticks[i];
                 if (!DeviceState.IsJoystickConnected(j.deviceIndex) || DeviceState.JoystickName(j.deviceIndex) != j.hardwareName)
                 {
-                    j.isConnected = false;
                     s_joysticks.RemoveAt(i);
                     foreach (Player p in s_players)
                     {

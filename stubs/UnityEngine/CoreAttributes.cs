@@ -24,72 +24,48 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : PropertyAttribute
     {
-        public readonly string header;
-
         public HeaderAttribute(string header)
         {
-            this.header = header;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class TooltipAttribute : PropertyAttribute
     {
-        public readonly string tooltip;
-
         public TooltipAttribute(string tooltip)
         {
-            this.tooltip = tooltip;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : PropertyAttribute
     {
-        public readonly float min;
-        public readonly float max;
-
         public RangeAttribute(float min, float max)
         {
-            this.min = min;
-            this.max = max;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class SpaceAttribute : PropertyAttribute
     {
-        public readonly float height;
-
         public SpaceAttribute()
         {
-            height = 8f;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class TextAreaAttribute : PropertyAttribute
     {
-        public readonly int minLines;
-        public readonly int maxLines;
-
         public TextAreaAttribute(int minLines, int maxLines)
         {
-            this.minLines = minLines;
-            this.maxLines = maxLines;
         }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class ColorUsageAttribute : PropertyAttribute
     {
-        public readonly bool showAlpha;
-        public readonly bool hdr;
-
         public ColorUsageAttribute(bool showAlpha, bool hdr)
         {
-            this.showAlpha = showAlpha;
-            this.hdr = hdr;
         }
     }
 
@@ -129,13 +105,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class AddComponentMenu : Attribute
     {
-        public readonly string componentMenu;
-        public readonly int componentOrder;
-
         public AddComponentMenu(string menuName, int order)
         {
-            componentMenu = menuName;
-            componentOrder = order;
         }
     }
 

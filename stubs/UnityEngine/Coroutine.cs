@@ -118,15 +118,12 @@ namespace UnityEngine
         {
             m_startFrame = Time.frameCount;
             allowSceneActivation = true;
-            priority = 0;
         }
 
         public bool isDone
         {
             get { return m_isDone; }
         }
-
-        public int priority { get; set; }
 
         public bool allowSceneActivation { get; set; }
 

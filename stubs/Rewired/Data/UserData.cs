@@ -10,7 +10,6 @@ namespace Rewired.Data
     {
         public int id;
         public string name;
-        public string descriptiveName;
         public InputActionType type;
         public int categoryId;
     }

@@ -17,15 +17,6 @@ namespace UnityEngine.Audio
         /// <summary>Snapshot with the largest weight in the last transition (stand-in only).</summary>
         public AudioMixerSnapshot currentSnapshot { get; private set; }
 
-        /// <summary>Snapshots of the last transition (stand-in only).</summary>
-        public AudioMixerSnapshot[] transitionSnapshots { get; private set; } = new AudioMixerSnapshot[0];
-
-        /// <summary>Weights of the last transition (stand-in only).</summary>
-        public float[] transitionWeights { get; private set; } = new float[0];
-
-        /// <summary>Time to reach of the last transition (stand-in only).</summary>
-        public float transitionTime { get; private set; }
-
         public bool SetFloat(string name, float value)
         {
             if (string.IsNullOrEmpty(name))
@@ -48,9 +39,6 @@ namespace UnityEngine.Audio
             {
                 throw new ArgumentException("TransitionToSnapshots needs one weight per snapshot.");
             }
-            transitionSnapshots = (AudioMixerSnapshot[])snapshots.Clone();
-            transitionWeights = (float[])weights.Clone();
-            transitionTime = timeToReach;
             AudioMixerSnapshot current = null;
             float best = float.NegativeInfinity;
             for (int i = 0; i < snapshots.Length; i++)

@@ -9,8 +9,6 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         [SerializeField] private float m_length;
-        [SerializeField] private int m_frequency = 44100;
-        [SerializeField] private int m_channels = 2;
 
         public AudioClip()
         {
@@ -23,9 +21,7 @@ namespace UnityEngine
             return new AudioClip
             {
                 name = name,
-                m_length = frequency > 0 ? lengthSamples / (float)frequency : 0f,
-                m_channels = channels,
-                m_frequency = frequency
+                m_length = frequency > 0 ? lengthSamples / (float)frequency : 0f
             };
         }
     }

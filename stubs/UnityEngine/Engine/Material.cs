@@ -62,16 +62,12 @@ namespace UnityEngine
                 // Property ids stay: callers keep them in static fields.
                 s_shaders.Clear();
                 s_globals.Clear();
-                warmedUp = false;
             };
         }
 
         public Shader()
         {
         }
-
-        /// <summary>True once WarmupAllShaders has run (stand-in only).</summary>
-        public static bool warmedUp { get; private set; }
 
         /// <summary>The shader of that name (the same object for the same name).</summary>
         public static Shader Find(string name)
@@ -106,7 +102,6 @@ namespace UnityEngine
 
         public static void WarmupAllShaders()
         {
-            warmedUp = true;
         }
 
         public static void SetGlobalInt(int nameID, int value) => s_globals.Floats[nameID] = value;

@@ -46,9 +46,6 @@ namespace UnityEngine
         {
         }
 
-        /// <summary>False after UploadMeshData(true) (stand-in keeps the data readable anyway).</summary>
-        public bool isReadable { get; private set; } = true;
-
         private List<int[]> SubMeshes => m_subMeshes ??= new List<int[]> { m_triangles ?? new int[0] };
 
         public Vector3[] vertices
@@ -231,13 +228,9 @@ namespace UnityEngine
             m_normals = sums;
         }
 
-        /// <summary>Uploads to the (absent) GPU; passing true marks the mesh as no longer readable.</summary>
+        /// <summary>Uploads to the (absent) GPU.</summary>
         public void UploadMeshData(bool markNoLongerReadable)
         {
-            if (markNoLongerReadable)
-            {
-                isReadable = false;
-            }
         }
 
         private void SyncTriangles()

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine (engine): ParticleSystem with its modules (main, emission,
 // inheritVelocity, velocityOverLifetime, forceOverLifetime), MinMaxCurve, MinMaxGradient, Burst,
-// ParticleSystemCurveMode, ParticleSystemGradientMode. Nothing is simulated: the system keeps its
+// ParticleSystemCurveMode. Nothing is simulated: the system keeps its
 // settings and counts particles. Emit(n) adds n; Play from stopped also emits the bursts set with
 // SetBursts; Clear removes them (particles do not die on their own). A system that does not loop
 // counts as stopped once its duration has passed since Play. As in Unity, the modules are structs
@@ -20,11 +20,6 @@ namespace UnityEngine
         Curve = 1,
         TwoCurves = 2,
         TwoConstants = 3
-    }
-
-    public enum ParticleSystemGradientMode
-    {
-        Color = 0
     }
 
     public sealed class ParticleSystem : Component
@@ -127,13 +122,8 @@ namespace UnityEngine
         [Serializable]
         public struct MinMaxGradient
         {
-            [SerializeField] private ParticleSystemGradientMode m_Mode;
-            [SerializeField] private Color m_ColorMax;
-
             public MinMaxGradient(Color color) : this()
             {
-                m_Mode = ParticleSystemGradientMode.Color;
-                m_ColorMax = color;
             }
 
             public static implicit operator MinMaxGradient(Color color)
@@ -145,12 +135,10 @@ namespace UnityEngine
         [Serializable]
         public struct Burst
         {
-            [SerializeField] private float m_Time;
             [SerializeField] private MinMaxCurve m_Count;
 
             public Burst(float time, short count)
             {
-                m_Time = time;
                 m_Count = count;
             }
 

@@ -27,7 +27,6 @@ namespace UnityEngine
             fog = false;
             fogMode = FogMode.ExponentialSquared;
             fogColor = new Color(0.5f, 0.5f, 0.5f, 1f);
-            fogDensity = 0.01f;
             fogStartDistance = 0f;
             fogEndDistance = 300f;
         }
@@ -45,8 +44,6 @@ namespace UnityEngine
         public static FogMode fogMode { get; set; }
 
         public static Color fogColor { get; set; }
-
-        public static float fogDensity { get; set; }
 
         public static float fogStartDistance { get; set; }
 

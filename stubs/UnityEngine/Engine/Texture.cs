@@ -113,10 +113,7 @@ namespace UnityEngine
         {
             m_width = width;
             m_height = height;
-            format = textureFormat;
         }
-
-        public TextureFormat format { get; private set; }
 
         /// <summary>Number of Apply calls (stand-in only: Apply uploads to the absent GPU).</summary>
         public int applyCount { get; private set; }
@@ -169,16 +166,10 @@ namespace UnityEngine
         {
             m_width = width;
             m_height = height;
-            this.depth = depth;
-            this.format = format;
         }
 
         /// <summary>The current render target (null = the screen).</summary>
         public static RenderTexture active { get; set; }
-
-        public int depth { get; set; }
-
-        public RenderTextureFormat format { get; set; }
 
         internal void Fill(Color color)
         {

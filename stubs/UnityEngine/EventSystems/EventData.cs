@@ -11,12 +11,8 @@ namespace UnityEngine.EventSystems
             m_EventSystem = eventSystem;
         }
 
-        /// <summary>Set by Use(); a handler marks the event as consumed.</summary>
-        public bool used { get; private set; }
-
         public void Use()
         {
-            used = true;
         }
 
         /// <summary>The object currently selected in the event system that made this event.</summary>
@@ -55,7 +51,6 @@ namespace UnityEngine.EventSystems
         {
         }
 
-        public Vector2 moveVector { get; set; }
         public MoveDirection moveDir { get; set; }
     }
 }

@@ -6,14 +6,6 @@ using System;
 
 namespace UnityEngine
 {
-    public enum InputDeviceKind
-    {
-        None = 0,
-        Keyboard = 1,
-        Mouse = 2,
-        Joystick = 3
-    }
-
     public static class DeviceState
     {
         /// <summary>Key codes go up to Joystick8Button19.</summary>
@@ -54,9 +46,6 @@ namespace UnityEngine
         /// <summary>Number of frames whose input has been computed.</summary>
         public static int FrameCount { get; private set; }
 
-        public static InputDeviceKind LastDeviceUsed { get; private set; }
-        /// <summary>Index of the joystick used last (when LastDeviceUsed is Joystick).</summary>
-        public static int LastJoystickUsed { get; private set; } = -1;
         /// <summary>Unscaled time of the last activity per device; negative infinity when never active.</summary>
         public static float KeyboardLastActiveTime { get; private set; } = float.NegativeInfinity;
         public static float MouseLastActiveTime { get; private set; } = float.NegativeInfinity;
@@ -191,7 +180,6 @@ namespace UnityEngine
                 if (s_cur[i])
                 {
                     KeyboardLastActiveTime = now;
-                    LastDeviceUsed = InputDeviceKind.Keyboard;
                     break;
                 }
             }
@@ -203,7 +191,6 @@ namespace UnityEngine
             if (mouse)
             {
                 MouseLastActiveTime = now;
-                LastDeviceUsed = InputDeviceKind.Mouse;
             }
             for (int j = 0; j < MaxJoysticks; j++)
             {
@@ -223,8 +210,6 @@ namespace UnityEngine
                 if (active)
                 {
                     s_joystickLastActive[j] = now;
-                    LastDeviceUsed = InputDeviceKind.Joystick;
-                    LastJoystickUsed = j;
                 }
             }
         }
@@ -240,8 +225,6 @@ namespace UnityEngine
             s_pendingScroll = s_scroll = Vector2.zero;
             acceleration = Vector3.zero;
             FrameCount = 0;
-            LastDeviceUsed = InputDeviceKind.None;
-            LastJoystickUsed = -1;
             KeyboardLastActiveTime = MouseLastActiveTime = float.NegativeInfinity;
             for (int j = 0; j < MaxJoysticks; j++) s_joystickLastActive[j] = float.NegativeInfinity;
         }

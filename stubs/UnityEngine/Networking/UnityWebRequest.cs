@@ -33,14 +33,11 @@ namespace UnityEngine.Networking
     {
         private byte[] m_data;
 
-        public bool isDone { get; private set; }
-
         public string text => m_data != null ? Encoding.UTF8.GetString(m_data) : null;
 
         internal virtual void Receive(byte[] body)
         {
             m_data = body;
-            isDone = true;
         }
 
         public void Dispose()
@@ -90,7 +87,6 @@ namespace UnityEngine.Networking
         public string error { get; private set; }
         public Result result { get; private set; }
         public bool isNetworkError => result == Result.ConnectionError;
-        public ulong downloadedBytes { get; private set; }
 
         public void SetRequestHeader(string name, string value)
         {
@@ -106,7 +102,7 @@ namespace UnityEngine.Networking
             }
             // The engine core's pending-operation queue completes the operation on the next frame,
             // calling Answer just before it reports done.
-            m_operation = new UnityWebRequestAsyncOperation(this);
+            m_operation = new UnityWebRequestAsyncOperation();
             m_operation.m_onComplete = Answer;
             m_operation.Queue();
             return m_operation;
@@ -157,7 +153,6 @@ namespace UnityEngine.Networking
                 result = code >= 400 ? Result.ProtocolError : Result.Success;
                 error = code >= 400 ? serverError ?? "HTTP/1.1 " + code : null;
                 body = body ?? new byte[0];
-                downloadedBytes = (ulong)body.Length;
                 m_responseHeaders["Content-Length"] = body.Length.ToString();
                 downloadHandler?.Receive(body);
             }
@@ -174,11 +169,8 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        internal UnityWebRequestAsyncOperation(UnityWebRequest request)
+        internal UnityWebRequestAsyncOperation()
         {
-            webRequest = request;
         }
-
-        public UnityWebRequest webRequest { get; }
     }
 }

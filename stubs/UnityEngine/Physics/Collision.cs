@@ -12,11 +12,10 @@ namespace UnityEngine
         private readonly ContactPoint[] m_contacts;
 
         /// <summary>Stand-in only: a collision with collider (the other object), their relative velocity and contacts.</summary>
-        public Collision(Collider collider, Vector3 relativeVelocity, Vector3 impulse = default, params ContactPoint[] contacts)
+        public Collision(Collider collider, Vector3 relativeVelocity, params ContactPoint[] contacts)
         {
             this.collider = collider;
             this.relativeVelocity = relativeVelocity;
-            this.impulse = impulse;
             m_contacts = contacts ?? new ContactPoint[0];
         }
 
@@ -26,7 +25,6 @@ namespace UnityEngine
         public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
         public Transform transform => rigidbody != null ? rigidbody.transform : (collider != null ? collider.transform : null);
         public Vector3 relativeVelocity { get; }
-        public Vector3 impulse { get; }
         public int contactCount => m_contacts.Length;
         public ContactPoint GetContact(int index) => m_contacts[index];
     }

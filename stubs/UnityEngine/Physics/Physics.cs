@@ -14,11 +14,8 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        private Collider m_Collider;
-
-        internal RaycastHit(Collider collider, Vector3 point, Vector3 normal, float distance)
+        internal RaycastHit(Vector3 point, Vector3 normal, float distance)
         {
-            m_Collider = collider;
             this.point = point;
             this.normal = normal;
             this.distance = distance;
@@ -102,7 +99,7 @@ namespace UnityEngine
             {
                 if (c.CastRay(origin, dir, out float distance, out Vector3 normal) && distance <= maxDistance)
                 {
-                    hits.Add(new RaycastHit(c, origin + dir * distance, normal, distance));
+                    hits.Add(new RaycastHit(origin + dir * distance, normal, distance));
                 }
             }
             return hits;

@@ -71,7 +71,7 @@ namespace Rewired.Integration.UnityUI
             }
             m_NextMoveTime = now + (newMove ? m_RepeatDelay : 1f / m_InputActionsPerSecond);
             m_LastMove = move;
-            AxisEventData data = new AxisEventData(system) { moveVector = move, moveDir = dir };
+            AxisEventData data = new AxisEventData(system) { moveDir = dir };
             EventHandlers.Execute<IMoveHandler>(selected, h => h.OnMove(data));
             return true;
         }
