@@ -140,11 +140,9 @@ public class SettingsTests
 	{
 		using (var h = new GameHarness())
 		{
-			NewStart();
-			var managers = new GameObject("Managers");
-			ManagedBehaviour.AddSingleton<GraphicsManager>(managers);
-			ManagedBehaviour.AddSingleton<AudioManager>(managers);
-			// The camera with the post-processing layer and volume, as a scene holds it.
+			// The game's graphics and audio managers, and a camera with the post-processing layer
+			// and volume, as a scene holds it.
+			h.Boot();
 			var camera = new GameObject("Camera");
 			camera.SetActive(false);
 			PostProcessLayer layer = camera.AddComponent<PostProcessLayer>();
