@@ -21,17 +21,26 @@ public class RouteRunTests
 		public readonly GameHarness Game = new GameHarness();
 		public TrackRoute Route;
 		public Checkpoint[] Checkpoints;
+		/// <summary>Starts of scene 0: the boot, and each reload of a hard reset.</summary>
+		public int Boots;
 
 		public Run()
 		{
 			SceneManager.sceneLoaded += OnSceneLoaded;
+			GameConfig.ActiveConfig.includedMountains = new[] { TestMountain("testmtn", SceneName) };
+		}
+
+		public Run Boot()
+		{
+			Game.Boot();
+			Boots++;
+			return this;
 		}
 
 		/// <summary>Boots, opens the game menu, selects the mountain and route as it does, fires its Start.</summary>
 		public Run Start()
 		{
-			GameConfig.ActiveConfig.includedMountains = new[] { TestMountain("testmtn", SceneName) };
-			Game.Boot();
+			Boot();
 			Game.Click("StartButton", 60);
 			MountainManager.SelectMountain(MountainManager.GetMountainAt(0));
 			MountainManager.SelectTrackRoute(0);
@@ -43,7 +52,13 @@ public class RouteRunTests
 		private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
 		{
 			BuildMenuScene(scene);
-			if (scene.name == SceneName)
+			if (scene.buildIndex == 0 && mode == LoadSceneMode.Single)
+			{
+				// Scene 0 holds the object with GameBootstrapper.
+				new GameObject("Main").AddComponent<GameBootstrapper>();
+				Boots++;
+			}
+			else if (scene.name == SceneName)
 			{
 				Route = BuildRouteScene(scene, "testmtn", out Checkpoints);
 			}
