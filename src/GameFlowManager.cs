@@ -322,14 +322,14 @@ public class GameFlowManager : Singleton<GameFlowManager>
 	}
 
 	/// <summary>
-	/// Retry on the retry screen: the section just ended is ridden again from its spawn point, as
-	/// a new run timed against the bests known after the earlier try.
+	/// Retry on the retry screen: the section just ended is ridden again from its spawn point,
+	/// timed against the bests known after the earlier try; the run keeps its times.
 	/// </summary>
 	private void OnRetrySection()
 	{
 		EventBus.RemoveListener(ArrowEventKind.RESTART_SECTION, OnRetrySection);
 		currentRoute.CurrentSection = currentRoute.CurrentSection - 1;
-		TrackRouteService.OpenCurrentRoute();
+		TrackRouteService.ActiveController.RequestBestTimesAgain(currentRoute.CurrentSection);
 		StartRun(false);
 	}
 

@@ -363,6 +363,21 @@ public class SplitTimer
         hasReceivedBestTimes = false;
     }
 
+    /// <summary>
+    /// A retry of a section asks again for the bests of that section and of the total slot, so the
+    /// retry is graded against the earlier try; the run's current times stay.
+    /// </summary>
+    public void RequestBestTimesAgain(int sectionIndex)
+    {
+        foreach (int i in new[] { sectionIndex, sectionCount })
+        {
+            foreach (LeaderboardFilter filter in new[] { LeaderboardFilter.HGIAHGCGPAM, LeaderboardFilter.PIEPNFJPFBN, LeaderboardFilter.BKOACCFFHFC, LeaderboardFilter.JEAKPLDPLEB })
+            {
+                InitializeSectionFilter(i, bestTimes[filter][i], filter);
+            }
+        }
+    }
+
     public void SubmitSectionTime(int sectionIndex, float seconds)
     {
         string routeKey = TrackRouteService.BuildRouteKey(routeName, sectionIndex);

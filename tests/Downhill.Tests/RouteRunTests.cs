@@ -258,20 +258,37 @@ public class RouteRunTests
 			Assert.True(GameTime.GetPlayTime() < 1f);
 
 			// Checkpoint 1 counts again, and its section ends once more: slower than the first try,
-			// the retry is no best.
-			run.Game.Frames(60);
+			// the retry is no best and is not sent; a faster one is sent and is a best.
+			long[] Board(int section) => HighscoreTests.Stored(run.Game, section, "testmtn_r1");
+			string Label() => run.Checkpoints[1].GetComponentInChildren<TMPro.TextMeshPro>().text;
+			run.Game.Frames(90);
 			run.Enter(1);
 			Assert.Equal(1, run.Route.CurrentSection);
 			Assert.NotNull(GameHarness.FindActive<ResultScreen>());
-			Assert.DoesNotContain("best", run.Checkpoints[1].GetComponentInChildren<TMPro.TextMeshPro>().text);
+			Assert.DoesNotContain("best", Label());
+			Assert.Single(Board(0));
+			run.Game.Click("RetryButton");
+			run.Game.Frames(20);
+			run.Enter(1);
+			Assert.Equal(2, Board(0).Length);
+			Assert.Contains("best", Label());
 
-			// The finish sends the route's total, a retry of the last section does not send it again.
+			// The finish sends the sum of the run's kept section times. A slower retry of the last
+			// section sends no total again, and every row keeps a time; a faster one sends the new sum.
 			run.Game.Click("NextSectionButton");
+			run.Game.Frames(40);
 			run.Enter(2);
+			Assert.Equal(new[] { Board(0).Min() + Board(1).Single() }, Board(-1));
 			run.Game.Click("RetryButton");
 			run.Game.Frames(60);
 			run.Enter(2);
-			Assert.Single(HighscoreTests.Stored(run.Game, -1, "testmtn_r1"));
+			Assert.Single(Board(-1));
+			Assert.DoesNotContain(GameHarness.FindActive<ResultScreen>().GetComponentsInChildren<TMPro.TextMeshProUGUI>(), t => t.text.StartsWith("16666"));
+			run.Game.Click("RetryButton");
+			run.Game.Frames(10);
+			run.Enter(2);
+			Assert.Equal(Board(0).Min() + Board(1).Min(), Board(-1).Min());
+			Assert.Equal(2, Board(-1).Length);
 			run.Game.AssertNoErrors();
 		}
 	}
