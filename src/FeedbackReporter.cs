@@ -271,7 +271,7 @@ public class FeedbackReporter : MonoBehaviour
 		if (m_feedbackService.IsOnline() && Validate())
 		{
 			FeedbackCategory type = (FeedbackCategory)m_dropdownType.value;
-			m_state = FeedbackState.Validating;
+			// Validate leaves Uploading and Completed as they are, so a send during either stops here.
 			if (m_state == FeedbackState.Validating)
 			{
 				// The screenshot is whatever the capture callback has stored so far. If capture
