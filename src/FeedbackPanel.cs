@@ -32,14 +32,15 @@ public class FeedbackPanel : MonoBehaviour
 
 	private void OnEnable()
 	{
-		// Static events with no matching unsubscribe in OnDisable, so handlers stay attached while
-		// the object is disabled.
+		// Static events: the handlers are removed again in OnDisable.
 		StomtPopup.OnWidgetClosed += HandleWidgetClosed;
 		StomtPopup.OnWidgetOpen += HandleWidgetOpened;
     }
 
     private void OnDisable()
     {
+		StomtPopup.OnWidgetClosed -= HandleWidgetClosed;
+		StomtPopup.OnWidgetOpen -= HandleWidgetOpened;
 	}
 
 	// Kicks off the whole UI & Stomt thing
