@@ -184,8 +184,11 @@ public class SplitTimer
         onRunSubmitted = null;
         isSubmittingRun = false;
         InitializeSections(count);
-        // Best-time requests made before the section's query existed are answered now.
-        pendingSectionRequests?.Invoke();
+        // Best-time requests made before the section's query existed are answered now; one whose
+        // section this route lacks is queued again.
+        System.Action pending = pendingSectionRequests;
+        pendingSectionRequests = null;
+        pending?.Invoke();
     }
 
     private void InitializeSections(int count)
@@ -558,8 +561,6 @@ public class SplitTimer
                 callback(999999f);
                 throw new System.ArgumentException();
             }
-            // Once one request is served, any queued retries are discarded.
-            pendingSectionRequests = null;
         }
     }
 
