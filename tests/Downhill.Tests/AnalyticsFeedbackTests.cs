@@ -127,6 +127,9 @@ public class AnalyticsFeedbackTests
 			Assert.Contains("description: Bike falls through the bridge", report);
 			Assert.Contains("systemInfo: " + SystemInfoProvider.GetSystemInfo(true).Split('\n')[0], report);
 			Assert.Contains("FeedbackService: Submitting FeedbackMessage successfully", game.Log);
+			// A second Send before the form closes sends nothing.
+			game.Click("FeedbackSendButton", 10);
+			Assert.False(File.Exists(Path.Combine(game.DataPath, "feedback", "report-2.txt")));
 
 			// The run's time stands while the form is open. The form closes 2 s after the upload, and
 			// the time goes on.
@@ -161,9 +164,16 @@ public class AnalyticsFeedbackTests
 	{
 		using (GameHarness game = new GameHarness().Boot())
 		{
+			// The panel hidden and shown again still answers the widget's opening once.
+			GameObject panel = Object.FindObjectOfType<FeedbackPanel>().gameObject;
+			panel.SetActive(false);
+			panel.SetActive(true);
+			int opened = 0;
+			EventBus.AddListener(GameEvent.FeedbackWidgetOpened, () => opened++);
 			game.Click("StomtOpenButton", 2);
 			var popup = Object.FindObjectOfType<Stomt.StomtPopup>();
 			Assert.True(popup.IsWidgetShown);
+			Assert.Equal(1, opened);
 			Assert.Null(GameHarness.FindActive("StomtOpenButton"));
 			Assert.True(popup.GetComponent<Stomt.StomtAPI>().CustomKeyValuePairs.ContainsKey("gameState"));
 		}

@@ -182,6 +182,16 @@ public class HighscoreTests
 			Assert.Equal(new[] { GripLevel.Off, GripLevel.Low, GripLevel.Medium, GripLevel.High }, grades);
 			Assert.Equal(19f, timer.GetLastSectionTime(), 3);
 			Assert.Equal(30f, timer.GetBestSectionTime(0), 3);
+
+			// After a reset only the total slot has a query: a best time asked for section 1 is
+			// answered once when the route opens again, though another request was answered before.
+			int answers = 0;
+			timer.ResetRun();
+			timer.RequestSectionBestTime(1, t => answers++);
+			timer.RequestSectionBestTime(0, t => { });
+			TrackRouteService.OpenCurrentRoute();
+			TrackRouteService.OpenCurrentRoute();
+			Assert.Equal(1, answers);
 		}
 	}
 
