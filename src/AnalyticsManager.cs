@@ -223,8 +223,8 @@ public class AnalyticsManager : MonoBehaviour
         {
             for (int i = 0; i < sinkEntries.Count; i++)
             {
-                profile = sinkEntries[0].profileSource.Profile;
-                sinkEntries[0].sink.SendPositionEvent(eventName, position, GameTime.GetTimestamp(), friction, profile.GetGroupPriority(group));
+                profile = sinkEntries[i].profileSource.Profile;
+                sinkEntries[i].sink.SendPositionEvent(eventName, position, GameTime.GetTimestamp(), friction, profile.GetGroupPriority(group));
             }
         }
     }
@@ -435,7 +435,7 @@ public class AnalyticsManager : MonoBehaviour
 
     /// <summary>
     /// With one sink, a section is disabled when that profile lists it. With several sinks, the
-    /// intent of the loop is that the section is disabled only if every sink lists it.
+    /// section is disabled only if every sink lists it.
     /// </summary>
     private bool IsSectionDisabled(string section)
     {
@@ -447,7 +447,7 @@ public class AnalyticsManager : MonoBehaviour
         {
             for (int i = 0; i < sinkEntries.Count; i++)
             {
-                if (!sinkEntries[0].profileSource.Profile.DisabledSections.Contains(section))
+                if (!sinkEntries[i].profileSource.Profile.DisabledSections.Contains(section))
                 {
                     return false;
                 }
