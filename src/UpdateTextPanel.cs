@@ -68,5 +68,6 @@ public class UpdateTextPanel : MonoBehaviour, IFeaturePanel
 		{
 			m_hasText = false;
 		}
+		request.Dispose();
 	}
 }
