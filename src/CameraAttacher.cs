@@ -9,10 +9,14 @@ public class CameraAttacher : MonoBehaviour
 {
     System.Collections.IEnumerator Start()
     {
-        // Fixed two-second wait for the play camera to be spawned; if it is not there by then,
-        // Find returns null and the next line throws.
+        // Two-second wait for the play camera to be spawned; if it is not there by then, the
+        // lookup repeats each frame until it is.
         yield return new WaitForSeconds(2.0f);
-        GameObject camera = GameObject.Find("PlayCamera(Clone)");
+        GameObject camera;
+        while ((camera = GameObject.Find("PlayCamera(Clone)")) == null)
+        {
+            yield return null;
+        }
 
         // Both controllers are turned off so they do not move the camera away from its new parent.
         camera.GetComponent<CameraController>().enabled = false;

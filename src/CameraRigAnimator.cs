@@ -98,9 +98,9 @@ public class CameraRigAnimator : DepthOfFieldController, ICameraSway, ICameraUpd
 		float num = 1f;
 		depthTween = TweenFactory.Restart(depthTween, depthOffset, FullSwayDepth, num, SetDepthOffset, EaseCurves.InOutSine);
 		heightTween = TweenFactory.Restart(heightTween, heightOffset, StreamingSettings.UnloadDistance, num, SetHeightOffset, EaseCurves.InOutSine);
-		// Aims the pivot's tilt at the negative of the rig's own X angle, so the pivot's pitch
-		// cancels the rig's tilt.
-		pitchTween = TweenFactory.Restart(pitchTween, pitch, -base.transform.localEulerAngles.x, num, SetPitch, EaseCurves.InOutSine);
+		// Aims the pivot's tilt at the negative of the rig's own X angle, read as -180..180, so the
+		// pivot's pitch cancels the rig's tilt without turning the long way round.
+		pitchTween = TweenFactory.Restart(pitchTween, pitch, -Mathf.DeltaAngle(0f, base.transform.localEulerAngles.x), num, SetPitch, EaseCurves.InOutSine);
 		focusTween = TweenFactory.Restart(focusTween, FocalDistance, BackpackCarryNozzleFOV, num, SetFocusDistance, EaseCurves.InOutSine);
 	}
 

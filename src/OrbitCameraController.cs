@@ -137,6 +137,8 @@ public class OrbitCameraController : MonoBehaviour, ICameraController {
 	void OnDisable() {
 		EventBus.RemoveListener( ArrowEventKind.PAUSE_GAME, OnPauseGame );
 		EventBus.RemoveListener( GameEvent.RESUME_GAME, OnPauseGame );
+		EventBus.RemoveListener( ActorEventId.RETRY_GAME, OnPauseGame );
+		EventBus.RemoveListener( ActorEventId.NEXT_GAME, OnPauseGame );
 	}
 	
 	//called when destroyed in editor

@@ -84,6 +84,13 @@ public class CameraTests
 			Assert.Equal(0f, pivot.localPosition.z, 3);
 			Assert.Equal(13f, menuDof.focusDistance.value, 3);
 			Assert.True(introFinished);
+			// Tilted up by 5 degrees, the rig's full sway turns the pivot down by 5 the short way.
+			pivot.parent.localEulerAngles = new Vector3(-5f, 0f, 0f);
+			pivot.parent.GetComponent<CameraRigAnimator>().PlayFullSway();
+			run.Game.Frames(30);
+			Assert.InRange(Quaternion.Angle(Quaternion.identity, pivot.localRotation), 1f, 4f);
+			run.Game.Frames(40);
+			Assert.Equal(5f, pivot.localEulerAngles.x, 2);
 
 			// Back at the main menu and off on a second run, the camera keeps its one follow trigger.
 			run.Game.Click("QuitToMenuButton");

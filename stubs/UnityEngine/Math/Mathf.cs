@@ -61,6 +61,13 @@ namespace UnityEngine
         /// <summary>t wrapped into [0, length).</summary>
         public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
 
+        /// <summary>The shortest signed difference from current to target, in -180..180 degrees.</summary>
+        public static float DeltaAngle(float current, float target)
+        {
+            float delta = Repeat(target - current, 360f);
+            return delta > 180f ? delta - 360f : delta;
+        }
+
         /// <summary>t bounced back and forth between 0 and length.</summary>
         public static float PingPong(float t, float length)
         {
