@@ -79,8 +79,24 @@ public class CloudShadowProjector : MonoBehaviour {
         s_notifier.PGFKDNAFDPG += OnPostRender;
     }
 
+    private void OnEnable() {
+        // Start subscribes the first time; a projector enabled again after its Start subscribes here.
+        if (m_transform != null) {
+            s_notifier.PGFKDNAFDPG += OnPostRender;
+        }
+    }
+
     private void OnDisable() {
         s_notifier.PGFKDNAFDPG -= OnPostRender;
+    }
+
+    private void OnDestroy() {
+        // The master releases the hidden camera object, material and mesh that it created.
+        if (s_master == this) {
+            Destroy(s_notifier.gameObject);
+            Destroy(m_material);
+            Destroy(m_quadMesh);
+        }
     }
 
     private void OnPostRender() {

@@ -105,6 +105,14 @@ public class EnvironmentTests
 		Assert.InRange(projectors[0].position.x, 0.9f, 1.1f);
 		Assert.InRange(projectors[1].position.x, 0.9f, 1.1f);
 		Assert.NotNull(Object.FindObjectOfType<Light>().cookie);
+
+		// Turned off for half a second and on again, they scroll on from where they stopped.
+		projectors.ForEach(p => p.GetComponent<CloudShadowProjector>().enabled = false);
+		h.Frames(30);
+		projectors.ForEach(p => p.GetComponent<CloudShadowProjector>().enabled = true);
+		h.Frames(30);
+		Assert.InRange(projectors[0].position.x, 1.4f, 1.6f);
+		Assert.InRange(projectors[1].position.x, 1.4f, 1.6f);
 		h.AssertNoErrors();
 	}
 
