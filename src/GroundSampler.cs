@@ -200,8 +200,8 @@ public class GroundSampler
                 }
             }
 
-            // Audio comes from the strongest channel. With no splat texture or all-zero weights,
-            // the index keeps its previous value, starting at 0.
+            // Audio comes from the strongest channel with a ground. With no splat texture or
+            // all-zero weights, the index keeps its previous value, starting at 0.
             this.m_audioGroup = this.m_grounds[this.m_dominantIndex].GroundAudio;
 
 
@@ -251,13 +251,17 @@ public class GroundSampler
             this.m_weights[1] = 0.0f;
             this.m_weights[2] = 0.0f;
             this.m_weights[3] = 0.0f;
+            this.m_weights[4] = 0.0f;
+            this.m_weights[5] = 0.0f;
+            this.m_weights[6] = 0.0f;
+            this.m_weights[7] = 0.0f;
         }
         float num1 = 0.0f;
-        // Only channels that were actually read compete. Ties keep the lower index, and a strict
-        // greater-than keeps the old index when all weights are zero.
-        for (int index = 0; index < num; ++index)
+        // Only channels that were actually read and hold a ground compete. Ties keep the lower
+        // index, and a strict greater-than keeps the old index when all weights are zero.
+        for (int index = 0; index < Mathf.Min(num, this.m_grounds.Count); ++index)
         {
-            if ((double) num1 < (double) this.m_weights[index])
+            if (this.m_groundValid[index] && (double) num1 < (double) this.m_weights[index])
             {
                 num1 = this.m_weights[index];
                 this.m_dominantIndex = index;

@@ -195,6 +195,12 @@ public class EnvironmentTests
 		h.Frames(120);
 		DeviceState.Hold(KeyCode.W, false);
 		Assert.Equal(0.8f, surface.Grip, 3);
+		// A stroke of ground slot 2, which no ground type of the terrain fills: no grip, the sound kept.
+		Vector3 bike = PlayerManager.FirstPlayer.Controller.ActiveRoot.position;
+		painter.PaintGround(new Rect(bike.x - 2f, bike.z - 2f, 4f, 4f), PaintCircle(new Vector2(bike.x, bike.z), 2f, 2), true);
+		h.Frames(1);
+		Assert.Equal(0f, surface.Grip, 3);
+		Assert.NotNull(surface.CurrentAudioGroup);
 
 		// Chunks 8255 and 8257 lie west and east of 8256 (world x 0..32, z 0..32).
 		terrain.AddChunk(8257);
