@@ -106,13 +106,16 @@ public class PrefabPoolManager : MonoBehaviour
 		GameObject sun = GameObject.FindWithTag("Sun");
 		m_sun = sun.transform;
 		m_shadowOffset = ComputeShadowOffset();
-		// Every entry goes into the grid, including ones whose prefab ID has no pool. Pools are
-		// created once per distinct prefab ID, each with room for 64 objects.
+		// Only entries whose prefab ID has a prefab go into the grid, so every queued entry has a
+		// pool. Pools are created once per distinct prefab ID, each with room for 64 objects.
 		for (int i = 0; i < count; i++)
 		{
 			Vector3 position = m_prefabMetaDataCollection.m_prefabMetaData[i].position;
 			int prefabID = m_prefabMetaDataCollection.m_prefabMetaData[i].prefabID;
-			m_spatialGrid.JIGMOELNDOA(position.x, position.z, m_prefabMetaDataCollection.m_prefabMetaData[i]);
+			if (m_prefabMetaDataCollection.m_prefabsID.Contains(prefabID))
+			{
+				m_spatialGrid.JIGMOELNDOA(position.x, position.z, m_prefabMetaDataCollection.m_prefabMetaData[i]);
+			}
 			if (m_pools.ContainsKey(prefabID))
 			{
 				continue;

@@ -2,13 +2,15 @@ using System.Collections.Generic;
 using System.Reflection;
 using Pelnevia.Downhill.Environment.Weather;
 using Pelnevia.Downhill.TerrainSystem.Data;
+using Pelnevia.Downhill.TrackElements.SceneManagement;
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
 /// Wind, sun light and cloud shadows as a route scene holds them; the terrain instance of a scene
-/// with its chunks, its editing tools, and the ground sampler on the bike.
+/// with its chunks, its editing tools, and the ground sampler on the bike; the props of its pool.
 /// </summary>
 public class EnvironmentTests
 {
@@ -171,8 +173,28 @@ public class EnvironmentTests
 	[Fact]
 	public void TheRouteTerrainsPaintedGroundReachesTheBikeAndANewChunkBlendsIntoItsNeighbours()
 	{
-		using var run = new RouteRunTests.Run().Start();
+		using var run = new RouteRunTests.Run();
+		// The route scene's pool holds a rock ahead of the spawn, and nearer an entry whose prefab
+		// is missing from the collection (logged as missing).
+		void AddProps(Scene scene, LoadSceneMode mode)
+		{
+			PrefabPoolManager pool = Object.FindObjectOfType<PrefabPoolManager>();
+			if (pool != null)
+			{
+				var props = (PrefabMetaDataCollection)typeof(PrefabPoolManager).GetField("m_prefabMetaDataCollection", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pool);
+				var rock = new GameObject("Rock");
+				rock.SetActive(false);
+				props.m_prefabsID.Add(1);
+				props.m_prefabsGO.Add(rock);
+				props.m_prefabMetaData.Add(new PrefabMetaData { prefabID = 1, position = new Vector3(0f, -1f, 6f), rotation = Quaternion.identity, scale = Vector3.one });
+				props.m_prefabMetaData.Add(new PrefabMetaData { prefabID = 2, position = new Vector3(0f, -1f, 3f), rotation = Quaternion.identity, scale = Vector3.one });
+			}
+		}
+		SceneManager.sceneLoaded += AddProps;
+		run.Start();
+		SceneManager.sceneLoaded -= AddProps;
 		GameHarness h = run.Game;
+		Assert.Equal(new Vector3(0f, -1f, 6f), GameHarness.FindActive("Rock(Clone)").transform.position);
 		// The route scene's terrain as the scene loader shows it, with chunk 8255 (world x -32..0,
 		// z 0..32) under the bike at the spawn (x -0.5, z 0): the bike stands on the trail (ground 0).
 		TerrainInstanceController terrain = Object.FindObjectOfType<TerrainInstanceController>();
