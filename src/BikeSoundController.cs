@@ -78,6 +78,8 @@ public class BikeSoundController : MonoBehaviour
 	{
 		EventBus.RemoveListener(GameEvent.RideStarted, OnRideStarted);
 		EventBus.RemoveListener(ActorEventId.RiderCrashed, OnRideStopped);
+		EventBus.RemoveListener(GameEvent.WheelCollisionThresholdExceeded, WheelCollisionThresholdExceeded);
+		EventBus.RemoveListener(GameEvent.RiderDied, RiderDied);
 	}
 
 	public void OnRideStarted()

@@ -108,6 +108,14 @@ public class AudioTrackObjectTests
 			run.Game.Frames(120);
 			DeviceState.Hold(KeyCode.W, false);
 			Assert.True(RollingVolume() > 0.05f, "rolling loop silent on the ride after the restart");
+
+			// With the bike's sound switched off, the hit at the step is not heard.
+			vehicle.GetComponent<BikeSoundController>().enabled = false;
+			DeviceState.Hold(KeyCode.W, true);
+			Assert.True(run.Game.RunUntil(() => vehicle.IsRagdoll, 240), "no crash at the step after the restart");
+			DeviceState.Hold(KeyCode.W, false);
+			Assert.Null(Playing("Groan"));
+			Assert.Null(Playing("Hit"));
 			run.Game.AssertNoErrors();
 		}
 	}
