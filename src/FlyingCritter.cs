@@ -140,15 +140,18 @@ public class FlyingCritter : MonoBehaviour
         // The vertical offset is limited to 20% of the range, so flights stay mostly horizontal.
         b.Scale(new Vector3(m_maxRange, m_maxRange * 0.2f, m_maxRange));
         m_targetPosition += b;
-        // Casts upward from 10 units below the target to find ground under it. A target below the
-        // ground is lifted just above it and marked as on the ground. If there is no hit, the
-        // previous flag stays.
-        if (Physics.Raycast(m_targetPosition + CameraConstants.Down * 10f, CameraConstants.Up, out var hitInfo, 20f, m_collisionLayerMask, QueryTriggerInteraction.Ignore))
+        // Casts upward from 10 units below the target's world position to find ground under it. A
+        // target below the ground is lifted just above it and marked as on the ground. If there is
+        // no hit, the previous flag stays.
+        Transform parent = m_transform.parent;
+        Vector3 target = parent != null ? parent.TransformPoint(m_targetPosition) : m_targetPosition;
+        if (Physics.Raycast(target + CameraConstants.Down * 10f, CameraConstants.Up, out var hitInfo, 20f, m_collisionLayerMask, QueryTriggerInteraction.Ignore))
         {
             float y = hitInfo.point.y;
-            if (m_targetPosition.y < y + 0.05f)
+            if (target.y < y + 0.05f)
             {
-                m_targetPosition.y = y + 0.05f;
+                target.y = y + 0.05f;
+                m_targetPosition = parent != null ? parent.InverseTransformPoint(target) : target;
                 m_targetOnGround = true;
             }
             else

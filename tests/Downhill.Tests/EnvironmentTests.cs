@@ -118,6 +118,14 @@ public class EnvironmentTests
 			FlyingCritter critter = new GameObject("Critter").AddComponent<FlyingCritter>();
 			Set(critter, "m_maxRange", 5f);
 			Set(critter, "m_maxWaitTime", 0.5f);
+			// A critter of a group placed off the route, at x 1000, hovering at its place: no ground
+			// lies under it there, so it is not lifted to the route's ground under its local place.
+			var group = new GameObject("Critters");
+			group.transform.position = new Vector3(1000f, 0f, 0f);
+			FlyingCritter hovering = new GameObject("Hovering").AddComponent<FlyingCritter>();
+			hovering.transform.SetParent(group.transform, false);
+			hovering.transform.localPosition = new Vector3(0f, -4f, 0f);
+			Set(hovering, "m_collisionLayerMask", (LayerMask)(1 << LayerNames.GroundLayer));
 			Transform bike = PlayerManager.FirstPlayer.Controller.ActiveRoot;
 			DeviceState.Hold(KeyCode.W, true);
 			DeviceState.Hold(KeyCode.D, true);
@@ -130,6 +138,7 @@ public class EnvironmentTests
 			Assert.True(trail[0].z > trail[1].z && trail[1].z > trail[2].z);
 			Assert.True(trail[0].w > trail[1].w && trail[1].w > trail[2].w && trail[2].w > 0f);
 			Assert.InRange(critter.transform.localPosition.magnitude, 0.01f, 10f);
+			Assert.Equal(new Vector3(1000f, -4f, 0f), hovering.transform.position);
 
 			// Turning, the wheels slide: each wheel's dust is emitted over distance in the colour of
 			// the route's ground (grey), at the wheel.
