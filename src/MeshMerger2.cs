@@ -195,9 +195,12 @@ public class MeshMerger2 : MonoBehaviour
         }
 
         mergedMesh.RecalculateBounds();
-        // Normals are recalculated from geometry after being set, so the copied normals are
-        // overwritten.
-        mergedMesh.RecalculateNormals();
+        // Normals are recalculated from geometry only when no part brings its own, so copied
+        // normals are kept.
+        if (!hasNormals)
+        {
+            mergedMesh.RecalculateNormals();
+        }
         // Passing true frees the CPU copy, so the merged mesh can no longer be read or edited from
         // script.
         mergedMesh.UploadMeshData(true);

@@ -2,15 +2,30 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rider's bike in a route run: the steering arrow of the T key, and the stamina rule.
+/// The rider's bike in a route run: its merged model, the steering arrow of the T key, and the
+/// stamina rule.
 /// </summary>
 public class BikeTests
 {
 	[Fact]
 	public void TheTKeyShowsTheSteeringArrowOnTheRiderWhileItRides()
 	{
-		using (var run = new RouteRunTests.Run().Start())
+		using (var run = new RouteRunTests.Run())
 		{
+			// The rider's art: a triangle on the model's root bone whose authored normals lean off
+			// its face, which the bike's merged model keeps.
+			Mesh riderMesh = Resources.Load<Mesh>("Meshes/Rider");
+			riderMesh.vertices = new[] { Vector3.zero, Vector3.forward, Vector3.right };
+			riderMesh.triangles = new[] { 0, 1, 2 };
+			riderMesh.normals = new[] { Vector3.up, new Vector3(0.6f, 0.8f, 0f), new Vector3(0f, 0.8f, 0.6f) };
+			riderMesh.boneWeights = new BoneWeight[] { new BoneWeight { weight0 = 1f }, new BoneWeight { weight0 = 1f }, new BoneWeight { weight0 = 1f } };
+			riderMesh.bindposes = new[] { Matrix4x4.identity };
+			Transform model = Resources.Load<GameObject>("Prefabs/Bike").transform.Find("Model");
+			model.Find("Rider").GetComponent<SkinnedMeshRenderer>().bones = new[] { model.Find("Root") };
+			run.Start();
+			Mesh merged = PlayerManager.FirstPlayer.Controller.ActiveRoot.Find("Model/mergedMesh").GetComponent<SkinnedMeshRenderer>().sharedMesh;
+			Assert.Equal(riderMesh.normals, merged.normals);
+
 			// The shortcut keys of a build whose config enables them.
 			Pelnevia.Downhill.Config.GameConfig.ActiveConfig.uiConfigShortkeysEnabled = true;
 			SteeringArrow arrow = Object.FindObjectOfType<SteeringArrow>();
