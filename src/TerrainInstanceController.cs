@@ -240,7 +240,7 @@ public class TerrainInstanceController : MonoBehaviour {
     }
     
     public void AddPath() {
-        PathData path = new PathData();
+        PathData path = ScriptableObject.CreateInstance<PathData>();
         path.LGDOEEMNPKG();
 
         m_sceneTerrainData.m_paths.Add(path);
