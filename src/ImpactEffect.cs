@@ -80,6 +80,9 @@ public class ImpactEffect : GroundPiece {
                 if (m_shakeTransform != null) {
                     m_shakeTransform.localRotation = Quaternion.identity;
                 }
+                else {
+                    rend.SetPropertyBlock(null);
+                }
 
                 // Stopping by name only works because the coroutine was started by name with
                 // StartCoroutine(string).
