@@ -20,10 +20,9 @@ public class ButterflyMovement : MonoBehaviour
 
     private void Update()
     {
-        // The x axis uses Time.deltaTime, while y and z use GameTime. If the two clocks differ,
-        // for example when paused, x keeps jittering.
+        // All three axes use GameTime, so the jitter stops when the game is paused.
         _transform.position =
-            new Vector3(_transform.position.x + Random.Range(-_speed, _speed) * Time.deltaTime, 
+            new Vector3(_transform.position.x + Random.Range(-_speed, _speed) * GameTime.GetDeltaTime(), 
                 _transform.position.y + Random.Range(-_speed, _speed) * GameTime.GetDeltaTime(),
                 _transform.position.z + Random.Range(-_speed, _speed) * GameTime.GetDeltaTime());
         // Writes to a raw quaternion component without renormalizing, so the rotation can drift
