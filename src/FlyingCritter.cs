@@ -162,15 +162,16 @@ public class FlyingCritter : MonoBehaviour
     }
 
     /// <summary>
-    /// m_homePosition and m_targetPosition are local positions drawn as if they were world
-    /// positions. They only line up when the parent sits at the origin.
+    /// m_homePosition and m_targetPosition are local positions, drawn at their world positions
+    /// through the parent.
     /// </summary>
     private void OnDrawGizmosSelected()
     {
+        Transform parent = transform.parent;
         Gizmos.color = new Color(1f, 1f, 0f, 0.25f);
-        Gizmos.DrawSphere(m_homePosition, m_maxRange);
+        Gizmos.DrawSphere(parent != null ? parent.TransformPoint(m_homePosition) : m_homePosition, m_maxRange);
         Gizmos.color = new Color(1f, 0f, 0f, 0.25f);
-        Gizmos.DrawSphere(m_targetPosition, 1f);
+        Gizmos.DrawSphere(parent != null ? parent.TransformPoint(m_targetPosition) : m_targetPosition, 1f);
     }
 
     private enum FlightState
