@@ -2,13 +2,15 @@ using System.Collections.Generic;
 using System.Reflection;
 using Pelnevia.Downhill.Environment.Weather;
 using Pelnevia.Downhill.TerrainSystem.Data;
+using Pelnevia.Downhill.TrackElements.SceneManagement;
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
 /// Wind, sun light and cloud shadows as a route scene holds them; the terrain instance of a scene
-/// with its chunks, its editing tools, and the ground sampler on the bike.
+/// with its chunks, its editing tools, and the ground sampler on the bike; the props of its pool.
 /// </summary>
 public class EnvironmentTests
 {
@@ -124,6 +126,14 @@ public class EnvironmentTests
 			FlyingCritter critter = new GameObject("Critter").AddComponent<FlyingCritter>();
 			Set(critter, "m_maxRange", 5f);
 			Set(critter, "m_maxWaitTime", 0.5f);
+			// A critter of a group placed off the route, at x 1000, hovering at its place: no ground
+			// lies under it there, so it is not lifted to the route's ground under its local place.
+			var group = new GameObject("Critters");
+			group.transform.position = new Vector3(1000f, 0f, 0f);
+			FlyingCritter hovering = new GameObject("Hovering").AddComponent<FlyingCritter>();
+			hovering.transform.SetParent(group.transform, false);
+			hovering.transform.localPosition = new Vector3(0f, -4f, 0f);
+			Set(hovering, "m_collisionLayerMask", (LayerMask)(1 << LayerNames.GroundLayer));
 			Transform bike = PlayerManager.FirstPlayer.Controller.ActiveRoot;
 			DeviceState.Hold(KeyCode.W, true);
 			DeviceState.Hold(KeyCode.D, true);
@@ -136,6 +146,7 @@ public class EnvironmentTests
 			Assert.True(trail[0].z > trail[1].z && trail[1].z > trail[2].z);
 			Assert.True(trail[0].w > trail[1].w && trail[1].w > trail[2].w && trail[2].w > 0f);
 			Assert.InRange(critter.transform.localPosition.magnitude, 0.01f, 10f);
+			Assert.Equal(new Vector3(1000f, -4f, 0f), hovering.transform.position);
 
 			// Turning, the wheels slide: each wheel's dust is emitted over distance in the colour of
 			// the route's ground (grey), at the wheel.
@@ -179,8 +190,28 @@ public class EnvironmentTests
 	[Fact]
 	public void TheRouteTerrainsPaintedGroundReachesTheBikeAndANewChunkBlendsIntoItsNeighbours()
 	{
-		using var run = new RouteRunTests.Run().Start();
+		using var run = new RouteRunTests.Run();
+		// The route scene's pool holds a rock ahead of the spawn, and nearer an entry whose prefab
+		// is missing from the collection (logged as missing).
+		void AddProps(Scene scene, LoadSceneMode mode)
+		{
+			PrefabPoolManager pool = Object.FindObjectOfType<PrefabPoolManager>();
+			if (pool != null)
+			{
+				var props = (PrefabMetaDataCollection)typeof(PrefabPoolManager).GetField("m_prefabMetaDataCollection", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pool);
+				var rock = new GameObject("Rock");
+				rock.SetActive(false);
+				props.m_prefabsID.Add(1);
+				props.m_prefabsGO.Add(rock);
+				props.m_prefabMetaData.Add(new PrefabMetaData { prefabID = 1, position = new Vector3(0f, -1f, 6f), rotation = Quaternion.identity, scale = Vector3.one });
+				props.m_prefabMetaData.Add(new PrefabMetaData { prefabID = 2, position = new Vector3(0f, -1f, 3f), rotation = Quaternion.identity, scale = Vector3.one });
+			}
+		}
+		SceneManager.sceneLoaded += AddProps;
+		run.Start();
+		SceneManager.sceneLoaded -= AddProps;
 		GameHarness h = run.Game;
+		Assert.Equal(new Vector3(0f, -1f, 6f), GameHarness.FindActive("Rock(Clone)").transform.position);
 		// The route scene's terrain as the scene loader shows it, with chunk 8255 (world x -32..0,
 		// z 0..32) under the bike at the spawn (x -0.5, z 0): the bike stands on the trail (ground 0).
 		TerrainInstanceController terrain = Object.FindObjectOfType<TerrainInstanceController>();
@@ -203,6 +234,12 @@ public class EnvironmentTests
 		h.Frames(120);
 		DeviceState.Hold(KeyCode.W, false);
 		Assert.Equal(0.8f, surface.Grip, 3);
+		// A stroke of ground slot 2, which no ground type of the terrain fills: no grip, the sound kept.
+		Vector3 bike = PlayerManager.FirstPlayer.Controller.ActiveRoot.position;
+		painter.PaintGround(new Rect(bike.x - 2f, bike.z - 2f, 4f, 4f), PaintCircle(new Vector2(bike.x, bike.z), 2f, 2), true);
+		h.Frames(1);
+		Assert.Equal(0f, surface.Grip, 3);
+		Assert.NotNull(surface.CurrentAudioGroup);
 
 		// Chunks 8255 and 8257 lie west and east of 8256 (world x 0..32, z 0..32).
 		terrain.AddChunk(8257);
