@@ -301,9 +301,8 @@ public class GameFlowManager : Singleton<GameFlowManager>
 
 		TrackRouteService.Reset();
 		EventBus.Dispatch(GameEvent.Action_Abort_Run);
-		// Here ContinueWithNextSection is added, not removed. It runs whenever the old screen
-		// exits.
-		EventBus.AddListener(GameEvent.UI_Exit_OldScreen, ContinueWithNextSection);
+		// The run is left, so no later screen exit may continue it with the next section.
+		EventBus.RemoveListener(GameEvent.UI_Exit_OldScreen, ContinueWithNextSection);
 		ReturnToMainMenu();
 	}
 

@@ -5,6 +5,7 @@ using UnityEngine.SceneManagement;
 public class SceneController : Singleton<SceneController>
 {
     private bool menuLoaded;
+    private bool menuLoading;
 
     protected override void Initialize()
     {
@@ -45,6 +46,7 @@ public class SceneController : Singleton<SceneController>
     /// </summary>
     private IEnumerator LoadMenuScene()
     {
+        menuLoading = true;
         EventBus.Trigger((GameEvent)3);
 
         if (!menuLoaded)
@@ -68,6 +70,7 @@ public class SceneController : Singleton<SceneController>
         EventBus.Trigger((GameEvent)4);
 
         GameTime.Pause();
+        menuLoading = false;
     }
 
     private void OnMenuClosed()
@@ -77,8 +80,14 @@ public class SceneController : Singleton<SceneController>
 
     private IEnumerator UnloadMenuScene()
     {
-        // Time resumes right away, before the unload finishes, and the flag is cleared only after
-        // it completes so a later open reloads the scene.
+        // A menu still loading is waited for, so that its scene is unloaded and its pause undone.
+        while (menuLoading)
+        {
+            yield return null;
+        }
+
+        // Time resumes before the unload finishes, and the flag is cleared only after it completes
+        // so a later open reloads the scene.
         GameTime.Resume();
 
         if (menuLoaded)

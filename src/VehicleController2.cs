@@ -864,7 +864,7 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
                             }
 
                             // Eventually crash
-                            if (forwardSpeed > maxBackwardSpeed * 2.0f)
+                            if (forwardSpeed < maxBackwardSpeed * 2.0f)
                             {
                                 Crash(CrashReason.BackwardMovement);
                             }

@@ -311,12 +311,21 @@ public class RouteRunTests
 			Assert.True(run.Game.RunUntil(() => !run.SceneLoaded, 120), "route scene still loaded");
 			Assert.NotNull(GameHarness.FindActive<MainMenuScreen>());
 			Assert.Equal(GameFlowManager2.GameFlowState.Suspended, GameFlowManager2.State);
+			// The rider leaves with the route.
+			Assert.False(PlayerManager.FirstPlayer.Controller.ActiveRoot.gameObject.activeSelf);
 
 			// The unload hands the start back: the next Start loads the route afresh at section 0.
 			GameFlowManager2.OpenOptions();
 			Assert.True(run.Game.RunUntil(() => GameFlowManager.IsReady && run.SceneLoaded, 300));
 			Assert.Equal(0, GameFlowManager.CurrentRun.CurrentSection);
 			Assert.NotNull(GameHarness.FindActive<PlayScreen>());
+
+			// The menu closed again while its scene still loads: the scene goes and time runs on.
+			GameFlowManager2.OpenMenu();
+			GameFlowManager2.OpenOptions();
+			run.Game.Frames(60);
+			Assert.False(SceneManager.GetSceneByName(ScenePaths.MenuScenePath).isLoaded);
+			Assert.True(GameTime.IsRunning());
 			run.Game.AssertNoErrors();
 		}
 	}
@@ -363,6 +372,15 @@ public class RouteRunTests
 			Assert.True(Vector3.Distance(run.Checkpoints[0].SpawnPoint.position, RiderPosition()) < 0.5f);
 			Assert.False(GameHarness.FindActive("RestartPanel").GetComponent<CanvasGroup>().interactable);
 			Assert.Equal(0, run.Route.CurrentSection);
+
+			// Left on a slope of 30 degrees that rises ahead, the bike rolls back: past the allowed
+			// backward speed it loses control first, and crashes from that, not at once.
+			Transform ground = GameObject.Find("Ground").transform;
+			ground.position = new Vector3(0f, -2f, 0f);
+			ground.rotation = Quaternion.Euler(-30f, 0f, 0f);
+			Assert.True(game.RunUntil(() => ((VehicleController2)PlayerManager.FirstPlayer.Controller.State).IsRagdoll, 600), "no crash");
+			Assert.Contains("Losing control because BackwardMovement.", game.Log);
+			Assert.DoesNotContain("Crash because BackwardMovement.", game.Log);
 			game.AssertNoErrors();
 		}
 	}
