@@ -30,7 +30,7 @@ public class Collectible : PlayerTriggerBase
         // A GroundPiece on the same object keeps the collider solid, so the trigger flag is set
         // only when none is present.
         var collideable = GetComponents<GroundPiece>();
-        if (collideable.Length == 0)
+        if (collideable.Length == 0 && m_collider != null)
         {
             // keep existing collider when it is of type 'GroundPiece'
             m_collider.isTrigger = true;

@@ -30,7 +30,7 @@ public class EventRelay : PlayerTriggerBase
         }
 
         var collideable = GetComponents<GroundPiece>();
-        if (collideable.Length == 0)
+        if (collideable.Length == 0 && m_collider != null)
         {
             // keep existing collider when it is of type 'GroundPiece'
             m_collider.isTrigger = true;

@@ -40,7 +40,10 @@ public class GroundPiece : PlayerTriggerBase
 
         // Unlike the other track pieces, a ground piece uses a solid collider rather than a
         // trigger.
-        m_collider.isTrigger = false;
+        if (m_collider != null)
+        {
+            m_collider.isTrigger = false;
+        }
         m_whenNotInControl = true;
         m_whenCrashed = false;
     }

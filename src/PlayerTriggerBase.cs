@@ -141,9 +141,10 @@ public abstract class PlayerTriggerBase : MonoBehaviour {
         color.a = 0.3f;
 
         Gizmos.color = color;
-        Gizmos.DrawIcon(m_collider.bounds.center, GetIconName(), true);
 
         if (m_collider != null) {
+            Gizmos.DrawIcon(m_collider.bounds.center, GetIconName(), true);
+
             // From here on, shapes are drawn in local space, so sizes and origins come straight
             // from the collider.
             Gizmos.matrix = transform.localToWorldMatrix;
@@ -176,6 +177,10 @@ public abstract class PlayerTriggerBase : MonoBehaviour {
     }
 
     protected void OnDrawGizmosSelected() {
+        if (m_collider == null) {
+            return;
+        }
+
         Color color = GetGizmoColor();
         color.a = 0.5f;
 

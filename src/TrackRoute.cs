@@ -99,6 +99,7 @@ public class TrackRoute : MonoBehaviour
           if (num == value)
           {
             this.m_currentIndex = index;
+            this.m_upcomingIndex = this.FindNextSpawnSection();
             // On the last checkpoint, next equals current and nothing new is activated.
             if (index < this.Sections.Length - 1)
             {
@@ -193,7 +194,7 @@ public class TrackRoute : MonoBehaviour
   /// </summary>
   private void OnCheckpointReached()
   {
-    if (!this.Sections[this.m_nextIndex].IsPassed)
+    if (this.m_nextIndex >= this.Sections.Length || !this.Sections[this.m_nextIndex].IsPassed)
       return;
     bool flag = false;
     this.Sections[this.m_nextIndex].SetActiveGroup(false);
@@ -245,8 +246,9 @@ public class TrackRoute : MonoBehaviour
   {
     if (this.Sections.Length <= 0)
       return;
-    Gizmos.color = this.m_routeColor;
-    this.m_routeColor.a = 1f;
+    Color routeColor = this.m_routeColor;
+    routeColor.a = 1f;
+    Gizmos.color = routeColor;
     for (int index = 1; index < this.Sections.Length; ++index)
     {
       // Skips a null current entry, but the previous entry is still dereferenced.
