@@ -172,7 +172,7 @@ public class GamepadInput : SteeringInputBase
             /*Cache*/_leftStick.x = localForward.x;
             float angle =
                 (localForward.y == /*Zero*/0f)
-                ? ((localForward.x > /*Zero*/0f) ? /*Zero*/0f : /*PI*/3.1415927f)
+                ? /*Zero*/0f
                 : UnityEngine.Mathf.Atan(localForward.y / localForward.z);
             /*Cache*/_leftStick.z = localForward.z / UnityEngine.Mathf.Cos(angle);
 
