@@ -183,6 +183,7 @@ public class MouseInput : SteeringInputBase
     {
         // Reset first so that the early return below also reports no button input.
         _isInputMadeWithButtons = false;
+        _shortcutShootPressed = false;
 
         float yValue = /*Zero*/0f;
         float xValue = /*Zero*/0f;
