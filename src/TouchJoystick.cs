@@ -26,12 +26,14 @@ public class TouchJoystick : MonoBehaviour {
         EventBus.AddListener(GameEvent.RacePaused, HideTouch);
         EventBus.AddListener(GameEvent.RaceRestarted, HideTouch);
         EventBus.AddListener(GameEvent.RaceFinished, HideTouch);
+        EventBus.AddListener(GameEvent.ScreenResized, UpdateLayout);
     }
 
     void OnDisable() {
         EventBus.RemoveListener(GameEvent.RacePaused, HideTouch);
         EventBus.RemoveListener(GameEvent.RaceRestarted, HideTouch);
         EventBus.RemoveListener(GameEvent.RaceFinished, HideTouch);
+        EventBus.RemoveListener(GameEvent.ScreenResized, UpdateLayout);
     }
 
     void Start() {
