@@ -152,8 +152,9 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
         EventBus.EDMKGEINKOM(ActorEventId.Despawned, new UnityAction(EnterAchievementEditMode));
         EventBus.EDMKGEINKOM(ActorEventId.Spawned, new UnityAction(ExitAchievementEditMode));
 
-        // Calls the subclass cleanup directly; m_IsInitalized stays true, so Initialize will not
-        // run again.
+        // Calls the subclass cleanup directly; Update stops reading input and Initialize may run
+        // again.
+        m_IsInitalized = false;
         OnDestroy();
     }
 
