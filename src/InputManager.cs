@@ -122,6 +122,12 @@ public class InputManager : Singleton<InputManager>
         initialized = true;
     }
 
+    private void OnDestroy()
+    {
+        EventBus.RemoveListener((GameEvent)700, BlockShortkeys);
+        EventBus.RemoveListener((GameEvent)701, UnblockShortkeys);
+    }
+
     private void BlockShortkeys()
     {
         shortkeysBlocked = true;

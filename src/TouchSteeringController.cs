@@ -169,8 +169,9 @@ public class TouchSteeringController : PlayerInputBehaviour
 
     protected override void ProcessInput()
     {
-        // Mouse button 1 (the right button) counts as held input, and never while in menu mode.
-        mousePrimaryDown = !IsInMenuMode && UnityEngine.Input.GetMouseButton(1);
+        // Mouse button 0 (the primary button or touch) counts as held input, and never while in
+        // menu mode.
+        mousePrimaryDown = !IsInMenuMode && UnityEngine.Input.GetMouseButton(0);
 
         if (UnityEngine.Input.GetKeyDown(KeyCode.Escape))
         {
@@ -187,11 +188,11 @@ public class TouchSteeringController : PlayerInputBehaviour
         {
             if (m_controlMode == SteerMode.TouchWorld)
             {
-                m_controlMode = SteerMode.TouchScreen;
+                ControlMode = SteerMode.TouchScreen;
             }
             else
             {
-                m_controlMode = SteerMode.TouchWorld;
+                ControlMode = SteerMode.TouchWorld;
             }
         }
     }
