@@ -58,6 +58,12 @@ public class InputTests
 			h.Frames(2);
 			Assert.Equal(InputDevice.Keyboard, handler.Device);
 			DeviceState.Hold(KeyCode.S, false);
+
+			// Deinitialized, the handler takes no more input.
+			handler.Deinitialize();
+			DeviceState.SetJoystickAxis(pad, 5, 1f);
+			h.Frames(2);
+			Assert.Equal(InputDevice.Keyboard, handler.Device);
 			DeviceState.DisconnectJoystick(pad);
 		}
 	}
@@ -119,6 +125,13 @@ public class InputTests
 			run.Game.Frames(60);
 			DeviceState.Hold(KeyCode.Mouse0, false);
 			Assert.InRange(bike.eulerAngles.y, 5f, 90f);
+			// The back button's boost ends with its release.
+			DeviceState.Hold(DeviceState.MouseKey(1), true);
+			run.Game.Frames(2);
+			Assert.True(handler.HasActiveInput);
+			DeviceState.Hold(DeviceState.MouseKey(1), false);
+			run.Game.Frames(2);
+			Assert.False(handler.HasActiveInput);
 
 			// Button-based: the resting pointer off the heading steers, yet a held key wins.
 			SettingsManager.Settings.Data.Input.AdaptiveMouse = MouseConfigurations.ButtonBased;
@@ -165,8 +178,37 @@ public class InputTests
 			Vector3 heading = Quaternion.Euler(0f, -ScreenManager2.Hud.TargetCamera.transform.eulerAngles.y, 0f) * bike.forward;
 			Assert.InRange(bike.eulerAngles.y, 270f, 355f);
 			Assert.Equal(0f, Steer(heading.x, heading.z), 2);
+			// So does a level camera (its rig stopped) turned to the rider's right.
+			Transform cam = ScreenManager2.CameraRig.transform;
+			ScreenManager2.CameraRig.enabled = false;
+			cam.rotation = Quaternion.Euler(0f, bike.eulerAngles.y + 30f, 0f);
+			heading = Quaternion.Euler(0f, -cam.eulerAngles.y, 0f) * bike.forward;
+			Assert.Equal(0f, Steer(heading.x, heading.z), 2);
 			DeviceState.DisconnectJoystick(pad);
 			run.Game.AssertNoErrors();
+		}
+	}
+
+	// The on-screen joystick of touch steering: while its object is off, a resized screen leaves it
+	// alone; back on, it follows again.
+	[Fact]
+	public void AnInactiveTouchJoystickLeavesTheScreenResizesAlone()
+	{
+		using (GameHarness h = new GameHarness())
+		{
+			h.Boot();
+			var stick = new GameObject("TouchJoystick", typeof(TouchJoystick));
+			foreach (string field in new[] { "m_touchImage", "m_touchDirectionImage" })
+			{
+				typeof(TouchJoystick).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(stick.GetComponent<TouchJoystick>(), new GameObject(field).AddComponent<UnityEngine.UI.Image>());
+			}
+			h.Frames(2);
+			stick.SetActive(false);
+			EventBus.Trigger(GameEvent.ScreenResized);
+			stick.SetActive(true);
+			EventBus.Trigger(GameEvent.ScreenResized);
+			h.Frames(2);
+			h.AssertNoErrors();
 		}
 	}
 
