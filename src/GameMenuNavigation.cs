@@ -49,7 +49,7 @@ public class GameMenuNavigation : MonoBehaviour
                     count++;
                     sep.transform.localScale = Vector3.one;
                     sep.GetComponent<Image>().preserveAspect = true;
-                    m_image.GetComponent<Image>().SetNativeSize();
+                    sep.GetComponent<Image>().SetNativeSize();
                 }
             }
         }

@@ -20,7 +20,7 @@ public class MountainInfoDisplay : MonoBehaviour
     
     /// <summary>
     /// Text is set first, then everything is snapped invisible and shifted left by widthOffset
-    /// before sliding back to 0 over 0.5 s.
+    /// before sliding back to 0 over the duration.
     /// </summary>
     public void AnimateIn(float widthOffset, float duration, Ease ease)
     {
@@ -40,13 +40,13 @@ public class MountainInfoDisplay : MonoBehaviour
         gameObject.SetActive(true);
 
 
-        m_mountainName.DOFade(1, .5f);
-        m_mountainLocation.DOFade(1, .5f);
-        m_mountainHeight.DOFade(1, .5f);
+        m_mountainName.DOFade(1, duration).SetEase(ease);
+        m_mountainLocation.DOFade(1, duration).SetEase(ease);
+        m_mountainHeight.DOFade(1, duration).SetEase(ease);
         
-        m_mountainName.rectTransform.DOAnchorPosX(0f, .5f);
-        m_mountainLocation.rectTransform.DOAnchorPosX(0f, .5f);
-        m_mountainHeight.rectTransform.DOAnchorPosX(0f, .5f);
+        m_mountainName.rectTransform.DOAnchorPosX(0f, duration).SetEase(ease);
+        m_mountainLocation.rectTransform.DOAnchorPosX(0f, duration).SetEase(ease);
+        m_mountainHeight.rectTransform.DOAnchorPosX(0f, duration).SetEase(ease);
     }
     
     public void AnimateOut(float duration, Ease ease)
@@ -64,7 +64,7 @@ public class MountainInfoDisplay : MonoBehaviour
     {
         m_mountainName.rectTransform.DOAnchorPosX(-widthOffset, 0f);
 
-        m_mountainName.rectTransform.DOAnchorPosX(0f, duration);
+        m_mountainName.rectTransform.DOAnchorPosX(0f, duration).SetEase(ease);
         
         ChangeText();
         

@@ -78,8 +78,8 @@ public class MountainPreviewDisplay : MonoBehaviour
 
         else if (!m_imageOneActive)
         {
-            m_previewImage_2.DOFade(0f, 0f);
-            m_previewImage_1.DOFade(0f, m_fadeOutTime);
+            m_previewImage_1.DOFade(0f, 0f);
+            m_previewImage_2.DOFade(0f, m_fadeOutTime);
         }
 
         m_background.DOFade(0f, m_fadeOutTime);

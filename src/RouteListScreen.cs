@@ -10,6 +10,7 @@ public class RouteListScreen : Pelnevia.Downhill.UI.Screens.GameMenuSubScreen
 {
     [SerializeField] List<GameObject> m_buttons;
     int selectedRouteIndex = 0;
+    int buttonsWithListener = 0;
     FadeGroup fadeGroup;
 
     private void Awake()
@@ -31,8 +32,12 @@ public class RouteListScreen : Pelnevia.Downhill.UI.Screens.GameMenuSubScreen
 
         gameObject.SetActive(true);
         PopulateRouteButtons();
-        // Index 0 is the default; a value past the current mountain's route count points at a
-        // button that PopulateRouteButtons has just hidden.
+        // Index 0 is the default, and a route chosen on a mountain with more routes falls back to
+        // it, as its button has just been hidden.
+        if (selectedRouteIndex >= MountainManager.SelectedTrackRouteCount)
+        {
+            selectedRouteIndex = 0;
+        }
         m_buttons[selectedRouteIndex].GetComponentInChildren<Button>().Select();
         onComplete.Invoke();
         fadeGroup.FadeIn();
@@ -63,10 +68,15 @@ public class RouteListScreen : Pelnevia.Downhill.UI.Screens.GameMenuSubScreen
             // A copy per iteration, so each listener keeps its own index instead of the shared
             // loop variable.
             int temp = i;
-            // Listeners are added on every populate; nothing here removes earlier ones.
-            element.AddSelectListener(() => {
-                SetRoute(temp);
-            });
+            // A button gets its listener on the first populate that shows it, so they do not
+            // pile up.
+            if (i >= buttonsWithListener)
+            {
+                element.AddSelectListener(() => {
+                    SetRoute(temp);
+                });
+                buttonsWithListener = i + 1;
+            }
         }
     }
 

@@ -88,20 +88,19 @@ public class ScreenManager2 : Singleton<ScreenManager2>
 
     private void applyPostEffects()
     {
-        // The rig toggles sit inside the loop, so they run once per binder. With no binders
-        // collected, the rigs are not told the setting.
+        // The rigs are told the setting once, also when no binders were collected.
         for(int i = 0; i <  PPbinderList.Count; ++i)
         {
             PPbinderList[i].SetVisible(postEffectsEnabled);
-            if (menuScripts != null)
-            {
-                menuScripts.SetPostEffectsEnabled(postEffectsEnabled);
-            }
+        }
+        if (menuScripts != null)
+        {
+            menuScripts.SetPostEffectsEnabled(postEffectsEnabled);
+        }
 
-            if (characterSelectScripts != null)
-            {
-                characterSelectScripts.SetPostEffectsEnabled(postEffectsEnabled);
-            }
+        if (characterSelectScripts != null)
+        {
+            characterSelectScripts.SetPostEffectsEnabled(postEffectsEnabled);
         }
     }
 }

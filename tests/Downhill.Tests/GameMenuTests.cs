@@ -1,3 +1,4 @@
+using Pelnevia.Downhill.Config;
 using Pelnevia.Downhill.UI.Screens;
 using TMPro;
 using UnityEngine;
@@ -99,6 +100,12 @@ public class GameMenuTests
 	public void PreviousMountainAndBike_WrapFromTheFirstToTheLast()
 	{
 		using GameHarness game = OpenGameMenu();
+		// The last mountain has one route: the second route chosen on the first falls back to it.
+		JsonUtility.FromJsonOverwrite("{\"m_trackRouteInfos\": [{\"m_sectionCountInclLast\": 3, \"m_fullTrackRouteID\": \"T2_01\", \"m_nameLocakey\": \"T2_ROUTE_01\"}]}",
+			GameConfig.ActiveConfig.includedMountains[1]);
+		game.Click("GameMenuNext");
+		game.Click("Route2");
+		game.Click("GameMenuBack");
 		game.Click("PreviousMountain");
 		Assert.Equal(1, MountainManager.SelectedIndex);
 		Assert.Equal("TEST_02", Text("MountainName"));

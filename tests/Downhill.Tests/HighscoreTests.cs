@@ -332,6 +332,16 @@ public class HighscoreTests
 			Assert.Null(GameHarness.FindActive("NameInput"));
 			h.Frames(300);
 			Assert.NotNull(GameHarness.FindActive("NameInput"));
+			h.Click("CloseNameButton");
+
+			// The next route has one section and no entries: its section 1 is shown, the rows are
+			// hidden and the page display says so.
+			h.Click("NextSectionButton", 60);
+			JsonUtility.FromJsonOverwrite("{\"m_sectionCountInclLast\": 2}", MountainManager.GetMountainAt(0).GetTrackRoute(1));
+			h.Click("NextRouteButton", 60);
+			Assert.Equal("Section 1", GameHarness.FindActive("SectionDisplay").GetComponent<TMPro.TextMeshProUGUI>().text);
+			Assert.All(screen.GetComponentsInChildren<HighscoreRow>(), r => Assert.Equal(0f, r.GetComponent<CanvasGroup>().alpha));
+			Assert.Equal("Page 0/0", GameHarness.FindActive("PageDisplay").GetComponent<TMPro.TextMeshProUGUI>().text);
 			h.AssertNoErrors();
 		}
 	}

@@ -89,6 +89,8 @@ public class ScreenTests : IDisposable
 			GameFlowManager2.OpenMenu();
 			h.Frames(60);
 			Assert.Equal("PauseScreen", Shown());
+			// Its background darkens the scene behind it.
+			Assert.Equal(0.6f, GameHarness.FindActive("DarkenBackground").GetComponent<UnityEngine.UI.Image>().color.a, 3);
 			// The menu scene's environment lights it: trilight ambient and linear fog.
 			Assert.Equal(UnityEngine.Rendering.AmbientMode.Trilight, RenderSettings.ambientMode);
 			Assert.True(RenderSettings.fog && RenderSettings.fogMode == FogMode.Linear);

@@ -43,7 +43,7 @@ namespace Pelnevia.Downhill.UI.Screens
             if (!m_isActive)
             {
                 gameObject.SetActive(true);
-                
+                m_isActive = true;
                 playingComplete();
             }
 

@@ -387,6 +387,8 @@ namespace Pelnevia.Downhill.UI.Screens
             // One extra slot for the total run time, so a route with 3 sections gives
             // m_sectionCount 4 and indices 0..3.
             m_sectionCount = sectionColorCodes.Length + 1;
+            // A section shown on the previous route stays shown only if this route has it too.
+            m_curSectionIndex = Mathf.Min(m_curSectionIndex, m_sectionCount - 1);
             m_sectionColorCodes = new string[m_sectionCount];
             m_sectionColorCodes[0] = null; // Total run time
             for (int i = 0; i < sectionColorCodes.Length; i++)
@@ -423,10 +425,13 @@ namespace Pelnevia.Downhill.UI.Screens
             // Ten entries per page and 23 results give 3 pages. Zero results give 0 pages.
             m_pageCount = Mathf.CeilToInt(highScoreTotalCount_ / (float)m_maxPerPage);
             // With zero pages this clamps m_curPage to -1. OnHighscoreEntryReceived is then not
-            // called, so the page is not reset.
+            // called, so the page is not reset; the rows of the previous list are hidden and the
+            // page display shows 0 of 0.
             m_curPage = Mathf.Min(m_curPage, m_pageCount - 1);
             if (highScoreTotalCount_ < 1)
             {
+                HideScoreboard();
+                RefreshPageButtons();
                 return;
             }
             TrackRouteService.RequestSectionTime(m_curTrackRouteIndexID, m_curSectionIndex - 1, OnHighscoreEntryReceived);
@@ -473,7 +478,8 @@ namespace Pelnevia.Downhill.UI.Screens
             // requested.
             if (IsShown)
             {
-                int start = m_curPage * m_maxPerPage;
+                // An empty board leaves m_curPage at -1; its list starts at 0.
+                int start = Mathf.Max(m_curPage, 0) * m_maxPerPage;
                 // Clamps the last page. With 23 entries and start 20 the count is 3.
                 int count = Mathf.Min(m_maxPerPage, (int)(m_highscoreTotalCount - start));
                 RefreshPageButtons();

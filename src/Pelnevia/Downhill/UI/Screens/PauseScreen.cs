@@ -38,9 +38,9 @@ namespace Pelnevia.Downhill.UI.Screens {
             m_myAnim.ResetTrigger("FadeOutPauseScreen");
             m_myAnim.SetTrigger("FadeInPauseScreen");
 
-            SetBackgroundOpacity(0);
-            // Each showing starts from a transparent background and resets every button animator
-            // to its "Normal" state.
+            SetBackgroundOpacity(m_darkenTargetOpacity);
+            // Each showing darkens the background to the editor's opacity and resets every button
+            // animator to its "Normal" state.
             ResetButtons();
 
             m_settingsButton.SetActive(GameConfig.ActiveConfig.showSettingsMenu);

@@ -319,9 +319,8 @@ namespace Pelnevia.Downhill.UI.Screens
 				// Rank 1 or an empty player count clears the badge.
 				if (_apiResp > 1 && _req > 0)
 				{
-					// Integer division runs before CeilToInt, so the result is truncated; rank 37
-					// of 400 players gives 3700 / 400 = 9.
-					int percentage = Mathf.CeilToInt(100 * _apiResp / _req);
+					// Rounded up, so rank 37 of 400 players gives 9.25, shown as 10.
+					int percentage = Mathf.CeilToInt(100f * _apiResp / _req);
 					// Up to 10 percent is shown exactly, up to 50 rounded up to a multiple of 5
 					// (23 becomes 25); above 50 no badge is set.
 					if (percentage <= 10)

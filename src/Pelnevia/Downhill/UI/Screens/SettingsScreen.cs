@@ -53,9 +53,8 @@ namespace Pelnevia.Downhill.UI.Screens {
 
 		protected override void OnBeforeHide() {
 			SettingsManager.Settings.LoadState = InitState2.Closed;
-			// Only InputDeviceChanged is unsubscribed here; InputCategoryUpdated stays subscribed
-			// after hiding.
 			EventBus.Unsubscribe(GameEvent.InputDeviceChanged, new UnityAction(this.OnInputDeviceChanged));
+			EventBus.Unsubscribe(GameEvent.InputCategoryUpdated, new UnityAction(this.RefreshEntries));
 		}
 
 
