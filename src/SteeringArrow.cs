@@ -119,8 +119,9 @@ public class SteeringArrow : MonoBehaviour {
     // update input preview
     IEnumerator MBFKFGNAGOM() {
         playerInput = InputManager.FirstHandler;
-        // This flag tracks whether the hide branch still has to run. Starting with the disabled
-        // state means an arrow that is already off is not hidden a second time.
+        // This flag tracks whether the arrow is already hidden: turning it on clears it, so the hide
+        // branch runs once when the player disables it. Starting with the disabled state means an
+        // arrow that is already off is not hidden a second time.
         bool wasInputEnabled = arrowDisabled;
 
         while (isActive) {
@@ -142,6 +143,7 @@ public class SteeringArrow : MonoBehaviour {
 
                     // turn on
                     arrowRenderer.enabled = true;
+                    wasInputEnabled = false;
 
                     // ensure initial state
                     displayedSteer = vehicleInfo.Intensity * m_steerScale;

@@ -24,6 +24,8 @@ public class BikeTests
 			Assert.True(arrowRenderer.enabled);
 			Assert.Equal(bike.position, arrow.transform.position);
 			Assert.Equal(bike.eulerAngles.y, arrow.transform.eulerAngles.y, 3);
+			run.Game.Press(KeyCode.T, 30);
+			Assert.False(arrowRenderer.enabled);
 			DeviceState.Hold(KeyCode.W, false);
 			run.Game.AssertNoErrors();
 		}
