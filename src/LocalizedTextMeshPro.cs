@@ -16,6 +16,8 @@ public class LocalizedTextMeshPro : MonoBehaviour, ILocalizable {
     [SerializeField] string m_locaKeyString = string.Empty;
 
     void Start() {
+        // Replacements filled in the inspector apply from the start.
+        hasReplacements = m_replacementStrings != null && m_replacementStrings.Count > 0;
         SetLocaKey(m_locaKeyString);
 
         if (Application.isPlaying) {
@@ -41,8 +43,7 @@ public class LocalizedTextMeshPro : MonoBehaviour, ILocalizable {
         }
         m_replacementStrings[index] = replacement;
 
-        // Only SetReplacement sets this flag, so entries filled in the inspector are ignored until
-        // the first call.
+        // Start sets this flag too, for entries filled in the inspector.
         hasReplacements = m_replacementStrings.Count > 0;
         RefreshText();
     }

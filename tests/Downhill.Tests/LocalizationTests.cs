@@ -75,7 +75,10 @@ public class LocalizationTests
 			SettingsTests.NewStart();
 			ManagedBehaviour.AddSingleton<LocalizationManager>(new GameObject("Managers"));
 			TextMeshProUGUI time = Label("GENERIC_TIME");
+			LocalizedTextMeshPro page = new GameObject("Page").AddComponent<LocalizedTextMeshPro>();
+			JsonUtility.FromJsonOverwrite("{\"m_locaKeyString\":\"GENERIC_PAGE_XOFY\",\"m_replacementStrings\":[\"2\",\"5\"]}", page);
 			h.Frames(1);
+			Assert.Equal("Page 2/5", page.GetComponent<TextMeshProUGUI>().text);
 
 			SettingsManager.Settings.LoadState = InitState2.Open;
 			SettingsTests.Entry("OPTIONS_GAME_LANGUAGE").SetValue((int)LocalizationManager.Language.de);
