@@ -62,6 +62,11 @@ public class CaptureFakeTimeDisplay : MonoBehaviour
         this.GetComponent<Collider>().isTrigger = true;
     }
 
+    private void OnDestroy()
+    {
+        EventBus.RemoveListener(GameEvent.RUN_RESET, Reset);
+    }
+
     /// <summary>
     /// Runs on RUN_RESET. It undoes the bike-only rendering set in OnTriggerEnter, then restarts
     /// the clock and takes the current gap as the 0% reference.

@@ -74,6 +74,11 @@ public class LinkPrompt : MonoBehaviour, IRaceState
         }
     }
 
+    void OnDestroy()
+    {
+        EventBus.RemoveListener(FeedbackEvent.KS_OVERLAY, Begin);
+    }
+
     public void Begin()
     {
         IsCrashed = true;

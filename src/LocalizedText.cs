@@ -16,13 +16,21 @@ public class LocalizedText : UnityEngine.UI.Text, ILocalizable {
     protected override void Start() {
         SetLocaKey(m_locaKeyString);
 
-        // Guards the subscription because this Start can also run in the editor. The listener is
-        // never removed.
+        // Guards the subscription because this Start can also run in the editor. OnDestroy removes
+        // the listener.
         if (Application.isPlaying) {
             EventBus.AddListener(GameEvent.LanguageChanged, this.RefreshText);
         }
 
         base.Start();
+    }
+
+    protected override void OnDestroy() {
+        if (Application.isPlaying) {
+            EventBus.RemoveListener(GameEvent.LanguageChanged, this.RefreshText);
+        }
+
+        base.OnDestroy();
     }
 
     public void RefreshText() {

@@ -25,6 +25,12 @@ public class LocalizedTextMeshPro : MonoBehaviour, ILocalizable {
         }
     }
 
+    void OnDestroy() {
+        if (Application.isPlaying) {
+            EventBus.RemoveListener(GameEvent.LanguageChanged, this.RefreshText);
+        }
+    }
+
     public void SetLocaKey(string key) {
         m_locaKeyString = key;
         RefreshText();

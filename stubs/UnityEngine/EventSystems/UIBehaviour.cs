@@ -17,6 +17,10 @@ namespace UnityEngine.EventSystems
         {
         }
 
+        protected virtual void OnDestroy()
+        {
+        }
+
         /// <summary>True while the component is enabled on an object that is active in the hierarchy.</summary>
         public virtual bool IsActive()
         {
