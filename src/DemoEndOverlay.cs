@@ -65,6 +65,7 @@ public class DemoEndOverlay : MonoBehaviour, IRaceState
     public void End() { }
     public void Begin()
     {
+        IsCrashed = true;
         GameTime.Delay(ShowBackground, m_showDelay);
         // With the default 2 s delay the group starts 0.5 s after the background (2 × 1.25 = 2.5
         // s).

@@ -62,8 +62,12 @@ public class RankedTimeDisplay : MonoBehaviour, IMenuActions {
         float time = TrackRouteService.ActiveController.GetCurrentRunTime();
         int seconds = Mathf.FloorToInt(time);
         // Despite the name this holds hundredths of a second, e.g. 83.456 gives 83 seconds and 46.
-        // A fraction of 0.995 or more rounds to 100, which then prints as a three-digit field.
+        // A fraction of 0.995 or more rounds up to the next full second.
         int milliseconds = Mathf.RoundToInt((time - seconds) * 100);
+        if (milliseconds == 100) {
+            seconds++;
+            milliseconds = 0;
+        }
         // For 83.456 this gives 1 minute, and the next step leaves 23 seconds, shown as 01:23.46.
         int minutes = Mathf.FloorToInt(seconds / 60f);
 

@@ -79,7 +79,8 @@ namespace Pelnevia.Downhill.UI.IconProvider
 
         private string FormatSprite(int spriteIndex)
         {
-            return "<sprite=" + spriteIndex + ">";
+            // An entry without a sprite index for this range shows the unknown marker instead.
+            return spriteIndex < 0 ? "[?]" : "<sprite=" + spriteIndex + ">";
         }
     }
 
