@@ -40,7 +40,6 @@ public class TouchJoystick : MonoBehaviour {
 
         overlayRect = OverlayManager.OverlayCanvas.GetComponent<RectTransform>();
 
-        EventBus.AddListener(GameEvent.ScreenResized, UpdateLayout);
         UpdateLayout();
 
         // Set to true so the following call counts as a change and turns both images off.
