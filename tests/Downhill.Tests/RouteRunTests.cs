@@ -123,7 +123,7 @@ public class RouteRunTests
 		typeof(PrefabPoolManager).GetField("m_prefabMetaDataCollection", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
 			.SetValue(pool.AddComponent<PrefabPoolManager>(), collection);
 		pool.SetActive(true);
-		var ground = new GameObject("Ground") { layer = 9 };
+		var ground = new GameObject("Ground") { layer = LayerNames.GroundLayer };
 		ground.transform.position = new Vector3(0f, -2f, 50f);
 		ground.AddComponent<BoxCollider>().size = new Vector3(400f, 2f, 400f);
 		var sun = new GameObject("Sun") { tag = "Sun" };
