@@ -107,7 +107,7 @@ public class HighscoreTests
 		return timer;
 	}
 
-	/// <summary>The board's entries in order, as "name time" for each.</summary>
+	/// <summary>The board's first 50 entries, in order.</summary>
 	private static List<LeaderboardEntry> Board(GameHarness h, int section)
 	{
 		List<LeaderboardEntry> entries = null;
