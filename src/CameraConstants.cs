@@ -1,9 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shared constant vectors of the camera, physics and placement code. The obfuscated names are
-/// the same constants under other names: EKKOIDJLMKJ is the origin (zero), PBLBDBDJDAD the unit
-/// scale (one), LILLBEFIBHB up and JADOKDJIAGB down.
+/// Shared constant vectors of the camera, physics and placement code.
 /// </summary>
 public static class CameraConstants
 {
@@ -27,15 +25,10 @@ public static class CameraConstants
     /// </summary>
     public static readonly Vector3 NoOffset = Zero;
 
-    public static readonly Vector3 DOWN = Down;
-
     /// <summary>
     /// The size of the bounds around a single camera target, before other targets widen them.
     /// </summary>
     public static readonly Vector3 MINIMUM_BOUNDS_SIZE = new Vector3(0.1f, 0.1f, 0.1f);
 
-    public static readonly Vector3 EKKOIDJLMKJ = Zero;
-    public static readonly Vector3 PBLBDBDJDAD = new Vector3(1f, 1f, 1f);
-    public static readonly Vector3 LILLBEFIBHB = Up;
-    public static readonly Vector3 JADOKDJIAGB = Down;
+    public static readonly Vector3 One = new Vector3(1f, 1f, 1f);
 }

@@ -12,10 +12,10 @@ public class GroundSnapper : MonoBehaviour {
 
         // Looks only 5 units along the cast direction on the ground layer, ignoring triggers; a
         // miss leaves the position unchanged.
-        if (Physics.Raycast(transform.position, CameraConstants.JADOKDJIAGB, out RaycastHit hit, 5f, layerMask,
+        if (Physics.Raycast(transform.position, CameraConstants.Down, out RaycastHit hit, 5f, layerMask,
                 QueryTriggerInteraction.Ignore)) {
             // Lifted 0.1 units off the hit point to keep the object from sinking into the ground.
-            transform.position = hit.point + CameraConstants.LILLBEFIBHB * 0.1f;
+            transform.position = hit.point + CameraConstants.Up * 0.1f;
         }
     }
 }

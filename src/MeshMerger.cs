@@ -9,9 +9,9 @@ public class MeshMerger : MonoBehaviour
     public void Attach(SkinnedMeshRenderer skin) {
         var mesh = CreateMergedMesh(skin);
         mesh.transform.parent = transform;
-        mesh.transform.localPosition = CameraConstants.EKKOIDJLMKJ;
+        mesh.transform.localPosition = CameraConstants.Zero;
         mesh.transform.localRotation = Quaternion.identity;
-        mesh.transform.localScale = CameraConstants.PBLBDBDJDAD;
+        mesh.transform.localScale = CameraConstants.One;
     }
 
     private GameObject CreateMergedMesh(SkinnedMeshRenderer skin) {

@@ -44,9 +44,9 @@ public class MeshMerger2 : MonoBehaviour
 
         var merged = MergeSkinnedMeshes(renderers.ToArray());
         merged.transform.parent = transform;
-        merged.transform.localPosition = CameraConstants.EKKOIDJLMKJ;
+        merged.transform.localPosition = CameraConstants.Zero;
         merged.transform.localRotation = Quaternion.identity;
-        merged.transform.localScale = CameraConstants.PBLBDBDJDAD;
+        merged.transform.localScale = CameraConstants.One;
     }
 
     [NotNull]

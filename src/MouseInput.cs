@@ -214,7 +214,7 @@ public class MouseInput : SteeringInputBase
         // steer all the time.
         if (_mouseConfiguration != Pelnevia.Downhill.Input.Devices.MouseConfigurations.DistanceBased || isForwardHeld || isBackwardHeld)
         {    //  Acquire the values for forward and backwards acceleration.       
-            UnityEngine.Vector2 cameraScreenPosition = CameraConstants.EKKOIDJLMKJ;
+            UnityEngine.Vector2 cameraScreenPosition = CameraConstants.Zero;
             if (isViewportPositionStored)
             {
                 cameraScreenPosition = _cameraComponent.ScreenToViewportPoint(_initialScreenPosition);

@@ -573,7 +573,7 @@ public class OrbitCameraController : MonoBehaviour, ICameraController {
 
 	private float GetTerrainDistance(Vector3 position) {
 		RaycastHit hit;
-		if( Physics.Raycast( position + GROUND_RAY_START_OFFSET, CameraConstants.DOWN, out hit, MAX_GROUND_RAY_DISTANCE, m_collisionLayerMask, QueryTriggerInteraction.Ignore) ) {
+		if( Physics.Raycast( position + GROUND_RAY_START_OFFSET, CameraConstants.Down, out hit, MAX_GROUND_RAY_DISTANCE, m_collisionLayerMask, QueryTriggerInteraction.Ignore) ) {
 			// The ray starts 15 units above the point, so this gives height above ground at the
 			// point itself; a point 2 units under a slope returns -2, and with a minimum of 1 the
 			// target lift is 3.

@@ -155,21 +155,21 @@ public abstract class PlayerTriggerBase : MonoBehaviour {
                 case "MeshCollider":
                     Gizmos.DrawWireMesh(
                         ((MeshCollider)m_collider).sharedMesh,
-                        CameraConstants.EKKOIDJLMKJ);
+                        CameraConstants.Zero);
                     break;
                 case "BoxCollider":
                     Gizmos.DrawWireCube(
-                        CameraConstants.EKKOIDJLMKJ, 
+                        CameraConstants.Zero, 
                         ((BoxCollider)m_collider).size);
                     break;
                 case "SphereCollider":
                     Gizmos.DrawWireSphere(
-                        CameraConstants.EKKOIDJLMKJ, 
+                        CameraConstants.Zero, 
                         ((SphereCollider)m_collider).radius);
                     break;
                 default:
                     Gizmos.DrawWireCube(
-                        CameraConstants.EKKOIDJLMKJ, 
+                        CameraConstants.Zero, 
                         Vector3.one * 1.005f);
                     break;
             }
@@ -191,22 +191,22 @@ public abstract class PlayerTriggerBase : MonoBehaviour {
             case "MeshCollider":
                 Gizmos.DrawMesh(
                     ((MeshCollider)m_collider).sharedMesh,
-                    CameraConstants.EKKOIDJLMKJ);
+                    CameraConstants.Zero);
                 break;
             case "BoxCollider":
                 Gizmos.DrawCube(
-                    CameraConstants.EKKOIDJLMKJ, 
+                    CameraConstants.Zero, 
                     ((BoxCollider)m_collider).size);
                 break;
             case "SphereCollider":
                 Gizmos.DrawSphere(
-                    CameraConstants.EKKOIDJLMKJ, 
+                    CameraConstants.Zero, 
                     ((SphereCollider)m_collider).radius);
                 break;
             default:
                 Gizmos.DrawCube(
-                    CameraConstants.EKKOIDJLMKJ, 
-                    CameraConstants.PBLBDBDJDAD * 1.005f);
+                    CameraConstants.Zero, 
+                    CameraConstants.One * 1.005f);
                 break;
         }
     }

@@ -30,7 +30,7 @@ public class RagdollSpawner {
 
         // This moves the model to a fixed reset position and clears its rotation before handing it
         // back.
-        dummyModel.transform.position = CameraConstants.EKKOIDJLMKJ;
+        dummyModel.transform.position = CameraConstants.Zero;
         dummyModel.transform.rotation = Quaternion.identity;
         return dummyModel;
     }
@@ -43,7 +43,7 @@ public class RagdollSpawner {
         var skin = source.GetComponentInChildren<SkinnedMeshRenderer>();
         var ragdoll = InstantiatePrefab(true, skin);
         RagdollBoneCopier.ELOJLLBPDBG(source, ragdoll.transform);
-        ragdoll.transform.position = CameraConstants.EKKOIDJLMKJ;
+        ragdoll.transform.position = CameraConstants.Zero;
         ragdoll.transform.rotation = Quaternion.identity;
         return ragdoll;
     }

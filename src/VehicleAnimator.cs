@@ -69,7 +69,7 @@ class VehicleAnimator : MonoBehaviour, IVehicleLifecycle {
 
     public void Reset() {
         cachedSteering = 0;
-        cachedLocalVelocity = CameraConstants.EKKOIDJLMKJ;
+        cachedLocalVelocity = CameraConstants.Zero;
         cachedForwardSpeed = 1f;
         cachedRopeSpeed = 1f;
 

@@ -27,6 +27,6 @@ public class WindArea : MonoBehaviour {
         Gizmos.matrix = Matrix4x4.TRS(transform.position + new Vector3(4f * Mathf.Sin(Parameters.windDirection * Mathf.Deg2Rad), 0f, 4f * Mathf.Cos(Parameters.windDirection * Mathf.Deg2Rad)), q, new Vector3(.4f, .4f, .4f));
         Gizmos.DrawFrustum(Vector3.zero, 40, 5, 0.001f, 1f);
         Gizmos.matrix = Matrix4x4.TRS(transform.position, q, new Vector3(.4f, .4f, 4f));
-        Gizmos.DrawWireCube(CameraConstants.EKKOIDJLMKJ, CameraConstants.PBLBDBDJDAD);
+        Gizmos.DrawWireCube(CameraConstants.Zero, CameraConstants.One);
     }
 }
