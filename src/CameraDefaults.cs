@@ -28,10 +28,10 @@ public static class CameraDefaults
 	/// <summary>
 	/// Clear colour of the cloud shadow render texture.
 	/// </summary>
-	public static readonly Color CNCKKAKMIPG = new Color(0f, 0f, 0f, 0f);
+	public static readonly Color CloudShadowClearColor = new Color(0f, 0f, 0f, 0f);
 
 	/// <summary>
 	/// Empty colour sum, the start of a weighted colour blend.
 	/// </summary>
-	public static readonly Color PPDENCBMPAC = new Color(0f, 0f, 0f, 0f);
+	public static readonly Color EmptyColorSum = new Color(0f, 0f, 0f, 0f);
 }

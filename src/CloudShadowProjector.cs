@@ -195,7 +195,7 @@ public class CloudShadowProjector : MonoBehaviour {
         m_material.SetFloat(m_coverageId, m_cloudCoverage);
 
         Graphics.SetRenderTarget(s_renderTexture);
-        GL.Clear(true, true, CameraDefaults.CNCKKAKMIPG);
+        GL.Clear(true, true, CameraDefaults.CloudShadowClearColor);
         GL.PushMatrix();
         GL.LoadOrtho();
         // If the shader pass cannot be set, the target has already been cleared, so it stays

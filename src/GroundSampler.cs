@@ -182,7 +182,7 @@ public class GroundSampler
         {
             this.SampleWeights(this.m_position);
             this.m_grip = this.m_drag = this.m_particleCount = this.m_dustParticleCount = this.m_particleWeight = this.m_particleSize = 0.0f;
-            this.m_tint = CameraDefaults.PPDENCBMPAC;
+            this.m_tint = CameraDefaults.EmptyColorSum;
             // Weights are not normalised. Channels summing to 1.2 give grip 1.2 times the weighted
             // mean, and zero weights give all zeros.
             for (int index = 0; index < this.m_grounds.Count; ++index)
