@@ -58,7 +58,7 @@ public class CloudShadowProjector : MonoBehaviour {
         }
 
         if (!IsMaster) {
-            s_notifier.PGFKDNAFDPG += OnPostRender;
+            s_notifier.PostRendered += OnPostRender;
         }
 
         m_light.cookie = s_renderTexture;
@@ -76,18 +76,18 @@ public class CloudShadowProjector : MonoBehaviour {
         dummyCam.clearFlags = CameraClearFlags.Nothing;
         dummyCam.depth = -100;
         s_notifier = dummy.AddComponent<PostRenderNotifier>();
-        s_notifier.PGFKDNAFDPG += OnPostRender;
+        s_notifier.PostRendered += OnPostRender;
     }
 
     private void OnEnable() {
         // Start subscribes the first time; a projector enabled again after its Start subscribes here.
         if (m_transform != null) {
-            s_notifier.PGFKDNAFDPG += OnPostRender;
+            s_notifier.PostRendered += OnPostRender;
         }
     }
 
     private void OnDisable() {
-        s_notifier.PGFKDNAFDPG -= OnPostRender;
+        s_notifier.PostRendered -= OnPostRender;
     }
 
     private void OnDestroy() {

@@ -2,17 +2,17 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Sits on a camera and raises PGFKDNAFDPG each time that camera has rendered.
+/// Sits on a camera and raises PostRendered each time that camera has rendered.
 /// </summary>
 public class PostRenderNotifier : MonoBehaviour
 {
-	public event Action PGFKDNAFDPG;
+	public event Action PostRendered;
 
 	private void OnPostRender()
 	{
-		if (PGFKDNAFDPG != null)
+		if (PostRendered != null)
 		{
-			PGFKDNAFDPG();
+			PostRendered();
 		}
 	}
 }
