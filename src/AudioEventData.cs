@@ -9,7 +9,7 @@ public class AudioEventData
 	public AudioEventData(Vector3 position, Vector2D velocity, float strength)
 	{
 		Position = position;
-		NJAFNKMHMDI = velocity;
+		Velocity = velocity;
 		Strength = strength;
 	}
 
@@ -27,11 +27,9 @@ public class AudioEventData
 	/// <summary>
 	/// Horizontal velocity of the impact; its direction is the direction of the hit.
 	/// </summary>
-	public Vector2D NJAFNKMHMDI { get; private set; }
+	public Vector2D Velocity { get; private set; }
 
 	public float Strength { get; private set; }
-
-	public float BJEFHBKECNF => Strength;
 
 	/// <summary>
 	/// Parameter handed to the sound played for this impact.

@@ -109,11 +109,11 @@ public class ImpactEffect : GroundPiece {
         }
 
         if (particleSystem != null) {
-            particleSystem.transform.rotation = Quaternion.LookRotation(Vector2D.BLECIANGJJC(lastImpact.NJAFNKMHMDI), CameraConstants.Up);
+            particleSystem.transform.rotation = Quaternion.LookRotation(Vector2D.BLECIANGJJC(lastImpact.Velocity), CameraConstants.Up);
 
             // Burst count is m_emissionCount times the impact force, truncated to short; a force
             // of 3 with the default 2 gives 6 particles.
-            ParticleSystem.Burst burst = new ParticleSystem.Burst(0f, (short)(m_emissionCount * lastImpact.BJEFHBKECNF));
+            ParticleSystem.Burst burst = new ParticleSystem.Burst(0f, (short)(m_emissionCount * lastImpact.Strength));
             particleSystem.emission.SetBursts(new ParticleSystem.Burst[] { burst }, 1);
             particleSystem.Play();
 
@@ -125,7 +125,7 @@ public class ImpactEffect : GroundPiece {
             
             // Sound is played with the impact force, so the prop must be entered through a
             // collision; a trigger entry leaves lastImpact null.
-            AudioPlayer.Play(m_impactAudioGroup, lastImpact.BJEFHBKECNF, null);
+            AudioPlayer.Play(m_impactAudioGroup, lastImpact.Strength, null);
         }
     }
 
@@ -140,10 +140,10 @@ public class ImpactEffect : GroundPiece {
         // Scaling by the duration keeps m_shakeFrequency as radians per second: 3 * 0.75 gives
         // 2.25 radians across the whole shake.
         float shakeFrequency = m_shakeFrequency * m_shakeDuration;
-        float shakeStrength = m_shakeStrength * damageInfo.BJEFHBKECNF;
+        float shakeStrength = m_shakeStrength * damageInfo.Strength;
         float offset = Random.Range(0f, 3.14f);
 
-        Vector2D planeNormal = damageInfo.NJAFNKMHMDI.normalized;
+        Vector2D planeNormal = damageInfo.Velocity.normalized;
         // Axis lies in the ground plane, at right angles to the impact direction, so the prop tips
         // away from the hit.
         Vector3 pitchAxis = new Vector3(planeNormal.z, 0f, -planeNormal.x);
