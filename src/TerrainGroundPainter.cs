@@ -22,7 +22,7 @@ public class TerrainGroundPainter {
         foreach(ChunkData chunk in sceneTerrainData.m_chunks) {
             for(int i = 0; i < 256; i++) {
                 for(int j = 0; j < 256; j++) {
-                    ChunkGroundData cgd = chunk.FLONOMFLLKO(i, j);
+                    ChunkGroundData cgd = chunk.GetGround(i, j);
                     // Each of the 256x256 tiles per chunk is checked. A tile must hold 8 weights
                     // summing to 253..255, since byte rounding can lose a little. Any tile outside
                     // that range is reset to fully ground 0.
@@ -43,7 +43,7 @@ public class TerrainGroundPainter {
                         }
                     }
                     
-                    chunk.OHJKILOOLFM(i, j, cgd);
+                    chunk.SetGround(i, j, cgd);
                 }
             }
         }
@@ -94,7 +94,7 @@ public class TerrainGroundPainter {
                 yPos += min.z;
                 // The modifier gets the tile's current data and its world XZ, and its return value
                 // replaces the tile data.
-                chunk.OHJKILOOLFM(i, j, modifier(chunk.FLONOMFLLKO(i, j), xPos, yPos));
+                chunk.SetGround(i, j, modifier(chunk.GetGround(i, j), xPos, yPos));
             }
         }
     }
@@ -111,7 +111,7 @@ public class TerrainGroundPainter {
             ChunkData chunk = m_sceneTerrainData.m_chunks.Find(c => c.index == m_affectedChunks[0].FELHABMAAGL);
             Bounds chunkBounds = m_affectedChunks[0].MGGKHOJGKKN;
             GetChunkLocalTileIndex(worldX - chunkBounds.min.x, worldZ - chunkBounds.min.z, out int tileX, out int tileZ);
-            ChunkGroundData groundData = chunk.FLONOMFLLKO(tileX, tileZ);
+            ChunkGroundData groundData = chunk.GetGround(tileX, tileZ);
             byte[] weights = groundData.groundWeights;
             // Ties go to the lower index, because only a strictly greater weight replaces the
             // current maximum.

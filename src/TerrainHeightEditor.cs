@@ -138,7 +138,7 @@ public class TerrainHeightEditor {
 
             for(int a = 0; a < 32; a++) {
                 for(int b = 0; b < 32; b++) {
-                    m_heights[iOffset + a, jOffset + b] = chunk.MLFOKLBBAAP(a, b);
+                    m_heights[iOffset + a, jOffset + b] = chunk.GetHeight(a, b);
                     m_hasHeight[iOffset + a, jOffset + b] = true;
                 }
             }
@@ -154,7 +154,7 @@ public class TerrainHeightEditor {
 
             for(int a = 0; a < 32; a++) {
                 for(int b = 0; b < 32; b++) {
-                    chunk.GHHPEJFKJCM(a, b, m_heights[iOffset + a, jOffset + b]);
+                    chunk.SetHeight(a, b, m_heights[iOffset + a, jOffset + b]);
                 }
             }
         }

@@ -74,7 +74,7 @@ public class TerrainInstanceController : MonoBehaviour {
         // write to.
         if (m_sceneTerrainData == null) {
             m_sceneTerrainData = ScriptableObject.CreateInstance<SceneTerrainData>();
-            m_sceneTerrainData.ELOJLLBPDBG();
+            m_sceneTerrainData.Initialize();
 
             m_terrainDataSaver.SaveAll(m_sceneTerrainData);
         }
@@ -84,7 +84,7 @@ public class TerrainInstanceController : MonoBehaviour {
         }
         // Must run after the material check so the instance is set up with the material that
         // UpdateMaterial will configure.
-        m_sceneTerrainInstance.ELOJLLBPDBG(m_sceneTerrainData, transform, m_material);
+        m_sceneTerrainInstance.Initialize(m_sceneTerrainData, transform, m_material);
 
         if (!Application.isPlaying) {
             // In the editor the whole ±32000 range is passed, which covers every chunk position.
@@ -109,7 +109,7 @@ public class TerrainInstanceController : MonoBehaviour {
     {
         m_sceneTerrainInstance.MGPIGJPOFAN();
         UpdateMaterial();
-        m_sceneTerrainInstance.ELOJLLBPDBG(m_sceneTerrainData, transform, m_material);
+        m_sceneTerrainInstance.Initialize(m_sceneTerrainData, transform, m_material);
     }
 
     /// <summary>
@@ -119,7 +119,7 @@ public class TerrainInstanceController : MonoBehaviour {
         if (!m_sceneTerrainData.m_chunks.Exists(c => c.index == chunkIndex)) {
             ChunkData chunk = ScriptableObject.CreateInstance<ChunkData>();
                       
-            chunk.ELOJLLBPDBG(chunkIndex);
+            chunk.Initialize(chunkIndex);
                       
             m_sceneTerrainData.m_chunks.Add(chunk);
 
@@ -197,26 +197,26 @@ public class TerrainInstanceController : MonoBehaviour {
                         
                 if (hasEast) {
                     float weight = ((0.1f + x) * zFalloff);
-                    heightSum += chunk.connectionX.MLFOKLBBAAP(0, z) * weight;
+                    heightSum += chunk.connectionX.GetHeight(0, z) * weight;
                     weightSum += weight;
                 }
                 if (hasWest) {
                     float weight = ((32-x-0.9f) * zFalloff);
-                    heightSum += chunk.connectionx.MLFOKLBBAAP(31, z) * weight;
+                    heightSum += chunk.connectionx.GetHeight(31, z) * weight;
                     weightSum += weight;
                 }
                 if (hasNorth) {
                     float weight = ((0.1f + z) * xFalloff);
-                    heightSum += chunk.connectionZ.MLFOKLBBAAP(x, 0) * weight;
+                    heightSum += chunk.connectionZ.GetHeight(x, 0) * weight;
                     weightSum += weight;
                 }
                 if (hasSouth) {
                     float weight = ((32-z-0.9f) * xFalloff);
-                    heightSum += chunk.connectionz.MLFOKLBBAAP(x, 31) * weight;
+                    heightSum += chunk.connectionz.GetHeight(x, 31) * weight;
                     weightSum += weight;
                 }
 
-                chunk.GHHPEJFKJCM(x, z, heightSum/weightSum);
+                chunk.SetHeight(x, z, heightSum/weightSum);
             }
         }
 
@@ -241,7 +241,7 @@ public class TerrainInstanceController : MonoBehaviour {
     
     public void AddPath() {
         PathData path = ScriptableObject.CreateInstance<PathData>();
-        path.LGDOEEMNPKG();
+        path.Initialize();
 
         m_sceneTerrainData.m_paths.Add(path);
         

@@ -255,9 +255,9 @@ public class EnvironmentTests
 		Assert.Same(Chunk(terrain, 8257), middle.connectionX);
 		// Near the west edge the new chunk takes the west neighbour's height, near the east edge
 		// the east one's, in between a mix.
-		Assert.InRange(middle.MLFOKLBBAAP(0, 16), 9.5f, 10f);
-		Assert.InRange(middle.MLFOKLBBAAP(31, 16), 0f, 0.5f);
-		Assert.InRange(middle.MLFOKLBBAAP(16, 16), 3f, 7f);
+		Assert.InRange(middle.GetHeight(0, 16), 9.5f, 10f);
+		Assert.InRange(middle.GetHeight(31, 16), 0f, 0.5f);
+		Assert.InRange(middle.GetHeight(16, 16), 3f, 7f);
 		var built = new List<string>();
 		foreach (MeshRenderer chunk in terrain.GetComponentsInChildren<MeshRenderer>())
 		{
@@ -272,7 +272,7 @@ public class EnvironmentTests
 		heights.SetRegionHeights(new Rect(2016f, 2016f, 32f, 32f), (value, x, z) => 5f);
 		terrain.AddChunk(16255);
 		Assert.Same(Chunk(terrain, 16383), Chunk(terrain, 16255).connectionZ);
-		Assert.Equal(5f, Chunk(terrain, 16255).MLFOKLBBAAP(0, 31), 3);
+		Assert.Equal(5f, Chunk(terrain, 16255).GetHeight(0, 31), 3);
 
 		// The far corner tile of chunk 8256, which a point near the edge rounds up past.
 		painter.PaintGround(new Rect(31.7f, 31.7f, 0.3f, 0.3f), PaintCircle(new Vector2(32f, 32f), 0.2f, 1), true);

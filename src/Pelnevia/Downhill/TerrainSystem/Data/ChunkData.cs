@@ -38,7 +38,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Data
 		/// <summary>
 		/// Sets up a flat chunk at height 0 covered fully by ground 0.
 		/// </summary>
-		public void ELOJLLBPDBG(int chunkIndex)
+		public void Initialize(int chunkIndex)
 		{
 			index = chunkIndex;
 			name = "chunkData_" + chunkIndex;
@@ -53,12 +53,12 @@ namespace Pelnevia.Downhill.TerrainSystem.Data
 		/// <summary>
 		/// Height sample x (east) z (north), 0..31.
 		/// </summary>
-		public float MLFOKLBBAAP(int x, int z)
+		public float GetHeight(int x, int z)
 		{
 			return Heights[z * HeightSamples + x];
 		}
 
-		public void GHHPEJFKJCM(int x, int z, float height)
+		public void SetHeight(int x, int z, float height)
 		{
 			Heights[z * HeightSamples + x] = height;
 		}
@@ -67,7 +67,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Data
 		/// A copy of ground tile i (east) j (north), 0..255; 256, a point rounded up at the far edge,
 		/// reads tile 255.
 		/// </summary>
-		public ChunkGroundData FLONOMFLLKO(int i, int j)
+		public ChunkGroundData GetGround(int i, int j)
 		{
 			ChunkGroundData data = new ChunkGroundData();
 			data.groundWeights = new byte[GroundTypes];
@@ -78,7 +78,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Data
 		/// <summary>
 		/// Writes ground tile i j. Weights beyond the eighth are ignored.
 		/// </summary>
-		public void OHJKILOOLFM(int i, int j, ChunkGroundData data)
+		public void SetGround(int i, int j, ChunkGroundData data)
 		{
 			int offset = TileOffset(i, j);
 			byte[] weights = GroundWeights;

@@ -15,7 +15,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Data
 		/// <summary>
 		/// Sets up an empty path with a name of its own, which is also its file name.
 		/// </summary>
-		public void LGDOEEMNPKG()
+		public void Initialize()
 		{
 			s_created++;
 			name = "pathData_" + s_created;

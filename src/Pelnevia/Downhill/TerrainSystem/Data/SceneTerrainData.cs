@@ -18,7 +18,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Data
 		/// <summary>
 		/// Sets up empty data: no chunks, no paths, no ground types.
 		/// </summary>
-		public void ELOJLLBPDBG()
+		public void Initialize()
 		{
 			m_chunks = new List<ChunkData>();
 			m_paths = new List<PathData>();

@@ -93,7 +93,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 		/// Sets up the instance for the data, building chunk objects under root with the material.
 		/// The instance becomes the active terrain.
 		/// </summary>
-		public void ELOJLLBPDBG(SceneTerrainData data, Transform root, Material material)
+		public void Initialize(SceneTerrainData data, Transform root, Material material)
 		{
 			m_data = data;
 			m_root = root;
@@ -165,7 +165,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 		public void FABMPCBACAN()
 		{
 			MGPIGJPOFAN();
-			ELOJLLBPDBG(m_data, m_root, m_material);
+			Initialize(m_data, m_root, m_material);
 		}
 
 		/// <summary>
@@ -194,7 +194,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 			{
 				for (int z = 0; z < ChunkData.HeightSamples; z++)
 				{
-					float height = chunk.MLFOKLBBAAP(x, z);
+					float height = chunk.GetHeight(x, z);
 					minHeight = Mathf.Min(minHeight, height);
 					maxHeight = Mathf.Max(maxHeight, height);
 				}
@@ -247,7 +247,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 				for (int x = 0; x < samples; x++)
 				{
 					int vertex = z * samples + x;
-					vertices[vertex] = new Vector3(origin.x + x * spacing, record.Data.MLFOKLBBAAP(x, z), origin.z + z * spacing);
+					vertices[vertex] = new Vector3(origin.x + x * spacing, record.Data.GetHeight(x, z), origin.z + z * spacing);
 					uv[vertex] = new Vector2(x / (float)(samples - 1), z / (float)(samples - 1));
 				}
 			}
@@ -287,7 +287,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 			{
 				for (int i = 0; i < tiles; i++)
 				{
-					byte[] weights = record.Data.FLONOMFLLKO(i, j).groundWeights;
+					byte[] weights = record.Data.GetGround(i, j).groundWeights;
 					pixels0[j * tiles + i] = new Color(weights[0] * scale, weights[1] * scale, weights[2] * scale, weights[3] * scale);
 					pixels1[j * tiles + i] = new Color(weights[4] * scale, weights[5] * scale, weights[6] * scale, weights[7] * scale);
 				}
