@@ -59,11 +59,11 @@ public class TerrainGroundPainter {
         m_sceneTerrainInstance.HCAJDEACKCP().EHLCBIOBGGB(area, ref m_affectedChunks);
 
         foreach(ChunkHit hit in m_affectedChunks) {
-            ChunkData chunk = m_sceneTerrainData.m_chunks.Find(c => c.index == hit.FELHABMAAGL);
-            PaintChunk(chunk, hit.MGGKHOJGKKN, area, modifier);
+            ChunkData chunk = m_sceneTerrainData.m_chunks.Find(c => c.index == hit.ChunkIndex);
+            PaintChunk(chunk, hit.Bounds, area, modifier);
 
             if (updateMeshes) {
-                hit.AJLPIJGDFIG();
+                hit.Rebuild();
             }
         }
     }
@@ -108,8 +108,8 @@ public class TerrainGroundPainter {
         // border, or off the terrain, return ground 0.
         if (m_affectedChunks.Count == 1)
         {
-            ChunkData chunk = m_sceneTerrainData.m_chunks.Find(c => c.index == m_affectedChunks[0].FELHABMAAGL);
-            Bounds chunkBounds = m_affectedChunks[0].MGGKHOJGKKN;
+            ChunkData chunk = m_sceneTerrainData.m_chunks.Find(c => c.index == m_affectedChunks[0].ChunkIndex);
+            Bounds chunkBounds = m_affectedChunks[0].Bounds;
             GetChunkLocalTileIndex(worldX - chunkBounds.min.x, worldZ - chunkBounds.min.z, out int tileX, out int tileZ);
             ChunkGroundData groundData = chunk.GetGround(tileX, tileZ);
             byte[] weights = groundData.groundWeights;

@@ -52,17 +52,17 @@ public class TrackRegionChecker : MonoBehaviour
         {
             return;
         }
-        if (m_hits[0].FELHABMAAGL != m_chunkIndex)
+        if (m_hits[0].ChunkIndex != m_chunkIndex)
         {
-            Transform chunk = m_terrain.transform.Find("Chunk_" + m_hits[0].FELHABMAAGL);
+            Transform chunk = m_terrain.transform.Find("Chunk_" + m_hits[0].ChunkIndex);
             if (chunk == null)
             {
                 return;
             }
             m_sampler.SetMaterial(chunk.GetComponent<Renderer>().sharedMaterial);
-            m_chunkIndex = m_hits[0].FELHABMAAGL;
+            m_chunkIndex = m_hits[0].ChunkIndex;
         }
-        Bounds bounds = m_hits[0].MGGKHOJGKKN;
+        Bounds bounds = m_hits[0].Bounds;
         m_sampler.UpdatePosition(new Vector2((position.x - bounds.min.x) / bounds.size.x, (position.z - bounds.min.z) / bounds.size.z));
     }
 }

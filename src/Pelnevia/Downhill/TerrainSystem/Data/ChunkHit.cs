@@ -4,25 +4,25 @@ using UnityEngine;
 namespace Pelnevia.Downhill.TerrainSystem.Data
 {
 	/// <summary>
-	/// A chunk found by a terrain lookup: its index (FELHABMAAGL) and world bounds (MGGKHOJGKKN).
-	/// AJLPIJGDFIG rebuilds the chunk's mesh and ground textures from its data.
+	/// A chunk found by a terrain lookup: its index and world bounds. Rebuild rebuilds the chunk's
+	/// mesh and ground textures from its data.
 	/// </summary>
 	public class ChunkHit
 	{
-		public int FELHABMAAGL;
+		public int ChunkIndex;
 
-		public Bounds MGGKHOJGKKN;
+		public Bounds Bounds;
 
 		private readonly Action<ChunkHit> m_rebuild;
 
 		public ChunkHit(int chunkIndex, Bounds bounds, Action<ChunkHit> rebuild)
 		{
-			FELHABMAAGL = chunkIndex;
-			MGGKHOJGKKN = bounds;
+			ChunkIndex = chunkIndex;
+			Bounds = bounds;
 			m_rebuild = rebuild;
 		}
 
-		public void AJLPIJGDFIG()
+		public void Rebuild()
 		{
 			m_rebuild(this);
 		}

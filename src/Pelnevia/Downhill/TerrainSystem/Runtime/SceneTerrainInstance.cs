@@ -71,7 +71,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 			Rect area = new Rect();
 			foreach (ChunkRecord record in s_active.m_records.Values)
 			{
-				Bounds bounds = record.Hit.MGGKHOJGKKN;
+				Bounds bounds = record.Hit.Bounds;
 				if (first)
 				{
 					area = new Rect(bounds.min.x, bounds.min.z, bounds.size.x, bounds.size.z);
@@ -106,7 +106,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 				record.Data = chunk;
 				record.Hit = new ChunkHit(chunk.index, ComputeBounds(chunk), Rebuild);
 				m_records[chunk.index] = record;
-				Vector3 center = record.Hit.MGGKHOJGKKN.center;
+				Vector3 center = record.Hit.Bounds.center;
 				m_lookup.JIGMOELNDOA(center.x, center.z, record.Hit);
 			}
 			s_active = this;
@@ -127,7 +127,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 			m_draw = draw;
 			foreach (ChunkRecord record in m_records.Values)
 			{
-				Bounds bounds = record.Hit.MGGKHOJGKKN;
+				Bounds bounds = record.Hit.Bounds;
 				bool inArea = bounds.max.x >= area.xMin && bounds.min.x <= area.xMax && bounds.max.z >= area.yMin && bounds.min.z <= area.yMax;
 				if (inArea && record.Object == null)
 				{
@@ -224,8 +224,8 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 		/// </summary>
 		private void Rebuild(ChunkHit hit)
 		{
-			ChunkRecord record = m_records[hit.FELHABMAAGL];
-			hit.MGGKHOJGKKN = ComputeBounds(record.Data);
+			ChunkRecord record = m_records[hit.ChunkIndex];
+			hit.Bounds = ComputeBounds(record.Data);
 			if (record.Object == null)
 			{
 				return;
@@ -239,7 +239,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 			int samples = ChunkData.HeightSamples;
 			// The 32 samples span the whole chunk, so neighbouring chunks meet at their edge rows.
 			float spacing = ChunkSize / (samples - 1);
-			Vector3 origin = record.Hit.MGGKHOJGKKN.min;
+			Vector3 origin = record.Hit.Bounds.min;
 			Vector3[] vertices = new Vector3[samples * samples];
 			Vector2[] uv = new Vector2[samples * samples];
 			for (int z = 0; z < samples; z++)
