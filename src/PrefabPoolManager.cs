@@ -99,7 +99,7 @@ public class PrefabPoolManager : MonoBehaviour
 		m_enableQueue = new List<PrefabMetaData>(256);
 		// RoundToInt(log2 128) = 7, so each grid cell is 2^7 = 128 units wide.
 		int cellPower = Mathf.RoundToInt(Mathf.Log(128f, 2f));
-		m_spatialGrid = new SpatialGrid<PrefabMetaData>(SceneTerrainInstance.FHJEJMAKAFK(), cellPower, 16, false);
+		m_spatialGrid = new SpatialGrid<PrefabMetaData>(SceneTerrainInstance.GetActiveArea(), cellPower, 16, false);
 		m_includeQuery = null;
 		m_excludeQuery = null;
 		int count = m_prefabMetaDataCollection.m_prefabMetaData.Count;

@@ -109,7 +109,7 @@ public class SceneLoader : MonoBehaviour
 
 	public void UpdateTerrainArea(Rect area)
 	{
-		m_terrainInstance.HPFCKKIPLLI(area, true);
+		m_terrainInstance.ShowArea(area, true);
 	}
 
 	public void ResetComponents()

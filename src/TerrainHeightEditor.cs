@@ -130,7 +130,7 @@ public class TerrainHeightEditor {
         
         foreach(ChunkData chunk in m_sceneTerrainData.m_chunks) {
             
-            m_sceneTerrainInstance.CKFOCAPKBCK(chunk.index, out int i, out int j);
+            m_sceneTerrainInstance.GetGridCell(chunk.index, out int i, out int j);
 
             int iOffset = i * 32;
             int jOffset = j * 32;
@@ -147,7 +147,7 @@ public class TerrainHeightEditor {
 
     void LoadToChunkDatas() {
         foreach(ChunkData chunk in m_sceneTerrainData.m_chunks) {
-            m_sceneTerrainInstance.CKFOCAPKBCK(chunk.index, out int i, out int j);
+            m_sceneTerrainInstance.GetGridCell(chunk.index, out int i, out int j);
 
             int iOffset = i * 32;
             int jOffset = j * 32;

@@ -47,7 +47,7 @@ public class TerrainInstanceController : MonoBehaviour {
     public void CollectChunksAt(float x, float z, ref List<ChunkHit> hits)
     {
         hits.Clear();
-        m_sceneTerrainInstance.HCAJDEACKCP().EHLCBIOBGGB(x, z, ref hits);
+        m_sceneTerrainInstance.GetChunkLookup().EHLCBIOBGGB(x, z, ref hits);
     }
     
 #region CON-DES
@@ -88,7 +88,7 @@ public class TerrainInstanceController : MonoBehaviour {
 
         if (!Application.isPlaying) {
             // In the editor the whole ±32000 range is passed, which covers every chunk position.
-            m_sceneTerrainInstance.HPFCKKIPLLI(new Rect(-32000f, -32000f, 64000f, 64000f), DrawInEditor);
+            m_sceneTerrainInstance.ShowArea(new Rect(-32000f, -32000f, 64000f, 64000f), DrawInEditor);
         }
 
         UpdateMaterial();
@@ -96,7 +96,7 @@ public class TerrainInstanceController : MonoBehaviour {
     
     void OnDisable()
     {
-        m_sceneTerrainInstance.MGPIGJPOFAN();
+        m_sceneTerrainInstance.DestroyChunks();
     }
 #endregion
     
@@ -107,7 +107,7 @@ public class TerrainInstanceController : MonoBehaviour {
     /// </summary>
     void Rebuild()
     {
-        m_sceneTerrainInstance.MGPIGJPOFAN();
+        m_sceneTerrainInstance.DestroyChunks();
         UpdateMaterial();
         m_sceneTerrainInstance.Initialize(m_sceneTerrainData, transform, m_material);
     }
@@ -290,7 +290,7 @@ public class TerrainInstanceController : MonoBehaviour {
     }
     
     public void RefreshTerrainInstance() {
-        m_sceneTerrainInstance.FABMPCBACAN();
+        m_sceneTerrainInstance.Reload();
     }
 #endregion
     

@@ -61,7 +61,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 		/// The world area covered by the chunks of the active terrain, or null when no terrain is
 		/// set up.
 		/// </summary>
-		public static Rect? FHJEJMAKAFK()
+		public static Rect? GetActiveArea()
 		{
 			if (s_active == null || s_active.m_records == null || s_active.m_records.Count == 0)
 			{
@@ -113,7 +113,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 			// Set up again after an edit, the chunks of the area last shown are built again.
 			if (m_shownArea.HasValue)
 			{
-				HPFCKKIPLLI(m_shownArea.Value, m_draw);
+				ShowArea(m_shownArea.Value, m_draw);
 			}
 		}
 
@@ -121,7 +121,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 		/// Builds the chunks that overlap the area and shows them when draw is set; chunks outside
 		/// the area are hidden.
 		/// </summary>
-		public void HPFCKKIPLLI(Rect area, bool draw)
+		public void ShowArea(Rect area, bool draw)
 		{
 			m_shownArea = area;
 			m_draw = draw;
@@ -143,7 +143,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 		/// <summary>
 		/// Destroys the chunk objects and their meshes, materials and textures.
 		/// </summary>
-		public void MGPIGJPOFAN()
+		public void DestroyChunks()
 		{
 			if (m_records != null)
 			{
@@ -162,16 +162,16 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 		/// <summary>
 		/// Reads the data again and rebuilds the chunks of the area last shown.
 		/// </summary>
-		public void FABMPCBACAN()
+		public void Reload()
 		{
-			MGPIGJPOFAN();
+			DestroyChunks();
 			Initialize(m_data, m_root, m_material);
 		}
 
 		/// <summary>
 		/// The chunk lookup by world position.
 		/// </summary>
-		public SpatialGrid<ChunkHit> HCAJDEACKCP()
+		public SpatialGrid<ChunkHit> GetChunkLookup()
 		{
 			return m_lookup;
 		}
@@ -179,7 +179,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 		/// <summary>
 		/// The grid cell of a chunk index: i = column (x), j = row (z).
 		/// </summary>
-		public void CKFOCAPKBCK(int chunkIndex, out int i, out int j)
+		public void GetGridCell(int chunkIndex, out int i, out int j)
 		{
 			i = chunkIndex % GridSize;
 			j = chunkIndex / GridSize;
@@ -187,7 +187,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 
 		private Bounds ComputeBounds(ChunkData chunk)
 		{
-			CKFOCAPKBCK(chunk.index, out int i, out int j);
+			GetGridCell(chunk.index, out int i, out int j);
 			float minHeight = float.MaxValue;
 			float maxHeight = float.MinValue;
 			for (int x = 0; x < ChunkData.HeightSamples; x++)
