@@ -114,7 +114,7 @@ public class PrefabPoolManager : MonoBehaviour
 			int prefabID = m_prefabMetaDataCollection.m_prefabMetaData[i].prefabID;
 			if (m_prefabMetaDataCollection.m_prefabsID.Contains(prefabID))
 			{
-				m_spatialGrid.JIGMOELNDOA(position.x, position.z, m_prefabMetaDataCollection.m_prefabMetaData[i]);
+				m_spatialGrid.Add(position.x, position.z, m_prefabMetaDataCollection.m_prefabMetaData[i]);
 			}
 			if (m_pools.ContainsKey(prefabID))
 			{
@@ -266,7 +266,7 @@ public class PrefabPoolManager : MonoBehaviour
 			Bounds includeBounds = ScreenManager2.CameraRig.GetFocusBounds(m_includeMarginAroundCamera, m_maxAssetDistance, m_shadowOffset);
 			m_includeBounds = includeBounds;
 			m_candidates.Clear();
-			m_spatialGrid.EHLCBIOBGGB(new Rect(includeBounds.min.x, includeBounds.min.z, includeBounds.size.x, includeBounds.size.z), ref m_candidates);
+			m_spatialGrid.Collect(new Rect(includeBounds.min.x, includeBounds.min.z, includeBounds.size.x, includeBounds.size.z), ref m_candidates);
 		}
 		if (!m_gatherPhase || force)
 		{

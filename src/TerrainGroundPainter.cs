@@ -56,7 +56,7 @@ public class TerrainGroundPainter {
     public void PaintGround(Rect area, ChunkModifier modifier, bool updateMeshes) {
         m_affectedChunks.Clear();
 
-        m_sceneTerrainInstance.GetChunkLookup().EHLCBIOBGGB(area, ref m_affectedChunks);
+        m_sceneTerrainInstance.GetChunkLookup().Collect(area, ref m_affectedChunks);
 
         foreach(ChunkHit hit in m_affectedChunks) {
             ChunkData chunk = m_sceneTerrainData.m_chunks.Find(c => c.index == hit.ChunkIndex);
@@ -102,7 +102,7 @@ public class TerrainGroundPainter {
     public int GetDominantGround(float worldX, float worldZ)
     {
         m_affectedChunks.Clear();
-        m_sceneTerrainInstance.GetChunkLookup().EHLCBIOBGGB(worldX, worldZ, ref m_affectedChunks);
+        m_sceneTerrainInstance.GetChunkLookup().Collect(worldX, worldZ, ref m_affectedChunks);
 
         // An answer is given only when the point hits exactly one chunk. Points on a shared
         // border, or off the terrain, return ground 0.

@@ -47,7 +47,7 @@ public class TerrainInstanceController : MonoBehaviour {
     public void CollectChunksAt(float x, float z, ref List<ChunkHit> hits)
     {
         hits.Clear();
-        m_sceneTerrainInstance.GetChunkLookup().EHLCBIOBGGB(x, z, ref hits);
+        m_sceneTerrainInstance.GetChunkLookup().Collect(x, z, ref hits);
     }
     
 #region CON-DES

@@ -107,7 +107,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 				record.Hit = new ChunkHit(chunk.index, ComputeBounds(chunk), Rebuild);
 				m_records[chunk.index] = record;
 				Vector3 center = record.Hit.Bounds.center;
-				m_lookup.JIGMOELNDOA(center.x, center.z, record.Hit);
+				m_lookup.Add(center.x, center.z, record.Hit);
 			}
 			s_active = this;
 			// Set up again after an edit, the chunks of the area last shown are built again.

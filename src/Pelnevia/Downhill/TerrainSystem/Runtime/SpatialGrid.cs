@@ -31,7 +31,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 		/// <summary>
 		/// Files an item at world position x, z.
 		/// </summary>
-		public void JIGMOELNDOA(float x, float z, T item)
+		public void Add(float x, float z, T item)
 		{
 			if (m_clampToArea && m_area.HasValue)
 			{
@@ -51,7 +51,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 		/// <summary>
 		/// Adds the items of every cell that the rectangle (x, z on the ground plane) touches.
 		/// </summary>
-		public void EHLCBIOBGGB(Rect area, ref List<T> result)
+		public void Collect(Rect area, ref List<T> result)
 		{
 			int minX = CellOf(area.xMin);
 			int maxX = CellOf(area.xMax);
@@ -87,7 +87,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 		/// <summary>
 		/// Adds the items of the cell that holds the point x, z.
 		/// </summary>
-		public void EHLCBIOBGGB(float x, float z, ref List<T> result)
+		public void Collect(float x, float z, ref List<T> result)
 		{
 			List<T> cell;
 			if (m_cells.TryGetValue(Key(CellOf(x), CellOf(z)), out cell))
