@@ -5,9 +5,9 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// A pool of instances of one prefab, created in a given scene (so they unload with it).
-/// CJELCJEKJPE hands out an instance (activated) and remembers a callback for when the pool takes
-/// it back; KLPDKHBOJCP checks every handed-out instance with a keep test and takes back the ones
-/// that fail; MGPIGJPOFAN destroys all instances.
+/// Get hands out an instance (activated) and remembers a callback for when the pool takes
+/// it back; ReturnUnkept checks every handed-out instance with a keep test and takes back the ones
+/// that fail; DestroyAll destroys all instances.
 /// - capacity: the number of instances the pool is meant to hold; with prewarm they are all
 ///   created at once.
 /// - disableReturned: a taken-back instance is deactivated; otherwise it stays visible where it
@@ -49,7 +49,7 @@ public class PrefabPool
     /// <summary>
     /// Hands out an instance; onReturned is called when the pool takes it back.
     /// </summary>
-    public GameObject CJELCJEKJPE(Action onReturned)
+    public GameObject Get(Action onReturned)
     {
         GameObject instance;
         if (m_free.Count > 0)
@@ -78,7 +78,7 @@ public class PrefabPool
     /// Tests each handed-out instance with keep and takes back those for which it is false.
     /// Returns the number of instances tested.
     /// </summary>
-    public int KLPDKHBOJCP(Func<GameObject, bool> keep)
+    public int ReturnUnkept(Func<GameObject, bool> keep)
     {
         int tested = m_inUse.Count;
         for (int i = m_inUse.Count - 1; i >= 0; i--)
@@ -94,7 +94,7 @@ public class PrefabPool
     /// <summary>
     /// Destroys every instance of the pool, handed out or not.
     /// </summary>
-    public void MGPIGJPOFAN()
+    public void DestroyAll()
     {
         for (int i = 0; i < m_inUse.Count; i++)
         {

@@ -151,7 +151,7 @@ public class PrefabPoolManager : MonoBehaviour
 			m_poolEnumerator = m_pools.GetEnumerator();
 			while (m_poolEnumerator.MoveNext())
 			{
-				m_poolEnumerator.Current.Value.MGPIGJPOFAN();
+				m_poolEnumerator.Current.Value.DestroyAll();
 			}
 		}
 	}
@@ -249,7 +249,7 @@ public class PrefabPoolManager : MonoBehaviour
 				m_poolEnumerator = m_pools.GetEnumerator();
 				m_poolEnumerator.MoveNext();
 			}
-			i += m_pools[m_poolEnumerator.Current.Key].KLPDKHBOJCP(ShouldStayActive);
+			i += m_pools[m_poolEnumerator.Current.Key].ReturnUnkept(ShouldStayActive);
 			num--;
 			if (num <= 0)
 			{
@@ -336,7 +336,7 @@ public class PrefabPoolManager : MonoBehaviour
 	{
 		// The callback clears the active flag when the pooled object is taken back, which lets the
 		// item be queued again later.
-		GameObject pooled = m_pools[prefabMetaData.prefabID].CJELCJEKJPE(delegate
+		GameObject pooled = m_pools[prefabMetaData.prefabID].Get(delegate
 		{
 			prefabMetaData.active = false;
 		});
