@@ -283,8 +283,8 @@ public class PrefabPoolManager : MonoBehaviour
 				}
 				if (IsInVerticalRange(m_candidates[i].position.y, false))
 				{
-					m_includeQuery.LHDNKALODPG(Vector2D.BLECIANGJJC(m_candidates[i].position));
-					if (m_includeQuery.LEAEFMOBFFE())
+					m_includeQuery.SetPoint(Vector2D.BLECIANGJJC(m_candidates[i].position));
+					if (m_includeQuery.ContainsPoint())
 					{
 						m_candidates[i].queued = true;
 						m_enableQueue.Add(m_candidates[i]);
@@ -352,8 +352,8 @@ public class PrefabPoolManager : MonoBehaviour
 		Vector3 position = pooledObject.transform.position;
 		if (IsInVerticalRange(position.y, true))
 		{
-			m_excludeQuery.LHDNKALODPG(Vector2D.BLECIANGJJC(position));
-			return m_excludeQuery.LEAEFMOBFFE();
+			m_excludeQuery.SetPoint(Vector2D.BLECIANGJJC(position));
+			return m_excludeQuery.ContainsPoint();
 		}
 		return false;
 	}

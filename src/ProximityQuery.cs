@@ -2,7 +2,7 @@ using Vector2D = Pelnevia.Framework.Vector2D;
 
 /// <summary>
 /// A 2D view wedge on the ground plane: two edges from an origin through two points, open toward
-/// the far side. A point set with LHDNKALODPG is tested with LEAEFMOBFFE.
+/// the far side. A point set with SetPoint is tested with ContainsPoint.
 /// </summary>
 public class ProximityQuery
 {
@@ -29,7 +29,7 @@ public class ProximityQuery
 	/// <summary>
 	/// Sets the point to test.
 	/// </summary>
-	public void LHDNKALODPG(Vector2D point)
+	public void SetPoint(Vector2D point)
 	{
 		m_point = point;
 	}
@@ -37,7 +37,7 @@ public class ProximityQuery
 	/// <summary>
 	/// True when the test point lies inside the wedge (edges included).
 	/// </summary>
-	public bool LEAEFMOBFFE()
+	public bool ContainsPoint()
 	{
 		Vector2D a = Vector2D.Subtract(m_edgeA, m_origin);
 		Vector2D b = Vector2D.Subtract(m_edgeB, m_origin);
