@@ -120,10 +120,10 @@ public class PrefabPoolManager : MonoBehaviour
 			{
 				continue;
 			}
-			int num = m_prefabMetaDataCollection.m_prefabsID.IndexOf(prefabID);
-			if (num >= 0)
+			int prefabIndex = m_prefabMetaDataCollection.m_prefabsID.IndexOf(prefabID);
+			if (prefabIndex >= 0)
 			{
-				m_pools.Add(prefabID, new PrefabPool(m_prefabMetaDataCollection.m_prefabsGO[num], PoolCapacity, gameObject.scene, false, !m_keepInactiveVisible, true));
+				m_pools.Add(prefabID, new PrefabPool(m_prefabMetaDataCollection.m_prefabsGO[prefabIndex], PoolCapacity, gameObject.scene, false, !m_keepInactiveVisible, true));
 			}
 			else
 			{
@@ -230,9 +230,9 @@ public class PrefabPoolManager : MonoBehaviour
 		m_extendedVerticalRange = m_verticalRange;
 		// The extended range grows by (1.1 - 1) * 10 = 1 unit above and 1 unit below the normal
 		// range.
-		float num = (m_disableFactor - 1f) * m_verticalIncludeMarginAroundCamera;
-		m_extendedVerticalRange.GPMODGOMDIN(m_extendedVerticalRange.BGNMGCNFKKJ() - num);
-		m_extendedVerticalRange.DIEDBKCFFIL(m_extendedVerticalRange.HNJOGOEIEMP() + num);
+		float extraMargin = (m_disableFactor - 1f) * m_verticalIncludeMarginAroundCamera;
+		m_extendedVerticalRange.GPMODGOMDIN(m_extendedVerticalRange.BGNMGCNFKKJ() - extraMargin);
+		m_extendedVerticalRange.DIEDBKCFFIL(m_extendedVerticalRange.HNJOGOEIEMP() + extraMargin);
 	}
 
 	private void CheckForDeactivation()
@@ -240,7 +240,7 @@ public class PrefabPoolManager : MonoBehaviour
 		int i = 0;
 		// This stops after one visit to each pool or after m_maxCheckedForDisablePerFrame checked
 		// objects, whichever comes first. The count added per pool can push i past that cap.
-		int num = m_pools.Count;
+		int poolsLeft = m_pools.Count;
 		while (i < m_maxCheckedForDisablePerFrame)
 		{
 			if (!m_poolEnumerator.MoveNext())
@@ -250,8 +250,8 @@ public class PrefabPoolManager : MonoBehaviour
 				m_poolEnumerator.MoveNext();
 			}
 			i += m_pools[m_poolEnumerator.Current.Key].ReturnUnkept(ShouldStayActive);
-			num--;
-			if (num <= 0)
+			poolsLeft--;
+			if (poolsLeft <= 0)
 			{
 				break;
 			}
@@ -270,9 +270,9 @@ public class PrefabPoolManager : MonoBehaviour
 		}
 		if (!m_gatherPhase || force)
 		{
-			int num = 0;
-			int num2 = 0;
-			bool flag = false;
+			int checkedCount = 0;
+			int queuedCount = 0;
+			bool anyQueued = false;
 			for (int i = 0; i < m_candidates.Count; i++)
 			{
 				// The queued flag stops one object from being added to the queue twice before it
@@ -288,26 +288,26 @@ public class PrefabPoolManager : MonoBehaviour
 					{
 						m_candidates[i].queued = true;
 						m_enableQueue.Add(m_candidates[i]);
-						flag = true;
-						num2++;
+						anyQueued = true;
+						queuedCount++;
 					}
 				}
-				num++;
+				checkedCount++;
 			}
-			if (flag)
+			if (anyQueued)
 			{
 				m_playerPosition = PlayerManager.FirstPlayer.DELJAIAOGJL.BDKBJOPDCBJ.position;
 				// The queue is sorted so the objects closest to the player are enabled first when
 				// the per-frame cap applies.
 				m_enableQueue.Sort(delegate(PrefabMetaData first, PrefabMetaData second)
 				{
-					Vector3 vector = first.position - m_playerPosition;
-					float sqrMagnitude = vector.sqrMagnitude;
+					Vector3 firstOffset = first.position - m_playerPosition;
+					float sqrMagnitude = firstOffset.sqrMagnitude;
 					return sqrMagnitude.CompareTo((second.position - m_playerPosition).sqrMagnitude);
 				});
 			}
-			DebugGraph.MultiLog("prefabPooling", UnityEngine.Color.cyan, num, "Check for Activation");
-			DebugGraph.MultiLog("prefabPooling", UnityEngine.Color.yellow, num2, "Enqueued for Activation");
+			DebugGraph.MultiLog("prefabPooling", UnityEngine.Color.cyan, checkedCount, "Check for Activation");
+			DebugGraph.MultiLog("prefabPooling", UnityEngine.Color.yellow, queuedCount, "Enqueued for Activation");
 		}
 		m_gatherPhase = !m_gatherPhase;
 	}
@@ -316,15 +316,15 @@ public class PrefabPoolManager : MonoBehaviour
 	{
 		// During a hard reset the whole queue is emptied in one frame. Otherwise at most
 		// m_maxEnablePerFrame (25) objects are enabled.
-		int num = (m_hardReset ? m_enableQueue.Count : Mathf.Min(m_enableQueue.Count, m_maxEnablePerFrame));
-		int num2 = 0;
-		for (; num > num2; num2++)
+		int enableCount = (m_hardReset ? m_enableQueue.Count : Mathf.Min(m_enableQueue.Count, m_maxEnablePerFrame));
+		int enabledCount = 0;
+		for (; enableCount > enabledCount; enabledCount++)
 		{
-			EnablePrefab(m_enableQueue[num2]);
+			EnablePrefab(m_enableQueue[enabledCount]);
 		}
-		DebugGraph.MultiLog("prefabPooling", UnityEngine.Color.green, num2, "Enabled Prefabs");
+		DebugGraph.MultiLog("prefabPooling", UnityEngine.Color.green, enabledCount, "Enabled Prefabs");
 		// Only the enabled items are removed, so the rest stay first in line for the next frame.
-		m_enableQueue.RemoveRange(0, num2);
+		m_enableQueue.RemoveRange(0, enabledCount);
 	}
 
 	private void OnHardReset()
@@ -369,13 +369,13 @@ public class PrefabPoolManager : MonoBehaviour
 
 	private Vector3 ComputeShadowOffset()
 	{
-		float num = m_maxShadowcasterHight / m_maxShadowcasterIncludeDistance;
-		Vector3 vector = -m_sun.forward;
+		float minSunHeight = m_maxShadowcasterHight / m_maxShadowcasterIncludeDistance;
+		Vector3 shadowOffset = -m_sun.forward;
 		// The shadow reach is height divided by the sun's upward component, floored at 8/50 =
 		// 0.16. A sun at y = 0.5 gives 16 units. Any sun lower than 0.16 is capped at 8/0.16 = 50
 		// units.
-		float num2 = m_maxShadowcasterHight / Mathf.Max(num, vector.y);
-		vector *= num2;
-		return vector;
+		float shadowReach = m_maxShadowcasterHight / Mathf.Max(minSunHeight, shadowOffset.y);
+		shadowOffset *= shadowReach;
+		return shadowOffset;
 	}
 }
