@@ -54,23 +54,23 @@ public class RippleController : MonoBehaviour
 
     private void Update()
     {
-        float num = GameTime.GetDeltaTime();
+        float deltaTime = GameTime.GetDeltaTime();
         // Skips paused or degenerate frames, which would divide by near-zero below.
-        if (float.IsNaN(num) || num < 0.0001f)
+        if (float.IsNaN(deltaTime) || deltaTime < 0.0001f)
         {
             return;
         }
-        Vector3 b = m_transform.position - m_lastPosition;
+        Vector3 movement = m_transform.position - m_lastPosition;
         // A jump of more than about 3.9 units in one frame counts as a teleport. The history is
         // cleared so no ripple trail streaks between the two points.
-        if (b.sqrMagnitude > 15f)
+        if (movement.sqrMagnitude > 15f)
         {
-            b = Vector3.zero;
+            movement = Vector3.zero;
             ResetSamples();
         }
         m_lastPosition = m_transform.position;
-        Vector3 a = b * (1f / GameTime.GetDeltaTime());
-        m_velocity = Vector3.Lerp(m_velocity, a, GameTime.GetDeltaTime() * m_speedDamping);
+        Vector3 targetVelocity = movement * (1f / GameTime.GetDeltaTime());
+        m_velocity = Vector3.Lerp(m_velocity, targetVelocity, GameTime.GetDeltaTime() * m_speedDamping);
         m_velocity.w = 0f;
         // w is cleared first so the magnitude covers xyz only. The speed is then stored in w.
         m_velocity.w = m_velocity.magnitude;
@@ -81,13 +81,13 @@ public class RippleController : MonoBehaviour
         // The first ripple uses a sample at least a tenth of the delay old. Each later one is
         // another m_delayPerRipple older. For example, with 0.5 the ripples are at 0.05 s, 0.55 s
         // and 1.05 s.
-        float num2 = GameTime.GetTime() - m_delayPerRipple * 0.1f;
-        bool flag = true;
+        float sampleTime = GameTime.GetTime() - m_delayPerRipple * 0.1f;
+        bool historyLongEnough = true;
         for (int j = 0; j < m_rippleCount; j++)
         {
             // Walks backwards through the ring buffer. If it wraps to the current slot, the
             // history is too short and nothing is uploaded this frame.
-            while (m_samples[i].time > num2)
+            while (m_samples[i].time > sampleTime)
             {
                 i--;
                 if (i < 0)
@@ -96,14 +96,14 @@ public class RippleController : MonoBehaviour
                 }
                 if (i == m_sampleIndex)
                 {
-                    flag = false;
+                    historyLongEnough = false;
                     break;
                 }
             }
-            num2 -= m_delayPerRipple;
+            sampleTime -= m_delayPerRipple;
             m_rippleSampleIndices[j] = i;
         }
-        if (flag)
+        if (historyLongEnough)
         {
             UploadRipples();
         }
@@ -161,11 +161,11 @@ public class RippleController : MonoBehaviour
         for (int i = 0; i < m_rippleSampleIndices.Length; i++)
         {
             // Mirrors the radius and strength formulas in UploadRipples. Keep the two in step.
-            float num = m_minRadius + m_samples[m_rippleSampleIndices[i]].velocity.w * 0.2f * (1f + (float)i / (float)m_rippleSampleIndices.Length);
-            float num2 = m_samples[m_rippleSampleIndices[i]].velocity.w * 0.05f * (1f - (float)i / (float)m_rippleSampleIndices.Length);
-            float a = num2 * num2;
-            Gizmos.color = new Color(1f, 0f, 0f, a);
-            Gizmos.DrawSphere(m_samples[m_rippleSampleIndices[i]].position, num);
+            float radius = m_minRadius + m_samples[m_rippleSampleIndices[i]].velocity.w * 0.2f * (1f + (float)i / (float)m_rippleSampleIndices.Length);
+            float strength = m_samples[m_rippleSampleIndices[i]].velocity.w * 0.05f * (1f - (float)i / (float)m_rippleSampleIndices.Length);
+            float alpha = strength * strength;
+            Gizmos.color = new Color(1f, 0f, 0f, alpha);
+            Gizmos.DrawSphere(m_samples[m_rippleSampleIndices[i]].position, radius);
         }
     }
 
