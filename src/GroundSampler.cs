@@ -214,7 +214,7 @@ public class GroundSampler
 
     private void SampleWeights(Vector2 uv)
     {
-        int num = 0;
+        int channelCount = 0;
         if (this.m_hasSplatTex0)
         {
             // UV is scaled by the size and rounded, so uv 1.0 lands one pixel past the edge.
@@ -224,17 +224,17 @@ public class GroundSampler
             this.m_weights[1] = pixel.g;
             this.m_weights[2] = pixel.b;
             this.m_weights[3] = pixel.a;
-            num = 4;
+            channelCount = 4;
             // The second texture is read only when the first exists. Otherwise channels 4 to 7
             // stay unread.
             if (this.m_hasSplatTex1)
             {
-                Color pixel0_2 = this.m_splatTex1.GetPixel(Mathf.RoundToInt(uv.x * (float) this.m_splatTex1.width), Mathf.RoundToInt(uv.y * (float) this.m_splatTex1.height));
-                this.m_weights[4] = pixel0_2.r;
-                this.m_weights[5] = pixel0_2.g;
-                this.m_weights[6] = pixel0_2.b;
-                this.m_weights[7] = pixel0_2.a;
-                num = 8;
+                Color pixel1 = this.m_splatTex1.GetPixel(Mathf.RoundToInt(uv.x * (float) this.m_splatTex1.width), Mathf.RoundToInt(uv.y * (float) this.m_splatTex1.height));
+                this.m_weights[4] = pixel1.r;
+                this.m_weights[5] = pixel1.g;
+                this.m_weights[6] = pixel1.b;
+                this.m_weights[7] = pixel1.a;
+                channelCount = 8;
             }
             else
             {
@@ -256,14 +256,14 @@ public class GroundSampler
             this.m_weights[6] = 0.0f;
             this.m_weights[7] = 0.0f;
         }
-        float num1 = 0.0f;
+        float maxWeight = 0.0f;
         // Only channels that were actually read and hold a ground compete. Ties keep the lower
         // index, and a strict greater-than keeps the old index when all weights are zero.
-        for (int index = 0; index < Mathf.Min(num, this.m_grounds.Count); ++index)
+        for (int index = 0; index < Mathf.Min(channelCount, this.m_grounds.Count); ++index)
         {
-            if (this.m_groundValid[index] && (double) num1 < (double) this.m_weights[index])
+            if (this.m_groundValid[index] && maxWeight < this.m_weights[index])
             {
-                num1 = this.m_weights[index];
+                maxWeight = this.m_weights[index];
                 this.m_dominantIndex = index;
             }
         }

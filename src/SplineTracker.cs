@@ -107,17 +107,17 @@ public class SplineTracker : MonoBehaviour
 
 	private bool FindClosestPoint(Vector2D point, out int index)
 	{
-		float num = 100000f;
+		float closestDistance = 100000f;
 		index = 0;
 		float distance;
 
 		for (int i = 0; i < m_points.Count; i++)
 		{
 			distance = Vector2D.Distance(m_points[i], point);
-			if (distance < num)
+			if (distance < closestDistance)
 			{
 				index = i;
-				num = distance;
+				closestDistance = distance;
 			}
 		}
 		// Always true. With no points the index stays 0, which the callers then index.
@@ -126,17 +126,17 @@ public class SplineTracker : MonoBehaviour
 
 	private void MeasureSegment(Vector2D point, int fromIndex, int toIndex, out float distance, out Vector2D offset)
 	{
-		Vector2D vector2D = ClosestPointOnSegment(point, fromIndex, toIndex);
-		Vector2D vector2D2 = Vector2D.Subtract(m_points[toIndex], m_points[fromIndex]);
-		Vector2D vector2D3 = Vector2D.Subtract(point, m_points[fromIndex]);
-		float z = vector2D2.z;
-		vector2D2.z = vector2D2.x;
-		vector2D2.x = 0f - z;
+		Vector2D closestPoint = ClosestPointOnSegment(point, fromIndex, toIndex);
+		Vector2D normal = Vector2D.Subtract(m_points[toIndex], m_points[fromIndex]);
+		Vector2D fromStart = Vector2D.Subtract(point, m_points[fromIndex]);
+		float z = normal.z;
+		normal.z = normal.x;
+		normal.x = 0f - z;
 		// The sign comes from the segment direction turned 90 degrees, which marks the side of the
 		// segment the point lies on.
-		float num = Mathf.Sign(Vector2D.Dot(vector2D2, vector2D3));
-		offset = Vector2D.Subtract(vector2D, point);
-		distance = num * offset.magnitude;
+		float side = Mathf.Sign(Vector2D.Dot(normal, fromStart));
+		offset = Vector2D.Subtract(closestPoint, point);
+		distance = side * offset.magnitude;
 	}
 
 	private Vector2D ClosestPointOnSegment(Vector2D point, int fromIndex, int toIndex)
@@ -156,12 +156,12 @@ public class SplineTracker : MonoBehaviour
 		if (m_points != null && m_points.Count >= 2)
 		{
 			Gizmos.color = new Color(1f, 0.25f, 0f, 0.5f);
-			float num = 10f;
+			float width = 10f;
 			for (int i = 0; i < m_points.Count - 1; i++)
 			{
-				Vector2D vector2D = Vector2D.Subtract(m_points[i], m_points[i + 1]);
-				Vector2D vector2D2 = new Vector2D(0f - vector2D.z, vector2D.x).normalized;
-				Gizmos.matrix = Matrix4x4.TRS(Vector2D.Convert(Vector2D.Add(Vector2D.Scale(Vector2D.Add(m_points[i], m_points[i + 1]), 0.5f), Vector2D.Scale(Vector2D.Scale(vector2D2, num), 0.5f))), Quaternion.LookRotation(Vector2D.Convert(vector2D), Vector3.up), new Vector3(num, 0.1f, vector2D.magnitude));
+				Vector2D segment = Vector2D.Subtract(m_points[i], m_points[i + 1]);
+				Vector2D sideDirection = new Vector2D(0f - segment.z, segment.x).normalized;
+				Gizmos.matrix = Matrix4x4.TRS(Vector2D.Convert(Vector2D.Add(Vector2D.Scale(Vector2D.Add(m_points[i], m_points[i + 1]), 0.5f), Vector2D.Scale(Vector2D.Scale(sideDirection, width), 0.5f))), Quaternion.LookRotation(Vector2D.Convert(segment), Vector3.up), new Vector3(width, 0.1f, segment.magnitude));
 				Gizmos.DrawCube(Vector3.zero, Vector3.one);
 				Gizmos.matrix = Matrix4x4.identity;
 			}

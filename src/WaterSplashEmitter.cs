@@ -106,10 +106,10 @@ public class WaterSplashEmitter : MonoBehaviour
     {
         // Volume grows with squared speed. For example, 5 m/s gives 25 * 0.05 = 1.25, and speeds
         // under about 1.41 m/s fall below 0.1 and stay silent.
-        float num = velocity.sqrMagnitude * 0.05f;
-        if (num > 0.1f)
+        float volume = velocity.sqrMagnitude * 0.05f;
+        if (volume > 0.1f)
         {
-            AudioPlayer.Play(m_splashAudioGroup, num, target);
+            AudioPlayer.Play(m_splashAudioGroup, volume, target);
             m_nextAudioTime = GameTime.GetTime() + m_minAudioInterval;
         }
     }
