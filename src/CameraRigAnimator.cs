@@ -6,15 +6,15 @@ using UnityEngine;
 /// </summary>
 public class CameraRigAnimator : DepthOfFieldController, ICameraSway, ICameraUpdate
 {
-	private const float WheelMaxFOV = 13f;
+	private const float FarFocusDistance = 13f;
 
-	private const float WheelMinFOV = 5.6f;
+	private const float NearFocusDistance = 5.6f;
 
-	private const float BackpackDefaultFOV = 6f;
+	private const float QuickSwayDepth = 6f;
 
-	private const float BackpackCarryNozzleFOV = 3.4f;
+	private const float FullSwayFocusDistance = 3.4f;
 
-	private const float BackpackBoostDefaultPitch = -30f;
+	private const float IntroStartDepth = -30f;
 
 	private const float FullSwayDepth = 1.7f;
 
@@ -58,7 +58,7 @@ public class CameraRigAnimator : DepthOfFieldController, ICameraSway, ICameraUpd
 		SetDepthOffset(0f);
 		SetHeightOffset(0f);
 		SetPitch(0f);
-		SetFocusDistance(WheelMinFOV);
+		SetFocusDistance(NearFocusDistance);
 		// Each show of the menu rig plays its intro sway.
 		PlayDepthSway();
 	}
@@ -67,50 +67,50 @@ public class CameraRigAnimator : DepthOfFieldController, ICameraSway, ICameraUpd
 	{
 		// The side offset is the sway direction scaled by the streaming load distance; a direction
 		// of 0 recenters sideways.
-		float num = direction * StreamingSettings.LoadDistance;
+		float sideOffset = direction * StreamingSettings.LoadDistance;
 		// Restarting the tween from the current offset lets a new sway interrupt an old one
 		// without a jump.
-		horizontalTween = TweenFactory.Restart(horizontalTween, horizontalOffset, num, animate ? 0.75f : 0f, SetHorizontalOffset, EaseCurves.InOutSine);
+		horizontalTween = TweenFactory.Restart(horizontalTween, horizontalOffset, sideOffset, animate ? 0.75f : 0f, SetHorizontalOffset, EaseCurves.InOutSine);
 	}
 
 	public void PlayDepthSway()
 	{
 		// Starts from a fixed depth rather than the current one, so the intro always snaps to the
 		// same place; on completion it raises IntroFinished.
-		depthTween = TweenFactory.Restart(depthTween, BackpackBoostDefaultPitch, 0f, 1.5f, SetDepthOffset, OnDepthSwayComplete, EaseCurves.InOutQuad);
-		focusTween = TweenFactory.Restart(focusTween, 1f, WheelMaxFOV, 1.5f, SetFocusDistance, EaseCurves.InOutQuad);
+		depthTween = TweenFactory.Restart(depthTween, IntroStartDepth, 0f, 1.5f, SetDepthOffset, OnDepthSwayComplete, EaseCurves.InOutQuad);
+		focusTween = TweenFactory.Restart(focusTween, 1f, FarFocusDistance, 1.5f, SetFocusDistance, EaseCurves.InOutQuad);
 	}
 
 	public void PlayQuickSway()
 	{
-		depthTween = TweenFactory.Restart(depthTween, depthOffset, BackpackDefaultFOV, 0.5f, SetDepthOffset, EaseCurves.OutQuad);
-		focusTween = TweenFactory.Restart(focusTween, FocalDistance, WheelMinFOV, 0.5f, SetFocusDistance, EaseCurves.OutQuad);
+		depthTween = TweenFactory.Restart(depthTween, depthOffset, QuickSwayDepth, 0.5f, SetDepthOffset, EaseCurves.OutQuad);
+		focusTween = TweenFactory.Restart(focusTween, FocalDistance, NearFocusDistance, 0.5f, SetFocusDistance, EaseCurves.OutQuad);
 	}
 
 	public void PlaySlowSway()
 	{
 		depthTween = TweenFactory.Restart(depthTween, depthOffset, 0f, 0.3f, SetDepthOffset, EaseCurves.OutCubic);
-		focusTween = TweenFactory.Restart(focusTween, FocalDistance, WheelMaxFOV, 0.3f, SetFocusDistance, EaseCurves.InCubic);
+		focusTween = TweenFactory.Restart(focusTween, FocalDistance, FarFocusDistance, 0.3f, SetFocusDistance, EaseCurves.InCubic);
 	}
 
 	public void PlayFullSway()
 	{
-		float num = 1f;
-		depthTween = TweenFactory.Restart(depthTween, depthOffset, FullSwayDepth, num, SetDepthOffset, EaseCurves.InOutSine);
-		heightTween = TweenFactory.Restart(heightTween, heightOffset, StreamingSettings.UnloadDistance, num, SetHeightOffset, EaseCurves.InOutSine);
+		float duration = 1f;
+		depthTween = TweenFactory.Restart(depthTween, depthOffset, FullSwayDepth, duration, SetDepthOffset, EaseCurves.InOutSine);
+		heightTween = TweenFactory.Restart(heightTween, heightOffset, StreamingSettings.UnloadDistance, duration, SetHeightOffset, EaseCurves.InOutSine);
 		// Aims the pivot's tilt at the negative of the rig's own X angle, read as -180..180, so the
 		// pivot's pitch cancels the rig's tilt without turning the long way round.
-		pitchTween = TweenFactory.Restart(pitchTween, pitch, -Mathf.DeltaAngle(0f, base.transform.localEulerAngles.x), num, SetPitch, EaseCurves.InOutSine);
-		focusTween = TweenFactory.Restart(focusTween, FocalDistance, BackpackCarryNozzleFOV, num, SetFocusDistance, EaseCurves.InOutSine);
+		pitchTween = TweenFactory.Restart(pitchTween, pitch, -Mathf.DeltaAngle(0f, base.transform.localEulerAngles.x), duration, SetPitch, EaseCurves.InOutSine);
+		focusTween = TweenFactory.Restart(focusTween, FocalDistance, FullSwayFocusDistance, duration, SetFocusDistance, EaseCurves.InOutSine);
 	}
 
 	public void PlayRecenter()
 	{
-		float num = 1f;
-		depthTween = TweenFactory.Restart(depthTween, depthOffset, 0f, num, SetDepthOffset, EaseCurves.InOutSine);
-		heightTween = TweenFactory.Restart(heightTween, heightOffset, 0f, num, SetHeightOffset, EaseCurves.InOutSine);
-		pitchTween = TweenFactory.Restart(pitchTween, pitch, 0f, num, SetPitch, EaseCurves.InOutSine);
-		focusTween = TweenFactory.Restart(focusTween, FocalDistance, WheelMaxFOV, num, SetFocusDistance, EaseCurves.InOutSine);
+		float duration = 1f;
+		depthTween = TweenFactory.Restart(depthTween, depthOffset, 0f, duration, SetDepthOffset, EaseCurves.InOutSine);
+		heightTween = TweenFactory.Restart(heightTween, heightOffset, 0f, duration, SetHeightOffset, EaseCurves.InOutSine);
+		pitchTween = TweenFactory.Restart(pitchTween, pitch, 0f, duration, SetPitch, EaseCurves.InOutSine);
+		focusTween = TweenFactory.Restart(focusTween, FocalDistance, FarFocusDistance, duration, SetFocusDistance, EaseCurves.InOutSine);
 	}
 
 	public void PlayHeightSettle()
