@@ -71,23 +71,23 @@ public class FlyingCritter : MonoBehaviour
             case FlightState.Flying:
                 {
                     m_transform.localPosition += Random.insideUnitSphere * GameTime.GetDeltaTime() * m_randomHoverSpeed;
-                    Vector3 a = m_targetPosition - m_transform.localPosition;
-                    float sqrMagnitude = a.sqrMagnitude;
-                    a.Normalize();
-                    float d = Vector3.Dot(a, m_transform.forward);
+                    Vector3 toTarget = m_targetPosition - m_transform.localPosition;
+                    float sqrMagnitude = toTarget.sqrMagnitude;
+                    toTarget.Normalize();
+                    float thrust = Vector3.Dot(toTarget, m_transform.forward);
                     // Raising to the fifth power keeps forward thrust near zero unless the critter
                     // faces almost straight at the target. For example, dot 0.9 gives about 0.59.
-                    d = d * d * d * d * d;
+                    thrust = thrust * thrust * thrust * thrust * thrust;
                     // Far from the target, with squared distance of 10 or more, it moves along its
                     // facing. When close, it blends to drifting straight at the target.
-                    m_transform.localPosition += Vector3.Lerp(m_driftSpeed * a * GameTime.GetDeltaTime(), m_forwardSpeed * m_transform.forward * d * GameTime.GetDeltaTime(), sqrMagnitude * 0.1f);
-                    Vector3 vector = a;
+                    m_transform.localPosition += Vector3.Lerp(m_driftSpeed * toTarget * GameTime.GetDeltaTime(), m_forwardSpeed * m_transform.forward * thrust * GameTime.GetDeltaTime(), sqrMagnitude * 0.1f);
+                    Vector3 heading = toTarget;
                     // Flattens the vertical part of the heading so the critter mostly banks level
                     // and does not pitch steeply.
-                    vector.y *= 0.1f;
+                    heading.y *= 0.1f;
                     // Turns at up to 420 degrees per second, slowing once within about 0.1 units
                     // of the target.
-                    m_transform.rotation = Quaternion.RotateTowards(m_transform.rotation, Quaternion.LookRotation(vector), GameTime.GetDeltaTime() * 420f * Mathf.Min(1f, sqrMagnitude * 100f));
+                    m_transform.rotation = Quaternion.RotateTowards(m_transform.rotation, Quaternion.LookRotation(heading), GameTime.GetDeltaTime() * 420f * Mathf.Min(1f, sqrMagnitude * 100f));
                     // Counts as arrived within about 0.45 units.
                     if (sqrMagnitude < 0.2f)
                     {

@@ -48,18 +48,18 @@ public class WaterSplashEmitter : MonoBehaviour
         {
             // Assumes the bike collider has a Rigidbody on itself or a parent. Without one, this
             // throws.
-            Vector3 a = other.gameObject.GetComponentInParent<Rigidbody>().velocity;
+            Vector3 velocity = other.gameObject.GetComponentInParent<Rigidbody>().velocity;
             if (m_nextParticleTime < GameTime.GetTime())
             {
-                Vector3 b = other.transform.position;
+                Vector3 splashPosition = other.transform.position;
                 // Spawns at the top of the water bounds so the splash sits on the surface, not at
                 // the bike's height.
-                b.y = m_collider.bounds.max.y;
-                SpawnSplash(a, b);
+                splashPosition.y = m_collider.bounds.max.y;
+                SpawnSplash(velocity, splashPosition);
             }
             if (m_nextAudioTime < GameTime.GetTime())
             {
-                PlaySplashSound(a, other.transform);
+                PlaySplashSound(velocity, other.transform);
             }
         }
     }
@@ -68,24 +68,24 @@ public class WaterSplashEmitter : MonoBehaviour
     {
         if (other.gameObject.layer == m_bikeLayer && m_nextParticleTime < GameTime.GetTime())
         {
-            Vector3 a = other.gameObject.GetComponentInParent<Rigidbody>().velocity;
+            Vector3 velocity = other.gameObject.GetComponentInParent<Rigidbody>().velocity;
             // 0.125 squared is about 0.35 m/s. Slower movement makes no trailing splash.
-            if (a.sqrMagnitude < 0.125f)
+            if (velocity.sqrMagnitude < 0.125f)
             {
                 return;
             }
-            Vector3 b = other.transform.position;
-            b.y = m_collider.bounds.max.y;
+            Vector3 splashPosition = other.transform.position;
+            splashPosition.y = m_collider.bounds.max.y;
             // A new trail splash needs at least 1 unit of travel since the last one, so pooled
             // instances are not stacked in one spot.
-            if ((m_lastSplashPosition - b).sqrMagnitude < 1f)
+            if ((m_lastSplashPosition - splashPosition).sqrMagnitude < 1f)
             {
                 return;
             }
             // This is gated on the audio timer although no sound is played here.
             if (m_nextAudioTime < GameTime.GetTime())
             {
-                SpawnSplash(a, b);
+                SpawnSplash(velocity, splashPosition);
             }
         }
     }
