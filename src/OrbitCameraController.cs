@@ -25,8 +25,8 @@ public class OrbitCameraController : MonoBehaviour, ICameraController {
 	private float m_distance = 20.0f;
 	private float m_pitch = 60.0f;
 	private List<IVehicleBodyState> m_players = new List<IVehicleBodyState>();
-	private List<IVehicleBodyState> m_light1s = new List<IVehicleBodyState>();
-	private List<IVehicleBodyState> m_light2s = new List<IVehicleBodyState>();
+	private List<IVehicleBodyState> m_lockOnTargets = new List<IVehicleBodyState>();
+	private List<IVehicleBodyState> m_checkpoints = new List<IVehicleBodyState>();
 	
 	private List<TransformBlend> m_unusedSmartCameras; //an object pool
 	private List<TransformBlend> m_currentSmartCameras;
@@ -80,13 +80,13 @@ public class OrbitCameraController : MonoBehaviour, ICameraController {
 				}
 				break;
 			case CameraMotion.ENEMY:
-				if (!m_light1s.Contains(targetData)) {
-					m_light1s.Add(targetData);
+				if (!m_lockOnTargets.Contains(targetData)) {
+					m_lockOnTargets.Add(targetData);
 				}
 				break;
 			case CameraMotion.CHECKPOINT:
-				if (!m_light2s.Contains(targetData)) {
-					m_light2s.Add(targetData);
+				if (!m_checkpoints.Contains(targetData)) {
+					m_checkpoints.Add(targetData);
 				}
 				break;
 		}
@@ -101,13 +101,13 @@ public class OrbitCameraController : MonoBehaviour, ICameraController {
 				}
 				break;
 			case CameraMotion.ENEMY:
-				if (m_light1s.Contains(targetData)) {
-					m_light1s.Remove(targetData);
+				if (m_lockOnTargets.Contains(targetData)) {
+					m_lockOnTargets.Remove(targetData);
 				}
 				break;
 			case CameraMotion.CHECKPOINT:
-				if (m_light2s.Contains(targetData)) {
-					m_light2s.Remove(targetData);
+				if (m_checkpoints.Contains(targetData)) {
+					m_checkpoints.Remove(targetData);
 				}
 				break;
 		}
@@ -155,8 +155,8 @@ public class OrbitCameraController : MonoBehaviour, ICameraController {
 		// Drops the targets that were destroyed; the same handler runs for pause, resume, retry and
 		// next.
 		m_players.RemoveAll( i => i.IsDestroyed );
-		m_light1s.RemoveAll( i => i.IsDestroyed );
-		m_light2s.RemoveAll( i => i.IsDestroyed );
+		m_lockOnTargets.RemoveAll( i => i.IsDestroyed );
+		m_checkpoints.RemoveAll( i => i.IsDestroyed );
 		
 		m_visibilityOffset = 0.0f;
 		m_groundDistance = 0.0f;
@@ -365,20 +365,20 @@ public class OrbitCameraController : MonoBehaviour, ICameraController {
 		DecideTargetPosition( out targetPositionMin, out m_centerOfTargets );
 		
 		Vector3 targetPosition = targetPositionMin;
-		for( int i=0; i<m_light1s.Count; ++i ) {
-			float distance = (m_light1s[i].Position - targetPositionMin).magnitude;
+		for( int i=0; i<m_lockOnTargets.Count; ++i ) {
+			float distance = (m_lockOnTargets[i].Position - targetPositionMin).magnitude;
 			// Within Friction of the riders this point starts pulling the framing toward its
 			// Velocity; inside Drag it takes over fully and later points are ignored.
-			if( distance < m_light1s[i].Friction ) {
-				if( distance < m_light1s[i].Drag ) {
-					targetPosition = m_light1s[i].Velocity;
+			if( distance < m_lockOnTargets[i].Friction ) {
+				if( distance < m_lockOnTargets[i].Drag ) {
+					targetPosition = m_lockOnTargets[i].Velocity;
 					break;
 				} else {
 					// f is 0 at Drag and 1 at Friction, so with Drag 5, Friction 15 and distance
 					// 10 the smoothed mix is halfway.
-					float f = (distance - m_light1s[i].Drag) / (m_light1s[i].Friction - m_light1s[i].Drag);
+					float f = (distance - m_lockOnTargets[i].Drag) / (m_lockOnTargets[i].Friction - m_lockOnTargets[i].Drag);
 					f = Mathf.SmoothStep( 0, 1, f );
-					targetPosition = Vector3.Lerp( m_light1s[i].Velocity, targetPosition, f );
+					targetPosition = Vector3.Lerp( m_lockOnTargets[i].Velocity, targetPosition, f );
 				}
 			}
 		}
