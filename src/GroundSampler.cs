@@ -188,7 +188,7 @@ public class GroundSampler
             for (int index = 0; index < this.m_grounds.Count; ++index)
             {
                 // Null grounds and zero weights are skipped, so a missing asset adds nothing.
-                if (this.m_groundValid[index] && (double) this.m_weights[index] > 0.0)
+                if (this.m_groundValid[index] && this.m_weights[index] > 0f)
                 {
                     this.m_grip += this.m_weights[index] * this.m_grounds[index].Grip;
                     this.m_drag += this.m_weights[index] * this.m_grounds[index].Drag;
@@ -219,7 +219,7 @@ public class GroundSampler
         {
             // UV is scaled by the size and rounded, so uv 1.0 lands one pixel past the edge.
             // GetPixel then applies the texture's wrap mode.
-            Color pixel = this.m_splatTex0.GetPixel(Mathf.RoundToInt(uv.x * (float) this.m_splatTex0.width), Mathf.RoundToInt(uv.y * (float) this.m_splatTex0.height));
+            Color pixel = this.m_splatTex0.GetPixel(Mathf.RoundToInt(uv.x * this.m_splatTex0.width), Mathf.RoundToInt(uv.y * this.m_splatTex0.height));
             this.m_weights[0] = pixel.r;
             this.m_weights[1] = pixel.g;
             this.m_weights[2] = pixel.b;
@@ -229,7 +229,7 @@ public class GroundSampler
             // stay unread.
             if (this.m_hasSplatTex1)
             {
-                Color pixel1 = this.m_splatTex1.GetPixel(Mathf.RoundToInt(uv.x * (float) this.m_splatTex1.width), Mathf.RoundToInt(uv.y * (float) this.m_splatTex1.height));
+                Color pixel1 = this.m_splatTex1.GetPixel(Mathf.RoundToInt(uv.x * this.m_splatTex1.width), Mathf.RoundToInt(uv.y * this.m_splatTex1.height));
                 this.m_weights[4] = pixel1.r;
                 this.m_weights[5] = pixel1.g;
                 this.m_weights[6] = pixel1.b;

@@ -122,7 +122,7 @@ public class RippleController : MonoBehaviour
             m_samples[i].velocity = Vector4.zero;
             // Fills the history with fake samples spaced 0.2 s apart going back about 51 s, so the
             // backward search finds old samples right after a reset.
-            m_samples[i].time = GameTime.GetTime() - (float)(m_samples.Length - i - 1) * 0.2f;
+            m_samples[i].time = GameTime.GetTime() - (m_samples.Length - i - 1) * 0.2f;
         }
         m_velocity = Vector4.zero;
         // Update increments this before the next write, so writing begins at slot 0.
@@ -137,16 +137,16 @@ public class RippleController : MonoBehaviour
             array[i] = m_samples[m_rippleSampleIndices[i]].position;
             // The strength in w is the squared value of speed * 0.05, fading linearly with age.
             // For example, at 10 m/s the first of 3 ripples gives (0.5)^2 = 0.25.
-            array[i].w = m_samples[m_rippleSampleIndices[i]].velocity.w * 0.05f * (1f - (float)i / (float)array.Length);
+            array[i].w = m_samples[m_rippleSampleIndices[i]].velocity.w * 0.05f * (1f - (float)i / array.Length);
             array[i].w *= array[i].w;
         }
         Shader.SetGlobalVectorArray(m_colliderPositionId, array);
         for (int j = 0; j < array.Length; j++)
         {
-            array[j] = m_samples[m_rippleSampleIndices[j]].velocity * (1f - (float)j / (float)array.Length);
+            array[j] = m_samples[m_rippleSampleIndices[j]].velocity * (1f - (float)j / array.Length);
             // The radius grows with speed and with age. For example, with a minimum radius of 1 at
             // 10 m/s, the first of 3 ripples gives 1 + 2 * 1 = 3.
-            array[j].w = m_minRadius + m_samples[m_rippleSampleIndices[j]].velocity.w * 0.2f * (1f + (float)j / (float)array.Length);
+            array[j].w = m_minRadius + m_samples[m_rippleSampleIndices[j]].velocity.w * 0.2f * (1f + (float)j / array.Length);
         }
         Shader.SetGlobalVectorArray(m_colliderSpeedId, array);
         Shader.SetGlobalInt(m_colliderCountId, array.Length);
@@ -161,8 +161,8 @@ public class RippleController : MonoBehaviour
         for (int i = 0; i < m_rippleSampleIndices.Length; i++)
         {
             // Mirrors the radius and strength formulas in UploadRipples. Keep the two in step.
-            float radius = m_minRadius + m_samples[m_rippleSampleIndices[i]].velocity.w * 0.2f * (1f + (float)i / (float)m_rippleSampleIndices.Length);
-            float strength = m_samples[m_rippleSampleIndices[i]].velocity.w * 0.05f * (1f - (float)i / (float)m_rippleSampleIndices.Length);
+            float radius = m_minRadius + m_samples[m_rippleSampleIndices[i]].velocity.w * 0.2f * (1f + (float)i / m_rippleSampleIndices.Length);
+            float strength = m_samples[m_rippleSampleIndices[i]].velocity.w * 0.05f * (1f - (float)i / m_rippleSampleIndices.Length);
             float alpha = strength * strength;
             Gizmos.color = new Color(1f, 0f, 0f, alpha);
             Gizmos.DrawSphere(m_samples[m_rippleSampleIndices[i]].position, radius);
