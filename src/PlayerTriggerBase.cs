@@ -99,7 +99,7 @@ public abstract class PlayerTriggerBase : MonoBehaviour {
                 // null after a trigger entry.
                 lastImpact = new AudioEventData(collision, player.DELACACMCOE.SlopeVector);
 
-                Logger.COPAJHMJBOP(LogLevel.OBBHOKACBFJ, "Impact force: {0}", lastImpact.BJEFHBKECNF);
+                Logger.COPAJHMJBOP(LogLevel.OBBHOKACBFJ, "Impact force: {0}", lastImpact.Strength);
 
                 // The cooldown is set before OnPlayerEnter so a subclass calling back into physics
                 // cannot re-enter at once.
@@ -155,21 +155,21 @@ public abstract class PlayerTriggerBase : MonoBehaviour {
                 case "MeshCollider":
                     Gizmos.DrawWireMesh(
                         ((MeshCollider)m_collider).sharedMesh,
-                        CameraConstants.EKKOIDJLMKJ);
+                        CameraConstants.Zero);
                     break;
                 case "BoxCollider":
                     Gizmos.DrawWireCube(
-                        CameraConstants.EKKOIDJLMKJ, 
+                        CameraConstants.Zero, 
                         ((BoxCollider)m_collider).size);
                     break;
                 case "SphereCollider":
                     Gizmos.DrawWireSphere(
-                        CameraConstants.EKKOIDJLMKJ, 
+                        CameraConstants.Zero, 
                         ((SphereCollider)m_collider).radius);
                     break;
                 default:
                     Gizmos.DrawWireCube(
-                        CameraConstants.EKKOIDJLMKJ, 
+                        CameraConstants.Zero, 
                         Vector3.one * 1.005f);
                     break;
             }
@@ -191,22 +191,22 @@ public abstract class PlayerTriggerBase : MonoBehaviour {
             case "MeshCollider":
                 Gizmos.DrawMesh(
                     ((MeshCollider)m_collider).sharedMesh,
-                    CameraConstants.EKKOIDJLMKJ);
+                    CameraConstants.Zero);
                 break;
             case "BoxCollider":
                 Gizmos.DrawCube(
-                    CameraConstants.EKKOIDJLMKJ, 
+                    CameraConstants.Zero, 
                     ((BoxCollider)m_collider).size);
                 break;
             case "SphereCollider":
                 Gizmos.DrawSphere(
-                    CameraConstants.EKKOIDJLMKJ, 
+                    CameraConstants.Zero, 
                     ((SphereCollider)m_collider).radius);
                 break;
             default:
                 Gizmos.DrawCube(
-                    CameraConstants.EKKOIDJLMKJ, 
-                    CameraConstants.PBLBDBDJDAD * 1.005f);
+                    CameraConstants.Zero, 
+                    CameraConstants.One * 1.005f);
                 break;
         }
     }

@@ -22,7 +22,7 @@ public class TerrainGroundPainter {
         foreach(ChunkData chunk in sceneTerrainData.m_chunks) {
             for(int i = 0; i < 256; i++) {
                 for(int j = 0; j < 256; j++) {
-                    ChunkGroundData cgd = chunk.FLONOMFLLKO(i, j);
+                    ChunkGroundData cgd = chunk.GetGround(i, j);
                     // Each of the 256x256 tiles per chunk is checked. A tile must hold 8 weights
                     // summing to 253..255, since byte rounding can lose a little. Any tile outside
                     // that range is reset to fully ground 0.
@@ -43,7 +43,7 @@ public class TerrainGroundPainter {
                         }
                     }
                     
-                    chunk.OHJKILOOLFM(i, j, cgd);
+                    chunk.SetGround(i, j, cgd);
                 }
             }
         }
@@ -56,14 +56,14 @@ public class TerrainGroundPainter {
     public void PaintGround(Rect area, ChunkModifier modifier, bool updateMeshes) {
         m_affectedChunks.Clear();
 
-        m_sceneTerrainInstance.HCAJDEACKCP().EHLCBIOBGGB(area, ref m_affectedChunks);
+        m_sceneTerrainInstance.GetChunkLookup().Collect(area, ref m_affectedChunks);
 
         foreach(ChunkHit hit in m_affectedChunks) {
-            ChunkData chunk = m_sceneTerrainData.m_chunks.Find(c => c.index == hit.FELHABMAAGL);
-            PaintChunk(chunk, hit.MGGKHOJGKKN, area, modifier);
+            ChunkData chunk = m_sceneTerrainData.m_chunks.Find(c => c.index == hit.ChunkIndex);
+            PaintChunk(chunk, hit.Bounds, area, modifier);
 
             if (updateMeshes) {
-                hit.AJLPIJGDFIG();
+                hit.Rebuild();
             }
         }
     }
@@ -94,7 +94,7 @@ public class TerrainGroundPainter {
                 yPos += min.z;
                 // The modifier gets the tile's current data and its world XZ, and its return value
                 // replaces the tile data.
-                chunk.OHJKILOOLFM(i, j, modifier(chunk.FLONOMFLLKO(i, j), xPos, yPos));
+                chunk.SetGround(i, j, modifier(chunk.GetGround(i, j), xPos, yPos));
             }
         }
     }
@@ -102,16 +102,16 @@ public class TerrainGroundPainter {
     public int GetDominantGround(float worldX, float worldZ)
     {
         m_affectedChunks.Clear();
-        m_sceneTerrainInstance.HCAJDEACKCP().EHLCBIOBGGB(worldX, worldZ, ref m_affectedChunks);
+        m_sceneTerrainInstance.GetChunkLookup().Collect(worldX, worldZ, ref m_affectedChunks);
 
         // An answer is given only when the point hits exactly one chunk. Points on a shared
         // border, or off the terrain, return ground 0.
         if (m_affectedChunks.Count == 1)
         {
-            ChunkData chunk = m_sceneTerrainData.m_chunks.Find(c => c.index == m_affectedChunks[0].FELHABMAAGL);
-            Bounds chunkBounds = m_affectedChunks[0].MGGKHOJGKKN;
+            ChunkData chunk = m_sceneTerrainData.m_chunks.Find(c => c.index == m_affectedChunks[0].ChunkIndex);
+            Bounds chunkBounds = m_affectedChunks[0].Bounds;
             GetChunkLocalTileIndex(worldX - chunkBounds.min.x, worldZ - chunkBounds.min.z, out int tileX, out int tileZ);
-            ChunkGroundData groundData = chunk.FLONOMFLLKO(tileX, tileZ);
+            ChunkGroundData groundData = chunk.GetGround(tileX, tileZ);
             byte[] weights = groundData.groundWeights;
             // Ties go to the lower index, because only a strictly greater weight replaces the
             // current maximum.

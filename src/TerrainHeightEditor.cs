@@ -130,7 +130,7 @@ public class TerrainHeightEditor {
         
         foreach(ChunkData chunk in m_sceneTerrainData.m_chunks) {
             
-            m_sceneTerrainInstance.CKFOCAPKBCK(chunk.index, out int i, out int j);
+            m_sceneTerrainInstance.GetGridCell(chunk.index, out int i, out int j);
 
             int iOffset = i * 32;
             int jOffset = j * 32;
@@ -138,7 +138,7 @@ public class TerrainHeightEditor {
 
             for(int a = 0; a < 32; a++) {
                 for(int b = 0; b < 32; b++) {
-                    m_heights[iOffset + a, jOffset + b] = chunk.MLFOKLBBAAP(a, b);
+                    m_heights[iOffset + a, jOffset + b] = chunk.GetHeight(a, b);
                     m_hasHeight[iOffset + a, jOffset + b] = true;
                 }
             }
@@ -147,14 +147,14 @@ public class TerrainHeightEditor {
 
     void LoadToChunkDatas() {
         foreach(ChunkData chunk in m_sceneTerrainData.m_chunks) {
-            m_sceneTerrainInstance.CKFOCAPKBCK(chunk.index, out int i, out int j);
+            m_sceneTerrainInstance.GetGridCell(chunk.index, out int i, out int j);
 
             int iOffset = i * 32;
             int jOffset = j * 32;
 
             for(int a = 0; a < 32; a++) {
                 for(int b = 0; b < 32; b++) {
-                    chunk.GHHPEJFKJCM(a, b, m_heights[iOffset + a, jOffset + b]);
+                    chunk.SetHeight(a, b, m_heights[iOffset + a, jOffset + b]);
                 }
             }
         }

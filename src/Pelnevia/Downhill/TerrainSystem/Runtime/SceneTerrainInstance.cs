@@ -61,7 +61,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 		/// The world area covered by the chunks of the active terrain, or null when no terrain is
 		/// set up.
 		/// </summary>
-		public static Rect? FHJEJMAKAFK()
+		public static Rect? GetActiveArea()
 		{
 			if (s_active == null || s_active.m_records == null || s_active.m_records.Count == 0)
 			{
@@ -71,7 +71,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 			Rect area = new Rect();
 			foreach (ChunkRecord record in s_active.m_records.Values)
 			{
-				Bounds bounds = record.Hit.MGGKHOJGKKN;
+				Bounds bounds = record.Hit.Bounds;
 				if (first)
 				{
 					area = new Rect(bounds.min.x, bounds.min.z, bounds.size.x, bounds.size.z);
@@ -93,7 +93,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 		/// Sets up the instance for the data, building chunk objects under root with the material.
 		/// The instance becomes the active terrain.
 		/// </summary>
-		public void ELOJLLBPDBG(SceneTerrainData data, Transform root, Material material)
+		public void Initialize(SceneTerrainData data, Transform root, Material material)
 		{
 			m_data = data;
 			m_root = root;
@@ -106,14 +106,14 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 				record.Data = chunk;
 				record.Hit = new ChunkHit(chunk.index, ComputeBounds(chunk), Rebuild);
 				m_records[chunk.index] = record;
-				Vector3 center = record.Hit.MGGKHOJGKKN.center;
-				m_lookup.JIGMOELNDOA(center.x, center.z, record.Hit);
+				Vector3 center = record.Hit.Bounds.center;
+				m_lookup.Add(center.x, center.z, record.Hit);
 			}
 			s_active = this;
 			// Set up again after an edit, the chunks of the area last shown are built again.
 			if (m_shownArea.HasValue)
 			{
-				HPFCKKIPLLI(m_shownArea.Value, m_draw);
+				ShowArea(m_shownArea.Value, m_draw);
 			}
 		}
 
@@ -121,13 +121,13 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 		/// Builds the chunks that overlap the area and shows them when draw is set; chunks outside
 		/// the area are hidden.
 		/// </summary>
-		public void HPFCKKIPLLI(Rect area, bool draw)
+		public void ShowArea(Rect area, bool draw)
 		{
 			m_shownArea = area;
 			m_draw = draw;
 			foreach (ChunkRecord record in m_records.Values)
 			{
-				Bounds bounds = record.Hit.MGGKHOJGKKN;
+				Bounds bounds = record.Hit.Bounds;
 				bool inArea = bounds.max.x >= area.xMin && bounds.min.x <= area.xMax && bounds.max.z >= area.yMin && bounds.min.z <= area.yMax;
 				if (inArea && record.Object == null)
 				{
@@ -143,7 +143,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 		/// <summary>
 		/// Destroys the chunk objects and their meshes, materials and textures.
 		/// </summary>
-		public void MGPIGJPOFAN()
+		public void DestroyChunks()
 		{
 			if (m_records != null)
 			{
@@ -162,16 +162,16 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 		/// <summary>
 		/// Reads the data again and rebuilds the chunks of the area last shown.
 		/// </summary>
-		public void FABMPCBACAN()
+		public void Reload()
 		{
-			MGPIGJPOFAN();
-			ELOJLLBPDBG(m_data, m_root, m_material);
+			DestroyChunks();
+			Initialize(m_data, m_root, m_material);
 		}
 
 		/// <summary>
 		/// The chunk lookup by world position.
 		/// </summary>
-		public SpatialGrid<ChunkHit> HCAJDEACKCP()
+		public SpatialGrid<ChunkHit> GetChunkLookup()
 		{
 			return m_lookup;
 		}
@@ -179,7 +179,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 		/// <summary>
 		/// The grid cell of a chunk index: i = column (x), j = row (z).
 		/// </summary>
-		public void CKFOCAPKBCK(int chunkIndex, out int i, out int j)
+		public void GetGridCell(int chunkIndex, out int i, out int j)
 		{
 			i = chunkIndex % GridSize;
 			j = chunkIndex / GridSize;
@@ -187,14 +187,14 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 
 		private Bounds ComputeBounds(ChunkData chunk)
 		{
-			CKFOCAPKBCK(chunk.index, out int i, out int j);
+			GetGridCell(chunk.index, out int i, out int j);
 			float minHeight = float.MaxValue;
 			float maxHeight = float.MinValue;
 			for (int x = 0; x < ChunkData.HeightSamples; x++)
 			{
 				for (int z = 0; z < ChunkData.HeightSamples; z++)
 				{
-					float height = chunk.MLFOKLBBAAP(x, z);
+					float height = chunk.GetHeight(x, z);
 					minHeight = Mathf.Min(minHeight, height);
 					maxHeight = Mathf.Max(maxHeight, height);
 				}
@@ -224,8 +224,8 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 		/// </summary>
 		private void Rebuild(ChunkHit hit)
 		{
-			ChunkRecord record = m_records[hit.FELHABMAAGL];
-			hit.MGGKHOJGKKN = ComputeBounds(record.Data);
+			ChunkRecord record = m_records[hit.ChunkIndex];
+			hit.Bounds = ComputeBounds(record.Data);
 			if (record.Object == null)
 			{
 				return;
@@ -239,7 +239,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 			int samples = ChunkData.HeightSamples;
 			// The 32 samples span the whole chunk, so neighbouring chunks meet at their edge rows.
 			float spacing = ChunkSize / (samples - 1);
-			Vector3 origin = record.Hit.MGGKHOJGKKN.min;
+			Vector3 origin = record.Hit.Bounds.min;
 			Vector3[] vertices = new Vector3[samples * samples];
 			Vector2[] uv = new Vector2[samples * samples];
 			for (int z = 0; z < samples; z++)
@@ -247,7 +247,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 				for (int x = 0; x < samples; x++)
 				{
 					int vertex = z * samples + x;
-					vertices[vertex] = new Vector3(origin.x + x * spacing, record.Data.MLFOKLBBAAP(x, z), origin.z + z * spacing);
+					vertices[vertex] = new Vector3(origin.x + x * spacing, record.Data.GetHeight(x, z), origin.z + z * spacing);
 					uv[vertex] = new Vector2(x / (float)(samples - 1), z / (float)(samples - 1));
 				}
 			}
@@ -287,7 +287,7 @@ namespace Pelnevia.Downhill.TerrainSystem.Runtime
 			{
 				for (int i = 0; i < tiles; i++)
 				{
-					byte[] weights = record.Data.FLONOMFLLKO(i, j).groundWeights;
+					byte[] weights = record.Data.GetGround(i, j).groundWeights;
 					pixels0[j * tiles + i] = new Color(weights[0] * scale, weights[1] * scale, weights[2] * scale, weights[3] * scale);
 					pixels1[j * tiles + i] = new Color(weights[4] * scale, weights[5] * scale, weights[6] * scale, weights[7] * scale);
 				}
