@@ -86,7 +86,7 @@ public class ImpactEffect : GroundPiece {
 
                 // Stopping by name only works because the coroutine was started by name with
                 // StartCoroutine(string).
-                StopCoroutine("HHGFHDABKIN");
+                StopCoroutine("Shake");
             }
 
             if (particleSystem != null) {
@@ -104,8 +104,8 @@ public class ImpactEffect : GroundPiece {
         if (m_shakeOnCrash) {
             // Restarting drops any shake still running, so a new hit starts again from full
             // strength.
-            StopCoroutine("HHGFHDABKIN");
-            StartCoroutine("HHGFHDABKIN", lastImpact);
+            StopCoroutine("Shake");
+            StartCoroutine("Shake", lastImpact);
         }
 
         if (particleSystem != null) {
@@ -131,7 +131,7 @@ public class ImpactEffect : GroundPiece {
 
     // COROUTINES
 
-    private IEnumerator HHGFHDABKIN(AudioEventData damageInfo) {
+    private IEnumerator Shake(AudioEventData damageInfo) {
         // Progress runs from 0 to 1 over m_shakeDuration seconds; with 0.75 it advances 1.333 per
         // second.
         float shakeSpeed = 1f / m_shakeDuration;
