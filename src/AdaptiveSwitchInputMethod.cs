@@ -196,14 +196,14 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
         {
             m_lastControllerType = lastType;
             // The settings screen and the button prompts (ICONS_UPDATED) follow the device.
-            EventBus.FireEvent(GameEvent.InputDeviceChanged);
+            EventBus.Trigger(GameEvent.InputDeviceChanged);
         }
 
         for (int i = 0; i < s_menuActions.Length; i++)
         {
             if (m_player.GetButtonDown(s_menuActions[i]))
             {
-                EventBus.FireEvent(InputActionMap.ToEventType(s_menuActions[i]));
+                EventBus.Trigger(InputActionMap.ToEventType(s_menuActions[i]));
             }
         }
     }

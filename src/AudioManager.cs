@@ -23,10 +23,10 @@ public class AudioManager : Singleton<AudioManager>
         refreshVolumes();
 
         // The music start and stop events drive the SFX on and off snapshots.
-        EventBus.BindToEvents(GameEvent.PlayMusic, OnPlaySFX);
-        EventBus.BindToEvents(GameEvent.StopMusic, OnStopSFX);
+        EventBus.AddListener(GameEvent.PlayMusic, OnPlaySFX);
+        EventBus.AddListener(GameEvent.StopMusic, OnStopSFX);
 
-        EventBus.BindToEvents(GameEvent.OnUpdateVolume, refreshVolumes);
+        EventBus.AddListener(GameEvent.OnUpdateVolume, refreshVolumes);
     }
 
     private void refreshVolumes()

@@ -155,7 +155,7 @@ public class Checkpoint : PlayerTriggerBase
             return;
 
         IsPassed = true;
-        EventBus.TriggerEvent(GameEvent.CheckpointCrossed); // Sends a game event to check for progress.
+        EventBus.Trigger(GameEvent.CheckpointCrossed); // Sends a game event to check for progress.
     }
 
     /// <summary>

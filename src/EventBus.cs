@@ -9,8 +9,8 @@ using UnityEngine.Events;
 /// handlers are parameterless UnityActions. There is ONE registry keyed on the enum's integer
 /// value, shared by all enum types, so (GameEvent)800 and a member of any enum with the value 800
 /// are the same event; the enums keep disjoint ranges except where two names are meant to join.
-/// The many method names below are aliases: every bind name reaches the same registry, every fire
-/// name delivers to every handler bound under any name.
+/// AddListener binds a handler to an event, RemoveListener unbinds it, Trigger delivers the event
+/// at once to every handler bound to its value and QueueEvent on the next frame.
 /// The registry itself is Pelnevia.Core.EventRegistry, on a hidden object made on first use:
 /// - The value 0 is the "no event" id of every enum (GameEvent.None, ArrowEventKind.None, an
 ///   unmapped InputAction2); firing it delivers nothing.
@@ -44,41 +44,6 @@ public static class EventBus
         Registry.Add(KeyOf(id), handler);
     }
 
-    public static void BindToEvents(Enum id, UnityAction handler)
-    {
-        AddListener(id, handler);
-    }
-
-    public static void Subscribe(Enum id, UnityAction handler)
-    {
-        AddListener(id, handler);
-    }
-
-    public static void AddHandler(Enum id, UnityAction handler)
-    {
-        AddListener(id, handler);
-    }
-
-    public static void RegisterEventListener(Enum id, UnityAction handler)
-    {
-        AddListener(id, handler);
-    }
-
-    public static void StartListening(Enum id, UnityAction handler)
-    {
-        AddListener(id, handler);
-    }
-
-    public static void AddListenerToAction(Enum id, UnityAction handler)
-    {
-        AddListener(id, handler);
-    }
-
-    public static void JEEDBFEBGHK(Enum id, UnityAction handler)
-    {
-        AddListener(id, handler);
-    }
-
     #endregion
 
     #region Unbind
@@ -86,36 +51,6 @@ public static class EventBus
     public static void RemoveListener(Enum id, UnityAction handler)
     {
         Registry.Remove(KeyOf(id), handler);
-    }
-
-    public static void Unsubscribe(Enum id, UnityAction handler)
-    {
-        RemoveListener(id, handler);
-    }
-
-    public static void RemoveHandler(Enum id, UnityAction handler)
-    {
-        RemoveListener(id, handler);
-    }
-
-    public static void UnregisterEventListener(Enum id, UnityAction handler)
-    {
-        RemoveListener(id, handler);
-    }
-
-    public static void StopListening(Enum id, UnityAction handler)
-    {
-        RemoveListener(id, handler);
-    }
-
-    public static void RemoveListenerFromAction(Enum id, UnityAction handler)
-    {
-        RemoveListener(id, handler);
-    }
-
-    public static void EDMKGEINKOM(Enum id, UnityAction handler)
-    {
-        RemoveListener(id, handler);
     }
 
     #endregion
@@ -128,41 +63,6 @@ public static class EventBus
     public static void Trigger(Enum id)
     {
         Registry.Deliver(KeyOf(id));
-    }
-
-    public static void TriggerEvent(Enum id)
-    {
-        Trigger(id);
-    }
-
-    public static void FireEvent(Enum id)
-    {
-        Trigger(id);
-    }
-
-    public static void Dispatch(Enum id)
-    {
-        Trigger(id);
-    }
-
-    public static void Publish(Enum id)
-    {
-        Trigger(id);
-    }
-
-    public static void Raise(Enum id)
-    {
-        Trigger(id);
-    }
-
-    public static void ExecuteAction(Enum id)
-    {
-        Trigger(id);
-    }
-
-    public static void JPCCAFCKOBD(Enum id)
-    {
-        Trigger(id);
     }
 
     /// <summary>

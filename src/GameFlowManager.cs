@@ -157,7 +157,7 @@ public class GameFlowManager : Singleton<GameFlowManager>
 	{
 		EventBus.AddListener(ActorEventId.Game_ScoreReceived, LoadLevel);
 		// Back at the menu with the route's light gone: SceneController applies the menu scene's light.
-		EventBus.Dispatch((ArrowEventKind)4250);
+		EventBus.Trigger((ArrowEventKind)4250);
 	}
 
 	/// <summary>
@@ -166,7 +166,7 @@ public class GameFlowManager : Singleton<GameFlowManager>
 	private void LoadLevel()
 	{
 		EventBus.RemoveListener(ActorEventId.Game_ScoreReceived, LoadLevel);
-		EventBus.Dispatch(GameEvent.Action_Load_ScoreScreen);
+		EventBus.Trigger(GameEvent.Action_Load_ScoreScreen);
 
 		PlayerManager.SetActivePlayers(joinedPlayers);
 		PlayerManager.FinishPlayers();
@@ -197,7 +197,7 @@ public class GameFlowManager : Singleton<GameFlowManager>
 		ScreenManager2.Hud.OnReset();
 		ScreenManager2.Hud.SetSmoothing(MountainManager.GetSelectedMountain().cameraHeading);
 
-		EventBus.Dispatch(GameEvent.Action_Load_EndOfDay);
+		EventBus.Trigger(GameEvent.Action_Load_EndOfDay);
 	}
 
 	// 3
@@ -240,11 +240,11 @@ public class GameFlowManager : Singleton<GameFlowManager>
 
 		ScreenManager2.Hud.SetBlend(isContinue ? 3 : 0, -1);
 
-		EventBus.Dispatch(EventType_ScreenState.GameScreen);
-		EventBus.Dispatch(GameEvent.Action_Load_EndOfRun);
+		EventBus.Trigger(EventType_ScreenState.GameScreen);
+		EventBus.Trigger(GameEvent.Action_Load_EndOfRun);
 
 		EventBus.AddListener(GameEvent.UI_Menu_ResumePressed, OnResumePressed);
-		EventBus.Dispatch(GameEvent.Action_Load_RaceScreen);
+		EventBus.Trigger(GameEvent.Action_Load_RaceScreen);
 		// Removing before adding keeps a single Retry subscription when StartRun runs again for
 		// the next section.
 		EventBus.RemoveListener(ArrowEventKind.UI_Menu_RetryPressed, OnRetryPressed);
@@ -288,7 +288,7 @@ public class GameFlowManager : Singleton<GameFlowManager>
 	{
 		isPlaying = false;
 		GameTime.StopTimer();
-		EventBus.Dispatch(GameEvent.Action_Load_MainMenu);
+		EventBus.Trigger(GameEvent.Action_Load_MainMenu);
 	}
 
 	/// <summary>
@@ -300,7 +300,7 @@ public class GameFlowManager : Singleton<GameFlowManager>
 		progress.AddWithExtra(GameTime.GetElapsedTime(), rankingResult.Distance, rankingResult.Crashes);
 
 		TrackRouteService.Reset();
-		EventBus.Dispatch(GameEvent.Action_Abort_Run);
+		EventBus.Trigger(GameEvent.Action_Abort_Run);
 		// The run is left, so no later screen exit may continue it with the next section.
 		EventBus.RemoveListener(GameEvent.UI_Exit_OldScreen, ContinueWithNextSection);
 		ReturnToMainMenu();
@@ -317,7 +317,7 @@ public class GameFlowManager : Singleton<GameFlowManager>
 		EventBus.AddListener(ArrowEventKind.RESTART_SECTION, OnRetrySection);
 		GameTime.Pause();
 
-		EventBus.Dispatch(EventType_ScreenState.RetryScreen);
+		EventBus.Trigger(EventType_ScreenState.RetryScreen);
 	}
 
 	/// <summary>
@@ -337,16 +337,16 @@ public class GameFlowManager : Singleton<GameFlowManager>
 		EventBus.RemoveListener(ArrowEventKind.UI_Menu_RetryPressed, OnRetryPressed);
 		EventBus.RemoveListener(ArrowEventKind.UI_Menu_ContinuePressed, OnContinuePressed);
 		EventBus.AddListener(ArrowEventKind.UI_Menu_EditResultOpened, OnEditResultOpened);
-		EventBus.Dispatch(GameEvent.Action_Show_Result);
+		EventBus.Trigger(GameEvent.Action_Show_Result);
 		GameTime.Pause();
 
 		if (GameConfig.ActiveConfig.highscoreScreenShowcaseMode)
 		{
-			EventBus.Dispatch(EventType_ScreenState.HighscoreShowcaseScreen);
+			EventBus.Trigger(EventType_ScreenState.HighscoreShowcaseScreen);
 		}
 		else
 		{
-			EventBus.Dispatch(EventType_ScreenState.HighscoreScreen);
+			EventBus.Trigger(EventType_ScreenState.HighscoreScreen);
 		}
 	}
 
@@ -359,8 +359,8 @@ public class GameFlowManager : Singleton<GameFlowManager>
 		UpdateContinueListener();
 		GameTime.Resume();
 
-		EventBus.Dispatch(EventType_ScreenState.GameScreen);
-		EventBus.Dispatch(GameEvent.Audio_UI);
+		EventBus.Trigger(EventType_ScreenState.GameScreen);
+		EventBus.Trigger(GameEvent.Audio_UI);
 	}
 
 	private void UpdateContinueListener()
@@ -424,7 +424,7 @@ public class GameFlowManager : Singleton<GameFlowManager>
 			// In showcase mode the game presses Continue by itself after a delay of 2.
 			GameTime.Delay(() =>
 			{
-				EventBus.Dispatch(ArrowEventKind.UI_Menu_ContinuePressed);
+				EventBus.Trigger(ArrowEventKind.UI_Menu_ContinuePressed);
 			}, 2);
 		}
 	}

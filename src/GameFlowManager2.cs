@@ -16,17 +16,17 @@ public class GameFlowManager2 : Singleton<GameFlowManager2>
         bool wasActive = Instance.m_CurrentMenuMode == GameFlowState.Active;
         if (Instance.m_CurrentMenuMode == GameFlowState.Closed)
         {
-            EventBus.FireEvent(ActorEventId.HideOptions);
+            EventBus.Trigger(ActorEventId.HideOptions);
         }
         Instance.ShowMainMenu();
-        EventBus.FireEvent(ActorEventId.ShowMenu);
+        EventBus.Trigger(ActorEventId.ShowMenu);
         if (wasActive)
         {
-            EventBus.FireEvent(EventType_ScreenState.ShowPauseMenu);
+            EventBus.Trigger(EventType_ScreenState.ShowPauseMenu);
         }
         else
         {
-            EventBus.FireEvent(EventType_ScreenState.ShowMainMenu);
+            EventBus.Trigger(EventType_ScreenState.ShowMainMenu);
         }
     }
 
@@ -34,10 +34,10 @@ public class GameFlowManager2 : Singleton<GameFlowManager2>
     {
         if (Instance.m_CurrentMenuMode == GameFlowState.Suspended)
         {
-            EventBus.FireEvent(ActorEventId.HideMenu);
+            EventBus.Trigger(ActorEventId.HideMenu);
         }
         Instance.ShowOptions();
-        EventBus.FireEvent(ActorEventId.ShowOptions);
+        EventBus.Trigger(ActorEventId.ShowOptions);
     }
 
     public static GameFlowState State
@@ -48,10 +48,10 @@ public class GameFlowManager2 : Singleton<GameFlowManager2>
     protected override void Initialize()
     {
         m_CurrentMenuMode = GameFlowState.Active;
-        EventBus.BindToEvents(GameEvent.GameStarted, OnGameStarted);
-        EventBus.BindToEvents(ArrowEventKind.QuitGame, QuitGame);
+        EventBus.AddListener(GameEvent.GameStarted, OnGameStarted);
+        EventBus.AddListener(ArrowEventKind.QuitGame, QuitGame);
         // The HUD's pause prompt (the cancel action during a ride) opens the pause menu.
-        EventBus.BindToEvents(ArrowEventKind.PAUSE_GAME, PauseGame);
+        EventBus.AddListener(ArrowEventKind.PAUSE_GAME, PauseGame);
     }
 
     private void ShowMainMenu()

@@ -246,7 +246,7 @@ public class GameOptions : SaveableData {
                     SaveChanges(false);
                     // Raised after the save, so listeners already see the new preset and its
                     // options.
-                    EventBus.JPCCAFCKOBD(GameEvent.SETTINGS_QUALITY_PRESET_CHANGED);
+                    EventBus.Trigger(GameEvent.SETTINGS_QUALITY_PRESET_CHANGED);
                 } 
             }
         }

@@ -14,8 +14,8 @@ public class GraphicsManager : Singleton<GraphicsManager>
         onUpdateDisplayUpdate();
         onUpdateVolumeSettings();
 
-        EventBus.BindToEvents(GameEvent.OnUpdateGraphics, onUpdateVolumeSettings);
-        EventBus.BindToEvents(GameEvent.OnUpdateDisplay, onUpdateDisplayUpdate);
+        EventBus.AddListener(GameEvent.OnUpdateGraphics, onUpdateVolumeSettings);
+        EventBus.AddListener(GameEvent.OnUpdateDisplay, onUpdateDisplayUpdate);
     }
 
     private void onUpdateDisplayUpdate()

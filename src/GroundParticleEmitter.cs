@@ -57,14 +57,14 @@ public class GroundParticleEmitter : MonoBehaviour, IParticleEmitter
 		// Time-based emission is switched off; debris comes only from distance travelled and
 		// impact bursts in Emit.
 		emission.rate = 0f;
-		EventBus.Subscribe(GameEvent.GamePaused, new UnityAction(this.OnGamePaused));
-		EventBus.Subscribe(GameEvent.GameResumed, new UnityAction(this.OnGameResumed));
+		EventBus.AddListener(GameEvent.GamePaused, new UnityAction(this.OnGamePaused));
+		EventBus.AddListener(GameEvent.GameResumed, new UnityAction(this.OnGameResumed));
 	}
 
 	private void OnDisable()
 	{
-		EventBus.Unsubscribe(GameEvent.GamePaused, new UnityAction(this.OnGamePaused));
-		EventBus.Unsubscribe(GameEvent.GameResumed, new UnityAction(this.OnGameResumed));
+		EventBus.RemoveListener(GameEvent.GamePaused, new UnityAction(this.OnGamePaused));
+		EventBus.RemoveListener(GameEvent.GameResumed, new UnityAction(this.OnGameResumed));
 	}
 
 	private void OnGamePaused()

@@ -60,19 +60,19 @@ public class IdleTimeout : MonoBehaviour
 
     private void OnEnable()
     {
-        EventBus.AddListenerToAction(GameEvent.RESET_TIMER, OnActionResetTimer);
-        EventBus.AddListenerToAction(GameEvent.MENUENTER, OnActionNotified);
+        EventBus.AddListener(GameEvent.RESET_TIMER, OnActionResetTimer);
+        EventBus.AddListener(GameEvent.MENUENTER, OnActionNotified);
 
-        EventBus.AddListenerToAction(ActorEventId.EVENTS_LEVELWINNOTIFIED, OnActionNotified);
-        EventBus.AddListenerToAction(ActorEventId.EVENTS_LEVELWINNOTIFIEDCLOSED, OnActionNotifiedClosed);
+        EventBus.AddListener(ActorEventId.EVENTS_LEVELWINNOTIFIED, OnActionNotified);
+        EventBus.AddListener(ActorEventId.EVENTS_LEVELWINNOTIFIEDCLOSED, OnActionNotifiedClosed);
     }
     private void OnDisable()
     {
-        EventBus.RemoveListenerFromAction(GameEvent.RESET_TIMER, OnActionResetTimer);
-        EventBus.RemoveListenerFromAction(GameEvent.MENUENTER, OnActionNotified);
+        EventBus.RemoveListener(GameEvent.RESET_TIMER, OnActionResetTimer);
+        EventBus.RemoveListener(GameEvent.MENUENTER, OnActionNotified);
 
-        EventBus.RemoveListenerFromAction(ActorEventId.EVENTS_LEVELWINNOTIFIED, OnActionNotified);
-        EventBus.RemoveListenerFromAction(ActorEventId.EVENTS_LEVELWINNOTIFIEDCLOSED, OnActionNotifiedClosed);
+        EventBus.RemoveListener(ActorEventId.EVENTS_LEVELWINNOTIFIED, OnActionNotified);
+        EventBus.RemoveListener(ActorEventId.EVENTS_LEVELWINNOTIFIEDCLOSED, OnActionNotifiedClosed);
     }
 
     private void CheckInput()
@@ -128,7 +128,7 @@ public class IdleTimeout : MonoBehaviour
         // Input that arrives during the warning cancels it.
         if (m_skipCountdown)
         {
-            EventBus.ExecuteAction(GameEvent.WARNING_OFF);
+            EventBus.Trigger(GameEvent.WARNING_OFF);
             m_skipCountdown = false;
         }
     }
@@ -150,7 +150,7 @@ public class IdleTimeout : MonoBehaviour
                 if (m_warningAtTime < Time.time)
                 {
                     m_skipCountdown = true;
-                    EventBus.ExecuteAction(GameEvent.WARNING_ON);
+                    EventBus.Trigger(GameEvent.WARNING_ON);
                 }
             }
             else if (m_resetAtTime < Time.time)
@@ -159,7 +159,7 @@ public class IdleTimeout : MonoBehaviour
                 // activity.
                 ResetTimer();
                 m_isAppActive = false;
-                EventBus.ExecuteAction(GameEvent.DEMO_RESET);
+                EventBus.Trigger(GameEvent.DEMO_RESET);
                 GameFlowManager2.OpenMenu();
             }
         }

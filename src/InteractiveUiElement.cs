@@ -27,7 +27,7 @@ public class InteractiveUiElement : MonoBehaviour, ILocalizable, ISelectHandler
 
         if (m_rewiredActionID > 0)
         {
-            EventBus.AddListenerToAction(InputActionMap.ToEventType(m_rewiredActionID), OnActivateInternal);
+            EventBus.AddListener(InputActionMap.ToEventType(m_rewiredActionID), OnActivateInternal);
             // Marks the element as having listeners, so later OnEnable calls subscribe again after
             // a disable has removed the action listener.
             m_batchedEntries = true;
@@ -151,8 +151,8 @@ public class InteractiveUiElement : MonoBehaviour, ILocalizable, ISelectHandler
 
         if (Application.isPlaying)
         {
-            EventBus.AddListenerToAction(GameEvent.LANGUAGE_UPDATED, OnLanguageUpdatedHandler);
-            EventBus.AddListenerToAction(GameEvent.ICONS_UPDATED, OnIconsUpdatedHandler);
+            EventBus.AddListener(GameEvent.LANGUAGE_UPDATED, OnLanguageUpdatedHandler);
+            EventBus.AddListener(GameEvent.ICONS_UPDATED, OnIconsUpdatedHandler);
         }
 
         // Runs after Awake has cached the text and image components that the generated Button uses
@@ -166,14 +166,14 @@ public class InteractiveUiElement : MonoBehaviour, ILocalizable, ISelectHandler
         // subscribe, unless a listener was added in code.
         if (m_batchedEntries || (HasListeners && m_rewiredActionID >= 0))
         {
-            EventBus.AddListenerToAction(InputActionMap.ToEventType(m_rewiredActionID), OnActivateInternal);
+            EventBus.AddListener(InputActionMap.ToEventType(m_rewiredActionID), OnActivateInternal);
         }
     }
     private void OnDisable()
     {
         // Removal is unconditional; it relies on removing a listener that was never added being
         // harmless.
-        EventBus.RemoveListenerFromAction(InputActionMap.ToEventType(m_rewiredActionID), OnActivateInternal);
+        EventBus.RemoveListener(InputActionMap.ToEventType(m_rewiredActionID), OnActivateInternal);
     }
     public void OnSelect(BaseEventData eventData)
     {
@@ -204,7 +204,7 @@ public class InteractiveUiElement : MonoBehaviour, ILocalizable, ISelectHandler
 
         if (m_eventOnActivate != ArrowEventKind.None)
         {
-            EventBus.ExecuteAction(m_eventOnActivate);
+            EventBus.Trigger(m_eventOnActivate);
         }
 
         // A fresh event object per activation, marked used after all callbacks have run.
@@ -224,7 +224,7 @@ public class InteractiveUiElement : MonoBehaviour, ILocalizable, ISelectHandler
 
         if (m_eventOnSelect != ArrowEventKind.None)
         {
-            EventBus.ExecuteAction(m_eventOnSelect);
+            EventBus.Trigger(m_eventOnSelect);
         }
 
         BaseEventData eventData = new BaseEventData(EventSystem.current);

@@ -83,12 +83,12 @@ public class LockOnZone : MonoBehaviour, IVehicleBodyState, ICameraShot
 
     void OnEnable()
     {
-        EventBus.StartListening(GameEvent.ResetCamera, OnResetCA);
+        EventBus.AddListener(GameEvent.ResetCamera, OnResetCA);
     }
 
     void OnDisable()
     {
-        EventBus.StopListening(GameEvent.ResetCamera, OnResetCA);
+        EventBus.RemoveListener(GameEvent.ResetCamera, OnResetCA);
 
         // The shot is removed on disable so the HUD does not keep a disabled zone.
         ScreenManager2.Hud.RemoveTarget(this);

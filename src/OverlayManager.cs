@@ -67,9 +67,9 @@ public class OverlayManager : Singleton<OverlayManager>
         PlaceholderIndex = m_canvas.transform.Find("ScreenPlaceholder").GetSiblingIndex();
 
 
-        EventBus.Subscribe(ArrowEventKind.ApplicationStarted, OnApplicationStarted);
-        EventBus.Subscribe(GameEvent.LoadingStarted, OnLoadingStarted);
-        EventBus.Subscribe(GameEvent.LoadingFinished, OnLoadingFinished);
+        EventBus.AddListener(ArrowEventKind.ApplicationStarted, OnApplicationStarted);
+        EventBus.AddListener(GameEvent.LoadingStarted, OnLoadingStarted);
+        EventBus.AddListener(GameEvent.LoadingFinished, OnLoadingFinished);
 
         // Fixes number and date formatting to en-US for the whole process, regardless of the
         // device locale.

@@ -120,16 +120,16 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
         OnPlayerAssigned(playerIndex);
 
 
-        EventBus.JEEDBFEBGHK(GameEvent.RaceStarted, new UnityAction(OnRaceStarted));
-        EventBus.JEEDBFEBGHK(GameEvent.MenuOpened, new UnityAction(EnterEditMode));
-        EventBus.JEEDBFEBGHK(ArrowEventKind.Hidden, new UnityAction(ExitEditMode));
-        EventBus.JEEDBFEBGHK(ArrowEventKind.Shown, new UnityAction(EnterEditMode));
-        EventBus.JEEDBFEBGHK(GameEvent.PauseMenuOpened, new UnityAction(EnterEditMode));
+        EventBus.AddListener(GameEvent.RaceStarted, new UnityAction(OnRaceStarted));
+        EventBus.AddListener(GameEvent.MenuOpened, new UnityAction(EnterEditMode));
+        EventBus.AddListener(ArrowEventKind.Hidden, new UnityAction(ExitEditMode));
+        EventBus.AddListener(ArrowEventKind.Shown, new UnityAction(EnterEditMode));
+        EventBus.AddListener(GameEvent.PauseMenuOpened, new UnityAction(EnterEditMode));
         // Both handlers subscribe to Spawned; they change separate flags, so a spawn sets menu
         // mode and re-enables input.
-        EventBus.JEEDBFEBGHK(ActorEventId.Spawned, new UnityAction(EnterEditMode));
-        EventBus.JEEDBFEBGHK(ActorEventId.Despawned, new UnityAction(EnterAchievementEditMode));
-        EventBus.JEEDBFEBGHK(ActorEventId.Spawned, new UnityAction(ExitAchievementEditMode));
+        EventBus.AddListener(ActorEventId.Spawned, new UnityAction(EnterEditMode));
+        EventBus.AddListener(ActorEventId.Despawned, new UnityAction(EnterAchievementEditMode));
+        EventBus.AddListener(ActorEventId.Spawned, new UnityAction(ExitAchievementEditMode));
 
 
         // playerContext is assigned after OnPlayerAssigned, so overrides cannot use it during that
@@ -143,14 +143,14 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     {
         // Removal builds new UnityAction delegates; delegates over the same instance method
         // compare equal, so this matches the ones added.
-        EventBus.EDMKGEINKOM(GameEvent.RaceStarted, new UnityAction(OnRaceStarted));
-        EventBus.EDMKGEINKOM(GameEvent.MenuOpened, new UnityAction(EnterEditMode));
-        EventBus.EDMKGEINKOM(ArrowEventKind.Hidden, new UnityAction(ExitEditMode));
-        EventBus.EDMKGEINKOM(ArrowEventKind.Shown, new UnityAction(EnterEditMode));
-        EventBus.EDMKGEINKOM(GameEvent.PauseMenuOpened, new UnityAction(EnterEditMode));
-        EventBus.EDMKGEINKOM(ActorEventId.Spawned, new UnityAction(EnterEditMode));
-        EventBus.EDMKGEINKOM(ActorEventId.Despawned, new UnityAction(EnterAchievementEditMode));
-        EventBus.EDMKGEINKOM(ActorEventId.Spawned, new UnityAction(ExitAchievementEditMode));
+        EventBus.RemoveListener(GameEvent.RaceStarted, new UnityAction(OnRaceStarted));
+        EventBus.RemoveListener(GameEvent.MenuOpened, new UnityAction(EnterEditMode));
+        EventBus.RemoveListener(ArrowEventKind.Hidden, new UnityAction(ExitEditMode));
+        EventBus.RemoveListener(ArrowEventKind.Shown, new UnityAction(EnterEditMode));
+        EventBus.RemoveListener(GameEvent.PauseMenuOpened, new UnityAction(EnterEditMode));
+        EventBus.RemoveListener(ActorEventId.Spawned, new UnityAction(EnterEditMode));
+        EventBus.RemoveListener(ActorEventId.Despawned, new UnityAction(EnterAchievementEditMode));
+        EventBus.RemoveListener(ActorEventId.Spawned, new UnityAction(ExitAchievementEditMode));
 
         // Calls the subclass cleanup directly; Update stops reading input and Initialize may run
         // again.
@@ -347,7 +347,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
             yield return null;
         }
 
-        EventBus.JPCCAFCKOBD(GameEvent.RaceCleanup);
+        EventBus.Trigger(GameEvent.RaceCleanup);
     }
     #endregion Event Handling Implementation
 }

@@ -135,16 +135,16 @@ public class PrefabPoolManager : MonoBehaviour
 		// valid.
 		m_poolEnumerator = m_pools.GetEnumerator();
 		m_onReady = onReady;
-		EventBus.JEEDBFEBGHK(GameEvent.NIFKEMNOFCK, new UnityAction(OnGameStarted));
-		EventBus.JEEDBFEBGHK(ArrowEventKind.FCIOCECNPAJ, new UnityAction(OnHardReset));
-		EventBus.JEEDBFEBGHK(GameEvent.MNHCFIINHCI, new UnityAction(OnHardReset));
+		EventBus.AddListener(GameEvent.NIFKEMNOFCK, new UnityAction(OnGameStarted));
+		EventBus.AddListener(ArrowEventKind.FCIOCECNPAJ, new UnityAction(OnHardReset));
+		EventBus.AddListener(GameEvent.MNHCFIINHCI, new UnityAction(OnHardReset));
 	}
 
 	private void OnDestroy()
 	{
-		EventBus.EDMKGEINKOM(GameEvent.NIFKEMNOFCK, new UnityAction(OnGameStarted));
-		EventBus.EDMKGEINKOM(ArrowEventKind.FCIOCECNPAJ, new UnityAction(OnHardReset));
-		EventBus.EDMKGEINKOM(GameEvent.MNHCFIINHCI, new UnityAction(OnHardReset));
+		EventBus.RemoveListener(GameEvent.NIFKEMNOFCK, new UnityAction(OnGameStarted));
+		EventBus.RemoveListener(ArrowEventKind.FCIOCECNPAJ, new UnityAction(OnHardReset));
+		EventBus.RemoveListener(GameEvent.MNHCFIINHCI, new UnityAction(OnHardReset));
 		StopCoroutine(PoolingLoop());
 		if (m_pools != null)
 		{
@@ -160,7 +160,7 @@ public class PrefabPoolManager : MonoBehaviour
 	{
 		m_hardReset = true;
 		// The handler unsubscribes itself, so the pooling loop is started only once.
-		EventBus.EDMKGEINKOM(GameEvent.NIFKEMNOFCK, new UnityAction(OnGameStarted));
+		EventBus.RemoveListener(GameEvent.NIFKEMNOFCK, new UnityAction(OnGameStarted));
 		StartCoroutine(PoolingLoop());
 	}
 

@@ -64,7 +64,7 @@ public class RouteSelectionScreen : GameMenuSubScreen
 
     public void OnOpenHighscore()
     {
-        EventBus.Publish(Pelnevia.Framework.EventSystem.EventType_ScreenState.SCREEN_GAMEMENU_HIGHSCORE);
+        EventBus.Trigger(Pelnevia.Framework.EventSystem.EventType_ScreenState.SCREEN_GAMEMENU_HIGHSCORE);
     }
 
     void ForceDeactivate()

@@ -178,7 +178,7 @@ public class ScreenManager : Singleton<ScreenManager>
 	private void RestorePreviousScreen()
 	{
 		// We exited this state, lets loose-end the loose ends:
-		EventBus.Dispatch(previousState);
+		EventBus.Trigger(previousState);
 	}
 
 	private static bool IsScreenOfType<T>(BaseScreen screen) where T : BaseScreen

@@ -20,9 +20,9 @@ public class ScreenManager2 : Singleton<ScreenManager2>
     /// </summary>
     protected override void Initialize()
     {
-        EventBus.BindToEvents(ActorEventId.ShowMenu, showMainMenu);
-        EventBus.BindToEvents(ActorEventId.ShowOptions, showCharacterSelect);
-        EventBus.BindToEvents(GameEvent.OnUpdateGraphics, refreshCameraPostToggle);
+        EventBus.AddListener(ActorEventId.ShowMenu, showMainMenu);
+        EventBus.AddListener(ActorEventId.ShowOptions, showCharacterSelect);
+        EventBus.AddListener(GameEvent.OnUpdateGraphics, refreshCameraPostToggle);
         refreshCameraPostToggle();
     }
 

@@ -27,7 +27,7 @@ public class SettingsManager
 
         // The singleton lives for one scene. After unload, the next access rebuilds it and reloads
         // the settings.
-        EventBus.JEEDBFEBGHK(GameEvent.SceneUnloaded, new UnityAction(ClearInstance));
+        EventBus.AddListener(GameEvent.SceneUnloaded, new UnityAction(ClearInstance));
     }
 
     private static SettingsManager GetInstance()

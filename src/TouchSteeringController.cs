@@ -175,12 +175,12 @@ public class TouchSteeringController : PlayerInputBehaviour
 
         if (UnityEngine.Input.GetKeyDown(KeyCode.Escape))
         {
-            EventBus.FireEvent(InputAction2.Pause);
+            EventBus.Trigger(InputAction2.Pause);
         }
 
         if(UnityEngine.Input.GetKeyDown(KeyCode.KeypadEnter) || UnityEngine.Input.GetKeyDown(KeyCode.Return))
         {
-            EventBus.FireEvent(InputAction2.Confirm);
+            EventBus.Trigger(InputAction2.Confirm);
         }
 
         // O switches between the two touch modes. From either tilt mode it goes to TouchWorld.

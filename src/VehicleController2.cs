@@ -304,10 +304,10 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
         
         m_inControl = true;
 
-        EventBus.Subscribe(GameEvent.FrameRateDowngrade, StartSimulation);
-        EventBus.Subscribe(GameEvent.FrameRateRestore, StopSimulation);
-        EventBus.Subscribe(GameEvent.QualityFlagChanged, RefreshInputHandler);
-        EventBus.Subscribe(GameEvent.SpeedCheatDetected, OnBrakeRequested);
+        EventBus.AddListener(GameEvent.FrameRateDowngrade, StartSimulation);
+        EventBus.AddListener(GameEvent.FrameRateRestore, StopSimulation);
+        EventBus.AddListener(GameEvent.QualityFlagChanged, RefreshInputHandler);
+        EventBus.AddListener(GameEvent.SpeedCheatDetected, OnBrakeRequested);
 
         m_impactRelay = new ImpactRelay(this, m_playerId);
     }
@@ -331,7 +331,7 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
         // The simulation starts one frame later, after Reset and the ragdoll setup are done.
         GameTime.InvokeAfterFrames(StartSimulation, 1);
 
-        EventBus.Subscribe(GameEvent.RaceStartCountdownCompleted, OnCountdownCompleted);
+        EventBus.AddListener(GameEvent.RaceStartCountdownCompleted, OnCountdownCompleted);
     }
 
     public void Deactivate()
@@ -401,10 +401,10 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
     {
         // Tick tears down the controller: it unsubscribes events and destroys the ragdoll, the
         // detached collision body and itself.
-        EventBus.Unsubscribe(GameEvent.FrameRateDowngrade, StartSimulation);
-        EventBus.Unsubscribe(GameEvent.FrameRateRestore, StopSimulation);
-        EventBus.Unsubscribe(GameEvent.QualityFlagChanged, RefreshInputHandler);
-        EventBus.Unsubscribe(GameEvent.SpeedCheatDetected, OnBrakeRequested);
+        EventBus.RemoveListener(GameEvent.FrameRateDowngrade, StartSimulation);
+        EventBus.RemoveListener(GameEvent.FrameRateRestore, StopSimulation);
+        EventBus.RemoveListener(GameEvent.QualityFlagChanged, RefreshInputHandler);
+        EventBus.RemoveListener(GameEvent.SpeedCheatDetected, OnBrakeRequested);
         
         if (m_ragdoll != null)
         {
@@ -450,7 +450,7 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
 
     void OnCountdownCompleted()
     {
-        EventBus.Unsubscribe(GameEvent.RaceStartCountdownCompleted, OnCountdownCompleted);
+        EventBus.RemoveListener(GameEvent.RaceStartCountdownCompleted, OnCountdownCompleted);
         
         m_state = DriveState.Driving;
 
@@ -703,7 +703,7 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
                 m_pitchVelocity += m_speed2D * 10;
                 OnCollisionImpact(impact);
                 // The rider's hit and groan (BikeSoundController).
-                EventBus.Publish(GameEvent.WheelCollisionThresholdExceeded);
+                EventBus.Trigger(GameEvent.WheelCollisionThresholdExceeded);
             }
         }
         if (Physics.Raycast(wheelRear + CameraConstants.Up, CameraConstants.Down, out m_rearHit, GroundRayLength, m_groundLayerMask))
@@ -1334,7 +1334,7 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
 
         IsRagdoll = true;
 
-        EventBus.Publish(GameEvent.StopRaceSession);
+        EventBus.Trigger(GameEvent.StopRaceSession);
     }
 
     private void SetupRagdoll()

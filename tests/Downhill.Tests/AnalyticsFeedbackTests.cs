@@ -185,15 +185,15 @@ public class AnalyticsFeedbackTests
 		using (GameHarness game = new GameHarness().Boot())
 		{
 			// A route load: GameFlowManager's load start and "route loaded", nested in a second load.
-			EventBus.Dispatch(GameEvent.Action_Load_ScoreScreen);
-			EventBus.Dispatch(GameEvent.LoadingStarted);
+			EventBus.Trigger(GameEvent.Action_Load_ScoreScreen);
+			EventBus.Trigger(GameEvent.LoadingStarted);
 			game.Frames(2);
 			CanvasGroup group = Object.FindObjectOfType<LoadingScreenOverlay>().GetComponent<CanvasGroup>();
 			Assert.Equal(1f, group.alpha);
-			EventBus.Dispatch(GameEvent.Action_Load_EndOfDay);
+			EventBus.Trigger(GameEvent.Action_Load_EndOfDay);
 			game.Frames(700);
 			Assert.Equal(1f, group.alpha);
-			EventBus.Dispatch(GameEvent.LoadingFinished);
+			EventBus.Trigger(GameEvent.LoadingFinished);
 			// The fade-out starts 10 s after the end of the load.
 			game.Frames(540);
 			Assert.Equal(1f, group.alpha);

@@ -282,7 +282,7 @@ public class HighscoreTests
 			Run(h, 30f, 40f);
 			Run(h, 28f, 38f);
 
-			EventBus.Dispatch(EventType_ScreenState.ResultScreen);
+			EventBus.Trigger(EventType_ScreenState.ResultScreen);
 			h.Frames(30);
 			LeaderboardSectionEntry[] rows = GameHarness.FindActive<ResultScreen>().GetComponentsInChildren<LeaderboardSectionEntry>();
 			Assert.Equal(new[] { "1:06.00", "28.00", "38.00" }, rows.Take(3).Select(r => r.transform.Find("Value").GetComponent<TMPro.TextMeshProUGUI>().text));
@@ -290,7 +290,7 @@ public class HighscoreTests
 			Assert.Equal("2", Text("RankPanels/AllTime/Rank"));
 			Assert.Equal("Top 40%", Text("RankPanels/AllTime/TopPercentage"));
 
-			EventBus.Dispatch(InputAction2.NavUp);
+			EventBus.Trigger(InputAction2.NavUp);
 			h.Frames(30);
 			Assert.Equal("2", Text("RankPanels/AllTime/Rank"));
 			Assert.Equal("Top 20%", Text("RankPanels/AllTime/TopPercentage"));
@@ -306,7 +306,7 @@ public class HighscoreTests
 	private static HighscoreScreen OpenHighscores(GameHarness h)
 	{
 		GameTime.Pause();
-		EventBus.Dispatch(EventType_ScreenState.HighscoreScreen);
+		EventBus.Trigger(EventType_ScreenState.HighscoreScreen);
 		h.Frames(90);
 		return GameHarness.FindActive<HighscoreScreen>();
 	}

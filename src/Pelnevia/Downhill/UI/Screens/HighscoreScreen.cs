@@ -165,14 +165,14 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private void RegisterEvents()
         {
-            EventBus.RegisterEventListener(InputAction2.DataCoreLoginState_LoggedInChanged, OnLoginChanged);
-            EventBus.RegisterEventListener(InputAction2.ScreenState_HighScorePopup, OnShowEnterNameField);
+            EventBus.AddListener(InputAction2.DataCoreLoginState_LoggedInChanged, OnLoginChanged);
+            EventBus.AddListener(InputAction2.ScreenState_HighScorePopup, OnShowEnterNameField);
         }
 
         private void UnregisterEvents()
         {
-            EventBus.UnregisterEventListener(InputAction2.DataCoreLoginState_LoggedInChanged, OnLoginChanged);
-            EventBus.UnregisterEventListener(InputAction2.ScreenState_HighScorePopup, OnShowEnterNameField);
+            EventBus.RemoveListener(InputAction2.DataCoreLoginState_LoggedInChanged, OnLoginChanged);
+            EventBus.RemoveListener(InputAction2.ScreenState_HighScorePopup, OnShowEnterNameField);
         }
 
         private void RegisterUIEvents()
@@ -270,7 +270,7 @@ namespace Pelnevia.Downhill.UI.Screens
             m_nameInputGroup.gameObject.SetActive(true);
             EventBus.QueueEvent(GameEvent.HighscoreListManagerState_OpenNameEntryPopup);
 
-            EventBus.RegisterEventListener(GameEvent.EventState_VirtualKeyboardClosed, OnKeyboardClosed);
+            EventBus.AddListener(GameEvent.EventState_VirtualKeyboardClosed, OnKeyboardClosed);
 
             EventSystem.current.SetSelectedGameObject(m_nameInputField.gameObject, null);
             // A simulated click focuses the field so that the virtual keyboard opens at once.
@@ -324,7 +324,7 @@ namespace Pelnevia.Downhill.UI.Screens
             UnregisterUIEvents();
             RegisterEvents();
             EventBus.QueueEvent(GameEvent.HighscoreListManagerState_CloseNameEntryPopup);
-            EventBus.UnregisterEventListener(GameEvent.EventState_VirtualKeyboardClosed, OnKeyboardClosed);
+            EventBus.RemoveListener(GameEvent.EventState_VirtualKeyboardClosed, OnKeyboardClosed);
             m_nameInputGroup.gameObject.SetActive(false);
             m_controls.SetVisible(true);
         }

@@ -182,18 +182,18 @@ namespace Pelnevia.Downhill.UI.Screens
             // Clears any earlier registrations first, so each handler is attached once even if the
             // hide path was skipped.
             RemoveEventHandlers();
-            EventBus.AddHandler(GameEvent.LevelStart,      OnLevelStart);
-            EventBus.AddHandler(GameEvent.PlayerSpawned,   OnPlayerSpawned);
-            EventBus.AddHandler(GameEvent.PlayerCrashed,   OnPlayerCrashed);
-            EventBus.AddHandler(GameEvent.LevelReset,      DisableEndDemoTimer);
-            EventBus.AddHandler(GameEvent.PlayerRespawned, OnPlayerRespawned);
-            EventBus.AddHandler(GameEvent.MotionGain,      EventShowResetWarning);
-            EventBus.AddHandler(GameEvent.MotionLose,      EventHideResetWarning);
-            EventBus.AddHandler(GameEvent.MotionLose_Done, EventHideResetWarning);
+            EventBus.AddListener(GameEvent.LevelStart,      OnLevelStart);
+            EventBus.AddListener(GameEvent.PlayerSpawned,   OnPlayerSpawned);
+            EventBus.AddListener(GameEvent.PlayerCrashed,   OnPlayerCrashed);
+            EventBus.AddListener(GameEvent.LevelReset,      DisableEndDemoTimer);
+            EventBus.AddListener(GameEvent.PlayerRespawned, OnPlayerRespawned);
+            EventBus.AddListener(GameEvent.MotionGain,      EventShowResetWarning);
+            EventBus.AddListener(GameEvent.MotionLose,      EventHideResetWarning);
+            EventBus.AddListener(GameEvent.MotionLose_Done, EventHideResetWarning);
 
-            EventBus.AddHandler(ArrowEventKind.ToggleStaminaBar, DebugToggleStamina);
-            EventBus.AddHandler(ArrowEventKind.ToggleOverlay,    DebugTogglePermanentLogo);
-            EventBus.AddHandler(ArrowEventKind.ToggleLiveTime,   DebugToggleLiveTime);
+            EventBus.AddListener(ArrowEventKind.ToggleStaminaBar, DebugToggleStamina);
+            EventBus.AddListener(ArrowEventKind.ToggleOverlay,    DebugTogglePermanentLogo);
+            EventBus.AddListener(ArrowEventKind.ToggleLiveTime,   DebugToggleLiveTime);
 
             m_endDemoTimerText.enabled = false;
 
@@ -236,26 +236,26 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private void RemoveEventHandlers()
         {
-            EventBus.RemoveHandler(GameEvent.LevelStart,      OnLevelStart);
-            EventBus.RemoveHandler(GameEvent.PlayerSpawned,   OnPlayerSpawned);
-            EventBus.RemoveHandler(GameEvent.RunStarted,      OnRunStarted);
-            EventBus.RemoveHandler(GameEvent.PlayerCrashed,   OnPlayerCrashed);
-            EventBus.RemoveHandler(GameEvent.LevelReset,      DisableEndDemoTimer);
-            EventBus.RemoveHandler(GameEvent.PlayerRespawned, OnPlayerRespawned);
-            EventBus.RemoveHandler(GameEvent.MotionGain,      EventShowResetWarning);
-            EventBus.RemoveHandler(GameEvent.MotionLose,      EventHideResetWarning);
-            EventBus.RemoveHandler(GameEvent.MotionLose_Done, EventHideResetWarning);
+            EventBus.RemoveListener(GameEvent.LevelStart,      OnLevelStart);
+            EventBus.RemoveListener(GameEvent.PlayerSpawned,   OnPlayerSpawned);
+            EventBus.RemoveListener(GameEvent.RunStarted,      OnRunStarted);
+            EventBus.RemoveListener(GameEvent.PlayerCrashed,   OnPlayerCrashed);
+            EventBus.RemoveListener(GameEvent.LevelReset,      DisableEndDemoTimer);
+            EventBus.RemoveListener(GameEvent.PlayerRespawned, OnPlayerRespawned);
+            EventBus.RemoveListener(GameEvent.MotionGain,      EventShowResetWarning);
+            EventBus.RemoveListener(GameEvent.MotionLose,      EventHideResetWarning);
+            EventBus.RemoveListener(GameEvent.MotionLose_Done, EventHideResetWarning);
 
-            EventBus.RemoveHandler(ArrowEventKind.ToggleStaminaBar, DebugToggleStamina);
-            EventBus.RemoveHandler(ArrowEventKind.ToggleOverlay,    DebugTogglePermanentLogo);
-            EventBus.RemoveHandler(ArrowEventKind.ToggleLiveTime,   DebugToggleLiveTime);
+            EventBus.RemoveListener(ArrowEventKind.ToggleStaminaBar, DebugToggleStamina);
+            EventBus.RemoveListener(ArrowEventKind.ToggleOverlay,    DebugTogglePermanentLogo);
+            EventBus.RemoveListener(ArrowEventKind.ToggleLiveTime,   DebugToggleLiveTime);
         }
 
         private void OnLevelStart()
         {
             // RunStarted is only subscribed once a level starts; RemoveEventHandlers detaches it
             // along with the rest on hide.
-            EventBus.AddHandler(GameEvent.RunStarted, OnRunStarted);
+            EventBus.AddListener(GameEvent.RunStarted, OnRunStarted);
             TrackRouteService.ActiveController.RequestSectionBestTime(GameFlowManager.CurrentRun.CurrentSection, OnBestTimeReceived);
             // Shows 0.0 right away instead of the previous run's time until the next 20 Hz tick
             // fills in the play time.
@@ -413,7 +413,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         public void OnRestartPanel()
         {
-            EventBus.FireEvent(GameEvent.PlayerRestart);
+            EventBus.Trigger(GameEvent.PlayerRestart);
         }
 
         /// <summary>

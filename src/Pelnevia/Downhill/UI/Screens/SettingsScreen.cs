@@ -43,8 +43,8 @@ namespace Pelnevia.Downhill.UI.Screens {
 			// returns to where the player left off; index 0 on first open.
 			this.m_defaultSelection = m_categoriesLayout.GetChild(this.m_selectedCategory).GetChild(0).gameObject;
 			this.SelectDefault();
-			EventBus.Subscribe(GameEvent.InputDeviceChanged, new UnityAction(this.OnInputDeviceChanged));
-			EventBus.Subscribe(GameEvent.InputCategoryUpdated, new UnityAction(this.RefreshEntries));
+			EventBus.AddListener(GameEvent.InputDeviceChanged, new UnityAction(this.OnInputDeviceChanged));
+			EventBus.AddListener(GameEvent.InputCategoryUpdated, new UnityAction(this.RefreshEntries));
 			m_controlsAnimations.FadeIn();
 			m_headerAnimation.FadeIn();
 			m_categoriesLayout.GetComponent<AnimatedList>().FadeIn(new Action(this.OnCategoriesShown));
@@ -53,8 +53,8 @@ namespace Pelnevia.Downhill.UI.Screens {
 
 		protected override void OnBeforeHide() {
 			SettingsManager.Settings.LoadState = InitState2.Closed;
-			EventBus.Unsubscribe(GameEvent.InputDeviceChanged, new UnityAction(this.OnInputDeviceChanged));
-			EventBus.Unsubscribe(GameEvent.InputCategoryUpdated, new UnityAction(this.RefreshEntries));
+			EventBus.RemoveListener(GameEvent.InputDeviceChanged, new UnityAction(this.OnInputDeviceChanged));
+			EventBus.RemoveListener(GameEvent.InputCategoryUpdated, new UnityAction(this.RefreshEntries));
 		}
 
 
@@ -296,7 +296,7 @@ namespace Pelnevia.Downhill.UI.Screens {
 			// Closing resets the player profile after the fade, so changes not stored by
 			// OnButton_ApplyChanges are expected to be dropped here.
 			this.m_options.ResetPlayerProfile();
-			EventBus.Raise(EventType_ScreenState.SettingsClosed);
+			EventBus.Trigger(EventType_ScreenState.SettingsClosed);
 		}
 
 
