@@ -217,14 +217,14 @@ public class AnalyticsManager : MonoBehaviour
         if (hasSingleSink)
         {
             profile = sinkEntries[0].profileSource.Profile;
-            sinkEntries[0].sink.SendPositionEvent(eventName, position, GameTime.GetTimestamp(), friction, profile.GetGroupPriority(group));
+            sinkEntries[0].sink.SendPositionEvent(eventName, position, GameTime.GetTime(), friction, profile.GetGroupPriority(group));
         }
         else
         {
             for (int i = 0; i < sinkEntries.Count; i++)
             {
                 profile = sinkEntries[i].profileSource.Profile;
-                sinkEntries[i].sink.SendPositionEvent(eventName, position, GameTime.GetTimestamp(), friction, profile.GetGroupPriority(group));
+                sinkEntries[i].sink.SendPositionEvent(eventName, position, GameTime.GetTime(), friction, profile.GetGroupPriority(group));
             }
         }
     }
@@ -293,7 +293,7 @@ public class AnalyticsManager : MonoBehaviour
         SetParameter(ParameterNames.Location, location);
         SetParameter(ParameterNames.TrackName, trackSectionId);
         SetParameter(ParameterNames.VehicleName, (vehicle as IVehicleInfo).DisplayName);
-        SetParameter(ParameterNames.Time, GameTime.GetTimestamp());
+        SetParameter(ParameterNames.Time, GameTime.GetTime());
         SetParameter(ParameterNames.GraphicsLOD, (vehicle as ResultData).LodLevel);
         SetParameter(ParameterNames.PlatformResourceId, GameFlowManager.Progress.PlatformResourceId);
         SetParameter(ParameterNames.Platform, GameFlowManager.Progress.Platform);

@@ -32,7 +32,7 @@ public class BestScoreLabel : MonoBehaviour, IMenuActions
 		// m_isFinished, which freezes the label.
 		if (m_isRunning && !m_isFinished)
 		{
-			m_text.text = GameTime.GetElapsed().ToString("0.0");
+			m_text.text = GameTime.GetElapsedTime().ToString("0.0");
 		}
 	}
 	public void Cancel()

@@ -143,7 +143,7 @@ public class CloudShadowProjector : MonoBehaviour {
     }
 
     private void AdvanceTime() {
-        s_elapsedTime += GameTime.DFMPEEKJIIJ();
+        s_elapsedTime += GameTime.GetDeltaTime();
     }
 
     /// <summary>

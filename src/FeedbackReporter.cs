@@ -264,7 +264,7 @@ public class FeedbackReporter : MonoBehaviour
 		m_offlineText.gameObject.SetActive(true);
 		// The extra 0.05 s makes the next check land just after the end time, so it sees num <= 0
 		// and hides the text instead of rescheduling.
-		GameTime.Schedule(UpdateOfflineWarning, num + 0.05f);
+		GameTime.Delay(UpdateOfflineWarning, num + 0.05f);
 	}
 	private void OnSendClicked()
 	{

@@ -6,12 +6,12 @@ using Pelnevia.CoreServices;
 /// The game's clock, run timer and scheduler.
 /// - Game clock: seconds of game time that stop while the game is paused (Pause/Resume). It does
 ///   not touch Time.timeScale, so the menus keep animating while the game is paused.
-///   GetTime/Now/JFHKCKHNAEK/GetTimestamp read it; GetDeltaTime/DeltaTime/DFMPEEKJIIJ and
-///   GetFixedDeltaTime are the frame steps, 0 while paused. GetRealTime is unscaled time.
+///   GetTime reads it; GetDeltaTime and GetFixedDeltaTime are the frame steps, 0 while paused.
+///   GetRealTime is unscaled time.
 /// - Run timer: the time of the current run or section (ResetTimer, StartTimer, StopTimer;
-///   GetElapsedTime/GetElapsed/GetPlayTime), counted on the game clock.
-/// - Scheduler: calls an action after some seconds (Delay, SetTimeout, InvokeDelayed, Schedule,
-///   APNANHAGHHH) or frames (InvokeAfterFrames; Schedule without a delay means the next frame).
+///   GetElapsedTime), counted on the game clock.
+/// - Scheduler: calls an action after some seconds (Delay) or frames (InvokeAfterFrames; Schedule
+///   means the next frame).
 ///   Scheduled calls run while the game is paused too.
 /// The state lives on a hidden host object (Pelnevia.CoreServices.GameTimeHost) that is created
 /// on first use in scene 0 and kept across the additive scene loads; a new load of scene 0 (a hard
@@ -47,37 +47,9 @@ public static class GameTime
         return Host.ClockTime;
     }
 
-    public static float Now()
-    {
-        return GetTime();
-    }
-
-    public static float JFHKCKHNAEK()
-    {
-        return GetTime();
-    }
-
-    /// <summary>
-    /// The time stamp of an event: the game clock in seconds.
-    /// </summary>
-    public static float GetTimestamp()
-    {
-        return GetTime();
-    }
-
     public static float GetDeltaTime()
     {
         return Host.IsPaused ? 0f : Time.deltaTime;
-    }
-
-    public static float DeltaTime()
-    {
-        return GetDeltaTime();
-    }
-
-    public static float DFMPEEKJIIJ()
-    {
-        return GetDeltaTime();
     }
 
     public static float GetFixedDeltaTime()
@@ -144,16 +116,6 @@ public static class GameTime
         return Host.TimerElapsed;
     }
 
-    public static float GetElapsed()
-    {
-        return GetElapsedTime();
-    }
-
-    public static float GetPlayTime()
-    {
-        return GetElapsedTime();
-    }
-
     #endregion
 
     #region Scheduler
@@ -161,26 +123,6 @@ public static class GameTime
     public static void Delay(Action action, float seconds)
     {
         Host.CallAfterSeconds(action, seconds);
-    }
-
-    public static void SetTimeout(Action action, float seconds)
-    {
-        Delay(action, seconds);
-    }
-
-    public static void InvokeDelayed(Action action, float seconds)
-    {
-        Delay(action, seconds);
-    }
-
-    public static void APNANHAGHHH(Action action, float seconds)
-    {
-        Delay(action, seconds);
-    }
-
-    public static void Schedule(Action action, float seconds)
-    {
-        Delay(action, seconds);
     }
 
     /// <summary>

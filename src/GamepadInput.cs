@@ -280,7 +280,7 @@ public class GamepadInput : SteeringInputBase
 
         // The scheduled StopRumble runs after duration whether or not a later Rumble changed the
         // intensity.
-        GameTime.APNANHAGHHH(StopRumble, duration);
+        GameTime.Delay(StopRumble, duration);
     }
 
     public void StopRumble()

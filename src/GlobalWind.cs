@@ -96,7 +96,7 @@ public class GlobalWind : MonoBehaviour {
 
     private void Update() {
         SimulateAmbientWind(); // capture target wind conditions from referenced wind areas
-        SimulateWind(GameTime.DFMPEEKJIIJ(), m_windOutput);
+        SimulateWind(GameTime.GetDeltaTime(), m_windOutput);
     }
 
     private void SimulateWind(float deltaTime, WindParameter windParams) {

@@ -162,7 +162,7 @@ public class ImpactEffect : GroundPiece {
             }
             yield return null;
 
-            lastProgress = lastProgress + GameTime.DFMPEEKJIIJ() * shakeSpeed;
+            lastProgress = lastProgress + GameTime.GetDeltaTime() * shakeSpeed;
 
             timeMultiplier = 1f - lastProgress;
         }

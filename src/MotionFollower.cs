@@ -70,7 +70,7 @@ public class MotionFollower : MonoBehaviour, IVehicleBodyState, ICameraShot
         {
             // Smoothing rate is capped at 10 per second; mass 4 gives a rate of 5 times delta
             // time.
-            m_offset = Vector3.Lerp(m_offset, m_offsetBuffer.GetAverage(), GameTime.DeltaTime() * Mathf.Min(10f, m_kinematics.Mass + 1f));
+            m_offset = Vector3.Lerp(m_offset, m_offsetBuffer.GetAverage(), GameTime.GetDeltaTime() * Mathf.Min(10f, m_kinematics.Mass + 1f));
         }
     }
 

@@ -255,7 +255,7 @@ public class MouseInput : SteeringInputBase
             {
                 // Throttle moves toward +1, -1 or 0 by a frame-time-scaled step, so button presses
                 // ramp instead of jumping.
-                yValue = UnityEngine.Mathf.Lerp(Throttle, (isForwardHeld ? /*One*/1f : (isBackwardHeld ? /*Minus_One*/-1f : /*Zero*/0)), GameTime.DFMPEEKJIIJ() * /*Ten*/10);
+                yValue = UnityEngine.Mathf.Lerp(Throttle, (isForwardHeld ? /*One*/1f : (isBackwardHeld ? /*Minus_One*/-1f : /*Zero*/0)), GameTime.GetDeltaTime() * /*Ten*/10);
 
                 // Pressing both buttons together in ButtonBased mode triggers action 15.
                 _shortcutShootPressed = isForwardHeld && isBackwardHeld;

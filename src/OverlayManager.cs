@@ -92,7 +92,7 @@ public class OverlayManager : Singleton<OverlayManager>
 
         if (Pelnevia.Downhill.Config.GameConfig.ActiveConfig.updateNotification)
         {
-            GameTime.InvokeDelayed(ShowUpdateNotifier, 5.0f);
+            GameTime.Delay(ShowUpdateNotifier, 5.0f);
         }
     }
 

@@ -81,7 +81,7 @@ public abstract class PlayerTriggerBase : MonoBehaviour {
 
     public void OnCollisionEnter(Collision collision) {
         // Contacts are ignored during the cooldown and until the game flow reports ready.
-        if (cachedTimeout > GameTime.JFHKCKHNAEK() || !GameFlowManager.IsReady) {
+        if (cachedTimeout > GameTime.GetTime() || !GameFlowManager.IsReady) {
             return;
         }
 
@@ -103,14 +103,14 @@ public abstract class PlayerTriggerBase : MonoBehaviour {
 
                 // The cooldown is set before OnPlayerEnter so a subclass calling back into physics
                 // cannot re-enter at once.
-                cachedTimeout = GameTime.JFHKCKHNAEK() + m_resetTimeout;
+                cachedTimeout = GameTime.GetTime() + m_resetTimeout;
                 OnPlayerEnter(player.JMPKPPNBABD.Priority, true);
             }
         }
     }
 
     public void OnTriggerEnter(Collider other) {
-        if (cachedTimeout > GameTime.JFHKCKHNAEK() || !GameFlowManager.IsReady) {
+        if (cachedTimeout > GameTime.GetTime() || !GameFlowManager.IsReady) {
             return;
         }
 
@@ -126,7 +126,7 @@ public abstract class PlayerTriggerBase : MonoBehaviour {
                 // not leak into this call.
                 lastImpact = null;
 
-                cachedTimeout = GameTime.JFHKCKHNAEK() + m_resetTimeout;
+                cachedTimeout = GameTime.GetTime() + m_resetTimeout;
                 OnPlayerEnter(player.JMPKPPNBABD.Priority, false);
             }
         }

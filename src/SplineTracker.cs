@@ -61,7 +61,7 @@ public class SplineTracker : MonoBehaviour
 			// once so the pull never outlasts the overshoot.
 			if (distance > m_currentOffset)
 			{
-				m_currentOffset = AngleMath.Damp(m_currentOffset, distance, m_softness, GameTime.DeltaTime());
+				m_currentOffset = AngleMath.Damp(m_currentOffset, distance, m_softness, GameTime.GetDeltaTime());
 			}
 			else
 			{

@@ -63,7 +63,7 @@ public class StaminaController : MonoBehaviour, IVehicleMotor, StaminaInfo
         if (m_stamina > m_minRequiredBoostStamina || (IsGrounded && m_stamina > m_minRequiredStamina))
         {
             IsGrounded = true;
-            m_boostEndTime = GameTime.Now() + m_minBoostDuration;
+            m_boostEndTime = GameTime.GetTime() + m_minBoostDuration;
         }
     }
 
@@ -72,7 +72,7 @@ public class StaminaController : MonoBehaviour, IVehicleMotor, StaminaInfo
         if (IsGrounded)
         {
             // Ends when the minimum time is over or stamina is nearly empty.
-            if (m_boostEndTime < GameTime.Now() || m_stamina < 0.1f)
+            if (m_boostEndTime < GameTime.GetTime() || m_stamina < 0.1f)
             {
                 IsGrounded = false;
             }

@@ -114,8 +114,8 @@ class VehicleAnimator : MonoBehaviour, IVehicleLifecycle {
             // Lerping by delta time times responsiveness reaches the target in about 1/15 s for
             // throttle and 1/3 s for pedal.
             cachedAcceleration = Mathf.Lerp(cachedAcceleration, clampedPedal,
-                GameTime.DFMPEEKJIIJ() * m_animSteerResponsivenss);
-            cachedThrottle = Mathf.Lerp(cachedThrottle, throttle, GameTime.DFMPEEKJIIJ() * m_animAccelResponsivenss);
+                GameTime.GetDeltaTime() * m_animSteerResponsivenss);
+            cachedThrottle = Mathf.Lerp(cachedThrottle, throttle, GameTime.GetDeltaTime() * m_animAccelResponsivenss);
         }
 
         // Grounded when either cached value clears its threshold, 0.85 or 0.75.

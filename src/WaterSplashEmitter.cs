@@ -141,7 +141,7 @@ public class WaterSplashEmitter : MonoBehaviour
         splashObject.SetActive(value: true);
         // Each splash returns to the pool after 4 seconds of game time. No instance is destroyed
         // here.
-        GameTime.InvokeDelayed(delegate
+        GameTime.Delay(delegate
         {
             RecycleSplash(splashObject);
         }, 4f);

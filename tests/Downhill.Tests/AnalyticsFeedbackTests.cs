@@ -116,7 +116,7 @@ public class AnalyticsFeedbackTests
 		{
 			GameHarness game = run.Game;
 			game.Click("FeedbackOpenButton", 5);
-			float openedAt = GameTime.GetPlayTime();
+			float openedAt = GameTime.GetElapsedTime();
 			Assert.NotNull(GameHarness.FindActive("FeedbackSendButton"));
 			Assert.Contains("Version", GameHarness.FindActive("Version").GetComponent<TextMeshProUGUI>().text);
 
@@ -133,11 +133,11 @@ public class AnalyticsFeedbackTests
 
 			// The run's time stands while the form is open. The form closes 2 s after the upload, and
 			// the time goes on.
-			Assert.Equal(openedAt, GameTime.GetPlayTime());
+			Assert.Equal(openedAt, GameTime.GetElapsedTime());
 			game.Frames(150);
 			Assert.Null(GameHarness.FindActive("FeedbackSendButton"));
 			Assert.NotNull(GameHarness.FindActive("FeedbackOpenButton"));
-			Assert.True(GameTime.GetPlayTime() > openedAt);
+			Assert.True(GameTime.GetElapsedTime() > openedAt);
 		}
 	}
 

@@ -255,7 +255,7 @@ public class RouteRunTests
 			Assert.True(Vector3.Distance(run.Checkpoints[0].SpawnPoint.position, RiderPosition()) < 0.5f);
 			Assert.NotNull(GameHarness.FindActive<PlayScreen>());
 			Assert.True(GameTime.IsRunning());
-			Assert.True(GameTime.GetPlayTime() < 1f);
+			Assert.True(GameTime.GetElapsedTime() < 1f);
 
 			// Checkpoint 1 counts again, and its section ends once more: slower than the first try,
 			// the retry is no best and is not sent; a faster one is sent and is a best.

@@ -150,7 +150,7 @@ namespace Pelnevia.Downhill.UI.Screens
             {
                 // In showcase mode the name entry opens by itself shortly after the screen is
                 // shown.
-                GameTime.SetTimeout(OnShowEnterNameField, 0.25f);
+                GameTime.Delay(OnShowEnterNameField, 0.25f);
             }
         }
 
@@ -458,7 +458,7 @@ namespace Pelnevia.Downhill.UI.Screens
                 if (((PlayerAccount)SocialService.Instance2.CurrentUser).GetDisplayName() == ((PlayerAccount)SocialService.Instance2.CurrentUser).GetDefaultDisplayName())
                 {
                     // Show popup after 5s
-                    GameTime.SetTimeout(() => { EventBus.QueueEvent(InputAction2.ScreenState_HighScorePopup); }, 5f);
+                    GameTime.Delay(() => { EventBus.QueueEvent(InputAction2.ScreenState_HighScorePopup); }, 5f);
                 }
                 m_firstLoad = false;
             }            
@@ -469,7 +469,7 @@ namespace Pelnevia.Downhill.UI.Screens
             HideScoreboard();
             // The new page is requested only after the fade-out, plus a small margin, so rows are
             // not refilled while still fading.
-            GameTime.SetTimeout(LoadCurrentPage, m_fadeOutEntriesDuration + 0.05f);
+            GameTime.Delay(LoadCurrentPage, m_fadeOutEntriesDuration + 0.05f);
         }
 
         private void LoadCurrentPage()
@@ -498,7 +498,7 @@ namespace Pelnevia.Downhill.UI.Screens
                     // is skipped once the user has paged on.
                     int capturedPage = m_curPage;
                     ResetRow(i, entries_[i].GetScore(), entries_[i].GetPlayerId(), entries_[i].GetVehicleIndex());
-                    GameTime.SetTimeout(() =>
+                    GameTime.Delay(() =>
                     {
                         if (capturedPage == m_curPage)
                         {

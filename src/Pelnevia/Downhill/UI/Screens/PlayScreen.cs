@@ -321,7 +321,7 @@ namespace Pelnevia.Downhill.UI.Screens
         //PLAY TIME
         private void ResetCrashCount()
         {
-            ResetCrashCount(GameTime.GetPlayTime());
+            ResetCrashCount(GameTime.GetElapsedTime());
         }
         private void ResetCrashCount(float inFloat)
         {
