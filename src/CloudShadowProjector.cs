@@ -41,14 +41,14 @@ public class CloudShadowProjector : MonoBehaviour {
     private IEnumerator Start() {
         m_light = FindObjectOfType<Light>();
         if (m_light.type != LightType.Directional)
-            Logger.ELPONOLJDLE(new System.Exception(
+            Logger.LogException(new System.Exception(
                 "Wrong light type. Cloud shadows work only with directional lights."));
 
         m_transform = transform;
         m_startPosition = m_transform.position;
 
         if (IsMaster) {
-            Logger.COPAJHMJBOP(LogLevel.Info, "New CloudShadow MasterNode created.");
+            Logger.Log(LogLevel.Info, "New CloudShadow MasterNode created.");
         }
 
         // The render texture is created only from the master's post-render callback. Until that

@@ -520,7 +520,7 @@ public class GameOptions : SaveableData {
     /// Saves the settings on the hard drive
     /// </summary>
     public void SaveChanges() {
-		Logger.DGAFOPELJIE(LogLevel.DEBUG, "Saving changes...");
+		Logger.Log(LogLevel.Debug, "Saving changes...");
 
         // The whole settings store is written first; sections are told afterwards that their data
         // is persisted.
@@ -568,7 +568,7 @@ public class GameOptions : SaveableData {
         {
             sb.Append("-- Upgrade from demo/pre alpha to alpha --");
         }
-        Logger.COPAJHMJBOP(MessageFormatter.ELLNGAOBIAG(), LogLevel.INFO);
+        Logger.Log(LogLevel.Info, MessageFormatter.ELLNGAOBIAG());
     }
 
     #endregion

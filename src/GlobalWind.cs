@@ -81,7 +81,7 @@ public class GlobalWind : MonoBehaviour {
             s_instance = this;
         }
         else if (s_instance != this) {
-            Logger.NBJMDEJGNCD(this, LogLevel.Error, $"Multiple GlobalWind objects created!");
+            Logger.LogWarning(this, LogLevel.Error, $"Multiple GlobalWind objects created!");
         }
 
         m_initialized = true;

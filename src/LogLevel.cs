@@ -1,7 +1,7 @@
 /// <summary>
 /// Level of a log message. Error, Warning, Info and Debug are severities (in this order, so
 /// (LogLevel)0 is an error and (LogLevel)2 an info); Analytics marks messages of the analytics
-/// channel, written as info. Upper-case and obfuscated names are aliases of the same levels.
+/// channel, written as info.
 /// </summary>
 public enum LogLevel
 {
@@ -10,15 +10,4 @@ public enum LogLevel
     Info = 2,
     Debug = 3,
     Analytics = 4,
-
-    INFO = Info,
-    DEBUG = Debug,
-    // Version upgrade notices.
-    IJEEGGDAIIC = Info,
-    // Impact force of a trigger contact.
-    OBBHOKACBFJ = Debug,
-    // Streaming loop switched off for lack of objects.
-    BNEFEIEHFAL = Warning,
-    // Missing light settings of a route.
-    KKLMCNGIPNC = Warning,
 }

@@ -7,8 +7,6 @@ using Pelnevia.Reporting;
 /// warns, LogError errs, the others just log) and the level passed in, so
 /// LogWarning(LogLevel.Debug, ...) is a warning and Log(LogLevel.Error, ...) an error.
 /// Format arguments are applied with string.Format; a message without arguments is written as is.
-/// The obfuscated names are the same calls: COPAJHMJBOP and DGAFOPELJIE log, OLDEKGJOKLG and
-/// NBJMDEJGNCD warn, ELPONOLJDLE reports an exception.
 /// </summary>
 public static class Logger
 {
@@ -64,31 +62,6 @@ public static class Logger
         Log(message, level, context);
     }
 
-    public static void COPAJHMJBOP(LogLevel level, string message, params object[] args)
-    {
-        Log(level, message, args);
-    }
-
-    public static void COPAJHMJBOP(string message, params object[] args)
-    {
-        Log(message, args);
-    }
-
-    public static void COPAJHMJBOP(string message, LogLevel level)
-    {
-        Log(level, message);
-    }
-
-    public static void DGAFOPELJIE(string message, LogLevel level)
-    {
-        Log(level, message);
-    }
-
-    public static void DGAFOPELJIE(LogLevel level, string message)
-    {
-        Log(level, message);
-    }
-
     #endregion
 
     #region Warning
@@ -103,32 +76,7 @@ public static class Logger
         Write(SeverityOf(level, LogSeverity.Warning), message, null);
     }
 
-    public static void OLDEKGJOKLG(string message)
-    {
-        LogWarning(message);
-    }
-
-    public static void OLDEKGJOKLG(string message, LogLevel level)
-    {
-        LogWarning(level, message);
-    }
-
-    public static void OLDEKGJOKLG(UnityEngine.Object context, LogLevel level, object message)
-    {
-        Write(SeverityOf(level, LogSeverity.Warning), message == null ? "null" : message.ToString(), context);
-    }
-
-    public static void NBJMDEJGNCD(string message)
-    {
-        LogWarning(message);
-    }
-
-    public static void NBJMDEJGNCD(LogLevel level, string message)
-    {
-        LogWarning(level, message);
-    }
-
-    public static void NBJMDEJGNCD(UnityEngine.Object context, LogLevel level, string message)
+    public static void LogWarning(UnityEngine.Object context, LogLevel level, string message)
     {
         Write(SeverityOf(level, LogSeverity.Warning), message, context);
     }
@@ -172,16 +120,11 @@ public static class Logger
         UnityEngine.Debug.LogException(exception, context);
     }
 
-    public static void ELPONOLJDLE(Exception exception)
-    {
-        LogException(exception);
-    }
-
     /// <summary>
     /// Reports an exception whose message is a format: the arguments are filled into it, and the
     /// inner exception, if any, is named after it.
     /// </summary>
-    public static void ELPONOLJDLE(UnityEngine.Object context, LogLevel level, Exception exception, params object[] args)
+    public static void LogException(UnityEngine.Object context, LogLevel level, Exception exception, params object[] args)
     {
         if (args == null || args.Length == 0)
         {

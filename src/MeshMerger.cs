@@ -31,7 +31,7 @@ public class MeshMerger : MonoBehaviour
         Transform[] retVal = new Transform[bones.Length];
         for (int i = 0; i < bones.Length; ++i) {
             retVal[i] = FindBone(character,bones[i].name);
-            if (retVal[i] == null) Logger.OLDEKGJOKLG("Could not transfer bones from player to ragdoll -> Bone not found by name: " + bones[i].name, LogLevel.Info);
+            if (retVal[i] == null) Logger.LogWarning(LogLevel.Info, "Could not transfer bones from player to ragdoll -> Bone not found by name: " + bones[i].name);
         }
 
         return retVal;

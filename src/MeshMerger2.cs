@@ -38,7 +38,7 @@ public class MeshMerger2 : MonoBehaviour
             }
             catch (System.Exception exception)
             {
-                Logger.ELPONOLJDLE(this, LogLevel.Error, new System.NullReferenceException("Invalid mesh name '{0}'", exception), meshNames[index].Trim());
+                Logger.LogException(this, LogLevel.Error, new System.NullReferenceException("Invalid mesh name '{0}'", exception), meshNames[index].Trim());
             }
         }
 

@@ -137,7 +137,7 @@ public class MouseInput : SteeringInputBase
         _player = player;
         _mouse = player.controllers.Mouse;
 
-        Logger.COPAJHMJBOP(LogLevel.Info, "Initialized MouseDevice for player {0}.", new object[] { _player.id });
+        Logger.Log(LogLevel.Info, "Initialized MouseDevice for player {0}.", new object[] { _player.id });
     }
 
     /// <summary>

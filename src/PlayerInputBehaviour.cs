@@ -303,7 +303,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
         {
             // Assumes playerContext is set; an event arriving before Initialize finishes would
             // dereference null.
-            Logger.COPAJHMJBOP(LogLevel.Info, "InputMethod now in play mode. [Player: {0}]", new object[] { playerContext.SlotIndex });
+            Logger.Log(LogLevel.Info, "InputMethod now in play mode. [Player: {0}]", new object[] { playerContext.SlotIndex });
             m_IsInEditMode = false;
             OnModeChanged();
         }
@@ -313,7 +313,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     { 
         if (!m_IsInEditMode)
         {
-            Logger.COPAJHMJBOP(LogLevel.Info, "InputMethod now in menu mode. [Player: {0}]", new object[] { playerContext.SlotIndex });
+            Logger.Log(LogLevel.Info, "InputMethod now in menu mode. [Player: {0}]", new object[] { playerContext.SlotIndex });
             m_IsInEditMode = true;
             OnModeChanged();
         }

@@ -99,7 +99,7 @@ public abstract class PlayerTriggerBase : MonoBehaviour {
                 // null after a trigger entry.
                 lastImpact = new AudioEventData(collision, player.DELACACMCOE.SlopeVector);
 
-                Logger.COPAJHMJBOP(LogLevel.OBBHOKACBFJ, "Impact force: {0}", lastImpact.BJEFHBKECNF);
+                Logger.Log(LogLevel.Debug, "Impact force: {0}", lastImpact.BJEFHBKECNF);
 
                 // The cooldown is set before OnPlayerEnter so a subclass calling back into physics
                 // cannot re-enter at once.

@@ -127,7 +127,7 @@ public class PrefabPoolManager : MonoBehaviour
 			}
 			else
 			{
-				Logger.OLDEKGJOKLG("Missing prefab in PrefabMetaDataCollection!");
+				Logger.LogWarning("Missing prefab in PrefabMetaDataCollection!");
 			}
 		}
 		// The enumerator is kept between frames so the deactivation checks can resume where they
@@ -168,7 +168,7 @@ public class PrefabPoolManager : MonoBehaviour
 	{
 		if (m_pools.Count < 1)
 		{
-			Logger.NBJMDEJGNCD(LogLevel.BNEFEIEHFAL, "Disabling SceneAssetManager loop as there are no objects to pool!");
+			Logger.LogWarning(LogLevel.Warning, "Disabling SceneAssetManager loop as there are no objects to pool!");
 			if (m_onReady != null)
 			{
 				m_onReady();

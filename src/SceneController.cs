@@ -102,6 +102,6 @@ public class SceneController : Singleton<SceneController>
         // Throws if the scene holds no EnvironmentSettings.
         EnvironmentSettings environmentSettings = Object.FindObjectOfType<EnvironmentSettings>();
         environmentSettings.ApplyEnvironment();
-        Logger.Log((LogLevel)2, (object)"ADD NIGHT MODE LIGHTSETTINGS HERE!");
+        Logger.Log(LogLevel.Info, "ADD NIGHT MODE LIGHTSETTINGS HERE!");
     }
 }

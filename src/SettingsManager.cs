@@ -63,7 +63,7 @@ public class SettingsManager
             builder.Append("Version upgrade ");
             builder.Append(instance.savedMajorVersion).Append(".").Append(instance.savedMinorVersion).Append(" -> ");
             builder.Append(BuildInfo.GIDKDANPFKB()).Append(".").Append(BuildInfo.MFNFPBAKKAG()).Append(" - Checking for compatibility...");
-            Logger.DGAFOPELJIE(MessageFormatter.ELLNGAOBIAG(), LogLevel.IJEEGGDAIIC);
+            Logger.Log(LogLevel.Info, MessageFormatter.ELLNGAOBIAG());
         }
     }
 
@@ -395,7 +395,7 @@ public class SplitTimer
         {
             currentTimes[sectionIndex] = milliseconds;
             sectionQueries[sectionIndex].IPNKHGNGINK(milliseconds, PlayerManager.FirstPlayer.AFLFAMOEILG, false, (success) => { });
-            Logger.COPAJHMJBOP("New highscore time for section {0}: {1}", sectionIndex, seconds);
+            Logger.Log("New highscore time for section {0}: {1}", sectionIndex, seconds);
         }
         lastSectionIndex = sectionIndex;
         lastSectionTime = seconds;
@@ -441,7 +441,7 @@ public class SplitTimer
         }
         else
         {
-            Logger.NBJMDEJGNCD("No matching existingRank entry found for filter: " + filter);
+            Logger.LogWarning("No matching existingRank entry found for filter: " + filter);
             return -1;
         }
     }

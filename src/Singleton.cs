@@ -24,7 +24,7 @@ public abstract class Singleton<T> : ManagedBehaviour
         {
 #pragma warning disable DMD0002 // Application code doesn't catch or wrap special exceptions
 #pragma warning disable DMD0001 // Applicaton code doesn't throw special exceptions
-            Logger.LogException(this, (LogLevel)0, new InvalidOperationException("Cannot create more than one instance of " + base.GetType().Name + "!"));
+            Logger.LogException(this, LogLevel.Error, new InvalidOperationException("Cannot create more than one instance of " + base.GetType().Name + "!"));
 #pragma warning restore DMD0001 // Applicaton code doesn't throw special exceptions
 #pragma warning restore DMD0002 // Application code doesn't catch or wrap special exceptions
         }

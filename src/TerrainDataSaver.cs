@@ -36,7 +36,7 @@ public class TerrainDataSaver
     
     public void DeletePathAsset(PathData path)
     {
-        Logger.OLDEKGJOKLG("DestroyPath not implemented Runtime!");
+        Logger.LogWarning("DestroyPath not implemented Runtime!");
     }
 
     void DeleteAsset(string path)

@@ -134,7 +134,7 @@ public class TerrainInstanceController : MonoBehaviour {
             Rebuild();
         }
         else {
-            Logger.COPAJHMJBOP("Chunk already exists...");
+            Logger.Log("Chunk already exists...");
         }
     }
 

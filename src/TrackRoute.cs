@@ -78,7 +78,7 @@ public class TrackRoute : MonoBehaviour
     }
     catch (System.NullReferenceException ex)
     {
-      Logger.OLDEKGJOKLG((UnityEngine.Object) this, LogLevel.KKLMCNGIPNC, (object) "Missing LightSettings - cannot apply lights!");
+      Logger.LogWarning(this, LogLevel.Warning, "Missing LightSettings - cannot apply lights!");
     }
 
   }
