@@ -33,26 +33,17 @@ public class BuildInfo : MonoBehaviour
         m_gameId = socialGameID ?? string.Empty;
     }
 
-    /// <summary>
-    /// The main version.
-    /// </summary>
-    public static int GIDKDANPFKB()
+    public static int GetMainVersion()
     {
         return MainVersion;
     }
 
-    /// <summary>
-    /// The sub version.
-    /// </summary>
-    public static int MFNFPBAKKAG()
+    public static int GetSubVersion()
     {
         return SubVersion;
     }
 
-    /// <summary>
-    /// The patch level.
-    /// </summary>
-    public static int EBBDBEAJAIP()
+    public static int GetPatchLevel()
     {
         return PatchLevel;
     }
@@ -63,11 +54,6 @@ public class BuildInfo : MonoBehaviour
     public static string GetVersion()
     {
         return MainVersion + "." + SubVersion + "." + PatchLevel;
-    }
-
-    public static string GetGameVersion()
-    {
-        return GetVersion();
     }
 
     public static LinkState GetLinkState()

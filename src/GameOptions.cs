@@ -552,9 +552,9 @@ public class GameOptions : SaveableData {
         // The state is Open only while the version fields are rewritten and saved, then set back
         // to Closed.
         SettingsManager.Settings.LoadState = InitState2.Open;
-        game.MainVersion = BuildInfo.GIDKDANPFKB();
-        game.SubVersion = BuildInfo.MFNFPBAKKAG();
-        game.PatchLevel = BuildInfo.EBBDBEAJAIP();
+        game.MainVersion = BuildInfo.GetMainVersion();
+        game.SubVersion = BuildInfo.GetSubVersion();
+        game.PatchLevel = BuildInfo.GetPatchLevel();
         SettingsManager.Settings.SaveSettings(true);
         SettingsManager.Settings.LoadState = InitState2.Closed;
 	}

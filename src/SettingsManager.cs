@@ -56,13 +56,13 @@ public class SettingsManager
         // This is an upgrade only when the saved version is older. For example, saved 1.4 against
         // a 1.5 build gives true. Saved 2.0 against a 1.9 build gives false, and equal versions
         // give false.
-        instance.isUpgrade = instance.savedMajorVersion < BuildInfo.GIDKDANPFKB() || (instance.savedMajorVersion == BuildInfo.GIDKDANPFKB() && instance.savedMinorVersion < BuildInfo.MFNFPBAKKAG());
+        instance.isUpgrade = instance.savedMajorVersion < BuildInfo.GetMainVersion() || (instance.savedMajorVersion == BuildInfo.GetMainVersion() && instance.savedMinorVersion < BuildInfo.GetSubVersion());
         if (instance.isUpgrade)
         {
             StringBuilder builder = MessageFormatter.JBHPBCJEBID();
             builder.Append("Version upgrade ");
             builder.Append(instance.savedMajorVersion).Append(".").Append(instance.savedMinorVersion).Append(" -> ");
-            builder.Append(BuildInfo.GIDKDANPFKB()).Append(".").Append(BuildInfo.MFNFPBAKKAG()).Append(" - Checking for compatibility...");
+            builder.Append(BuildInfo.GetMainVersion()).Append(".").Append(BuildInfo.GetSubVersion()).Append(" - Checking for compatibility...");
             Logger.Log(LogLevel.Info, MessageFormatter.ELLNGAOBIAG());
         }
     }

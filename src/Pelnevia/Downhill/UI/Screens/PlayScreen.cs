@@ -166,7 +166,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
             m_logoOverlay.gameObject.SetActive(GameConfig.ActiveConfig.gameLogoOverlay);
             m_permanentDescription.gameObject.SetActive(GameConfig.ActiveConfig.permanentDescriptionOverlay);
-            m_permanentDescription.text = GameConfig.ActiveConfig.niceBuildName + " v" + BuildInfo.GetGameVersion();
+            m_permanentDescription.text = GameConfig.ActiveConfig.niceBuildName + " v" + BuildInfo.GetVersion();
         }
 
         protected override void OnBeforeShow()
