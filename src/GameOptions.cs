@@ -561,14 +561,14 @@ public class GameOptions : SaveableData {
 
     protected override void ApplyValidated(int mainVersion, int subVersion)
     {
-        var sb = MessageFormatter.JBHPBCJEBID();
+        var sb = MessageFormatter.StartMessage();
         sb.Append("Upgrading user settings:\n");
         // Versions below 0.1 get an extra line in the upgrade message.
         if (mainVersion == 0 && subVersion < 1)
         {
             sb.Append("-- Upgrade from demo/pre alpha to alpha --");
         }
-        Logger.Log(LogLevel.Info, MessageFormatter.ELLNGAOBIAG());
+        Logger.Log(LogLevel.Info, MessageFormatter.GetMessage());
     }
 
     #endregion

@@ -59,11 +59,11 @@ public class SettingsManager
         instance.isUpgrade = instance.savedMajorVersion < BuildInfo.GetMainVersion() || (instance.savedMajorVersion == BuildInfo.GetMainVersion() && instance.savedMinorVersion < BuildInfo.GetSubVersion());
         if (instance.isUpgrade)
         {
-            StringBuilder builder = MessageFormatter.JBHPBCJEBID();
+            StringBuilder builder = MessageFormatter.StartMessage();
             builder.Append("Version upgrade ");
             builder.Append(instance.savedMajorVersion).Append(".").Append(instance.savedMinorVersion).Append(" -> ");
             builder.Append(BuildInfo.GetMainVersion()).Append(".").Append(BuildInfo.GetSubVersion()).Append(" - Checking for compatibility...");
-            Logger.Log(LogLevel.Info, MessageFormatter.ELLNGAOBIAG());
+            Logger.Log(LogLevel.Info, MessageFormatter.GetMessage());
         }
     }
 
