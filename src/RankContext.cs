@@ -16,7 +16,7 @@ public class RankContext
     /// The context of the board's best entry under a filter: the first row only. Under a Personal
     /// filter that is the player's own best.
     /// </summary>
-    public static RankContext ODGPBOPJHAN()
+    public static RankContext BestEntry()
     {
         return new RankContext(0, 1);
     }

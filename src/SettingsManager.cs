@@ -201,7 +201,7 @@ public class SplitTimer
         sectionIndices.Clear();
         long defaultTime = TimeConversion.ToMilliseconds(999999f);
         string routeKey = String.Empty;
-        rankContext = RankContext.ODGPBOPJHAN();
+        rankContext = RankContext.BestEntry();
         // The loop runs one step past the last real section. Index sectionCount is a total-run
         // entry whose route key is built with -1. For example, a count of 3 gives sections 0..2,
         // and index 3 holds the whole run.
