@@ -52,30 +52,8 @@ public struct FloatRange
 	/// <summary>
 	/// True when the value lies within the range, limits included.
 	/// </summary>
-	public bool LDFMCKHNKHB(float value)
+	public bool Contains(float value)
 	{
 		return value >= m_lower && value <= m_upper;
-	}
-
-	// The obfuscated names of the limit accessors (PrefabPoolManager).
-
-	public float BGNMGCNFKKJ()
-	{
-		return GetLowerLimit();
-	}
-
-	public void GPMODGOMDIN(float value)
-	{
-		SetLowerLimit(value);
-	}
-
-	public float HNJOGOEIEMP()
-	{
-		return GetUpperLimit();
-	}
-
-	public void DIEDBKCFFIL(float value)
-	{
-		SetUpperLimit(value);
 	}
 }

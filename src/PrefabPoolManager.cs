@@ -231,8 +231,8 @@ public class PrefabPoolManager : MonoBehaviour
 		// The extended range grows by (1.1 - 1) * 10 = 1 unit above and 1 unit below the normal
 		// range.
 		float num = (m_disableFactor - 1f) * m_verticalIncludeMarginAroundCamera;
-		m_extendedVerticalRange.GPMODGOMDIN(m_extendedVerticalRange.BGNMGCNFKKJ() - num);
-		m_extendedVerticalRange.DIEDBKCFFIL(m_extendedVerticalRange.HNJOGOEIEMP() + num);
+		m_extendedVerticalRange.SetLowerLimit(m_extendedVerticalRange.GetLowerLimit() - num);
+		m_extendedVerticalRange.SetUpperLimit(m_extendedVerticalRange.GetUpperLimit() + num);
 	}
 
 	private void CheckForDeactivation()
@@ -362,9 +362,9 @@ public class PrefabPoolManager : MonoBehaviour
 	{
 		if (extended)
 		{
-			return m_extendedVerticalRange.LDFMCKHNKHB(height);
+			return m_extendedVerticalRange.Contains(height);
 		}
-		return m_verticalRange.LDFMCKHNKHB(height);
+		return m_verticalRange.Contains(height);
 	}
 
 	private Vector3 ComputeShadowOffset()
