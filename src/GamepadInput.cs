@@ -32,7 +32,7 @@ public class GamepadInput : SteeringInputBase
 
     private Vector2D _leftStick;
 
-    private Vector2D _RiStatorVector2D = VectorDefaults.EKKOIDJLMKJ;
+    private Vector2D _RiStatorVector2D = VectorDefaults.Zero;
 
     private GamepadConfigurations _gamepadConfiguration;
 
@@ -177,17 +177,17 @@ public class GamepadInput : SteeringInputBase
             /*Cache*/_leftStick.z = localForward.z / UnityEngine.Mathf.Cos(angle);
 
             // Normalize to avoid exaggerating small input differences.
-            inputVector./*MakeUnitLengthBasedByMagnitude*/MMAPPDINKBB();
+            inputVector.Normalize();
             // Both vectors are normalized so that the dot product below measures only the angle
             // between them; stick strength comes back in later through magSqr.
-            _leftStick./*MakeUnitLengthBasedByMagnitude*/MMAPPDINKBB();
+            _leftStick.Normalize();
 
-            result = Pelnevia.Framework.Vector2D./*SignedDotProduct*/LEBNINCEKFO(inputVector, _leftStick);
+            result = Pelnevia.Framework.Vector2D.Dot(inputVector, _leftStick);
 
             Pelnevia.Framework.Vector2D rightDirection = new Pelnevia.Framework.Vector2D(-inputVector.z, inputVector.x);
             // The result is +1 or -1 and decides which way to turn. Mathf.Sign returns 1 for zero,
             // so an exact alignment counts as the positive side.
-            float rightness = UnityEngine.Mathf.Sign(/*SignedDotProduct*/Pelnevia.Framework.Vector2D.LEBNINCEKFO(_leftStick, rightDirection));
+            float rightness = UnityEngine.Mathf.Sign(Pelnevia.Framework.Vector2D.Dot(_leftStick, rightDirection));
 
             if (result < /*Zero*/0f)
             {

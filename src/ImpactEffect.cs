@@ -109,7 +109,7 @@ public class ImpactEffect : GroundPiece {
         }
 
         if (particleSystem != null) {
-            particleSystem.transform.rotation = Quaternion.LookRotation(Vector2D.BLECIANGJJC(lastImpact.NJAFNKMHMDI), CameraConstants.LILLBEFIBHB);
+            particleSystem.transform.rotation = Quaternion.LookRotation(Vector2D.Convert(lastImpact.NJAFNKMHMDI), CameraConstants.LILLBEFIBHB);
 
             // Burst count is m_emissionCount times the impact force, truncated to short; a force
             // of 3 with the default 2 gives 6 particles.

@@ -283,7 +283,7 @@ public class PrefabPoolManager : MonoBehaviour
 				}
 				if (IsInVerticalRange(m_candidates[i].position.y, false))
 				{
-					m_includeQuery.LHDNKALODPG(Vector2D.BLECIANGJJC(m_candidates[i].position));
+					m_includeQuery.LHDNKALODPG(Vector2D.Convert(m_candidates[i].position));
 					if (m_includeQuery.LEAEFMOBFFE())
 					{
 						m_candidates[i].queued = true;
@@ -352,7 +352,7 @@ public class PrefabPoolManager : MonoBehaviour
 		Vector3 position = pooledObject.transform.position;
 		if (IsInVerticalRange(position.y, true))
 		{
-			m_excludeQuery.LHDNKALODPG(Vector2D.BLECIANGJJC(position));
+			m_excludeQuery.LHDNKALODPG(Vector2D.Convert(position));
 			return m_excludeQuery.LEAEFMOBFFE();
 		}
 		return false;

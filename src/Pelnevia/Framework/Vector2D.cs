@@ -7,8 +7,6 @@ namespace Pelnevia.Framework
     /// A vector on the horizontal ground plane: x and z of the world, no height. It converts to a
     /// Vector3 as (x, 0, z) and to a Vector2 as (x, z); FromVector3 and Convert take the x and z of a
     /// Vector3, or the x and y of a Vector2, so a round trip through a Vector2 keeps both parts.
-    /// The obfuscated names are the same operations: BLECIANGJJC is Convert, LEBNINCEKFO is Dot,
-    /// MMAPPDINKBB is Normalize.
     /// </summary>
     [Serializable]
     public struct Vector2D
@@ -71,11 +69,6 @@ namespace Pelnevia.Framework
             }
         }
 
-        public void MMAPPDINKBB()
-        {
-            Normalize();
-        }
-
         /// <summary>
         /// Turns this vector toward the direction of the target by at most maxRadiansDelta,
         /// keeping its length. A zero vector or a zero target leaves it unchanged.
@@ -127,16 +120,6 @@ namespace Pelnevia.Framework
             return vector;
         }
 
-        public static Vector2D BLECIANGJJC(Vector3 vector)
-        {
-            return Convert(vector);
-        }
-
-        public static Vector3 BLECIANGJJC(Vector2D vector)
-        {
-            return vector;
-        }
-
         public static Vector2D Add(Vector2D a, Vector2D b)
         {
             return new Vector2D(a.x + b.x, a.z + b.z);
@@ -160,11 +143,6 @@ namespace Pelnevia.Framework
         public static float Dot(Vector2D a, Vector2D b)
         {
             return a.x * b.x + a.z * b.z;
-        }
-
-        public static float LEBNINCEKFO(Vector2D a, Vector2D b)
-        {
-            return Dot(a, b);
         }
 
         public static float Distance(Vector2D a, Vector2D b)
