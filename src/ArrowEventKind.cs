@@ -16,10 +16,10 @@ public enum ArrowEventKind
     PAUSE_GAME = 4003,
     QuitGame = 4004,
     RESTART_SECTION = 4005,
-    FCIOCECNPAJ = 4006,
+    PrefabPoolHardReset = 4006,
 
     UI_Menu_ApplyPressed = 4010,
-    // Joins TrackRoute's "section reached" (GameEvent.OOFGFGOOLBJ = 106, after GameFlowManager's
+    // Joins TrackRoute's "section reached" (GameEvent.SectionReached = 106, after GameFlowManager's
     // section end) with GameFlowManager.OnRetryPressed: time paused, the retry screen (ResultScreen).
     UI_Menu_RetryPressed = 106,
     UI_Menu_ContinuePressed = 4012,

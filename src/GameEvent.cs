@@ -68,11 +68,11 @@ public enum GameEvent
     MENUENTER = 103,
     RESET_TIMER = 104,
     UI_Menu_PausePressed = 105,
-    // Joins TrackRoute's "section reached" event (OOFGFGOOLBJ, raised when a spawn checkpoint is
+    // Joins TrackRoute's "section reached" event (SectionReached, raised when a spawn checkpoint is
     // passed) with GameFlowManager's section end (UI_Menu_BackPressed: submits the section just
     // finished as CurrentSection - 1 and restarts the timer for the next one).
     UI_Menu_BackPressed = 106,
-    OOFGFGOOLBJ = 106,
+    SectionReached = 106,
     // Joins GameFlowManager's run start (Action_Load_RaceScreen, raised in StartRun right after
     // the resume handler is added) with its resume handler, which sets IsReady and starts the timer.
     UI_Menu_ResumePressed = Action_Load_RaceScreen,
@@ -115,8 +115,8 @@ public enum GameEvent
     Gameplay = Action_Load_RaceScreen,
     // Joins GameFlowManager's "route loaded" (Action_Load_EndOfDay, riders placed) with the start of
     // prefab pooling, whose first pass answers SceneLoader's onPrefabsReady, and TargetEnabler.
-    NIFKEMNOFCK = Action_Load_EndOfDay,
-    MNHCFIINHCI = 209,
+    RouteLoaded = Action_Load_EndOfDay,
+    PrefabPoolHardReset = 209,
     // Joins GameFlowManager's run start (Action_Load_EndOfRun, riders placed and activated) with
     // the input handlers, which switch to play mode, and the steering arrow.
     RaceStarted = Action_Load_EndOfRun,
@@ -131,15 +131,13 @@ public enum GameEvent
     RideStarted = RaceStartCountdownCompleted,
     // Joins the run's go (Action_Load_RaceScreen) with the HUD's run start (after LevelStart).
     RunStarted = Action_Load_RaceScreen,
-    // Joins TrackRoute's "section reached" (OOFGFGOOLBJ, the end of a section's run) with
+    // Joins TrackRoute's "section reached" (SectionReached, the end of a section's run) with
     // DemoTimer, which extends the demo after a run without crashes.
-    RunFinished = OOFGFGOOLBJ,
+    RunFinished = SectionReached,
     // Joins GameFlowManager's run start (Action_Load_RaceScreen) with the capture overlay's reset.
     RUN_RESET = Action_Load_RaceScreen,
-    // Joins Checkpoint's "check for progress" event (CheckpointCrossed) with TrackRoute's
-    // checkpoint handler (OONOGIGPIKM).
+    // Checkpoint's "check for progress" event, handled by TrackRoute's checkpoint handler.
     CheckpointCrossed = 220,
-    OONOGIGPIKM = 220,
     // Join GameFlowManager's run start (Action_Load_EndOfRun, the rider placed at the section's
     // spawn, again on each restart) with the HUD.
     PlayerSpawned = Action_Load_EndOfRun,

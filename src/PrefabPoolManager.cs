@@ -135,16 +135,16 @@ public class PrefabPoolManager : MonoBehaviour
 		// valid.
 		m_poolEnumerator = m_pools.GetEnumerator();
 		m_onReady = onReady;
-		EventBus.AddListener(GameEvent.NIFKEMNOFCK, new UnityAction(OnGameStarted));
-		EventBus.AddListener(ArrowEventKind.FCIOCECNPAJ, new UnityAction(OnHardReset));
-		EventBus.AddListener(GameEvent.MNHCFIINHCI, new UnityAction(OnHardReset));
+		EventBus.AddListener(GameEvent.RouteLoaded, new UnityAction(OnGameStarted));
+		EventBus.AddListener(ArrowEventKind.PrefabPoolHardReset, new UnityAction(OnHardReset));
+		EventBus.AddListener(GameEvent.PrefabPoolHardReset, new UnityAction(OnHardReset));
 	}
 
 	private void OnDestroy()
 	{
-		EventBus.RemoveListener(GameEvent.NIFKEMNOFCK, new UnityAction(OnGameStarted));
-		EventBus.RemoveListener(ArrowEventKind.FCIOCECNPAJ, new UnityAction(OnHardReset));
-		EventBus.RemoveListener(GameEvent.MNHCFIINHCI, new UnityAction(OnHardReset));
+		EventBus.RemoveListener(GameEvent.RouteLoaded, new UnityAction(OnGameStarted));
+		EventBus.RemoveListener(ArrowEventKind.PrefabPoolHardReset, new UnityAction(OnHardReset));
+		EventBus.RemoveListener(GameEvent.PrefabPoolHardReset, new UnityAction(OnHardReset));
 		StopCoroutine(PoolingLoop());
 		if (m_pools != null)
 		{
@@ -160,7 +160,7 @@ public class PrefabPoolManager : MonoBehaviour
 	{
 		m_hardReset = true;
 		// The handler unsubscribes itself, so the pooling loop is started only once.
-		EventBus.RemoveListener(GameEvent.NIFKEMNOFCK, new UnityAction(OnGameStarted));
+		EventBus.RemoveListener(GameEvent.RouteLoaded, new UnityAction(OnGameStarted));
 		StartCoroutine(PoolingLoop());
 	}
 

@@ -26,7 +26,7 @@ public class TargetEnabler : MonoBehaviour
 	{
 		if (m_enabled)
 		{
-			EventBus.AddListener(GameEvent.NIFKEMNOFCK, new UnityAction(EnableTargets));
+			EventBus.AddListener(GameEvent.RouteLoaded, new UnityAction(EnableTargets));
 		}
 	}
 

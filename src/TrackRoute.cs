@@ -138,7 +138,7 @@ public class TrackRoute : MonoBehaviour
     this.m_currentIndex = 0;
     // Must follow resetting current index to 0, since the search starts after it.
     this.m_upcomingIndex = this.FindNextSpawnSection();
-    EventBus.AddListener(GameEvent.OONOGIGPIKM, new UnityAction(this.OnCheckpointReached));
+    EventBus.AddListener(GameEvent.CheckpointCrossed, new UnityAction(this.OnCheckpointReached));
     this.DeactivateAll();
     // Needs at least two sections. Only the first checkpoint ahead is active at start.
     this.Sections[1].SetActiveGroup(true);
@@ -152,7 +152,7 @@ public class TrackRoute : MonoBehaviour
     this.DeactivateAll();
     // Removes the same handler StartRoute adds, so Hide, OnDisable or a restart do not leave
     // duplicate subscriptions.
-    EventBus.RemoveListener(GameEvent.OONOGIGPIKM, new UnityAction(this.OnCheckpointReached));
+    EventBus.RemoveListener(GameEvent.CheckpointCrossed, new UnityAction(this.OnCheckpointReached));
   }
 
   public void ActivateNextSection()
@@ -218,7 +218,7 @@ public class TrackRoute : MonoBehaviour
     if (!flag)
       return;
     // Raised only when a spawn checkpoint was reached.
-    EventBus.Trigger(GameEvent.OOFGFGOOLBJ);
+    EventBus.Trigger(GameEvent.SectionReached);
   }
 
   private int FindNextSpawnSection()
