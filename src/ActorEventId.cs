@@ -1,15 +1,14 @@
 /// <summary>
 /// Events about actors (riders, the menu and options rigs, scenes) on the EventBus, values
-/// 3000.. (the bus keys all event enums on one integer space). ShowMenu/HideMenu are fixed by the
-/// numeric casts (ActorEventId)3000/3001 in SceneController.
+/// 3000.. (the bus keys all event enums on one integer space).
 /// </summary>
 public enum ActorEventId
 {
-    // Joins (ActorEventId)3000, SceneController's "menu opened" (loads the menu scene, pauses game
-    // time), with GameFlowManager2.OpenMenu (ShowMenu).
+    // Joins GameFlowManager2.OpenMenu with SceneController's "menu opened" (loads the menu scene,
+    // pauses game time).
     ShowMenu = 3000,
-    // Joins (ActorEventId)3001, SceneController's "menu closed" (resumes game time, unloads the
-    // menu scene), with GameFlowManager2.OpenOptions (HideMenu).
+    // Joins GameFlowManager2.OpenOptions with SceneController's "menu closed" (resumes game time,
+    // unloads the menu scene).
     HideMenu = 3001,
     ShowOptions = 3002,
     HideOptions = 3003,

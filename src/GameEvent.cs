@@ -4,7 +4,7 @@
 /// ArrowEventKind 4000.., EventType_ScreenState 5000.., InputAction2 6000.., FeedbackEvent 7000..,
 /// EventType_Analytics 8000..) except where two names are one event. Several names are aliases of
 /// one event (same value): the code fires an event under one name and listens to it under another.
-/// Some values are fixed by numeric casts in the code: (GameEvent)3, 4, 10, 13, 700, 701, 800.
+/// Some values are fixed by numeric casts in the code: (GameEvent)13, 700, 701.
 /// </summary>
 public enum GameEvent
 {
@@ -15,19 +15,18 @@ public enum GameEvent
     // Application and system
     SceneUnloaded = 1,
     ScreenResized = 2,
-    // Joins (GameEvent)3, raised by SceneController when the menu scene starts loading, with the
-    // loading overlay of OverlayManager.
+    // Joins SceneController's start of the menu scene load with the loading overlay of
+    // OverlayManager.
     LoadingStarted = 3,
-    // Joins (GameEvent)4, raised by SceneController when the menu scene is loaded.
+    // Raised by SceneController when the menu scene is loaded.
     LoadingFinished = 4,
     SuggestedResolutionChanged = 5,
     FrameRateDowngrade = 6,
     FrameRateRestore = 7,
     SpeedCheatDetected = 8,
     SocialSettingsChanged = 9,
-    // Joins (GameEvent)10, raised by LocalizationManager after a language is loaded, with the
-    // labels (LocalizedText, LocalizedTextMeshPro: LanguageChanged; InteractiveUiElement:
-    // LANGUAGE_UPDATED).
+    // Joins LocalizationManager's language load with the labels (LocalizedText,
+    // LocalizedTextMeshPro: LanguageChanged; InteractiveUiElement: LANGUAGE_UPDATED).
     LanguageChanged = 10,
     LANGUAGE_UPDATED = 10,
     RELOAD_SCENE = 12,
@@ -183,7 +182,7 @@ public enum GameEvent
     FeedbackWidgetClosed = 701,
 
     // Settings sections, raised when a section of the options is saved (GameOptions).
-    // Joins (GameEvent)800, LocalizationManager's language refresh, with the Game section.
+    // Joins the Game section with LocalizationManager's language refresh.
     SETTINGS_GAME = 800,
     // Joins the Graphics section with GraphicsManager and ScreenManager2 (OnUpdateGraphics) and
     // GraphicsSettingsApplier (ApplySettings).

@@ -42,19 +42,19 @@ public class LocalizationManager : Singleton<LocalizationManager>
         // Starting at None makes the first refresh load the table, unless the setting itself is
         // None.
         CurrentLanguage = Language.None;
-        EventBus.AddListener((GameEvent)800, RefreshLanguage);
+        EventBus.AddListener(GameEvent.SETTINGS_GAME, RefreshLanguage);
         RefreshLanguage();
     }
 
     private void RefreshLanguage()
     {
         Language language = SettingsManager.Settings.Data.Game.Language;
-        // Reloads and raises event 10 only on a real change, so repeated settings events cost
+        // Reloads and raises LanguageChanged only on a real change, so repeated settings events cost
         // nothing.
         if (CurrentLanguage != language)
         {
             LoadLanguage(language);
-            EventBus.Trigger((GameEvent)10);
+            EventBus.Trigger(GameEvent.LanguageChanged);
         }
     }
 

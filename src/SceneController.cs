@@ -9,8 +9,8 @@ public class SceneController : Singleton<SceneController>
 
     protected override void Initialize()
     {
-        EventBus.AddListener((ActorEventId)3000, OnMenuOpened);
-        EventBus.AddListener((ActorEventId)3001, OnMenuClosed);
+        EventBus.AddListener(ActorEventId.ShowMenu, OnMenuOpened);
+        EventBus.AddListener(ActorEventId.HideMenu, OnMenuClosed);
         EventBus.AddListener((ArrowEventKind)4250, ApplyLightSettings);
         EventBus.AddListener(GameEvent.PauseRequested, OnPauseRequested);
     }
@@ -41,13 +41,13 @@ public class SceneController : Singleton<SceneController>
     }
 
     /// <summary>
-    /// Raises event 3 first, loads the menu scene additively only once, applies lighting, waits a
-    /// frame, raises event 4, then pauses game time.
+    /// Raises LoadingStarted first, loads the menu scene additively only once, applies lighting,
+    /// waits a frame, raises LoadingFinished, then pauses game time.
     /// </summary>
     private IEnumerator LoadMenuScene()
     {
         menuLoading = true;
-        EventBus.Trigger((GameEvent)3);
+        EventBus.Trigger(GameEvent.LoadingStarted);
 
         if (!menuLoaded)
         {
@@ -67,7 +67,7 @@ public class SceneController : Singleton<SceneController>
 
         yield return null;
 
-        EventBus.Trigger((GameEvent)4);
+        EventBus.Trigger(GameEvent.LoadingFinished);
 
         GameTime.Pause();
         menuLoading = false;
