@@ -424,7 +424,7 @@ public class SplitTimer
         else { result = GripLevel.Off; }
     }
 
-    public long GetPreviousBestTime2(int sectionIndex, LeaderboardFilter filter)
+    public long GetPreviousBestRank(int sectionIndex, LeaderboardFilter filter)
     {
         if (sectionIndex < -1)
         {
@@ -455,7 +455,7 @@ public class SplitTimer
         return TimeConversion.ToSeconds(milliseconds);
     }
 
-    public float GetCurrentSectionBest()
+    public float GetBestRunTime()
     {
         // Index sectionCount is the total-run slot, so this returns the best whole-run time, not a
         // single section.
@@ -472,7 +472,7 @@ public class SplitTimer
         return lastSectionTime;
     }
 
-    public float GetCurrentRunSectionTime2(int sectionIndex)
+    public float GetCurrentRunSectionTime(int sectionIndex)
     {
         string routeKey = TrackRouteService.BuildRouteKey(routeName, sectionIndex);
         if (sectionIndex < 0 || sectionIndex >= currentTimes.Count)
@@ -481,7 +481,7 @@ public class SplitTimer
         }
         return TimeConversion.ToSeconds(currentTimes[sectionIndex]);
     }
-    public long GetCurrentRunRouteScore2()
+    public long GetCurrentRunRouteScore()
     {
         // The last query index is the total-run slot, filled by CommitRun.
         int lastIndex = sectionQueries.Count - 1;
@@ -493,7 +493,7 @@ public class SplitTimer
     }
     public float GetCurrentRunTime()
     {
-        return TimeConversion.ToSeconds(GetCurrentRunRouteScore2());
+        return TimeConversion.ToSeconds(GetCurrentRunRouteScore());
     }
 
     public void RequestRunRank(System.Action<long> callback)

@@ -213,7 +213,7 @@ public class HighscoreTests
 
 			Run(h, 31f, 12f);
 			Assert.Equal(43f, timer.GetCurrentRunTime(), 3);
-			Assert.Equal(42f, timer.GetCurrentSectionBest(), 3);
+			Assert.Equal(42f, timer.GetBestRunTime(), 3);
 			Assert.Equal(new long[] { 42000 }, Stored(h, -1));
 			Run(h, 29f, 12f);
 			Assert.Equal(new long[] { 42000, 41000 }, Stored(h, -1));

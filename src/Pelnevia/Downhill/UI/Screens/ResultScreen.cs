@@ -191,12 +191,12 @@ namespace Pelnevia.Downhill.UI.Screens
 						int index = i;
 						// Read before the request is made so the improvement compares the new rank
 						// against the rank cached before this request.
-						long previousRank = TrackRouteService.ActiveController.GetPreviousBestTime2(i - 1, LeaderboardFilter.All);
+						long previousRank = TrackRouteService.ActiveController.GetPreviousBestRank(i - 1, LeaderboardFilter.All);
 						TrackRouteService.ActiveController.RequestSectionRank(i - 1, (value) => FillRankEntryForSection(index, value, previousRank));
 					}
 					else
 					{
-						FillTimeEntryForSection(i, TrackRouteService.ActiveController.GetCurrentRunSectionTime2(i - 1), TrackRouteService.ActiveController.GetBestSectionTime(i - 1));
+						FillTimeEntryForSection(i, TrackRouteService.ActiveController.GetCurrentRunSectionTime(i - 1), TrackRouteService.ActiveController.GetBestSectionTime(i - 1));
 					}
 				}
 				else if (i == 0) // Total row
@@ -209,12 +209,12 @@ namespace Pelnevia.Downhill.UI.Screens
 						int index = i;
 						// For the total row this asks for the cached rank at index -1, the same
 						// offset the rank panel uses when the total is selected.
-						long previousRank = TrackRouteService.ActiveController.GetPreviousBestTime2(i - 1, LeaderboardFilter.All);
+						long previousRank = TrackRouteService.ActiveController.GetPreviousBestRank(i - 1, LeaderboardFilter.All);
 						TrackRouteService.ActiveController.RequestRunRank((value) => FillRankEntryForSection(index, value, previousRank));
 					}
 					else
 					{
-						FillTimeEntryForSection(i, TrackRouteService.ActiveController.GetCurrentRunTime(), TrackRouteService.ActiveController.GetCurrentSectionBest());
+						FillTimeEntryForSection(i, TrackRouteService.ActiveController.GetCurrentRunTime(), TrackRouteService.ActiveController.GetBestRunTime());
 					}
 				}
 				else
@@ -281,7 +281,7 @@ namespace Pelnevia.Downhill.UI.Screens
 		/// <param name="_type">The refresh count that the response must still match to be applied.</param>
 		private void UpdateEntry(LeaderboardRankEntry _uiEntry, int _type)
 		{
-			long previousRank = TrackRouteService.ActiveController.GetPreviousBestTime2(m_selectionIndex_p - 1, _uiEntry.Filter);
+			long previousRank = TrackRouteService.ActiveController.GetPreviousBestRank(m_selectionIndex_p - 1, _uiEntry.Filter);
 			if (m_selectionIndex_p == 0)
 			{
 				TrackRouteService.ActiveController.RequestRunRank(_uiEntry.Filter, (value) => FillSectionData(value, previousRank, _type, _uiEntry));
