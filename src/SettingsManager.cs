@@ -383,7 +383,6 @@ public class SplitTimer
 
     public void SubmitSectionTime(int sectionIndex, float seconds)
     {
-        string routeKey = TrackRouteService.BuildRouteKey(routeName, sectionIndex);
         if (sectionIndex < 0)
         {
             throw new System.ArgumentException("SubmitTimeForSection() failed with invalid sectionName: " + sectionIndex);
@@ -474,7 +473,6 @@ public class SplitTimer
 
     public float GetCurrentRunSectionTime(int sectionIndex)
     {
-        string routeKey = TrackRouteService.BuildRouteKey(routeName, sectionIndex);
         if (sectionIndex < 0 || sectionIndex >= currentTimes.Count)
         {
             throw new System.ArgumentException("GetCurrentRunSectionTime() failed with invalid sectionName: {0}", sectionIndex.ToString());
@@ -526,7 +524,6 @@ public class SplitTimer
         {
             throw new System.ArgumentOutOfRangeException("Section index cannot be < 0!");
         }
-        string routeKey = TrackRouteService.BuildRouteKey(routeName, sectionIndex);
         sectionQueries[sectionIndex].OEOKNHOCJFJ(currentTimes[sectionIndex], filter, (rank) => callback(rank));
     }
 
