@@ -41,7 +41,7 @@ public class DefaultSocialService : ISocialService
         m_profile = profile;
         string environment = Pelnevia.Downhill.Config.GameConfig.ActiveConfig.socialAPIProductionEnv ? "live" : "test";
         m_serviceUrl = BaseUrl + environment + "/" + Uri.EscapeDataString(gameId ?? string.Empty) + "/";
-        m_currentUser = new PlayerAccount(profile != null ? profile.UserID2 : null, null, null, UserLeaderboardIcon.None);
+        m_currentUser = new PlayerAccount(profile != null ? profile.UserID : null, null, null, UserLeaderboardIcon.None);
     }
 
     #region State
@@ -90,8 +90,8 @@ public class DefaultSocialService : ISocialService
         m_isAuthenticating = true;
 
         var data = new SocialRequestData();
-        data.userId = m_profile != null ? m_profile.UserID2 : null;
-        data.password = m_profile != null ? m_profile.Password2 : null;
+        data.userId = m_profile != null ? m_profile.UserID : null;
+        data.password = m_profile != null ? m_profile.Password : null;
         Send("signin", data, OnSignedIn);
     }
 
@@ -104,10 +104,10 @@ public class DefaultSocialService : ISocialService
             m_currentUser = CreateAccount(reply);
             m_isSignedIn = true;
             // A new account was created, or the stored one was replaced: keep its credentials.
-            if (m_profile != null && (m_profile.UserID2 != reply.userId || m_profile.Password2 != reply.password))
+            if (m_profile != null && (m_profile.UserID != reply.userId || m_profile.Password != reply.password))
             {
-                m_profile.UserID2 = reply.userId;
-                m_profile.Password2 = reply.password;
+                m_profile.UserID = reply.userId;
+                m_profile.Password = reply.password;
             }
         }
         else
@@ -271,7 +271,7 @@ public class DefaultSocialService : ISocialService
         if (m_isSignedIn)
         {
             data.userId = m_currentUser.GetUserId();
-            data.password = m_profile != null ? m_profile.Password2 : null;
+            data.password = m_profile != null ? m_profile.Password : null;
             Send(endpoint, data, onReply);
         }
         else if (m_isAuthenticating)

@@ -3,9 +3,9 @@
 /// </summary>
 public interface IPlayerProfileData
 {
-    string UserID2 { get; set; }
+    string UserID { get; set; }
 
-    string Password2 { get; set; }
+    string Password { get; set; }
 
     void ClearCredentials();
 }

@@ -85,7 +85,7 @@ public class PlayerProfile : SaveableData, IPlayerProfileData
     {
     }
 
-    public string UserID2
+    public string UserID
     {
         get => Social.UserID;
         set
@@ -95,7 +95,7 @@ public class PlayerProfile : SaveableData, IPlayerProfileData
         }
     }
 
-    public string Password2
+    public string Password
     {
         get => Social.Password;
         set

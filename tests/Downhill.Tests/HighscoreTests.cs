@@ -22,12 +22,12 @@ public class HighscoreTests
 	/// <summary>The credentials another rider's game keeps.</summary>
 	private sealed class OtherProfile : IPlayerProfileData
 	{
-		public string UserID2 { get; set; }
-		public string Password2 { get; set; }
+		public string UserID { get; set; }
+		public string Password { get; set; }
 		public void ClearCredentials()
 		{
-			UserID2 = null;
-			Password2 = null;
+			UserID = null;
+			Password = null;
 		}
 	}
 
