@@ -11,14 +11,14 @@ public class GraphicsManager : Singleton<GraphicsManager>
     protected override void Initialize()
     {
         graphicsConfig = Resources.Load<GraphicsConfig>(ConfigPaths.GraphicsConfigPath);
-        onUpdateDisplayUpdate();
-        onUpdateVolumeSettings();
+        onUpdateDisplaySettings();
+        onUpdateGraphicsSettings();
 
-        EventBus.AddListener(GameEvent.OnUpdateGraphics, onUpdateVolumeSettings);
-        EventBus.AddListener(GameEvent.OnUpdateDisplay, onUpdateDisplayUpdate);
+        EventBus.AddListener(GameEvent.OnUpdateGraphics, onUpdateGraphicsSettings);
+        EventBus.AddListener(GameEvent.OnUpdateDisplay, onUpdateDisplaySettings);
     }
 
-    private void onUpdateDisplayUpdate()
+    private void onUpdateDisplaySettings()
     {
         GameOptions.DisplaySettings display = SettingsManager.Settings.Data.Display;
         bool fullscreen = display.FullScreen;
@@ -34,7 +34,7 @@ public class GraphicsManager : Singleton<GraphicsManager>
         QualitySettings.vSyncCount = display.VSync ? 1 : 0;
     }
 
-    private void onUpdateVolumeSettings()
+    private void onUpdateGraphicsSettings()
     {
         GameOptions.GraphicSettings graphics = SettingsManager.Settings.Data.Graphics;
         setShadowType(graphics.ShadowQuality);

@@ -49,19 +49,19 @@ public class GraphicsSettingsApplier : MonoBehaviour
     {
         graphicSettings = SettingsManager.Settings.Data.Graphics;
 
-        ApplyAListingSetting();
-        ApplyBListingSetting();
-        ApplyCListingSetting();
+        ApplyAntiAliasing();
+        ApplyDepthOfField();
+        ApplyAmbientOcclusion();
     }
 
-    void ApplyAListingSetting()
+    void ApplyAntiAliasing()
     {
         // AntiAliasing
         var quality = m_config.GetQualityLevel(graphicSettings.AntiAliasing);
         m_layer.antialiasingMode = quality.antialiasing.mode;
     }
 
-    void ApplyBListingSetting()
+    void ApplyDepthOfField()
     {
         // Depth of Field
         bool enableDOF = (graphicSettings.DepthOfField != BoostLevel.None);
@@ -86,7 +86,7 @@ public class GraphicsSettingsApplier : MonoBehaviour
         }
     }
 
-    void ApplyCListingSetting()
+    void ApplyAmbientOcclusion()
     {
         // Ambient Occlusion
         bool enableAO = (graphicSettings.AmbientOcclusion != BoostLevel.None);
