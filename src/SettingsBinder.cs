@@ -85,15 +85,15 @@ public class SettingsBinder
         public PropertyBinding(PropertyInfo propertyInfo, CategoryAttribute categoryAttr) : this()
         {
             Property = propertyInfo;
-            SaveKey = categoryAttr.Label;
+            Label = categoryAttr.Label;
             Order = categoryAttr.Order;
             Entries = new List<AttributeBinding>(8);
         }
 
         /// <summary>
-        /// serializeable id.
+        /// Localization key of the category's label.
         /// </summary>
-        public string SaveKey
+        public string Label
         {
             get => _name;
             private set => _name = value;
@@ -161,9 +161,9 @@ public class SettingsBinder
         }
 
         /// <summary>
-        /// serializeable id.
+        /// Localization key of the option's label.
         /// </summary>
-        public string SaveKey
+        public string Label
         {
             get => _serializeAttribute.Label;
         }
@@ -173,22 +173,22 @@ public class SettingsBinder
             get => _serializeAttribute.Order;
         }
 
-        public ControlKind Scope
+        public ControlKind ControlKind
         {
             get => _serializeAttribute.ControlKind;
         }
 
-        public ToggleOptionAttribute ValueBinding
+        public ToggleOptionAttribute ToggleOption
         {
             get => (ToggleOptionAttribute)_serializeAttribute;
         }
 
-        public DropdownOptionAttribute ReferenceBinding
+        public DropdownOptionAttribute DropdownOption
         {
             get => (DropdownOptionAttribute)_serializeAttribute;
         }
 
-        public SliderOptionAttribute ListBinding
+        public SliderOptionAttribute SliderOption
         {
             get => (SliderOptionAttribute)_serializeAttribute;
         }
@@ -214,7 +214,7 @@ public class SettingsBinder
 
         public override string ToString()
         {
-            return _propertyInfo.Name + " (" + Scope.ToString() + " / " + _type.Name + ")";
+            return _propertyInfo.Name + " (" + ControlKind.ToString() + " / " + _type.Name + ")";
         }
 
     }

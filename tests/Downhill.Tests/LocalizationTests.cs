@@ -96,7 +96,7 @@ public class LocalizationTests
 		using (var h = new GameHarness())
 		{
 			SettingsTests.NewStart();
-			Assert.Equal(new[] { "en", "de" }, SettingsTests.Entry("OPTIONS_GAME_LANGUAGE").ReferenceBinding.Choices.Choices.Keys.ToArray());
+			Assert.Equal(new[] { "en", "de" }, SettingsTests.Entry("OPTIONS_GAME_LANGUAGE").DropdownOption.Choices.Choices.Keys.ToArray());
 		}
 	}
 }

@@ -32,7 +32,7 @@ public class SettingsTests
 	/// <summary>The binding of one option, as the settings screen builds it.</summary>
 	internal static SettingsBinder.AttributeBinding Entry(string label)
 	{
-		return new SettingsBinder(Options).Bindings.SelectMany(b => b.Entries).First(e => e.SaveKey == label);
+		return new SettingsBinder(Options).Bindings.SelectMany(b => b.Entries).First(e => e.Label == label);
 	}
 
 	private static string StoredSettings()
@@ -208,9 +208,9 @@ public class SettingsTests
 			foreach (RenderQuality preset in new[] { RenderQuality.Lowest, RenderQuality.Light, RenderQuality.Strong, RenderQuality.Extreme })
 			{
 				g.QualityLevel = preset;
-				foreach (SettingsBinder.AttributeBinding entry in new SettingsBinder(Options).Bindings.SelectMany(b => b.Entries).Where(e => e.Scope == ControlKind.Choice))
+				foreach (SettingsBinder.AttributeBinding entry in new SettingsBinder(Options).Bindings.SelectMany(b => b.Entries).Where(e => e.ControlKind == ControlKind.Choice))
 				{
-					Assert.True(entry.ReferenceBinding.Choices.Choices.ContainsValue(entry.GetValue<int>()), entry + " at " + preset);
+					Assert.True(entry.DropdownOption.Choices.Choices.ContainsValue(entry.GetValue<int>()), entry + " at " + preset);
 				}
 			}
 

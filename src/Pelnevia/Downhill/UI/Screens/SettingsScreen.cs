@@ -66,7 +66,7 @@ namespace Pelnevia.Downhill.UI.Screens {
 			// m_settingsEntries.
 			categories.Sort((SettingsBinder.PropertyBinding first, SettingsBinder.PropertyBinding second) => first.Order.CompareTo(second.Order));
 			for (Int32 i = 0; i < categories.Count; i++) {
-				this.CreateCategoryEntry(categories[i].SaveKey, i);
+				this.CreateCategoryEntry(categories[i].Label, i);
 				// Each call also appends one SettingsEntryGroup to m_entryGroups, so m_entryGroups
 				// is indexed by the same category index as the two child lists.
 				this.CreateCategoryLayout(categories[i], i);
@@ -89,15 +89,15 @@ namespace Pelnevia.Downhill.UI.Screens {
 			this.m_entryGroups.Add(layout.gameObject.AddComponent<SettingsEntryGroup>());
 			for (Int32 i = 0; i < category.Entries.Count; i++) {
 				SettingsBinder.AttributeBinding entry = category.Entries[i];
-				switch (entry.Scope) {
+				switch (entry.ControlKind) {
 				case ControlKind.Toggle2:
-					this.CreateToggleEntry(entry.SaveKey, new Func<Boolean>(entry.GetValue<Boolean>), new Action<Boolean>(entry.SetValue<Boolean>), layout);
+					this.CreateToggleEntry(entry.Label, new Func<Boolean>(entry.GetValue<Boolean>), new Action<Boolean>(entry.SetValue<Boolean>), layout);
 					break;
 				case ControlKind.Choice:
-					this.CreateEnumEntry(entry.SaveKey, entry.ReferenceBinding.Choices, new Func<Int32>(entry.GetValue<Int32>), new Action<Int32>(entry.SetValue<Int32>), layout);
+					this.CreateEnumEntry(entry.Label, entry.DropdownOption.Choices, new Func<Int32>(entry.GetValue<Int32>), new Action<Int32>(entry.SetValue<Int32>), layout);
 					break;
 				case ControlKind.Slider2:
-					this.CreateSliderEntry(entry.SaveKey, entry.ListBinding.MinValue, entry.ListBinding.MaxValue, entry.ListBinding.Step, new Func<Int32>(entry.GetValue<Int32>), new Action<Int32>(entry.SetValue<Int32>), layout);
+					this.CreateSliderEntry(entry.Label, entry.SliderOption.MinValue, entry.SliderOption.MaxValue, entry.SliderOption.Step, new Func<Int32>(entry.GetValue<Int32>), new Action<Int32>(entry.SetValue<Int32>), layout);
 					break;
 				default:
 					// Every ControlKind needs a case here; an unknown kind stops the whole menu
