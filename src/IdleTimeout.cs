@@ -6,7 +6,7 @@ public class IdleTimeout : MonoBehaviour
     private static IdleTimeout s_instance;
     private bool m_isAppActive;
     private bool m_isInWinState;
-    private bool m_skipCountdown;
+    private bool m_isWarningShown;
 
     private float m_resetTime = 60f;
     [SerializeField]
@@ -126,10 +126,10 @@ public class IdleTimeout : MonoBehaviour
         m_warningAtTime = m_resetAtTime - m_warningTime;
 
         // Input that arrives during the warning cancels it.
-        if (m_skipCountdown)
+        if (m_isWarningShown)
         {
             EventBus.Trigger(GameEvent.WARNING_OFF);
-            m_skipCountdown = false;
+            m_isWarningShown = false;
         }
     }
 
@@ -145,11 +145,11 @@ public class IdleTimeout : MonoBehaviour
 
         if (m_isAppActive && !m_isInWinState)
         {
-            if (!m_skipCountdown)
+            if (!m_isWarningShown)
             {
                 if (m_warningAtTime < Time.time)
                 {
-                    m_skipCountdown = true;
+                    m_isWarningShown = true;
                     EventBus.Trigger(GameEvent.WARNING_ON);
                 }
             }
