@@ -70,9 +70,9 @@ public class FeedbackPanel : MonoBehaviour
         m_stomtApi.AddCustomKeyValuePair("joystickCount", Rewired.ReInput.controllers.joystickCount.ToString());
         // One entry per connected joystick, keyed joystick_0, joystick_1, and so on, as counted
         // when Start runs.
-        for (int num = 0; num < Rewired.ReInput.controllers.joystickCount; num++)
+        for (int i = 0; i < Rewired.ReInput.controllers.joystickCount; i++)
         {
-            m_stomtApi.AddCustomKeyValuePair("joystick_" + num, Rewired.ReInput.controllers.Joysticks[num].hardwareName.ToString());
+            m_stomtApi.AddCustomKeyValuePair("joystick_" + i, Rewired.ReInput.controllers.Joysticks[i].hardwareName.ToString());
         }
         InitializeWidget();
     }

@@ -145,15 +145,14 @@ public class FeedbackReporter : MonoBehaviour
 	}
 	private void RefreshState()
 	{
-		bool flag = m_feedbackService.IsOnline();
-		bool flag2 = m_feedbackService.IsBusy();
+		bool isBusy = m_feedbackService.IsBusy();
 		// Uploading and checking are told apart only by m_state, while the service's busy flag
 		// decides whether either shows.
-		m_uploadGroup.gameObject.SetActive(flag2 && m_state == FeedbackState.Uploading);
-		m_checkingGroup.gameObject.SetActive(flag2 && m_state != FeedbackState.Uploading);
+		m_uploadGroup.gameObject.SetActive(isBusy && m_state == FeedbackState.Uploading);
+		m_checkingGroup.gameObject.SetActive(isBusy && m_state != FeedbackState.Uploading);
 		// The finished text shows only once the service is idle, so a Completed state reached
 		// while still busy stays hidden.
-		m_finishedGroup.gameObject.SetActive(!flag2 && m_state == FeedbackState.Completed);
+		m_finishedGroup.gameObject.SetActive(!isBusy && m_state == FeedbackState.Completed);
 		if (m_screenshot != null)
 		{
 			m_screenshotImage.texture = m_screenshot;
@@ -174,12 +173,12 @@ public class FeedbackReporter : MonoBehaviour
 			// Only values that run 0, 1, 2, ... in declaration order become options, because the
 			// dropdown index is later cast straight to FeedbackCategory. Listing stops at the
 			// first gap. For example, values 0, 1, 5 give two options.
-			int num = (int)values.GetValue(i);
-			if (num != i)
+			int categoryValue = (int)values.GetValue(i);
+			if (categoryValue != i)
 			{
 				break;
 			}
-			string value = Enum.GetName(typeof(FeedbackCategory), num);
+			string value = Enum.GetName(typeof(FeedbackCategory), categoryValue);
 			list.Add(TextUtility.SplitCamelCase(value, ' '));
 		}
 		m_dropdownType.AddOptions(list);
@@ -189,8 +188,8 @@ public class FeedbackReporter : MonoBehaviour
 	{
 		// Validation only changes the state while idle or validating, so an upload or completion
 		// in progress is never reset by it.
-		bool flag = m_state == FeedbackState.Validating || m_state == FeedbackState.Idle;
-		if (flag)
+		bool mayChangeState = m_state == FeedbackState.Validating || m_state == FeedbackState.Idle;
+		if (mayChangeState)
 		{
 			m_state = FeedbackState.Idle;
 		}
@@ -199,7 +198,7 @@ public class FeedbackReporter : MonoBehaviour
 		{
 			return false;
 		}
-		if (flag)
+		if (mayChangeState)
 		{
 			m_state = FeedbackState.Validating;
 		}
@@ -255,16 +254,16 @@ public class FeedbackReporter : MonoBehaviour
 	}
 	private void UpdateOfflineWarning()
 	{
-		float num = m_offlineWarningEndTime - Time.time;
-		if (num <= 0f)
+		float remaining = m_offlineWarningEndTime - Time.time;
+		if (remaining <= 0f)
 		{
 			m_offlineText.gameObject.SetActive(false);
 			return;
 		}
 		m_offlineText.gameObject.SetActive(true);
-		// The extra 0.05 s makes the next check land just after the end time, so it sees num <= 0
-		// and hides the text instead of rescheduling.
-		GameTime.Delay(UpdateOfflineWarning, num + 0.05f);
+		// The extra 0.05 s makes the next check land just after the end time, so it sees
+		// remaining <= 0 and hides the text instead of rescheduling.
+		GameTime.Delay(UpdateOfflineWarning, remaining + 0.05f);
 	}
 	private void OnSendClicked()
 	{

@@ -395,14 +395,14 @@ public class GameFlowManager : Singleton<GameFlowManager>
 
 	private void OnBackPressed()
 	{
-		bool scoreWasTemporary = currentRoute.IsFinished;
-		// CurrentSection is taken as one-based here. Section 1 gives rank 0.
-		int eventTrackLocalRank = currentRoute.CurrentSection - 1;
+		bool wasFinished = currentRoute.IsFinished;
+		// CurrentSection is taken as one-based here. Section 1 gives index 0.
+		int sectionIndex = currentRoute.CurrentSection - 1;
 
 		runCompleted = true;
 		// The elapsed time is read before the timer is reset further down, so it still holds this
 		// section's time.
-		TrackRouteService.ActiveController.SubmitSectionTime(eventTrackLocalRank, GameTime.GetElapsedTime());
+		TrackRouteService.ActiveController.SubmitSectionTime(sectionIndex, GameTime.GetElapsedTime());
 
 		ResultData rankingResult = PlayerManager.FirstPlayer.RunTracker.CurrentResult as ResultData;
 		progress.AddSample(GameTime.GetElapsedTime(), rankingResult.Distance, rankingResult.Crashes);
@@ -411,7 +411,7 @@ public class GameFlowManager : Singleton<GameFlowManager>
 
 		// The value of IsFinished was taken before the submit, so the route closes only if it was
 		// already finished at that point.
-		if (scoreWasTemporary)
+		if (wasFinished)
 		{
 			UpdateContinueListener();
 			TrackRouteService.CloseRoute();

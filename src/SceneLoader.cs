@@ -72,8 +72,8 @@ public class SceneLoader : MonoBehaviour
 		int selectedIndex = 0;
 		for (int g = 0; g < routeScenes.Length; g++)
 		{
-			bool i = routeScenes[g].RouteInfo.FullTrackRouteID == routeId;
-			if (i)
+			bool isSelected = routeScenes[g].RouteInfo.FullTrackRouteID == routeId;
+			if (isSelected)
 			{
 				selectedIndex = g;
 				routeScenes[g].Show();

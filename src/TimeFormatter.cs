@@ -8,19 +8,19 @@ public static class TimeFormatter
 	/// </summary>
 	public static string FormatSeconds(float seconds)
 	{
-		bool flag = seconds < 0f;
-		if (flag)
+		bool negative = seconds < 0f;
+		if (negative)
 		{
 			seconds *= -1f;
 		}
-		int num = Mathf.FloorToInt(seconds / 60f);
-		float num2 = seconds - (float)(num * 60);
-		string text = (!flag) ? string.Empty : "-";
-		if (num > 0)
+		int minutes = Mathf.FloorToInt(seconds / 60f);
+		float remainder = seconds - minutes * 60;
+		string text = (!negative) ? string.Empty : "-";
+		if (minutes > 0)
 		{
-			text += num + ":";
+			text += minutes + ":";
 		}
-		text += num2.ToString((seconds < 10f) ? "0.00" : "00.00");
+		text += remainder.ToString((seconds < 10f) ? "0.00" : "00.00");
 		return text;
 	}
 }
