@@ -1,5 +1,4 @@
-// The interactions namespace. TargetEnabler imports it; no type of the game's code that is
-// missing belongs here, so the namespace is only declared.
+// The interactions namespace. TargetEnabler imports it and uses no type from it, so it holds none.
 namespace Pelnevia.Interactions
 {
 }
