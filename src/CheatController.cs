@@ -177,7 +177,7 @@ public class CheatController : MonoBehaviour
     {
         List<Pelnevia.Downhill.Vehicle.Configuration.VehicleConfiguration> vehicles =
             Pelnevia.Downhill.Config.GameConfig.ActiveConfig.vehicleDB.GetVehicles(
-                new Func<int, bool>(SettingsManager.Controls.Profile.Unlock.IsUnlocked)
+                new Func<int, bool>(SettingsManager.ProfileStore.Profile.Unlock.IsUnlocked)
             );
         // Only unlocked vehicles are listed; an index past the end is ignored.
         if (index >= vehicles.Count)
@@ -185,7 +185,7 @@ public class CheatController : MonoBehaviour
             return;
         }
 
-        SettingsManager.Controls.Profile.Customization.ActiveVehicle = vehicles[index].ID;
+        SettingsManager.ProfileStore.Profile.Customization.ActiveVehicle = vehicles[index].ID;
         PlayerManager.FirstPlayer.ReloadVehicle(true);
         // A section restart is triggered so the newly loaded vehicle is placed on the track.
         EventBus.Trigger(ArrowEventKind.RESTART_SECTION);

@@ -78,7 +78,7 @@ public class PlayerProfile : SaveableData, IPlayerProfileData
 
     private void Saving()
     {
-        SettingsManager.Controls.SaveProfile();
+        SettingsManager.ProfileStore.SaveProfile();
     }
 
     protected override void ApplyValidated(int version, int revision)

@@ -16,6 +16,6 @@ public class RagdollBuilder {
     /// modelIndex is unused; every model gets the same catalog profile.
     /// </summary>
     private PlayerProfile PassRequiredResources(int modelIndex) {
-        return SettingsManager.Controls.Profile;
+        return SettingsManager.ProfileStore.Profile;
     }
 }

@@ -187,7 +187,7 @@ public abstract class SaveableData
                 _owner.MarkDirty();
                 if (_owner is PlayerProfile)
                 {
-                    SettingsManager.Controls.SaveProfile();
+                    SettingsManager.ProfileStore.SaveProfile();
                 }
                 else
                 {

@@ -14,7 +14,7 @@ public class SettingsManager
     private int savedMinorVersion = -1;
 
     public static UserSettings Settings { get { return GetInstance().settings; } }
-    public static PlayerProfileStore Controls { get { return GetInstance().profileStore; } }
+    public static PlayerProfileStore ProfileStore { get { return GetInstance().profileStore; } }
 
     private SettingsManager()
     {

@@ -21,7 +21,7 @@ public class SocialService : Singleton<SocialService>, ISocialService
         Service = new
             DefaultSocialService(
                 Pelnevia.Downhill.Config.GameConfig.ActiveConfig.socialGameID,
-                (IPlayerProfileData)SettingsManager.Controls.Profile);
+                (IPlayerProfileData)SettingsManager.ProfileStore.Profile);
 
         // authenticate automatically
         Authenticate(OnAuthenticated);

@@ -47,10 +47,10 @@ public class VehicleSelectScreen : GameMenuSubScreen
         m_screenAnimations.Show(playingComplete);
         // The variation list is rebuilt on every show; indices stored from a previous show refer
         // to this new list and must still be in range.
-        m_vehicleVariations = GameConfig.ActiveConfig.vehicleDB.GetVariationsOfVehicle(SettingsManager.Controls.Profile.Unlock.IsUnlocked);
+        m_vehicleVariations = GameConfig.ActiveConfig.vehicleDB.GetVariationsOfVehicle(SettingsManager.ProfileStore.Profile.Unlock.IsUnlocked);
         // Reopening starts from the last confirmed variant, the saved active vehicle, rather than
         // from the first entry.
-        m_confirmedBikeVariation = Mathf.Max(0, m_vehicleVariations.FindIndex(vehicle => vehicle.ID == SettingsManager.Controls.Profile.Customization.ActiveVehicle));
+        m_confirmedBikeVariation = Mathf.Max(0, m_vehicleVariations.FindIndex(vehicle => vehicle.ID == SettingsManager.ProfileStore.Profile.Customization.ActiveVehicle));
         m_bikeVariation = m_confirmedBikeVariation;
         ChangeBikeProperties(m_bikeVariation);
         // The marker may not exist yet when the screen opens, so it is polled once per frame until
@@ -84,7 +84,7 @@ public class VehicleSelectScreen : GameMenuSubScreen
     {
         // Saves the confirmed variant as the active vehicle on leaving, which throws if the list
         // is empty or the index is out of range.
-        SettingsManager.Controls.Profile.Customization.ActiveVehicle = m_vehicleVariations[m_confirmedBikeVariation].ID;
+        SettingsManager.ProfileStore.Profile.Customization.ActiveVehicle = m_vehicleVariations[m_confirmedBikeVariation].ID;
         m_screenAnimations.Hide(playingComplete);
         m_isActive = false;
         if (m_lookForPlayerPositionRoutine != null)
@@ -100,7 +100,7 @@ public class VehicleSelectScreen : GameMenuSubScreen
     /// </summary>
     private void SetPosition()
     {
-        SettingsManager.Controls.Profile.Customization.ActiveVehicle = m_vehicleVariations[m_bikeVariation].ID;
+        SettingsManager.ProfileStore.Profile.Customization.ActiveVehicle = m_vehicleVariations[m_bikeVariation].ID;
         PlayerManager.FirstPlayer.Deactivate();
         PlayerManager.FirstPlayer.LoadNewVehicle();
         PlayerManager.FirstPlayer.Controller.ActiveRoot.position = m_playerPosition.position;

@@ -57,7 +57,7 @@ public class GameMenuTests
 		Assert.Equal("Test Bike 1", Text("BikeName"));
 		game.Click("NextBike");
 		Assert.Equal("Test Bike 2", Text("BikeName"));
-		Assert.Equal(1, SettingsManager.Controls.Profile.Customization.ActiveVehicle);
+		Assert.Equal(1, SettingsManager.ProfileStore.Profile.Customization.ActiveVehicle);
 		Assert.Equal(1, new PlayerProfileStore().Profile.Customization.ActiveVehicle);
 		game.AssertNoErrors();
 
@@ -75,7 +75,7 @@ public class GameMenuTests
 		game.Click("StartRoute");
 		Assert.Equal("Test Bike 2", Text("BikeName"));
 		game.Click("Play", 1);
-		Assert.Equal(1, SettingsManager.Controls.Profile.Customization.ActiveVehicle);
+		Assert.Equal(1, SettingsManager.ProfileStore.Profile.Customization.ActiveVehicle);
 	}
 
 	[Fact]
@@ -115,7 +115,7 @@ public class GameMenuTests
 		Assert.Equal("TEST_02 - T2_Route_01", Text("Subheader"));
 		game.Click("PreviousBike");
 		Assert.Equal("Test Bike 2", Text("BikeName"));
-		Assert.Equal(1, SettingsManager.Controls.Profile.Customization.ActiveVehicle);
+		Assert.Equal(1, SettingsManager.ProfileStore.Profile.Customization.ActiveVehicle);
 		game.AssertNoErrors();
 	}
 }

@@ -249,10 +249,10 @@ public class SettingsTests
 		using (var h = new GameHarness())
 		{
 			NewStart();
-			SettingsManager.Controls.Profile.Customization.ActiveVehicle = 2;
+			SettingsManager.ProfileStore.Profile.Customization.ActiveVehicle = 2;
 			NewStart();
 
-			Assert.Equal(2, SettingsManager.Controls.Profile.Customization.ActiveVehicle);
+			Assert.Equal(2, SettingsManager.ProfileStore.Profile.Customization.ActiveVehicle);
 		}
 	}
 }
