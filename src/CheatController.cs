@@ -85,7 +85,7 @@ public class CheatController : MonoBehaviour
         // gameplay input is off.
         if (Input.GetKeyDown(KeyCode.F5))
         {
-            Logger.Debug("Will reload scene 0 -> hard reset!");
+            Logger.Log(LogLevel.Debug, "Will reload scene 0 -> hard reset!");
             RequestRestart();
         }
 

@@ -49,7 +49,7 @@ public class Collectible : PlayerTriggerBase
         if (!m_collected)
         {
             m_collected = true;
-            Logger.Print("Collected 'TrackCollectible' of type [not implemented].", LogLevel.Warning, this);
+            Logger.Log("Collected 'TrackCollectible' of type [not implemented].", LogLevel.Warning, this);
         }
     }
 }

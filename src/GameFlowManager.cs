@@ -109,7 +109,7 @@ public class GameFlowManager : Singleton<GameFlowManager>
 			{
 				SocialService.Instance2.SignOut((success) =>
 				{
-					Logger.LogInfo(success ? "Created new player!" : "Failed to create new player!");
+					Logger.Log(LogLevel.Info, success ? "Created new player!" : "Failed to create new player!");
 				});
 			}, 2);
 		}
@@ -123,7 +123,7 @@ public class GameFlowManager : Singleton<GameFlowManager>
 			{
 				SocialService.Instance2.SignOut((success) =>
 				{
-					Logger.LogInfo(success ? "Created new player!" : "Failed to create new player!");
+					Logger.Log(LogLevel.Info, success ? "Created new player!" : "Failed to create new player!");
 				});
 			}, 2);
 		}

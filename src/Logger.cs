@@ -37,31 +37,6 @@ public static class Logger
         Write(SeverityOf(level, LogSeverity.Log), message, context);
     }
 
-    public static void LogFormat(string format, params object[] args)
-    {
-        Log(format, args);
-    }
-
-    public static void LogInfo(string message)
-    {
-        Log(LogLevel.Info, message);
-    }
-
-    public static void LogDebug(string format, params object[] args)
-    {
-        Log(LogLevel.Debug, format, args);
-    }
-
-    public static void Debug(string message)
-    {
-        Log(LogLevel.Debug, message);
-    }
-
-    public static void Print(string message, LogLevel level, UnityEngine.Object context)
-    {
-        Log(message, level, context);
-    }
-
     #endregion
 
     #region Warning

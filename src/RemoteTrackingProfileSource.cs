@@ -69,7 +69,7 @@ public class RemoteTrackingProfileSource : TrackingProfileSource
             }
         }
 
-        Logger.LogFormat("Applying remote TrackingProfile: {0}",
+        Logger.Log("Applying remote TrackingProfile: {0}",
         Mode);
     }
 }

@@ -59,7 +59,7 @@ public abstract class SaveStorageBase
         }
 
         // Log progress confirmation.
-        Logger.LogDebug("Restored values for {0}.", data.GetType().Name);
+        Logger.Log(LogLevel.Debug, "Restored values for {0}.", data.GetType().Name);
     }
 
 
