@@ -4,7 +4,7 @@
 /// ArrowEventKind 4000.., EventType_ScreenState 5000.., InputAction2 6000.., FeedbackEvent 7000..,
 /// EventType_Analytics 8000..) except where two names are one event. Several names are aliases of
 /// one event (same value): the code fires an event under one name and listens to it under another.
-/// Some values are fixed by numeric casts in the code: (GameEvent)3, 4, 10, 13, 700, 701, 800.
+/// Some values are fixed by numeric casts in the code: (GameEvent)13, 700, 701.
 /// </summary>
 public enum GameEvent
 {
@@ -15,19 +15,18 @@ public enum GameEvent
     // Application and system
     SceneUnloaded = 1,
     ScreenResized = 2,
-    // Joins (GameEvent)3, raised by SceneController when the menu scene starts loading, with the
-    // loading overlay of OverlayManager.
+    // Joins SceneController's start of the menu scene load with the loading overlay of
+    // OverlayManager.
     LoadingStarted = 3,
-    // Joins (GameEvent)4, raised by SceneController when the menu scene is loaded.
+    // Raised by SceneController when the menu scene is loaded.
     LoadingFinished = 4,
     SuggestedResolutionChanged = 5,
     FrameRateDowngrade = 6,
     FrameRateRestore = 7,
     SpeedCheatDetected = 8,
     SocialSettingsChanged = 9,
-    // Joins (GameEvent)10, raised by LocalizationManager after a language is loaded, with the
-    // labels (LocalizedText, LocalizedTextMeshPro: LanguageChanged; InteractiveUiElement:
-    // LANGUAGE_UPDATED).
+    // Joins LocalizationManager's language load with the labels (LocalizedText,
+    // LocalizedTextMeshPro: LanguageChanged; InteractiveUiElement: LANGUAGE_UPDATED).
     LanguageChanged = 10,
     LANGUAGE_UPDATED = 10,
     RELOAD_SCENE = 12,
@@ -68,11 +67,11 @@ public enum GameEvent
     MENUENTER = 103,
     RESET_TIMER = 104,
     UI_Menu_PausePressed = 105,
-    // Joins TrackRoute's "section reached" event (OOFGFGOOLBJ, raised when a spawn checkpoint is
+    // Joins TrackRoute's "section reached" event (SectionReached, raised when a spawn checkpoint is
     // passed) with GameFlowManager's section end (UI_Menu_BackPressed: submits the section just
     // finished as CurrentSection - 1 and restarts the timer for the next one).
     UI_Menu_BackPressed = 106,
-    OOFGFGOOLBJ = 106,
+    SectionReached = 106,
     // Joins GameFlowManager's run start (Action_Load_RaceScreen, raised in StartRun right after
     // the resume handler is added) with its resume handler, which sets IsReady and starts the timer.
     UI_Menu_ResumePressed = Action_Load_RaceScreen,
@@ -115,8 +114,8 @@ public enum GameEvent
     Gameplay = Action_Load_RaceScreen,
     // Joins GameFlowManager's "route loaded" (Action_Load_EndOfDay, riders placed) with the start of
     // prefab pooling, whose first pass answers SceneLoader's onPrefabsReady, and TargetEnabler.
-    NIFKEMNOFCK = Action_Load_EndOfDay,
-    MNHCFIINHCI = 209,
+    RouteLoaded = Action_Load_EndOfDay,
+    PrefabPoolHardReset = 209,
     // Joins GameFlowManager's run start (Action_Load_EndOfRun, riders placed and activated) with
     // the input handlers, which switch to play mode, and the steering arrow.
     RaceStarted = Action_Load_EndOfRun,
@@ -131,15 +130,13 @@ public enum GameEvent
     RideStarted = RaceStartCountdownCompleted,
     // Joins the run's go (Action_Load_RaceScreen) with the HUD's run start (after LevelStart).
     RunStarted = Action_Load_RaceScreen,
-    // Joins TrackRoute's "section reached" (OOFGFGOOLBJ, the end of a section's run) with
+    // Joins TrackRoute's "section reached" (SectionReached, the end of a section's run) with
     // DemoTimer, which extends the demo after a run without crashes.
-    RunFinished = OOFGFGOOLBJ,
+    RunFinished = SectionReached,
     // Joins GameFlowManager's run start (Action_Load_RaceScreen) with the capture overlay's reset.
     RUN_RESET = Action_Load_RaceScreen,
-    // Joins Checkpoint's "check for progress" event (CheckpointCrossed) with TrackRoute's
-    // checkpoint handler (OONOGIGPIKM).
+    // Checkpoint's "check for progress" event, handled by TrackRoute's checkpoint handler.
     CheckpointCrossed = 220,
-    OONOGIGPIKM = 220,
     // Join GameFlowManager's run start (Action_Load_EndOfRun, the rider placed at the section's
     // spawn, again on each restart) with the HUD.
     PlayerSpawned = Action_Load_EndOfRun,
@@ -185,7 +182,7 @@ public enum GameEvent
     FeedbackWidgetClosed = 701,
 
     // Settings sections, raised when a section of the options is saved (GameOptions).
-    // Joins (GameEvent)800, LocalizationManager's language refresh, with the Game section.
+    // Joins the Game section with LocalizationManager's language refresh.
     SETTINGS_GAME = 800,
     // Joins the Graphics section with GraphicsManager and ScreenManager2 (OnUpdateGraphics) and
     // GraphicsSettingsApplier (ApplySettings).

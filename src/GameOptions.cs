@@ -246,7 +246,7 @@ public class GameOptions : SaveableData {
                     SaveChanges(false);
                     // Raised after the save, so listeners already see the new preset and its
                     // options.
-                    EventBus.JPCCAFCKOBD(GameEvent.SETTINGS_QUALITY_PRESET_CHANGED);
+                    EventBus.Trigger(GameEvent.SETTINGS_QUALITY_PRESET_CHANGED);
                 } 
             }
         }
@@ -520,7 +520,7 @@ public class GameOptions : SaveableData {
     /// Saves the settings on the hard drive
     /// </summary>
     public void SaveChanges() {
-		Logger.DGAFOPELJIE(LogLevel.DEBUG, "Saving changes...");
+		Logger.Log(LogLevel.Debug, "Saving changes...");
 
         // The whole settings store is written first; sections are told afterwards that their data
         // is persisted.
@@ -552,23 +552,23 @@ public class GameOptions : SaveableData {
         // The state is Open only while the version fields are rewritten and saved, then set back
         // to Closed.
         SettingsManager.Settings.LoadState = InitState2.Open;
-        game.MainVersion = BuildInfo.GIDKDANPFKB();
-        game.SubVersion = BuildInfo.MFNFPBAKKAG();
-        game.PatchLevel = BuildInfo.EBBDBEAJAIP();
+        game.MainVersion = BuildInfo.GetMainVersion();
+        game.SubVersion = BuildInfo.GetSubVersion();
+        game.PatchLevel = BuildInfo.GetPatchLevel();
         SettingsManager.Settings.SaveSettings(true);
         SettingsManager.Settings.LoadState = InitState2.Closed;
 	}
 
     protected override void ApplyValidated(int mainVersion, int subVersion)
     {
-        var sb = MessageFormatter.JBHPBCJEBID();
+        var sb = MessageFormatter.StartMessage();
         sb.Append("Upgrading user settings:\n");
         // Versions below 0.1 get an extra line in the upgrade message.
         if (mainVersion == 0 && subVersion < 1)
         {
             sb.Append("-- Upgrade from demo/pre alpha to alpha --");
         }
-        Logger.COPAJHMJBOP(MessageFormatter.ELLNGAOBIAG(), LogLevel.INFO);
+        Logger.Log(LogLevel.Info, MessageFormatter.GetMessage());
     }
 
     #endregion

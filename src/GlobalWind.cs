@@ -81,7 +81,7 @@ public class GlobalWind : MonoBehaviour {
             s_instance = this;
         }
         else if (s_instance != this) {
-            Logger.NBJMDEJGNCD(this, LogLevel.Error, $"Multiple GlobalWind objects created!");
+            Logger.LogWarning(this, LogLevel.Error, $"Multiple GlobalWind objects created!");
         }
 
         m_initialized = true;
@@ -96,7 +96,7 @@ public class GlobalWind : MonoBehaviour {
 
     private void Update() {
         SimulateAmbientWind(); // capture target wind conditions from referenced wind areas
-        SimulateWind(GameTime.DFMPEEKJIIJ(), m_windOutput);
+        SimulateWind(GameTime.GetDeltaTime(), m_windOutput);
     }
 
     private void SimulateWind(float deltaTime, WindParameter windParams) {

@@ -109,7 +109,7 @@ public class ImpactEffect : GroundPiece {
         }
 
         if (particleSystem != null) {
-            particleSystem.transform.rotation = Quaternion.LookRotation(Vector2D.BLECIANGJJC(lastImpact.Velocity), CameraConstants.Up);
+            particleSystem.transform.rotation = Quaternion.LookRotation(Vector2D.Convert(lastImpact.Velocity), CameraConstants.Up);
 
             // Burst count is m_emissionCount times the impact force, truncated to short; a force
             // of 3 with the default 2 gives 6 particles.
@@ -162,7 +162,7 @@ public class ImpactEffect : GroundPiece {
             }
             yield return null;
 
-            lastProgress = lastProgress + GameTime.DFMPEEKJIIJ() * shakeSpeed;
+            lastProgress = lastProgress + GameTime.GetDeltaTime() * shakeSpeed;
 
             timeMultiplier = 1f - lastProgress;
         }

@@ -78,14 +78,14 @@ public class PlayerProfile : SaveableData, IPlayerProfileData
 
     private void Saving()
     {
-        SettingsManager.Controls.SaveProfile();
+        SettingsManager.ProfileStore.SaveProfile();
     }
 
     protected override void ApplyValidated(int version, int revision)
     {
     }
 
-    public string UserID2
+    public string UserID
     {
         get => Social.UserID;
         set
@@ -95,7 +95,7 @@ public class PlayerProfile : SaveableData, IPlayerProfileData
         }
     }
 
-    public string Password2
+    public string Password
     {
         get => Social.Password;
         set

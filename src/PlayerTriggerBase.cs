@@ -81,7 +81,7 @@ public abstract class PlayerTriggerBase : MonoBehaviour {
 
     public void OnCollisionEnter(Collision collision) {
         // Contacts are ignored during the cooldown and until the game flow reports ready.
-        if (cachedTimeout > GameTime.JFHKCKHNAEK() || !GameFlowManager.IsReady) {
+        if (cachedTimeout > GameTime.GetTime() || !GameFlowManager.IsReady) {
             return;
         }
 
@@ -99,18 +99,18 @@ public abstract class PlayerTriggerBase : MonoBehaviour {
                 // null after a trigger entry.
                 lastImpact = new AudioEventData(collision, player.DELACACMCOE.SlopeVector);
 
-                Logger.COPAJHMJBOP(LogLevel.OBBHOKACBFJ, "Impact force: {0}", lastImpact.Strength);
+                Logger.Log(LogLevel.Debug, "Impact force: {0}", lastImpact.Strength);
 
                 // The cooldown is set before OnPlayerEnter so a subclass calling back into physics
                 // cannot re-enter at once.
-                cachedTimeout = GameTime.JFHKCKHNAEK() + m_resetTimeout;
+                cachedTimeout = GameTime.GetTime() + m_resetTimeout;
                 OnPlayerEnter(player.JMPKPPNBABD.Priority, true);
             }
         }
     }
 
     public void OnTriggerEnter(Collider other) {
-        if (cachedTimeout > GameTime.JFHKCKHNAEK() || !GameFlowManager.IsReady) {
+        if (cachedTimeout > GameTime.GetTime() || !GameFlowManager.IsReady) {
             return;
         }
 
@@ -126,7 +126,7 @@ public abstract class PlayerTriggerBase : MonoBehaviour {
                 // not leak into this call.
                 lastImpact = null;
 
-                cachedTimeout = GameTime.JFHKCKHNAEK() + m_resetTimeout;
+                cachedTimeout = GameTime.GetTime() + m_resetTimeout;
                 OnPlayerEnter(player.JMPKPPNBABD.Priority, false);
             }
         }

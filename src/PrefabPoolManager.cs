@@ -127,7 +127,7 @@ public class PrefabPoolManager : MonoBehaviour
 			}
 			else
 			{
-				Logger.OLDEKGJOKLG("Missing prefab in PrefabMetaDataCollection!");
+				Logger.LogWarning("Missing prefab in PrefabMetaDataCollection!");
 			}
 		}
 		// The enumerator is kept between frames so the deactivation checks can resume where they
@@ -135,16 +135,16 @@ public class PrefabPoolManager : MonoBehaviour
 		// valid.
 		m_poolEnumerator = m_pools.GetEnumerator();
 		m_onReady = onReady;
-		EventBus.JEEDBFEBGHK(GameEvent.NIFKEMNOFCK, new UnityAction(OnGameStarted));
-		EventBus.JEEDBFEBGHK(ArrowEventKind.FCIOCECNPAJ, new UnityAction(OnHardReset));
-		EventBus.JEEDBFEBGHK(GameEvent.MNHCFIINHCI, new UnityAction(OnHardReset));
+		EventBus.AddListener(GameEvent.RouteLoaded, new UnityAction(OnGameStarted));
+		EventBus.AddListener(ArrowEventKind.PrefabPoolHardReset, new UnityAction(OnHardReset));
+		EventBus.AddListener(GameEvent.PrefabPoolHardReset, new UnityAction(OnHardReset));
 	}
 
 	private void OnDestroy()
 	{
-		EventBus.EDMKGEINKOM(GameEvent.NIFKEMNOFCK, new UnityAction(OnGameStarted));
-		EventBus.EDMKGEINKOM(ArrowEventKind.FCIOCECNPAJ, new UnityAction(OnHardReset));
-		EventBus.EDMKGEINKOM(GameEvent.MNHCFIINHCI, new UnityAction(OnHardReset));
+		EventBus.RemoveListener(GameEvent.RouteLoaded, new UnityAction(OnGameStarted));
+		EventBus.RemoveListener(ArrowEventKind.PrefabPoolHardReset, new UnityAction(OnHardReset));
+		EventBus.RemoveListener(GameEvent.PrefabPoolHardReset, new UnityAction(OnHardReset));
 		StopCoroutine(PoolingLoop());
 		if (m_pools != null)
 		{
@@ -160,7 +160,7 @@ public class PrefabPoolManager : MonoBehaviour
 	{
 		m_hardReset = true;
 		// The handler unsubscribes itself, so the pooling loop is started only once.
-		EventBus.EDMKGEINKOM(GameEvent.NIFKEMNOFCK, new UnityAction(OnGameStarted));
+		EventBus.RemoveListener(GameEvent.RouteLoaded, new UnityAction(OnGameStarted));
 		StartCoroutine(PoolingLoop());
 	}
 
@@ -168,7 +168,7 @@ public class PrefabPoolManager : MonoBehaviour
 	{
 		if (m_pools.Count < 1)
 		{
-			Logger.NBJMDEJGNCD(LogLevel.BNEFEIEHFAL, "Disabling SceneAssetManager loop as there are no objects to pool!");
+			Logger.LogWarning(LogLevel.Warning, "Disabling SceneAssetManager loop as there are no objects to pool!");
 			if (m_onReady != null)
 			{
 				m_onReady();
@@ -231,8 +231,8 @@ public class PrefabPoolManager : MonoBehaviour
 		// The extended range grows by (1.1 - 1) * 10 = 1 unit above and 1 unit below the normal
 		// range.
 		float extraMargin = (m_disableFactor - 1f) * m_verticalIncludeMarginAroundCamera;
-		m_extendedVerticalRange.GPMODGOMDIN(m_extendedVerticalRange.BGNMGCNFKKJ() - extraMargin);
-		m_extendedVerticalRange.DIEDBKCFFIL(m_extendedVerticalRange.HNJOGOEIEMP() + extraMargin);
+		m_extendedVerticalRange.SetLowerLimit(m_extendedVerticalRange.GetLowerLimit() - extraMargin);
+		m_extendedVerticalRange.SetUpperLimit(m_extendedVerticalRange.GetUpperLimit() + extraMargin);
 	}
 
 	private void CheckForDeactivation()
@@ -283,7 +283,7 @@ public class PrefabPoolManager : MonoBehaviour
 				}
 				if (IsInVerticalRange(m_candidates[i].position.y, false))
 				{
-					m_includeQuery.SetPoint(Vector2D.BLECIANGJJC(m_candidates[i].position));
+					m_includeQuery.SetPoint(Vector2D.Convert(m_candidates[i].position));
 					if (m_includeQuery.ContainsPoint())
 					{
 						m_candidates[i].queued = true;
@@ -352,7 +352,7 @@ public class PrefabPoolManager : MonoBehaviour
 		Vector3 position = pooledObject.transform.position;
 		if (IsInVerticalRange(position.y, true))
 		{
-			m_excludeQuery.SetPoint(Vector2D.BLECIANGJJC(position));
+			m_excludeQuery.SetPoint(Vector2D.Convert(position));
 			return m_excludeQuery.ContainsPoint();
 		}
 		return false;
@@ -362,9 +362,9 @@ public class PrefabPoolManager : MonoBehaviour
 	{
 		if (extended)
 		{
-			return m_extendedVerticalRange.LDFMCKHNKHB(height);
+			return m_extendedVerticalRange.Contains(height);
 		}
-		return m_verticalRange.LDFMCKHNKHB(height);
+		return m_verticalRange.Contains(height);
 	}
 
 	private Vector3 ComputeShadowOffset()

@@ -14,7 +14,7 @@ public class SettingsManager
     private int savedMinorVersion = -1;
 
     public static UserSettings Settings { get { return GetInstance().settings; } }
-    public static PlayerProfileStore Controls { get { return GetInstance().profileStore; } }
+    public static PlayerProfileStore ProfileStore { get { return GetInstance().profileStore; } }
 
     private SettingsManager()
     {
@@ -27,7 +27,7 @@ public class SettingsManager
 
         // The singleton lives for one scene. After unload, the next access rebuilds it and reloads
         // the settings.
-        EventBus.JEEDBFEBGHK(GameEvent.SceneUnloaded, new UnityAction(ClearInstance));
+        EventBus.AddListener(GameEvent.SceneUnloaded, new UnityAction(ClearInstance));
     }
 
     private static SettingsManager GetInstance()
@@ -56,14 +56,14 @@ public class SettingsManager
         // This is an upgrade only when the saved version is older. For example, saved 1.4 against
         // a 1.5 build gives true. Saved 2.0 against a 1.9 build gives false, and equal versions
         // give false.
-        instance.isUpgrade = instance.savedMajorVersion < BuildInfo.GIDKDANPFKB() || (instance.savedMajorVersion == BuildInfo.GIDKDANPFKB() && instance.savedMinorVersion < BuildInfo.MFNFPBAKKAG());
+        instance.isUpgrade = instance.savedMajorVersion < BuildInfo.GetMainVersion() || (instance.savedMajorVersion == BuildInfo.GetMainVersion() && instance.savedMinorVersion < BuildInfo.GetSubVersion());
         if (instance.isUpgrade)
         {
-            StringBuilder builder = MessageFormatter.JBHPBCJEBID();
+            StringBuilder builder = MessageFormatter.StartMessage();
             builder.Append("Version upgrade ");
             builder.Append(instance.savedMajorVersion).Append(".").Append(instance.savedMinorVersion).Append(" -> ");
-            builder.Append(BuildInfo.GIDKDANPFKB()).Append(".").Append(BuildInfo.MFNFPBAKKAG()).Append(" - Checking for compatibility...");
-            Logger.DGAFOPELJIE(MessageFormatter.ELLNGAOBIAG(), LogLevel.IJEEGGDAIIC);
+            builder.Append(BuildInfo.GetMainVersion()).Append(".").Append(BuildInfo.GetSubVersion()).Append(" - Checking for compatibility...");
+            Logger.Log(LogLevel.Info, MessageFormatter.GetMessage());
         }
     }
 
@@ -201,7 +201,7 @@ public class SplitTimer
         sectionIndices.Clear();
         long defaultTime = TimeConversion.ToMilliseconds(999999f);
         string routeKey = String.Empty;
-        rankContext = RankContext.ODGPBOPJHAN();
+        rankContext = RankContext.BestEntry();
         // The loop runs one step past the last real section. Index sectionCount is a total-run
         // entry whose route key is built with -1. For example, a count of 3 gives sections 0..2,
         // and index 3 holds the whole run.
@@ -383,7 +383,6 @@ public class SplitTimer
 
     public void SubmitSectionTime(int sectionIndex, float seconds)
     {
-        string routeKey = TrackRouteService.BuildRouteKey(routeName, sectionIndex);
         if (sectionIndex < 0)
         {
             throw new System.ArgumentException("SubmitTimeForSection() failed with invalid sectionName: " + sectionIndex);
@@ -395,7 +394,7 @@ public class SplitTimer
         {
             currentTimes[sectionIndex] = milliseconds;
             sectionQueries[sectionIndex].IPNKHGNGINK(milliseconds, PlayerManager.FirstPlayer.AFLFAMOEILG, false, (success) => { });
-            Logger.COPAJHMJBOP("New highscore time for section {0}: {1}", sectionIndex, seconds);
+            Logger.Log("New highscore time for section {0}: {1}", sectionIndex, seconds);
         }
         lastSectionIndex = sectionIndex;
         lastSectionTime = seconds;
@@ -424,7 +423,7 @@ public class SplitTimer
         else { result = GripLevel.Off; }
     }
 
-    public long GetPreviousBestTime2(int sectionIndex, LeaderboardFilter filter)
+    public long GetPreviousBestRank(int sectionIndex, LeaderboardFilter filter)
     {
         if (sectionIndex < -1)
         {
@@ -441,7 +440,7 @@ public class SplitTimer
         }
         else
         {
-            Logger.NBJMDEJGNCD("No matching existingRank entry found for filter: " + filter);
+            Logger.LogWarning("No matching existingRank entry found for filter: " + filter);
             return -1;
         }
     }
@@ -455,7 +454,7 @@ public class SplitTimer
         return TimeConversion.ToSeconds(milliseconds);
     }
 
-    public float GetCurrentSectionBest()
+    public float GetBestRunTime()
     {
         // Index sectionCount is the total-run slot, so this returns the best whole-run time, not a
         // single section.
@@ -472,16 +471,15 @@ public class SplitTimer
         return lastSectionTime;
     }
 
-    public float GetCurrentRunSectionTime2(int sectionIndex)
+    public float GetCurrentRunSectionTime(int sectionIndex)
     {
-        string routeKey = TrackRouteService.BuildRouteKey(routeName, sectionIndex);
         if (sectionIndex < 0 || sectionIndex >= currentTimes.Count)
         {
             throw new System.ArgumentException("GetCurrentRunSectionTime() failed with invalid sectionName: {0}", sectionIndex.ToString());
         }
         return TimeConversion.ToSeconds(currentTimes[sectionIndex]);
     }
-    public long GetCurrentRunRouteScore2()
+    public long GetCurrentRunRouteScore()
     {
         // The last query index is the total-run slot, filled by CommitRun.
         int lastIndex = sectionQueries.Count - 1;
@@ -493,7 +491,7 @@ public class SplitTimer
     }
     public float GetCurrentRunTime()
     {
-        return TimeConversion.ToSeconds(GetCurrentRunRouteScore2());
+        return TimeConversion.ToSeconds(GetCurrentRunRouteScore());
     }
 
     public void RequestRunRank(System.Action<long> callback)
@@ -526,7 +524,6 @@ public class SplitTimer
         {
             throw new System.ArgumentOutOfRangeException("Section index cannot be < 0!");
         }
-        string routeKey = TrackRouteService.BuildRouteKey(routeName, sectionIndex);
         sectionQueries[sectionIndex].OEOKNHOCJFJ(currentTimes[sectionIndex], filter, (rank) => callback(rank));
     }
 

@@ -116,7 +116,7 @@ public class AnalyticsFeedbackTests
 		{
 			GameHarness game = run.Game;
 			game.Click("FeedbackOpenButton", 5);
-			float openedAt = GameTime.GetPlayTime();
+			float openedAt = GameTime.GetElapsedTime();
 			Assert.NotNull(GameHarness.FindActive("FeedbackSendButton"));
 			Assert.Contains("Version", GameHarness.FindActive("Version").GetComponent<TextMeshProUGUI>().text);
 
@@ -133,11 +133,11 @@ public class AnalyticsFeedbackTests
 
 			// The run's time stands while the form is open. The form closes 2 s after the upload, and
 			// the time goes on.
-			Assert.Equal(openedAt, GameTime.GetPlayTime());
+			Assert.Equal(openedAt, GameTime.GetElapsedTime());
 			game.Frames(150);
 			Assert.Null(GameHarness.FindActive("FeedbackSendButton"));
 			Assert.NotNull(GameHarness.FindActive("FeedbackOpenButton"));
-			Assert.True(GameTime.GetPlayTime() > openedAt);
+			Assert.True(GameTime.GetElapsedTime() > openedAt);
 		}
 	}
 
@@ -185,15 +185,15 @@ public class AnalyticsFeedbackTests
 		using (GameHarness game = new GameHarness().Boot())
 		{
 			// A route load: GameFlowManager's load start and "route loaded", nested in a second load.
-			EventBus.Dispatch(GameEvent.Action_Load_ScoreScreen);
-			EventBus.Dispatch(GameEvent.LoadingStarted);
+			EventBus.Trigger(GameEvent.Action_Load_ScoreScreen);
+			EventBus.Trigger(GameEvent.LoadingStarted);
 			game.Frames(2);
 			CanvasGroup group = Object.FindObjectOfType<LoadingScreenOverlay>().GetComponent<CanvasGroup>();
 			Assert.Equal(1f, group.alpha);
-			EventBus.Dispatch(GameEvent.Action_Load_EndOfDay);
+			EventBus.Trigger(GameEvent.Action_Load_EndOfDay);
 			game.Frames(700);
 			Assert.Equal(1f, group.alpha);
-			EventBus.Dispatch(GameEvent.LoadingFinished);
+			EventBus.Trigger(GameEvent.LoadingFinished);
 			// The fade-out starts 10 s after the end of the load.
 			game.Frames(540);
 			Assert.Equal(1f, group.alpha);

@@ -150,7 +150,7 @@ namespace Pelnevia.Downhill.UI.Screens
             {
                 // In showcase mode the name entry opens by itself shortly after the screen is
                 // shown.
-                GameTime.SetTimeout(OnShowEnterNameField, 0.25f);
+                GameTime.Delay(OnShowEnterNameField, 0.25f);
             }
         }
 
@@ -165,14 +165,14 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private void RegisterEvents()
         {
-            EventBus.RegisterEventListener(InputAction2.DataCoreLoginState_LoggedInChanged, OnLoginChanged);
-            EventBus.RegisterEventListener(InputAction2.ScreenState_HighScorePopup, OnShowEnterNameField);
+            EventBus.AddListener(InputAction2.DataCoreLoginState_LoggedInChanged, OnLoginChanged);
+            EventBus.AddListener(InputAction2.ScreenState_HighScorePopup, OnShowEnterNameField);
         }
 
         private void UnregisterEvents()
         {
-            EventBus.UnregisterEventListener(InputAction2.DataCoreLoginState_LoggedInChanged, OnLoginChanged);
-            EventBus.UnregisterEventListener(InputAction2.ScreenState_HighScorePopup, OnShowEnterNameField);
+            EventBus.RemoveListener(InputAction2.DataCoreLoginState_LoggedInChanged, OnLoginChanged);
+            EventBus.RemoveListener(InputAction2.ScreenState_HighScorePopup, OnShowEnterNameField);
         }
 
         private void RegisterUIEvents()
@@ -270,7 +270,7 @@ namespace Pelnevia.Downhill.UI.Screens
             m_nameInputGroup.gameObject.SetActive(true);
             EventBus.QueueEvent(GameEvent.HighscoreListManagerState_OpenNameEntryPopup);
 
-            EventBus.RegisterEventListener(GameEvent.EventState_VirtualKeyboardClosed, OnKeyboardClosed);
+            EventBus.AddListener(GameEvent.EventState_VirtualKeyboardClosed, OnKeyboardClosed);
 
             EventSystem.current.SetSelectedGameObject(m_nameInputField.gameObject, null);
             // A simulated click focuses the field so that the virtual keyboard opens at once.
@@ -324,7 +324,7 @@ namespace Pelnevia.Downhill.UI.Screens
             UnregisterUIEvents();
             RegisterEvents();
             EventBus.QueueEvent(GameEvent.HighscoreListManagerState_CloseNameEntryPopup);
-            EventBus.UnregisterEventListener(GameEvent.EventState_VirtualKeyboardClosed, OnKeyboardClosed);
+            EventBus.RemoveListener(GameEvent.EventState_VirtualKeyboardClosed, OnKeyboardClosed);
             m_nameInputGroup.gameObject.SetActive(false);
             m_controls.SetVisible(true);
         }
@@ -458,7 +458,7 @@ namespace Pelnevia.Downhill.UI.Screens
                 if (((PlayerAccount)SocialService.Instance2.CurrentUser).GetDisplayName() == ((PlayerAccount)SocialService.Instance2.CurrentUser).GetDefaultDisplayName())
                 {
                     // Show popup after 5s
-                    GameTime.SetTimeout(() => { EventBus.QueueEvent(InputAction2.ScreenState_HighScorePopup); }, 5f);
+                    GameTime.Delay(() => { EventBus.QueueEvent(InputAction2.ScreenState_HighScorePopup); }, 5f);
                 }
                 m_firstLoad = false;
             }            
@@ -469,7 +469,7 @@ namespace Pelnevia.Downhill.UI.Screens
             HideScoreboard();
             // The new page is requested only after the fade-out, plus a small margin, so rows are
             // not refilled while still fading.
-            GameTime.SetTimeout(LoadCurrentPage, m_fadeOutEntriesDuration + 0.05f);
+            GameTime.Delay(LoadCurrentPage, m_fadeOutEntriesDuration + 0.05f);
         }
 
         private void LoadCurrentPage()
@@ -498,7 +498,7 @@ namespace Pelnevia.Downhill.UI.Screens
                     // is skipped once the user has paged on.
                     int capturedPage = m_curPage;
                     ResetRow(i, entries_[i].GetScore(), entries_[i].GetPlayerId(), entries_[i].GetVehicleIndex());
-                    GameTime.SetTimeout(() =>
+                    GameTime.Delay(() =>
                     {
                         if (capturedPage == m_curPage)
                         {
