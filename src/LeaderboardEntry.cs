@@ -38,7 +38,7 @@ public class LeaderboardEntry
     /// <summary>
     /// The 1-based rank of this entry under the filter it was requested with.
     /// </summary>
-    public long ALMNGCKGKLN()
+    public long GetRank()
     {
         return rank;
     }

@@ -298,7 +298,7 @@ public class SplitTimer
 
         if (entries.Count == 1)
         {
-            bestRanks[filter][sectionIndex] = entries[0].ALMNGCKGKLN();
+            bestRanks[filter][sectionIndex] = entries[0].GetRank();
         }
         else
         {

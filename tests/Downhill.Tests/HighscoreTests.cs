@@ -151,7 +151,7 @@ public class HighscoreTests
 			Assert.Contains("New highscore time for section 0: 25", h.Log);
 			LeaderboardEntry own = Board(h, 0).Single(e => e.GetPlayerId() == OwnId);
 			Assert.Equal(25000, own.GetScore());
-			Assert.Equal(2, own.ALMNGCKGKLN());
+			Assert.Equal(2, own.GetRank());
 			Assert.Equal(70000, Board(h, -1).Single().GetScore());
 			Assert.Equal(new long[] { 70000 }, Stored(h, -1));
 			h.AssertNoErrors();
