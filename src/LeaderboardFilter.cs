@@ -18,13 +18,9 @@ public enum LeaderboardFilter
 
     /// <summary>All time, every player (no period restriction).</summary>
     AllTime = Daily | Weekly | Monthly,
-    /// <summary>Every scope, all time: the full leaderboard.</summary>
+    /// <summary>Every scope, all time: the full leaderboard (the "alltime best" grade).</summary>
     All = Global | Friends | Personal | Daily | Weekly | Monthly,
-    /// <summary>The board the highscore screen pages through: the full leaderboard.</summary>
-    GoggleCurrentRun = All,
 
-    /// <summary>All-time best of everybody (the "alltime best" grade).</summary>
-    HGIAHGCGPAM = All,
     /// <summary>Everybody's entries of this UTC month.</summary>
     PIEPNFJPFBN = Global | Friends | Personal | Monthly,
     /// <summary>Everybody's entries of today, UTC (the "daily best" grade).</summary>

@@ -236,7 +236,7 @@ public class SplitTimer
             {
                 sectionQueries[i] = SocialService.Instance2.OpenSession(routeKey);
             }
-            InitializeSectionFilter(i, defaultTime, LeaderboardFilter.HGIAHGCGPAM);
+            InitializeSectionFilter(i, defaultTime, LeaderboardFilter.All);
             InitializeSectionFilter(i, defaultTime, LeaderboardFilter.PIEPNFJPFBN);
             InitializeSectionFilter(i, defaultTime, LeaderboardFilter.BKOACCFFHFC);
             InitializeSectionFilter(i, defaultTime, LeaderboardFilter.JEAKPLDPLEB);
@@ -374,7 +374,7 @@ public class SplitTimer
     {
         foreach (int i in new[] { sectionIndex, sectionCount })
         {
-            foreach (LeaderboardFilter filter in new[] { LeaderboardFilter.HGIAHGCGPAM, LeaderboardFilter.PIEPNFJPFBN, LeaderboardFilter.BKOACCFFHFC, LeaderboardFilter.JEAKPLDPLEB })
+            foreach (LeaderboardFilter filter in new[] { LeaderboardFilter.All, LeaderboardFilter.PIEPNFJPFBN, LeaderboardFilter.BKOACCFFHFC, LeaderboardFilter.JEAKPLDPLEB })
             {
                 InitializeSectionFilter(i, bestTimes[filter][i], filter);
             }
@@ -404,7 +404,7 @@ public class SplitTimer
             // The filters are checked in a fixed order, and the first one whose best is slower
             // than this time decides the level. Without the social service the level is always
             // Off.
-            if (bestTimes[LeaderboardFilter.HGIAHGCGPAM][sectionIndex] > milliseconds)
+            if (bestTimes[LeaderboardFilter.All][sectionIndex] > milliseconds)
             {
                 result = GripLevel.High;
             }
@@ -498,7 +498,7 @@ public class SplitTimer
 
     public void RequestRunRank(System.Action<long> callback)
     {
-        RequestRunRank(LeaderboardFilter.HGIAHGCGPAM, callback);
+        RequestRunRank(LeaderboardFilter.All, callback);
     }
 
     public void RequestRunRank(LeaderboardFilter filter, System.Action<long> callback)
@@ -518,7 +518,7 @@ public class SplitTimer
 
     public void RequestSectionRank(int sectionIndex, System.Action<long> callback)
     {
-        RequestSectionRank(sectionIndex, LeaderboardFilter.HGIAHGCGPAM, callback);
+        RequestSectionRank(sectionIndex, LeaderboardFilter.All, callback);
     }
     public void RequestSectionRank(int sectionIndex, LeaderboardFilter filter, System.Action<long> callback)
     {
@@ -532,7 +532,7 @@ public class SplitTimer
 
     public void RequestSectionBestTime(int sectionIndex, System.Action<float> callback)
     {
-        RequestSectionBestTime(sectionIndex, LeaderboardFilter.HGIAHGCGPAM, callback);
+        RequestSectionBestTime(sectionIndex, LeaderboardFilter.All, callback);
     }
 
     private void RequestSectionBestTime(int sectionIndex, LeaderboardFilter filter, System.Action<float> callback)

@@ -71,7 +71,7 @@ namespace Pelnevia.Downhill.UI.Screens
         }
         private SortMode m_scoreboardMode;
 
-        private LeaderboardFilter m_scoreboardType = LeaderboardFilter.GoggleCurrentRun;
+        private LeaderboardFilter m_scoreboardType = LeaderboardFilter.All;
         private long m_personalHighscoreRank = -1;
         private bool m_firstLoad = true;
         private int m_mountainCount;
@@ -590,13 +590,13 @@ namespace Pelnevia.Downhill.UI.Screens
         {
             switch (m_scoreboardMode) {
                 case SortMode.Primary:
-                    m_scoreboardType = LeaderboardFilter.GoggleCurrentRun;
+                    m_scoreboardType = LeaderboardFilter.All;
                     break;
                 case SortMode.Secondary:
                     m_scoreboardType = LeaderboardFilter.All;
                     break;
                 default:
-                    m_scoreboardType = LeaderboardFilter.GoggleCurrentRun;
+                    m_scoreboardType = LeaderboardFilter.All;
                     break;
             }
         }
