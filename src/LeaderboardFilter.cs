@@ -22,9 +22,9 @@ public enum LeaderboardFilter
     All = Global | Friends | Personal | Daily | Weekly | Monthly,
 
     /// <summary>Everybody's entries of this UTC month.</summary>
-    PIEPNFJPFBN = Global | Friends | Personal | Monthly,
+    MonthlyBest = Global | Friends | Personal | Monthly,
     /// <summary>Everybody's entries of today, UTC (the "daily best" grade).</summary>
-    BKOACCFFHFC = Global | Friends | Personal | Daily,
+    DailyBest = Global | Friends | Personal | Daily,
     /// <summary>The player's own entries of all time (the "personal best" grade).</summary>
-    JEAKPLDPLEB = Personal | Daily | Weekly | Monthly
+    PersonalBest = Personal | Daily | Weekly | Monthly
 }

@@ -237,9 +237,9 @@ public class SplitTimer
                 sectionQueries[i] = SocialService.Instance2.OpenSession(routeKey);
             }
             InitializeSectionFilter(i, defaultTime, LeaderboardFilter.All);
-            InitializeSectionFilter(i, defaultTime, LeaderboardFilter.PIEPNFJPFBN);
-            InitializeSectionFilter(i, defaultTime, LeaderboardFilter.BKOACCFFHFC);
-            InitializeSectionFilter(i, defaultTime, LeaderboardFilter.JEAKPLDPLEB);
+            InitializeSectionFilter(i, defaultTime, LeaderboardFilter.MonthlyBest);
+            InitializeSectionFilter(i, defaultTime, LeaderboardFilter.DailyBest);
+            InitializeSectionFilter(i, defaultTime, LeaderboardFilter.PersonalBest);
 
         }
     }
@@ -328,7 +328,7 @@ public class SplitTimer
                 // A run is submitted only when it beats the stored best for this filter and is a
                 // real time, that is, below the 999999 s default. Otherwise no submission starts
                 // and isSubmittingRun stays false.
-                if (bestTimes[LeaderboardFilter.JEAKPLDPLEB][i] > currentTimes[i] && currentTimes[i] < TimeConversion.ToMilliseconds(999999f))
+                if (bestTimes[LeaderboardFilter.PersonalBest][i] > currentTimes[i] && currentTimes[i] < TimeConversion.ToMilliseconds(999999f))
                 {
                     // Time of dummy section determines total run time. Also dummy section is always and only present at the end of the run
                     isSubmittingRun = true;
@@ -374,7 +374,7 @@ public class SplitTimer
     {
         foreach (int i in new[] { sectionIndex, sectionCount })
         {
-            foreach (LeaderboardFilter filter in new[] { LeaderboardFilter.All, LeaderboardFilter.PIEPNFJPFBN, LeaderboardFilter.BKOACCFFHFC, LeaderboardFilter.JEAKPLDPLEB })
+            foreach (LeaderboardFilter filter in new[] { LeaderboardFilter.All, LeaderboardFilter.MonthlyBest, LeaderboardFilter.DailyBest, LeaderboardFilter.PersonalBest })
             {
                 InitializeSectionFilter(i, bestTimes[filter][i], filter);
             }
@@ -408,11 +408,11 @@ public class SplitTimer
             {
                 result = GripLevel.High;
             }
-            else if (bestTimes[LeaderboardFilter.BKOACCFFHFC][sectionIndex] > milliseconds)
+            else if (bestTimes[LeaderboardFilter.DailyBest][sectionIndex] > milliseconds)
             {
                 result = GripLevel.Medium;
             }
-            else if (bestTimes[LeaderboardFilter.JEAKPLDPLEB][sectionIndex] > milliseconds)
+            else if (bestTimes[LeaderboardFilter.PersonalBest][sectionIndex] > milliseconds)
             {
                 result = GripLevel.Low;
             }
@@ -451,7 +451,7 @@ public class SplitTimer
         {
             throw new System.ArgumentException("GetPreviousBestTime() failed with invalid sectionName: {0}", sectionIndex.ToString());
         }
-        long milliseconds = bestTimes[LeaderboardFilter.JEAKPLDPLEB][sectionIndex];
+        long milliseconds = bestTimes[LeaderboardFilter.PersonalBest][sectionIndex];
         return TimeConversion.ToSeconds(milliseconds);
     }
 
@@ -459,7 +459,7 @@ public class SplitTimer
     {
         // Index sectionCount is the total-run slot, so this returns the best whole-run time, not a
         // single section.
-        long milliseconds = bestTimes[LeaderboardFilter.JEAKPLDPLEB][sectionCount];
+        long milliseconds = bestTimes[LeaderboardFilter.PersonalBest][sectionCount];
         return TimeConversion.ToSeconds(milliseconds);
     }
 
