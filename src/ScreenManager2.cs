@@ -3,16 +3,16 @@ using UnityEngine;
 
 public class ScreenManager2 : Singleton<ScreenManager2>
 {
-    CameraRigAnimator menuScripts;
-    CameraController characterSelectScripts;
+    CameraRigAnimator menuCameraRig;
+    CameraController playCameraRig;
 
     bool postEffectsEnabled = true;
 
-    readonly List<ScreenFitPlane> PPbinderList = new List<ScreenFitPlane>();
+    readonly List<ScreenFitPlane> screenPlanes = new List<ScreenFitPlane>();
 
-    public static ICameraSway Menu { get { return Instance.menuScripts; } }
-    public static CameraReference Hud { get { return Instance.characterSelectScripts; } }
-    public static CameraController CameraRig { get { return Instance.characterSelectScripts; } }
+    public static ICameraSway Menu { get { return Instance.menuCameraRig; } }
+    public static CameraReference Hud { get { return Instance.playCameraRig; } }
+    public static CameraController CameraRig { get { return Instance.playCameraRig; } }
     public static ICameraUpdate ActiveScreen { get; private set; }
    
     /// <summary>
@@ -20,8 +20,8 @@ public class ScreenManager2 : Singleton<ScreenManager2>
     /// </summary>
     protected override void Initialize()
     {
-        EventBus.BindToEvents(ActorEventId.ShowMenu, showMainMenu);
-        EventBus.BindToEvents(ActorEventId.ShowOptions, showCharacterSelect);
+        EventBus.BindToEvents(ActorEventId.ShowMenu, showMenuCameraRig);
+        EventBus.BindToEvents(ActorEventId.ShowOptions, showPlayCameraRig);
         EventBus.BindToEvents(GameEvent.OnUpdateGraphics, refreshCameraPostToggle);
         refreshCameraPostToggle();
     }
@@ -34,73 +34,73 @@ public class ScreenManager2 : Singleton<ScreenManager2>
 
     /// <summary>
     /// The two rigs are exclusive: showing one deactivates the other. Each rig is instantiated from
-    /// Resources only on first use. Its screen planes are added to the binder list at that point,
+    /// Resources only on first use. Its screen planes are added to screenPlanes at that point,
     /// and only then, so they are never listed twice.
     /// </summary>
-    void showMainMenu()
+    void showMenuCameraRig()
     {
-        if (characterSelectScripts != null)
+        if (playCameraRig != null)
         {
-            characterSelectScripts.gameObject.SetActive(false);
+            playCameraRig.gameObject.SetActive(false);
         }
 
-        if (menuScripts == null)
+        if (menuCameraRig == null)
         {
-            menuScripts = LaunchPrefab<CameraRigAnimator>(CameraPaths.MenuCameraPath);
-            PPbinderList.AddRange(menuScripts.GetComponentsInChildren<ScreenFitPlane>(true));
+            menuCameraRig = LaunchPrefab<CameraRigAnimator>(CameraPaths.MenuCameraPath);
+            screenPlanes.AddRange(menuCameraRig.GetComponentsInChildren<ScreenFitPlane>(true));
         }
-        menuScripts.gameObject.SetActive(true);
+        menuCameraRig.gameObject.SetActive(true);
         // Initialize runs on every show, not only on the first.
-        menuScripts.Initialize();
+        menuCameraRig.Initialize();
         // A freshly created rig has to receive the current post-effect setting before it becomes
         // the active screen.
         applyPostEffects();
-        ActiveScreen = menuScripts;
+        ActiveScreen = menuCameraRig;
     }
 
-    void showCharacterSelect()
+    void showPlayCameraRig()
     {
-        if (menuScripts != null)
+        if (menuCameraRig != null)
         {
-            menuScripts.gameObject.SetActive(false);
+            menuCameraRig.gameObject.SetActive(false);
         }
 
-        if (characterSelectScripts == null)
+        if (playCameraRig == null)
         {
-            characterSelectScripts = LaunchPrefab<CameraController>(CameraPaths.PlayCameraPath);
-            PPbinderList.AddRange(characterSelectScripts.GetComponentsInChildren<ScreenFitPlane>(true));
+            playCameraRig = LaunchPrefab<CameraController>(CameraPaths.PlayCameraPath);
+            screenPlanes.AddRange(playCameraRig.GetComponentsInChildren<ScreenFitPlane>(true));
         }
-        characterSelectScripts.gameObject.SetActive(true);
-        characterSelectScripts.Initialize();
+        playCameraRig.gameObject.SetActive(true);
+        playCameraRig.Initialize();
         applyPostEffects();
-        ActiveScreen = characterSelectScripts;
+        ActiveScreen = playCameraRig;
     }
 
     /// <summary>
     /// Instantiates a copy of the prefab each call. Returns null if the prefab lacks a T component.
     /// </summary>
-    T LaunchPrefab<T>(string objectReferenceName) where T: Component
+    T LaunchPrefab<T>(string path) where T: Component
     {
-        GameObject objectReference = Resources.Load<GameObject>(objectReferenceName);
-        GameObject product = GameObject.Instantiate(objectReference);
+        GameObject prefab = Resources.Load<GameObject>(path);
+        GameObject product = GameObject.Instantiate(prefab);
         return product.GetComponent<T>();
     }
 
     private void applyPostEffects()
     {
-        // The rigs are told the setting once, also when no binders were collected.
-        for(int i = 0; i <  PPbinderList.Count; ++i)
+        // The rigs are told the setting once, also when no screen planes were collected.
+        for(int i = 0; i <  screenPlanes.Count; ++i)
         {
-            PPbinderList[i].SetVisible(postEffectsEnabled);
+            screenPlanes[i].SetVisible(postEffectsEnabled);
         }
-        if (menuScripts != null)
+        if (menuCameraRig != null)
         {
-            menuScripts.SetPostEffectsEnabled(postEffectsEnabled);
+            menuCameraRig.SetPostEffectsEnabled(postEffectsEnabled);
         }
 
-        if (characterSelectScripts != null)
+        if (playCameraRig != null)
         {
-            characterSelectScripts.SetPostEffectsEnabled(postEffectsEnabled);
+            playCameraRig.SetPostEffectsEnabled(postEffectsEnabled);
         }
     }
 }
