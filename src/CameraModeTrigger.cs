@@ -68,17 +68,17 @@ public class CameraModeTrigger : PlayerTriggerBase
         switch (m_mode)
         {
             case CameraMode.TriggerCameraModifierVolume:
-                ScreenManager2.Hud.ApplyModifier(m_overrideParameter, m_blendTime);
+                ScreenManager2.PlayCamera.ApplyModifier(m_overrideParameter, m_blendTime);
                 break;
             case CameraMode.SwitchReplacementCamera:
                 // Blends to the replacement camera, capped at m_maxInfluence (0 to 1), over
                 // m_blendTime seconds.
-                ScreenManager2.Hud.ApplyTransformModifier(m_replacementCamera, m_maxInfluence, m_blendTime);
+                ScreenManager2.PlayCamera.ApplyTransformModifier(m_replacementCamera, m_maxInfluence, m_blendTime);
                 break;
             case CameraMode.ClearResetFlags:
                 // The flags are passed as an int bitmask, and only the flagged blend channels are
                 // reset.
-                ScreenManager2.Hud.SetBlend(m_blendTime, (int)m_resetFlags);
+                ScreenManager2.PlayCamera.SetBlend(m_blendTime, (int)m_resetFlags);
                 break;
         }
     }

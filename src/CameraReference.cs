@@ -2,8 +2,8 @@ using Pelnevia.Downhill.Cameras.Modifier;
 using UnityEngine;
 
 /// <summary>
-/// The gameplay camera as the HUD and the track objects see it (ScreenManager2.Hud). Implemented by
-/// CameraController.
+/// The gameplay camera as the HUD and the track objects see it (ScreenManager2.PlayCamera).
+/// Implemented by CameraController.
 /// </summary>
 public interface CameraReference
 {

@@ -75,8 +75,8 @@ public class CaptureFakeTimeDisplay : MonoBehaviour
     {
         if (m_renderOnlyBike)
         {
-            ScreenManager2.Hud.TargetCamera.cullingMask = int.MaxValue;
-            ScreenManager2.Hud.TargetCamera.clearFlags = CameraClearFlags.Skybox;
+            ScreenManager2.PlayCamera.TargetCamera.cullingMask = int.MaxValue;
+            ScreenManager2.PlayCamera.TargetCamera.clearFlags = CameraClearFlags.Skybox;
             RenderSettings.fog = true;
         }
 
@@ -99,10 +99,10 @@ public class CaptureFakeTimeDisplay : MonoBehaviour
             GameTime.Delay(
                 () =>
                 {
-                    ScreenManager2.Hud.TargetCamera.cullingMask = LayerMask.GetMask("Bike");
-                    ScreenManager2.Hud.TargetCamera.clearFlags =
+                    ScreenManager2.PlayCamera.TargetCamera.cullingMask = LayerMask.GetMask("Bike");
+                    ScreenManager2.PlayCamera.TargetCamera.clearFlags =
                         CameraClearFlags.SolidColor;
-                    ScreenManager2.Hud.TargetCamera.backgroundColor = new Color(
+                    ScreenManager2.PlayCamera.TargetCamera.backgroundColor = new Color(
                         0,
                         0,
                         0,

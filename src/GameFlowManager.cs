@@ -193,9 +193,9 @@ public class GameFlowManager : Singleton<GameFlowManager>
 		// Players start at the spawn point of the route's current section.
 		PlayerManager.SnapPlayersToTransform(currentRoute.GetCurrentSection().SpawnPoint);
 
-		ScreenManager2.Hud.SetBlend(0, -1);
-		ScreenManager2.Hud.OnReset();
-		ScreenManager2.Hud.SetSmoothing(MountainManager.GetSelectedMountain().cameraHeading);
+		ScreenManager2.PlayCamera.SetBlend(0, -1);
+		ScreenManager2.PlayCamera.OnReset();
+		ScreenManager2.PlayCamera.SetSmoothing(MountainManager.GetSelectedMountain().cameraHeading);
 
 		EventBus.Dispatch(GameEvent.Action_Load_EndOfDay);
 	}
@@ -238,7 +238,7 @@ public class GameFlowManager : Singleton<GameFlowManager>
 
 		GameTime.ResetTimer();
 
-		ScreenManager2.Hud.SetBlend(isContinue ? 3 : 0, -1);
+		ScreenManager2.PlayCamera.SetBlend(isContinue ? 3 : 0, -1);
 
 		EventBus.Dispatch(EventType_ScreenState.GameScreen);
 		EventBus.Dispatch(GameEvent.Action_Load_EndOfRun);

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The active camera rig (ScreenManager2.ActiveScreen): the menu rig or the gameplay camera.
+/// The active camera rig (ScreenManager2.ActiveCameraRig): the menu rig or the gameplay camera.
 /// </summary>
 public interface ICameraUpdate
 {

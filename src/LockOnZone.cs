@@ -91,13 +91,13 @@ public class LockOnZone : MonoBehaviour, IVehicleBodyState, ICameraShot
         EventBus.StopListening(GameEvent.ResetCamera, OnResetCA);
 
         // The shot is removed on disable so the HUD does not keep a disabled zone.
-        ScreenManager2.Hud.RemoveTarget(this);
+        ScreenManager2.PlayCamera.RemoveTarget(this);
     }
 
     void OnResetCA()
     {
         // After a camera reset the shot is restored, pairing with the removal on disable.
-        ScreenManager2.Hud.AddTarget(this);
+        ScreenManager2.PlayCamera.AddTarget(this);
     }
 
     void OnDrawGizmosSelected()

@@ -76,15 +76,15 @@ public class MotionFollower : MonoBehaviour, IVehicleBodyState, ICameraShot
 
     public void SetRegistered(bool registered)
     {
-        if (ScreenManager2.Hud != null)
+        if (ScreenManager2.PlayCamera != null)
         {
             if (registered)
             {
-                ScreenManager2.Hud.AddTarget(this);
+                ScreenManager2.PlayCamera.AddTarget(this);
             }
             else
             {
-                ScreenManager2.Hud.RemoveTarget(this);
+                ScreenManager2.PlayCamera.RemoveTarget(this);
             }
         }
     }

@@ -58,7 +58,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     {
         if (m_cachedCamera == null)
         {
-            CameraReference host = ScreenManager2.Hud;
+            CameraReference host = ScreenManager2.PlayCamera;
 
             if (host != null)
             {

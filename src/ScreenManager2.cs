@@ -11,9 +11,9 @@ public class ScreenManager2 : Singleton<ScreenManager2>
     readonly List<ScreenFitPlane> screenPlanes = new List<ScreenFitPlane>();
 
     public static ICameraSway Menu { get { return Instance.menuCameraRig; } }
-    public static CameraReference Hud { get { return Instance.playCameraRig; } }
+    public static CameraReference PlayCamera { get { return Instance.playCameraRig; } }
     public static CameraController CameraRig { get { return Instance.playCameraRig; } }
-    public static ICameraUpdate ActiveScreen { get; private set; }
+    public static ICameraUpdate ActiveCameraRig { get; private set; }
    
     /// <summary>
     /// Post effects are applied once at startup, then again on every graphics settings change.
@@ -53,9 +53,9 @@ public class ScreenManager2 : Singleton<ScreenManager2>
         // Initialize runs on every show, not only on the first.
         menuCameraRig.Initialize();
         // A freshly created rig has to receive the current post-effect setting before it becomes
-        // the active screen.
+        // the active camera rig.
         applyPostEffects();
-        ActiveScreen = menuCameraRig;
+        ActiveCameraRig = menuCameraRig;
     }
 
     void showPlayCameraRig()
@@ -73,7 +73,7 @@ public class ScreenManager2 : Singleton<ScreenManager2>
         playCameraRig.gameObject.SetActive(true);
         playCameraRig.Initialize();
         applyPostEffects();
-        ActiveScreen = playCameraRig;
+        ActiveCameraRig = playCameraRig;
     }
 
     /// <summary>

@@ -29,7 +29,7 @@ public class SunLightBlender : MonoBehaviour
 		{
 			// Until the active camera has an active PostProcessLayer, the light keeps its last
 			// values and the lookup repeats each frame.
-			this.postProcessLayer = ScreenManager2.ActiveScreen.TargetCamera.GetComponent<PostProcessLayer>();
+			this.postProcessLayer = ScreenManager2.ActiveCameraRig.TargetCamera.GetComponent<PostProcessLayer>();
 			return;
 		}
 		this.activeVolumes.Clear();
@@ -50,7 +50,7 @@ public class SunLightBlender : MonoBehaviour
 				this.influences.Add(item);
 			}
 		}
-		Vector3 position = ScreenManager2.ActiveScreen.TargetCamera.transform.position;
+		Vector3 position = ScreenManager2.ActiveCameraRig.TargetCamera.transform.position;
 		for (int j = 0; j < this.influences.Count; j++)
 		{
 			if (this.influences[j].Sun != null)

@@ -103,7 +103,7 @@ public class InputTests
 	/// <summary>The screen position of a point in the world, as the play camera shows it.</summary>
 	private static Vector3 OnScreen(Vector3 world)
 	{
-		Camera camera = ScreenManager2.Hud.TargetCamera;
+		Camera camera = ScreenManager2.PlayCamera.TargetCamera;
 		Vector3 viewport = camera.WorldToViewportPoint(world);
 		return new Vector3(viewport.x * camera.pixelRect.width, viewport.y * camera.pixelRect.height, 0f);
 	}
@@ -175,7 +175,7 @@ public class InputTests
 			// pitch left out) keeps him on his way.
 			SettingsManager.Settings.Data.Input.AdaptiveGamepad = GamepadConfigurations.Absolute;
 			Transform bike = PlayerManager.FirstPlayer.Controller.ActiveRoot;
-			Vector3 heading = Quaternion.Euler(0f, -ScreenManager2.Hud.TargetCamera.transform.eulerAngles.y, 0f) * bike.forward;
+			Vector3 heading = Quaternion.Euler(0f, -ScreenManager2.PlayCamera.TargetCamera.transform.eulerAngles.y, 0f) * bike.forward;
 			Assert.InRange(bike.eulerAngles.y, 270f, 355f);
 			Assert.Equal(0f, Steer(heading.x, heading.z), 2);
 			// So does a level camera (its rig stopped) turned to the rider's right.
