@@ -134,11 +134,11 @@ public class InteractiveUiElement : MonoBehaviour, ILocalizable, ISelectHandler
         m_buttonImage = GetComponent<Image>();
         m_cachedLocalizedText = string.Empty;
 
-        // Elements that need focus always use action id 5, replacing any value set in the
+        // Elements that need focus always use the submit action, replacing any value set in the
         // inspector.
         if (m_requiresFocus)
         {
-            m_rewiredActionID = 5;
+            m_rewiredActionID = RewiredConsts.Action.UI_SUBMIT;
         }
     }
 
