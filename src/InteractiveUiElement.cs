@@ -30,7 +30,7 @@ public class InteractiveUiElement : MonoBehaviour, ILocalizable, ISelectHandler
             EventBus.AddListenerToAction(InputActionMap.ToEventType(m_rewiredActionID), OnActivateInternal);
             // Marks the element as having listeners, so later OnEnable calls subscribe again after
             // a disable has removed the action listener.
-            m_batchedEntries = true;
+            m_activateWasSetByCode = true;
         }
     }
 
@@ -49,7 +49,7 @@ public class InteractiveUiElement : MonoBehaviour, ILocalizable, ISelectHandler
             // Select events only count when focus is required; otherwise a select-only setup does
             // not make this element a button.
             bool hasEvents = (m_eventOnActivate > ArrowEventKind.None || (m_requiresFocus && m_eventOnSelect > ArrowEventKind.None));
-            if (hasEvents || m_batchedEntries || m_selectWasSetByCode)
+            if (hasEvents || m_activateWasSetByCode || m_selectWasSetByCode)
             {
                 return true;
             }
@@ -164,7 +164,7 @@ public class InteractiveUiElement : MonoBehaviour, ILocalizable, ISelectHandler
     {
         // The default id of -1 means no action, so only elements with a configured action
         // subscribe, unless a listener was added in code.
-        if (m_batchedEntries || (HasListeners && m_rewiredActionID >= 0))
+        if (m_activateWasSetByCode || (HasListeners && m_rewiredActionID >= 0))
         {
             EventBus.AddListenerToAction(InputActionMap.ToEventType(m_rewiredActionID), OnActivateInternal);
         }
@@ -376,6 +376,6 @@ public class InteractiveUiElement : MonoBehaviour, ILocalizable, ISelectHandler
 
     private bool m_hasIcon;
     private bool m_hasReplacement;
-    private bool m_batchedEntries;
+    private bool m_activateWasSetByCode;
     private bool m_selectWasSetByCode;
 }
