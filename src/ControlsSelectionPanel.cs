@@ -180,8 +180,8 @@ public class ControlsSelectionPanel : MonoBehaviour, IFeaturePanel
 		{
 			m_noKeyboardInfoDisplay.SetActive(true);
 		}
-		GamepadConfigurations ape = m_inputSettings.AdaptiveGamepad;
-		MouseKeyboardMode mke = ((m_inputSettings.AdaptiveMouse == MouseConfigurations.WithKeyboard) ? MouseKeyboardMode.Combined : MouseKeyboardMode.Individual);
+		GamepadConfigurations gamepadMode = m_inputSettings.AdaptiveGamepad;
+		MouseKeyboardMode mouseKeyboardMode = ((m_inputSettings.AdaptiveMouse == MouseConfigurations.WithKeyboard) ? MouseKeyboardMode.Combined : MouseKeyboardMode.Individual);
 		// All explanations and invert displays are reset before one set is turned back on; without
 		// this, toggling would leave the previous mode's text showing.
 		m_absoluteGamepadExplanation.SetActive(false);
@@ -191,24 +191,24 @@ public class ControlsSelectionPanel : MonoBehaviour, IFeaturePanel
 		m_mouseAndKeyboardExplanation.SetActive(false);
 		m_invertKeyboardControlsDisplay.SetActive(false);
 		m_invertRelativeControlsDisplay.SetActive(false);
-		if (ape == GamepadConfigurations.Absolute)
+		if (gamepadMode == GamepadConfigurations.Absolute)
 		{
 			m_gamepadModeSelectionDisplay.text = LocalizationManager.Localize("PAUSEMENU_SCREENBASEDCONTROLS");
 			m_absoluteGamepadExplanation.SetActive(true);
         }
-		else if (ape == GamepadConfigurations.Relative || ape == GamepadConfigurations.RelativeInverted)
+		else if (gamepadMode == GamepadConfigurations.Relative || gamepadMode == GamepadConfigurations.RelativeInverted)
 		{
 			m_gamepadModeSelectionDisplay.text = LocalizationManager.Localize("PAUSEMENU_LEFTRIGHTCONTROLS");
 			m_relativeGamepadExplanation.SetActive(true);
 		}
 		// Individual shows both the mouse-only and the keyboard-only explanation together.
-		if (mke == MouseKeyboardMode.Individual)
+		if (mouseKeyboardMode == MouseKeyboardMode.Individual)
 		{
 			m_mouseKeyboardModeSelectionDisplay.text = LocalizationManager.Localize("PAUSEMENU_MOUSEORKEYBOARD");
 			m_mouseOnlyExplanation.SetActive(true);
 			m_keyboardOnlyExplanation.SetActive(true);
 		}
-		if (mke == MouseKeyboardMode.Combined)
+		if (mouseKeyboardMode == MouseKeyboardMode.Combined)
 		{
 			m_mouseKeyboardModeSelectionDisplay.text = LocalizationManager.Localize("PAUSEMENU_MOUSEANDKEYBOARD");
 			m_mouseAndKeyboardExplanation.SetActive(true);
