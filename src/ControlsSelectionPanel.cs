@@ -223,7 +223,7 @@ public class ControlsSelectionPanel : MonoBehaviour, IFeaturePanel
 		// false to avoid reading it.
 		if (inputMethod.GetType().Equals(typeof(AdaptiveSwitchInputMethod)))
 		{
-			m_inputMethod = (AdaptiveSwitchInputMethod)(object)inputMethod;
+			m_inputMethod = (AdaptiveSwitchInputMethod)inputMethod;
 			m_configAvailable = true;
 		}
 		else

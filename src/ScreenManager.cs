@@ -157,7 +157,7 @@ public class ScreenManager : Singleton<ScreenManager>
 
 		// If the prefab was null, the exception above is only logged, so Instantiate gets null
 		// here.
-		GameObject instance = (GameObject)UnityEngine.Object.Instantiate(prefab);
+		GameObject instance = UnityEngine.Object.Instantiate(prefab);
 		Transform instanceTransform = instance.transform;
 		instanceTransform.SetParent(OverlayManager.Root, false);
 		instanceTransform.SetSiblingIndex(OverlayManager.PlaceholderIndex);
