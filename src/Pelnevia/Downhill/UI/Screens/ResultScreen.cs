@@ -42,7 +42,7 @@ namespace Pelnevia.Downhill.UI.Screens
 		private int m_selectionIndex_p;
 
 		string[] trackLevelIDs;
-		private int m_selectedTrackIndex_p;
+		private int m_rankRefreshCount_p;
 
 		private SortMode m_sortMode_p = SortMode.Time;
 
@@ -237,26 +237,26 @@ namespace Pelnevia.Downhill.UI.Screens
 			}
 		}
 
-		private void FillRankEntryForSection(int _index, long _session, long _pb)
+		private void FillRankEntryForSection(int _index, long _rank, long _previousRank)
 		{
 			if (m_sectionResultRow_p[_index] != null)
 			{
-				m_sectionResultRow_p[_index].Value = _session.ToString();
+				m_sectionResultRow_p[_index].Value = _rank.ToString();
 				// A positive value means the rank number went down, i.e. the player climbed; for
 				// example a previous rank of 120 and a new 95 gives 25.
-				m_sectionResultRow_p[_index].SetImprovementRank(_pb - _session);
+				m_sectionResultRow_p[_index].SetImprovementRank(_previousRank - _rank);
 			}
 		}
 
-		private void FillTimeEntryForSection(int _index, float _session, float _pb)
+		private void FillTimeEntryForSection(int _index, float _time, float _bestTime)
 		{
 			if (m_sectionResultRow_p[_index] != null)
 			{
-				m_sectionResultRow_p[_index].Value = TimeFormatter.FormatSeconds(_session);
+				m_sectionResultRow_p[_index].Value = TimeFormatter.FormatSeconds(_time);
 				// A best time of 999999 or more is treated as no previous best, so no change is
 				// shown instead of a huge negative difference.
-				float val = (_pb >= 999999f) ? 0 : _session - _pb;
-				m_sectionResultRow_p[_index].SetImprovementTime(val);
+				float improvement = (_bestTime >= 999999f) ? 0 : _time - _bestTime;
+				m_sectionResultRow_p[_index].SetImprovementTime(improvement);
 			}
 		}
 
@@ -264,13 +264,13 @@ namespace Pelnevia.Downhill.UI.Screens
 		{
 			// Each refresh bumps this counter; replies carry the value they were requested with
 			// and are dropped if a newer refresh has happened since.
-			m_selectedTrackIndex_p++;
+			m_rankRefreshCount_p++;
 
 			for (int i = 0; i < m_resultRankEntries.Length; i++)
 			{
 				m_resultRankEntries[i].SetMaxValue(0.01F);
 				ResetEntry(m_resultRankEntries[i]);
-				UpdateEntry(m_resultRankEntries[i], m_selectedTrackIndex_p);
+				UpdateEntry(m_resultRankEntries[i], m_rankRefreshCount_p);
 			}
 		}
 
@@ -278,30 +278,30 @@ namespace Pelnevia.Downhill.UI.Screens
 		/// Requests the rank for the selected section and updates the entry with it.
 		/// </summary>
 		/// <param name="_uiEntry">The ui entry to update.</param>
-		/// <param name="_type">The refresh count that the response must still match to be applied.</param>
-		private void UpdateEntry(LeaderboardRankEntry _uiEntry, int _type)
+		/// <param name="_refreshCount">The refresh count that the response must still match to be applied.</param>
+		private void UpdateEntry(LeaderboardRankEntry _uiEntry, int _refreshCount)
 		{
 			long previousRank = TrackRouteService.ActiveController.GetPreviousBestTime2(m_selectionIndex_p - 1, _uiEntry.Filter);
 			if (m_selectionIndex_p == 0)
 			{
-				TrackRouteService.ActiveController.RequestRunRank(_uiEntry.Filter, (value) => FillSectionData(value, previousRank, _type, _uiEntry));
+				TrackRouteService.ActiveController.RequestRunRank(_uiEntry.Filter, (value) => FillSectionData(value, previousRank, _refreshCount, _uiEntry));
 			}
 			else
 			{
-				TrackRouteService.ActiveController.RequestSectionRank(m_selectionIndex_p - 1, _uiEntry.Filter, (value) => FillSectionData(value, previousRank, _type, _uiEntry));
+				TrackRouteService.ActiveController.RequestSectionRank(m_selectionIndex_p - 1, _uiEntry.Filter, (value) => FillSectionData(value, previousRank, _refreshCount, _uiEntry));
 			}
 		}
 
-		private void FillSectionData(long _api, long _score, int _type, LeaderboardRankEntry _uiEntry)
+		private void FillSectionData(long _rank, long _previousRank, int _refreshCount, LeaderboardRankEntry _uiEntry)
 		{
 			// Ignores late replies from an earlier selection so a slow response cannot overwrite
 			// the current section's data.
-			if (m_selectedTrackIndex_p == _type)
+			if (m_rankRefreshCount_p == _refreshCount)
 			{
-				_uiEntry.Rank = _api.ToString();
-				_uiEntry.SetImprovementValue(_api - _score);
+				_uiEntry.Rank = _rank.ToString();
+				_uiEntry.SetImprovementValue(_rank - _previousRank);
 				_uiEntry.SetMinValue(0.25F);
-				TrackRouteService.SubscribeSectionTime(m_trackRouteID_p, m_selectionIndex_p - 1, _uiEntry.Filter, (value) => CalculateMedal(_api, value, _type, _uiEntry));
+				TrackRouteService.SubscribeSectionTime(m_trackRouteID_p, m_selectionIndex_p - 1, _uiEntry.Filter, (value) => CalculateMedal(_rank, value, _refreshCount, _uiEntry));
 			}
 		}
 
@@ -312,15 +312,15 @@ namespace Pelnevia.Downhill.UI.Screens
 			_uiEntry.TopPercentage = null;
 		}
 
-		private void CalculateMedal(long _apiResp, long _req, int _idx, LeaderboardRankEntry _uiEntry)
+		private void CalculateMedal(long _rank, long _playerCount, int _refreshCount, LeaderboardRankEntry _uiEntry)
 		{
-			if (m_selectedTrackIndex_p == _idx)
+			if (m_rankRefreshCount_p == _refreshCount)
 			{
 				// Rank 1 or an empty player count clears the badge.
-				if (_apiResp > 1 && _req > 0)
+				if (_rank > 1 && _playerCount > 0)
 				{
 					// Rounded up, so rank 37 of 400 players gives 9.25, shown as 10.
-					int percentage = Mathf.CeilToInt(100f * _apiResp / _req);
+					int percentage = Mathf.CeilToInt(100f * _rank / _playerCount);
 					// Up to 10 percent is shown exactly, up to 50 rounded up to a multiple of 5
 					// (23 becomes 25); above 50 no badge is set.
 					if (percentage <= 10)
