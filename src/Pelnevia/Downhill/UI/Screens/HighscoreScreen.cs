@@ -78,10 +78,10 @@ namespace Pelnevia.Downhill.UI.Screens
         private int m_curMountainIndex;
         private int m_trackRouteCount;
         private int m_curTrackRouteIndex;
-        private string m_curTrackRouteIndexID;
+        private string m_curTrackRouteID;
         private int m_curSectionIndex;
         private int m_sectionCount;
-        private string[] m_sectionColorCodes;
+        private string[] m_sectionIDs;
         private long m_highscoreTotalCount;
 
         #region GameEvents
@@ -381,19 +381,19 @@ namespace Pelnevia.Downhill.UI.Screens
         {
             Mountain curMountain = MountainManager.GetMountainAt(m_curMountainIndex);
             TrackRouteInfo trackRoute = curMountain.GetTrackRoute(m_curTrackRouteIndex);
-            m_curTrackRouteIndexID = trackRoute.FullTrackRouteID;
+            m_curTrackRouteID = trackRoute.FullTrackRouteID;
 
-            var sectionColorCodes = trackRoute.GetSectionIDs(false);
+            var sectionIDs = trackRoute.GetSectionIDs(false);
             // One extra slot for the total run time, so a route with 3 sections gives
             // m_sectionCount 4 and indices 0..3.
-            m_sectionCount = sectionColorCodes.Length + 1;
+            m_sectionCount = sectionIDs.Length + 1;
             // A section shown on the previous route stays shown only if this route has it too.
             m_curSectionIndex = Mathf.Min(m_curSectionIndex, m_sectionCount - 1);
-            m_sectionColorCodes = new string[m_sectionCount];
-            m_sectionColorCodes[0] = null; // Total run time
-            for (int i = 0; i < sectionColorCodes.Length; i++)
+            m_sectionIDs = new string[m_sectionCount];
+            m_sectionIDs[0] = null; // Total run time
+            for (int i = 0; i < sectionIDs.Length; i++)
             {
-                m_sectionColorCodes[(i + 1)] = sectionColorCodes[i];
+                m_sectionIDs[(i + 1)] = sectionIDs[i];
             }
 
             RefreshMountainTitle();
@@ -409,22 +409,22 @@ namespace Pelnevia.Downhill.UI.Screens
 
         private void RefreshSectionTitle()
         {
-            DetermineConditions();
+            DetermineScoreboardType();
 
             RefreshSectionDisplay();
 
             // The reply first reports the total entry count. Page count and the rank request
             // depend on it, so they are chained from the callback.
-            TrackRouteService.SubscribeSectionTime(m_curTrackRouteIndexID, m_curSectionIndex - 1, m_scoreboardType, OnDetermineReceieved);
+            TrackRouteService.SubscribeSectionTime(m_curTrackRouteID, m_curSectionIndex - 1, m_scoreboardType, OnTotalCountReceived);
         }
 
-        private void OnDetermineReceieved(long highScoreTotalCount_)
+        private void OnTotalCountReceived(long highScoreTotalCount_)
         {
             m_highscoreTotalCount = highScoreTotalCount_;
             m_errorMessageText.enabled = highScoreTotalCount_ < 1;
             // Ten entries per page and 23 results give 3 pages. Zero results give 0 pages.
             m_pageCount = Mathf.CeilToInt(highScoreTotalCount_ / (float)m_maxPerPage);
-            // With zero pages this clamps m_curPage to -1. OnHighscoreEntryReceived is then not
+            // With zero pages this clamps m_curPage to -1. OnPersonalRankReceived is then not
             // called, so the page is not reset; the rows of the previous list are hidden and the
             // page display shows 0 of 0.
             m_curPage = Mathf.Min(m_curPage, m_pageCount - 1);
@@ -434,10 +434,10 @@ namespace Pelnevia.Downhill.UI.Screens
                 RefreshPageButtons();
                 return;
             }
-            TrackRouteService.RequestSectionTime(m_curTrackRouteIndexID, m_curSectionIndex - 1, OnHighscoreEntryReceived);
+            TrackRouteService.RequestSectionTime(m_curTrackRouteID, m_curSectionIndex - 1, OnPersonalRankReceived);
         }
 
-        private void OnHighscoreEntryReceived(long rank_)
+        private void OnPersonalRankReceived(long rank_)
         {
             m_personalHighscoreRank = rank_;
             if (m_personalHighscoreRank > 0)
@@ -483,7 +483,7 @@ namespace Pelnevia.Downhill.UI.Screens
                 // Clamps the last page. With 23 entries and start 20 the count is 3.
                 int count = Mathf.Min(m_maxPerPage, (int)(m_highscoreTotalCount - start));
                 RefreshPageButtons();
-                TrackRouteService.RequestSectionList(m_curTrackRouteIndexID, m_curSectionIndex - 1, start, count, m_scoreboardType, OnPageReceived);
+                TrackRouteService.RequestSectionList(m_curTrackRouteID, m_curSectionIndex - 1, start, count, m_scoreboardType, OnPageReceived);
             }
         }
 
@@ -536,9 +536,9 @@ namespace Pelnevia.Downhill.UI.Screens
             }
         }
 
-        private void ResetRow(int pos_, long highscorePosition_, string playerID_, int vehicleIndex_)
+        private void ResetRow(int pos_, long score_, string playerID_, int vehicleIndex_)
         {
-            float scoreNumVal = TimeConversion.ToSeconds(highscorePosition_);
+            float seconds = TimeConversion.ToSeconds(score_);
 
             // Absolute 1-based rank: position 2 on page 1 with 10 per page is rank 13.
             int highscoreRank = (pos_ + m_curPage * m_maxPerPage + 1);
@@ -558,9 +558,9 @@ namespace Pelnevia.Downhill.UI.Screens
             m_highscoreRows[pos_].extraText = string.Empty;
             // The time text is only written for a positive score; otherwise the row keeps its
             // previous time text.
-            if (highscorePosition_ > 0)
+            if (score_ > 0)
             {
-                m_highscoreRows[pos_].timeText = TimeFormatter.FormatSeconds(scoreNumVal);
+                m_highscoreRows[pos_].timeText = TimeFormatter.FormatSeconds(seconds);
             }
             m_highscoreRows[pos_].rank = highscoreRank.ToString("0");
             m_highscoreRows[pos_].playerName = "...";
@@ -586,7 +586,7 @@ namespace Pelnevia.Downhill.UI.Screens
             }
         }
 
-        private void DetermineConditions()
+        private void DetermineScoreboardType()
         {
             switch (m_scoreboardMode) {
                 case SortMode.Primary:
