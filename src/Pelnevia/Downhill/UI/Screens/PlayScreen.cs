@@ -134,13 +134,13 @@ namespace Pelnevia.Downhill.UI.Screens
                 TweenFactory.Lerp(m_restartPanel.alpha, 0, 0.12f, Alpha);
             }
 
-            private void Alpha(float inFloat)
+            private void Alpha(float alpha)
             {
-                m_restartPanel.alpha = inFloat;
+                m_restartPanel.alpha = alpha;
 
                 // Below 0.1 alpha the panel stops taking clicks, so a fading-out panel stops
                 // blocking input early in the fade rather than at zero.
-                bool active = inFloat > 0.1f;
+                bool active = alpha > 0.1f;
                 m_restartPanel.blocksRaycasts = active;
                 m_restartPanel.interactable = active;
             }
@@ -185,7 +185,7 @@ namespace Pelnevia.Downhill.UI.Screens
             EventBus.AddHandler(GameEvent.LevelStart,      OnLevelStart);
             EventBus.AddHandler(GameEvent.PlayerSpawned,   OnPlayerSpawned);
             EventBus.AddHandler(GameEvent.PlayerCrashed,   OnPlayerCrashed);
-            EventBus.AddHandler(GameEvent.LevelReset,      DisableEndDemoTimer);
+            EventBus.AddHandler(GameEvent.LevelReset,      OnLevelReset);
             EventBus.AddHandler(GameEvent.PlayerRespawned, OnPlayerRespawned);
             EventBus.AddHandler(GameEvent.MotionGain,      EventShowResetWarning);
             EventBus.AddHandler(GameEvent.MotionLose,      EventHideResetWarning);
@@ -204,7 +204,7 @@ namespace Pelnevia.Downhill.UI.Screens
             m_staminaBar.Enabled = GameFlowManager.IsReady;
             // Sets the finish overlay from the current run state and runs the level-start logic,
             // which also fetches the best time and resets the timer text.
-            DisableEndDemoTimer();
+            OnLevelReset();
 
             // A finished level keeps the live time panel hidden so it does not overlap the finish
             // overlay.
@@ -214,7 +214,7 @@ namespace Pelnevia.Downhill.UI.Screens
             }
         }
 
-        private void DisableEndDemoTimer()
+        private void OnLevelReset()
         {
             m_finishOverlayPanel.gameObject.SetActive(GameFlowManager.CurrentRun.IsFinished);
             OnLevelStart();
@@ -240,7 +240,7 @@ namespace Pelnevia.Downhill.UI.Screens
             EventBus.RemoveHandler(GameEvent.PlayerSpawned,   OnPlayerSpawned);
             EventBus.RemoveHandler(GameEvent.RunStarted,      OnRunStarted);
             EventBus.RemoveHandler(GameEvent.PlayerCrashed,   OnPlayerCrashed);
-            EventBus.RemoveHandler(GameEvent.LevelReset,      DisableEndDemoTimer);
+            EventBus.RemoveHandler(GameEvent.LevelReset,      OnLevelReset);
             EventBus.RemoveHandler(GameEvent.PlayerRespawned, OnPlayerRespawned);
             EventBus.RemoveHandler(GameEvent.MotionGain,      EventShowResetWarning);
             EventBus.RemoveHandler(GameEvent.MotionLose,      EventHideResetWarning);
@@ -259,7 +259,7 @@ namespace Pelnevia.Downhill.UI.Screens
             TrackRouteService.ActiveController.RequestSectionBestTime(GameFlowManager.CurrentRun.CurrentSection, OnBestTimeReceived);
             // Shows 0.0 right away instead of the previous run's time until the next 20 Hz tick
             // fills in the play time.
-            ResetCrashCount(0f);
+            RefreshTimeTexts(0f);
             m_restartPanel.FadeOut();
 
             if (!GameFlowManager.CurrentRun.IsFinished)
@@ -283,11 +283,11 @@ namespace Pelnevia.Downhill.UI.Screens
             // the overlay is cleared for the new attempt.
             if (!GameFlowManager.CurrentRun.IsFinished)
             {
-                ResetCrashedTimerLap();
+                HideFinishOverlay();
             }
             else
             {
-                FinishLevelIfActive();
+                ShowFinishOverlay();
                 if (m_firstFinish)
                 {
                     m_firstFinish = false;
@@ -319,13 +319,13 @@ namespace Pelnevia.Downhill.UI.Screens
         }
 
         //PLAY TIME
-        private void ResetCrashCount()
+        private void RefreshTimeTexts()
         {
-            ResetCrashCount(GameTime.GetPlayTime());
+            RefreshTimeTexts(GameTime.GetPlayTime());
         }
-        private void ResetCrashCount(float inFloat)
+        private void RefreshTimeTexts(float seconds)
         {
-            m_timePanelText.text = inFloat.ToString("0.0");
+            m_timePanelText.text = seconds.ToString("0.0");
             // Best times above 9999 are shown as "-", so a large sentinel from the best-time
             // lookup reads as no record.
             m_bestTimePanelText.text = m_bestTime > 9999 ? "-" : m_bestTime.ToString("0.0");
@@ -401,12 +401,12 @@ namespace Pelnevia.Downhill.UI.Screens
         }
 
         //Show finish panel
-        private void FinishLevelIfActive()
+        private void ShowFinishOverlay()
         {
             m_finishOverlayPanel.gameObject.SetActive(true);
         }
 
-        private void ResetCrashedTimerLap()
+        private void HideFinishOverlay()
         {
             m_finishOverlayPanel.gameObject.SetActive(false);
         }
@@ -424,7 +424,7 @@ namespace Pelnevia.Downhill.UI.Screens
         {
             while(true)
             {
-                ResetCrashCount();
+                RefreshTimeTexts();
                 m_staminaBar.RefreshBar();
                 UpdateCrashUI();
 
