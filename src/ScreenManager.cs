@@ -25,8 +25,8 @@ public class ScreenManager : Singleton<ScreenManager>
 		screens = new List<BaseScreen>();
 
 		for (
-			int i = 0, pathChannelsCount = Enum.GetValues(typeof(EventType_ScreenState)).Length;
-			i < pathChannelsCount;
+			int i = 0, stateCount = Enum.GetValues(typeof(EventType_ScreenState)).Length;
+			i < stateCount;
 			i++
 		)
 		{
@@ -113,10 +113,10 @@ public class ScreenManager : Singleton<ScreenManager>
 		// is done. Clearing currentScreen first makes that second call skip this branch.
 		if (currentScreen != null && !currentScreen.GetType().Equals(typeof(T)))
 		{
-			BaseScreen t1 = currentScreen;
+			BaseScreen shownScreen = currentScreen;
 			currentScreen = null;
 
-			t1.HideScreen(OpenScreen<T>);
+			shownScreen.HideScreen(OpenScreen<T>);
 			return;
 		}
 
@@ -128,7 +128,7 @@ public class ScreenManager : Singleton<ScreenManager>
 
 		// The analytics event fires only when a screen is newly created or was inactive. Showing
 		// an already visible screen again is not tracked.
-		bool screenActiveOnExit = screen == null || !screen.gameObject.activeSelf;
+		bool wasHidden = screen == null || !screen.gameObject.activeSelf;
 		if (screen != null)
 		{
 			screen.gameObject.SetActive(true);
@@ -140,7 +140,7 @@ public class ScreenManager : Singleton<ScreenManager>
 
 		screen.ShowScreen(OnScreenShown<T>);
 
-		if (screenActiveOnExit)
+		if (wasHidden)
 		{
 			AnalyticsManager.TrackEvent(typeof(T).Name);
 		}
