@@ -15,7 +15,7 @@ public class LinkPrompt : MonoBehaviour, IRaceState
     Animator _anim;
     CanvasGroup cg;
 
-    bool UnityWTFswitch;
+    bool wasShown;
 
     [Range(0, 3)]
     [SerializeField]
@@ -82,7 +82,7 @@ public class LinkPrompt : MonoBehaviour, IRaceState
     public void Begin()
     {
         IsCrashed = true;
-        UnityWTFswitch = true;
+        wasShown = true;
         // Removing the listener means the event shows the prompt at most once per listener
         // registration.
         EventBus.RemoveListener(FeedbackEvent.KS_OVERLAY, Begin);

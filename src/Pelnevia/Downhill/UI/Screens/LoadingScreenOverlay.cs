@@ -84,7 +84,7 @@ namespace Pelnevia.Downhill.UI.Screens
         public void End()
         {
             // The fade-out starts 10 s after End.
-            GameTime.Delay(Sounds_UI_Fadeout, 10);
+            GameTime.Delay(StartFadeOut, 10);
         }
 
         void AlphaUpdate(float value)
@@ -100,7 +100,7 @@ namespace Pelnevia.Downhill.UI.Screens
             _group.interactable = _group.alpha > .5f;
         }
 
-        private void Sounds_UI_Fadeout()
+        private void StartFadeOut()
         {
             fadeout = TweenFactory.Animate(fadeout, _group.alpha, 0.0f, m_fadeDuration, AlphaUpdate, ClearFadeOut, EaseCurves.Smooth);
         }
