@@ -23,20 +23,19 @@ public class GameMenuNavigation : MonoBehaviour
             for (int i = 0; i < subMenus.Count; i++)
             {
                 GameObject submenuObj = new GameObject();
-                Image m_image = submenuObj.AddComponent<Image>();
-                m_image.sprite = subMenus[i].NavigationIcon;
+                Image image = submenuObj.AddComponent<Image>();
+                image.sprite = subMenus[i].NavigationIcon;
                 submenuObj.transform.SetParent(m_navigationLayout.transform);
                 // Sibling indices start at 1, so child 0 of the layout stays first; icons and
                 // separators alternate after it.
                 submenuObj.transform.SetSiblingIndex(count);
                 count++;
                 submenuObj.transform.localScale = Vector3.one;
-                m_image.preserveAspect = true;
-                m_image.SetNativeSize();
-                Button navbutton = submenuObj.AddComponent<Button>();
-                // Copy of the loop index for closures; the added button has no listener here.
-                int ii = i;
-                m_navigationImages.Add(m_image);
+                image.preserveAspect = true;
+                image.SetNativeSize();
+                // The added button has no listener here.
+                submenuObj.AddComponent<Button>();
+                m_navigationImages.Add(image);
                 
                 // A separator goes between icons only, never after the last one.
                 if (i < subMenus.Count -1)
