@@ -44,10 +44,9 @@ public class BestScoreLabel : MonoBehaviour, IMenuActions
 	{
 		m_isFinished = true;
 		m_isRunning = false;
-		float num = TrackRouteService.ActiveController.GetLastSectionTime();
-		GripLevel level = GripLevel.Off;
-		level = TrackRouteService.ActiveController.GetResult();
-		string text = num.ToString("0.00");
+		float seconds = TrackRouteService.ActiveController.GetLastSectionTime();
+		GripLevel level = TrackRouteService.ActiveController.GetResult();
+		string text = seconds.ToString("0.00");
 		// A GripLevel outside these four cases leaves the label's previous text in place.
 		switch (level)
 		{
@@ -55,13 +54,13 @@ public class BestScoreLabel : MonoBehaviour, IMenuActions
 			m_text.text = text;
 			break;
 		case GripLevel.Low:
-			m_text.text = "<#ECAF50FF>personal best</color>\n" + text;
+			m_text.text = PersonalBestPrefix + text;
 			break;
 		case GripLevel.Medium:
-			m_text.text = "<#ECAF50FF>daily best</color>\n" + text;
+			m_text.text = DailyBestPrefix + text;
 			break;
 		case GripLevel.High:
-			m_text.text = "<#ECAF50FF>alltime best</color>\n" + text;
+			m_text.text = AllTimeBestPrefix + text;
 			break;
 		}
 	}
