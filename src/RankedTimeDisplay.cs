@@ -61,12 +61,12 @@ public class RankedTimeDisplay : MonoBehaviour, IMenuActions {
         // time is stored in seconds
         float time = TrackRouteService.ActiveController.GetCurrentRunTime();
         int seconds = Mathf.FloorToInt(time);
-        // Despite the name this holds hundredths of a second, e.g. 83.456 gives 83 seconds and 46.
-        // A fraction of 0.995 or more rounds up to the next full second.
-        int milliseconds = Mathf.RoundToInt((time - seconds) * 100);
-        if (milliseconds == 100) {
+        // Hundredths of a second, e.g. 83.456 gives 83 seconds and 46. A fraction of 0.995 or more
+        // rounds up to the next full second.
+        int hundredths = Mathf.RoundToInt((time - seconds) * 100);
+        if (hundredths == 100) {
             seconds++;
-            milliseconds = 0;
+            hundredths = 0;
         }
         // For 83.456 this gives 1 minute, and the next step leaves 23 seconds, shown as 01:23.46.
         int minutes = Mathf.FloorToInt(seconds / 60f);
@@ -75,7 +75,7 @@ public class RankedTimeDisplay : MonoBehaviour, IMenuActions {
         seconds = seconds - minutes * 60;
 
         // build-up string
-        StringBuilder identifier = new StringBuilder();
+        StringBuilder text = new StringBuilder();
 
         // determine whether this is a new highscore
         GripLevel highlight = GripLevel.Off;
@@ -93,42 +93,42 @@ public class RankedTimeDisplay : MonoBehaviour, IMenuActions {
         switch (highlight) {
 
             case GripLevel.Low:
-                identifier.Append(PersonalBest);
+                text.Append(PersonalBest);
                 break;
 
             case GripLevel.Medium:
-                identifier.Append(NewDailyBest);
+                text.Append(NewDailyBest);
                 break;
 
             case GripLevel.High:
-                identifier.Append(NewAllTimeBest);
+                text.Append(NewAllTimeBest);
                 break;
         }
 
         // "real" time end
-        identifier
+        text
             .Append(Localizer.FormatNumber(minutes, 2, 5))
             .Append(":")
             .Append(Localizer.FormatNumber(seconds, 2, 2))
             .Append(".")
-            .Append(Localizer.FormatNumber(milliseconds, 2, 2));
+            .Append(Localizer.FormatNumber(hundredths, 2, 2));
 
         // display today's and all time rank
         if (dailyRank > 0) {
             // Each of the three rank callbacks redraws the whole text, so it is rebuilt up to
             // three times. Ranks that have not arrived yet show as the label alone.
-            identifier.Append("\n").Append(DailyRankLabel).Append(dailyRank.ToString());
+            text.Append("\n").Append(DailyRankLabel).Append(dailyRank.ToString());
         } else {
-            identifier.Append("\n").Append(DailyRankLabel);
+            text.Append("\n").Append(DailyRankLabel);
         }
 
         if (allTimeRank > 0) {
-            identifier.Append("\n").Append(AllTimeRankLabel).Append(allTimeRank.ToString());
+            text.Append("\n").Append(AllTimeRankLabel).Append(allTimeRank.ToString());
         } else {
-            identifier.Append("\n").Append(AllTimeRankLabel);
+            text.Append("\n").Append(AllTimeRankLabel);
         }
 
-        label.text = identifier.ToString();
+        label.text = text.ToString();
     }
 
     // callbacks to handle rank data
