@@ -26,7 +26,7 @@ public class BestScoreLabel : MonoBehaviour, IMenuActions
 			m_text.text = string.Empty;
 		}
 	}
-	public void Confirm()
+	public void UpdateRunningTime()
 	{
 		// The running time updates only between Show and the result being shown. ShowResult sets
 		// m_isFinished, which freezes the label.
@@ -35,7 +35,7 @@ public class BestScoreLabel : MonoBehaviour, IMenuActions
 			m_text.text = GameTime.GetElapsed().ToString("0.0");
 		}
 	}
-	public void Cancel()
+	public void ShowSectionResult()
 	{
 		// The result is deferred through GameTime.Schedule rather than shown at once.
 		GameTime.Schedule(ShowResult);

@@ -197,13 +197,13 @@ public class Checkpoint : PlayerTriggerBase
             case GroupCommand.Activate:
                 for (int i = 0; i < m_sectionTimeDisplays.Length; i++)
                 {
-                    m_sectionTimeDisplays[i].Confirm();
+                    m_sectionTimeDisplays[i].UpdateRunningTime();
                 } // for
                 break;
             case GroupCommand.Deactivate:
                 for (int i = 0; i < m_sectionTimeDisplays.Length; i++)
                 {
-                    m_sectionTimeDisplays[i].Cancel();
+                    m_sectionTimeDisplays[i].ShowSectionResult();
                 } // for
                 break;
         }

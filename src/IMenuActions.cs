@@ -1,5 +1,6 @@
 /// <summary>
-/// Menu screens implement show, hide and the confirm or cancel response.
+/// The time displays of a checkpoint: shown and hidden with it, updated each frame while its
+/// section is the one being ridden, and told to show the result when the section is finished.
 /// </summary>
 public interface IMenuActions
 {
@@ -7,7 +8,7 @@ public interface IMenuActions
 
 	void Hide();
 
-	void Confirm();
+	void UpdateRunningTime();
 
-	void Cancel();
+	void ShowSectionResult();
 }

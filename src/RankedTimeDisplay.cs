@@ -43,11 +43,11 @@ public class RankedTimeDisplay : MonoBehaviour, IMenuActions {
     }
 
     /// <summary>
-    /// Empty body; the rank requests are sent from Cancel instead.
+    /// Empty body; the rank requests are sent from ShowSectionResult instead.
     /// </summary>
-    public void Confirm() {
+    public void UpdateRunningTime() {
     }
-    public void Cancel() {
+    public void ShowSectionResult() {
 
         // request the ranks for the current player
         TrackRouteService.ActiveController.RequestRunRank(LeaderboardFilter.AllTime, OnAllTimeRank);

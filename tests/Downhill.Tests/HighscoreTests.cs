@@ -141,7 +141,7 @@ public class HighscoreTests
 			h.Frames(3);
 			label.Show();
 			TrackRouteService.ActiveController.SubmitSectionTime(0, 25f);
-			label.Cancel();
+			label.ShowSectionResult();
 			h.Frames(2);
 			Assert.Equal("<#ECAF50FF>personal best</color>\n25.00", text.text);
 			TrackRouteService.ActiveController.SubmitSectionTime(1, 45f);
@@ -239,7 +239,7 @@ public class HighscoreTests
 				h.Frames(3);
 				TrackRouteService.ActiveController.SubmitSectionTime(0, first);
 				TrackRouteService.ActiveController.SubmitSectionTime(1, 40f);
-				text.GetComponent<RankedTimeDisplay>().Cancel();
+				text.GetComponent<RankedTimeDisplay>().ShowSectionResult();
 				h.Frames(3);
 				TrackRouteService.CloseRoute();
 				h.Frames(5);
