@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shared constant 2D points and vectors of the screen and HUD code.
+/// Shared constant 2D points of the screen and HUD code.
 /// </summary>
 public static class ScreenAnchors
 {
@@ -9,9 +9,4 @@ public static class ScreenAnchors
     /// The bottom-left corner of the screen, the screen position of "no touch".
     /// </summary>
     public static readonly Vector2 Origin = new Vector2(0f, 0f);
-
-    /// <summary>
-    /// The zero vector.
-    /// </summary>
-    public static readonly Vector2 Zero = new Vector2(0f, 0f);
 }

@@ -808,7 +808,7 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
 
         // Momentum and angular momentum are collected fresh each step by ApplyWheelMomentum, so
         // they must be cleared after use.
-        m_momentum = Vector2D.FromVector3(ScreenAnchors.Zero);
+        m_momentum = Vector2D.FromVector3(Vector2.zero);
         m_angularMomentum = 0f;
 
         Vector3 movement = new Vector3(m_velocity2D.x * dt, 0f, m_velocity2D.z * dt);

@@ -40,7 +40,7 @@ public class WheelParticles : MonoBehaviour, IParticleHost
 		{
 			sliding = 0f;
 			speed = 0f;
-			slope = ScreenAnchors.Zero;
+			slope = Vector2.zero;
 			impact = 0f;
 		}
 		// One debug entry per wheel, keyed by wheel name.
