@@ -184,10 +184,10 @@ public class CaptureFakeTimeDisplay : MonoBehaviour
     private float GetDistance()
     {
         float distance = 10000;
-        Transform[] back = PlayerManager.ActiveTransforms;
-        if (back != null && back.Length > 0)
+        Transform[] players = PlayerManager.ActiveTransforms;
+        if (players != null && players.Length > 0)
         {
-            Vector3 pos = back[0].position;
+            Vector3 pos = players[0].position;
             BoxCollider boxCollider = this.GetComponent<BoxCollider>();
             // ClosestPoint returns the position itself when it lies inside the bounds, so the
             // distance is 0 inside the box.
