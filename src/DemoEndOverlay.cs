@@ -74,7 +74,7 @@ public class DemoEndOverlay : MonoBehaviour, IRaceState
 
     public void OnRestartDemo()
     {
-        TweenFactory.Animate(1, 0, .25f, GoAlpha, EaseCurves.Smooth);
+        TweenFactory.Animate(1, 0, .25f, SetGroupAlpha, EaseCurves.Smooth);
         // Waits 0.27 s so the 0.25 s fade-out has finished before the demo restarts.
         GameTime.Delay(() => EventBus.Trigger(GameEvent.RestartDemo), .27f);
     }
@@ -120,14 +120,14 @@ public class DemoEndOverlay : MonoBehaviour, IRaceState
         c.a = f;
         m_background.color = c;
     }
-    void GoAlpha(float f)
+    void SetGroupAlpha(float f)
     {
         m_group.alpha = f;
     }
 
     protected void StartSelectDefault()
     {
-        StartCoroutine(DelayedCleanUp());
+        StartCoroutine(SelectDefaultDelayed());
     }
 
     private void ShowBackground()
@@ -146,14 +146,14 @@ public class DemoEndOverlay : MonoBehaviour, IRaceState
     {
         m_group.interactable = true;
         m_group.blocksRaycasts = true;
-        TweenFactory.Animate(0, 1, m_fadeInDuration, GoAlpha, EaseCurves.Smooth);
+        TweenFactory.Animate(0, 1, m_fadeInDuration, SetGroupAlpha, EaseCurves.Smooth);
     }
 
     #endregion
 
     #region IEnumerator
 
-    IEnumerator DelayedCleanUp()
+    IEnumerator SelectDefaultDelayed()
     {
         // Clears the selection and waits two frames before selecting the default, so the default
         // selection actually registers.
