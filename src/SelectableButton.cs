@@ -27,12 +27,12 @@ public abstract class SelectableButton : MonoBehaviour
 	/// <summary>
 	/// Shows the highlight sprite when true, otherwise the normal sprite.
 	/// </summary>
-	/// <param name="_switch">The switch (true or false)</param>
-	protected void ApplySprite(bool _switch)
+	/// <param name="highlighted">True for the highlight sprite, false for the normal one.</param>
+	protected void ApplySprite(bool highlighted)
 	{
 		// Requires an Image on the same object; without one the sprite swap throws.
 		var img = GetComponent<Image>();
-		if (_switch)
+		if (highlighted)
 		{
 			img.sprite = HighlightSprite;
 		} else
