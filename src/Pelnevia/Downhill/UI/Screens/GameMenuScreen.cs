@@ -31,7 +31,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         bool updateDescription = false;
 
-        List<GameMenuSection> gameMenuSubMenus = new List<GameMenuSection>();
+        List<GameMenuSection> enabledSubMenus = new List<GameMenuSection>();
 
         protected override void BuildContent()
         {
@@ -43,17 +43,17 @@ namespace Pelnevia.Downhill.UI.Screens
                     // refers to this filtered list.
                     if (m_gameMenuSubMenus[i].GlobalEnabled)
                     {
-                        gameMenuSubMenus.Add(m_gameMenuSubMenus[i]);
+                        enabledSubMenus.Add(m_gameMenuSubMenus[i]);
                     }
                 }
             }
 
             // Content is built only for sub-screens of the kept sections.
-            for (int i = 0; i < gameMenuSubMenus.Count; i++)
+            for (int i = 0; i < enabledSubMenus.Count; i++)
             {
-                for (int j = 0; j < gameMenuSubMenus[i].EnabledSubScreens.Count; j++)
+                for (int j = 0; j < enabledSubMenus[i].EnabledSubScreens.Count; j++)
                 {
-                    gameMenuSubMenus[i].EnabledSubScreens[j].Initialize();
+                    enabledSubMenus[i].EnabledSubScreens[j].Initialize();
                 }
             }
         }
@@ -108,7 +108,7 @@ namespace Pelnevia.Downhill.UI.Screens
         void NextMenu()
         {
             //Advance the index if not at end
-            if (currentIndex < gameMenuSubMenus.Count - 1)
+            if (currentIndex < enabledSubMenus.Count - 1)
             {
                 // Wraps around: from the last section back to index 0.
                 GoToMenu(currentIndex + 1);
@@ -143,7 +143,7 @@ namespace Pelnevia.Downhill.UI.Screens
             else
             {
                 // From the first section this wraps to the last; an empty list would give -1.
-                GoToMenu(gameMenuSubMenus.Count - 1);
+                GoToMenu(enabledSubMenus.Count - 1);
             }
         }
 
@@ -175,8 +175,8 @@ namespace Pelnevia.Downhill.UI.Screens
         private void ShowCurrentMenu()
         {
             // EndTransition runs when the show completes, which allows the next menu change.
-            gameMenuSubMenus[currentIndex].Show(new Action(EndTransition));
-            m_gameMenuAnimations.SetDarkBackground(gameMenuSubMenus[currentIndex].HasDarkBackground);
+            enabledSubMenus[currentIndex].Show(new Action(EndTransition));
+            m_gameMenuAnimations.SetDarkBackground(enabledSubMenus[currentIndex].HasDarkBackground);
         }
 
         /// <summary>
@@ -189,7 +189,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         void HideMenu(int i, Action act)
         {
-            gameMenuSubMenus[i].Hide(act);
+            enabledSubMenus[i].Hide(act);
         }
 
         void BeginTransition()
@@ -204,18 +204,18 @@ namespace Pelnevia.Downhill.UI.Screens
 
         void ResetSubScreens()
         {
-            if (gameMenuSubMenus.Count > 0)
+            if (enabledSubMenus.Count > 0)
             {
-                for (int i = 0; i < gameMenuSubMenus.Count; i++)
+                for (int i = 0; i < enabledSubMenus.Count; i++)
                 {
-                    gameMenuSubMenus[i].ResetSubScreens();
+                    enabledSubMenus[i].ResetSubScreens();
                 }
             }
         }
 
         public virtual void OnBack()
         {
-            GameMenuSection section = gameMenuSubMenus[currentIndex];
+            GameMenuSection section = enabledSubMenus[currentIndex];
 
             // Back steps within the section first, then to the previous section, and only at the
             // very start closes the menu.
@@ -235,7 +235,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
         public virtual void OnNext()
         {
-            GameMenuSection section = gameMenuSubMenus[currentIndex];
+            GameMenuSection section = enabledSubMenus[currentIndex];
 
             // Next steps through sub-screens first, then sections, and after the last one opens
             // options.
@@ -243,7 +243,7 @@ namespace Pelnevia.Downhill.UI.Screens
             {
                 section.NavigateNext();
             }
-            else if (currentIndex < gameMenuSubMenus.Count - 1)
+            else if (currentIndex < enabledSubMenus.Count - 1)
             {
                 NextMenu();
             }
