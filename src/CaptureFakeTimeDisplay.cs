@@ -75,8 +75,8 @@ public class CaptureFakeTimeDisplay : MonoBehaviour
     {
         if (m_renderOnlyBike)
         {
-            ScreenManager2.Hud.TargetCamera.cullingMask = int.MaxValue;
-            ScreenManager2.Hud.TargetCamera.clearFlags = CameraClearFlags.Skybox;
+            ScreenManager2.PlayCamera.TargetCamera.cullingMask = int.MaxValue;
+            ScreenManager2.PlayCamera.TargetCamera.clearFlags = CameraClearFlags.Skybox;
             RenderSettings.fog = true;
         }
 
@@ -99,10 +99,10 @@ public class CaptureFakeTimeDisplay : MonoBehaviour
             GameTime.Delay(
                 () =>
                 {
-                    ScreenManager2.Hud.TargetCamera.cullingMask = LayerMask.GetMask("Bike");
-                    ScreenManager2.Hud.TargetCamera.clearFlags =
+                    ScreenManager2.PlayCamera.TargetCamera.cullingMask = LayerMask.GetMask("Bike");
+                    ScreenManager2.PlayCamera.TargetCamera.clearFlags =
                         CameraClearFlags.SolidColor;
-                    ScreenManager2.Hud.TargetCamera.backgroundColor = new Color(
+                    ScreenManager2.PlayCamera.TargetCamera.backgroundColor = new Color(
                         0,
                         0,
                         0,
@@ -184,10 +184,10 @@ public class CaptureFakeTimeDisplay : MonoBehaviour
     private float GetDistance()
     {
         float distance = 10000;
-        Transform[] back = PlayerManager.ActiveTransforms;
-        if (back != null && back.Length > 0)
+        Transform[] players = PlayerManager.ActiveTransforms;
+        if (players != null && players.Length > 0)
         {
-            Vector3 pos = back[0].position;
+            Vector3 pos = players[0].position;
             BoxCollider boxCollider = this.GetComponent<BoxCollider>();
             // ClosestPoint returns the position itself when it lies inside the bounds, so the
             // distance is 0 inside the box.

@@ -236,10 +236,10 @@ public class SplitTimer
             {
                 sectionQueries[i] = SocialService.Instance2.OpenSession(routeKey);
             }
-            InitializeSectionFilter(i, defaultTime, LeaderboardFilter.HGIAHGCGPAM);
-            InitializeSectionFilter(i, defaultTime, LeaderboardFilter.PIEPNFJPFBN);
-            InitializeSectionFilter(i, defaultTime, LeaderboardFilter.BKOACCFFHFC);
-            InitializeSectionFilter(i, defaultTime, LeaderboardFilter.JEAKPLDPLEB);
+            InitializeSectionFilter(i, defaultTime, LeaderboardFilter.All);
+            InitializeSectionFilter(i, defaultTime, LeaderboardFilter.MonthlyBest);
+            InitializeSectionFilter(i, defaultTime, LeaderboardFilter.DailyBest);
+            InitializeSectionFilter(i, defaultTime, LeaderboardFilter.PersonalBest);
 
         }
     }
@@ -298,7 +298,7 @@ public class SplitTimer
 
         if (entries.Count == 1)
         {
-            bestRanks[filter][sectionIndex] = entries[0].ALMNGCKGKLN();
+            bestRanks[filter][sectionIndex] = entries[0].GetRank();
         }
         else
         {
@@ -328,7 +328,7 @@ public class SplitTimer
                 // A run is submitted only when it beats the stored best for this filter and is a
                 // real time, that is, below the 999999 s default. Otherwise no submission starts
                 // and isSubmittingRun stays false.
-                if (bestTimes[LeaderboardFilter.JEAKPLDPLEB][i] > currentTimes[i] && currentTimes[i] < TimeConversion.ToMilliseconds(999999f))
+                if (bestTimes[LeaderboardFilter.PersonalBest][i] > currentTimes[i] && currentTimes[i] < TimeConversion.ToMilliseconds(999999f))
                 {
                     // Time of dummy section determines total run time. Also dummy section is always and only present at the end of the run
                     isSubmittingRun = true;
@@ -374,7 +374,7 @@ public class SplitTimer
     {
         foreach (int i in new[] { sectionIndex, sectionCount })
         {
-            foreach (LeaderboardFilter filter in new[] { LeaderboardFilter.HGIAHGCGPAM, LeaderboardFilter.PIEPNFJPFBN, LeaderboardFilter.BKOACCFFHFC, LeaderboardFilter.JEAKPLDPLEB })
+            foreach (LeaderboardFilter filter in new[] { LeaderboardFilter.All, LeaderboardFilter.MonthlyBest, LeaderboardFilter.DailyBest, LeaderboardFilter.PersonalBest })
             {
                 InitializeSectionFilter(i, bestTimes[filter][i], filter);
             }
@@ -403,15 +403,15 @@ public class SplitTimer
             // The filters are checked in a fixed order, and the first one whose best is slower
             // than this time decides the level. Without the social service the level is always
             // Off.
-            if (bestTimes[LeaderboardFilter.HGIAHGCGPAM][sectionIndex] > milliseconds)
+            if (bestTimes[LeaderboardFilter.All][sectionIndex] > milliseconds)
             {
                 result = GripLevel.High;
             }
-            else if (bestTimes[LeaderboardFilter.BKOACCFFHFC][sectionIndex] > milliseconds)
+            else if (bestTimes[LeaderboardFilter.DailyBest][sectionIndex] > milliseconds)
             {
                 result = GripLevel.Medium;
             }
-            else if (bestTimes[LeaderboardFilter.JEAKPLDPLEB][sectionIndex] > milliseconds)
+            else if (bestTimes[LeaderboardFilter.PersonalBest][sectionIndex] > milliseconds)
             {
                 result = GripLevel.Low;
             }
@@ -450,7 +450,7 @@ public class SplitTimer
         {
             throw new System.ArgumentException("GetPreviousBestTime() failed with invalid sectionName: {0}", sectionIndex.ToString());
         }
-        long milliseconds = bestTimes[LeaderboardFilter.JEAKPLDPLEB][sectionIndex];
+        long milliseconds = bestTimes[LeaderboardFilter.PersonalBest][sectionIndex];
         return TimeConversion.ToSeconds(milliseconds);
     }
 
@@ -458,7 +458,7 @@ public class SplitTimer
     {
         // Index sectionCount is the total-run slot, so this returns the best whole-run time, not a
         // single section.
-        long milliseconds = bestTimes[LeaderboardFilter.JEAKPLDPLEB][sectionCount];
+        long milliseconds = bestTimes[LeaderboardFilter.PersonalBest][sectionCount];
         return TimeConversion.ToSeconds(milliseconds);
     }
 
@@ -496,7 +496,7 @@ public class SplitTimer
 
     public void RequestRunRank(System.Action<long> callback)
     {
-        RequestRunRank(LeaderboardFilter.HGIAHGCGPAM, callback);
+        RequestRunRank(LeaderboardFilter.All, callback);
     }
 
     public void RequestRunRank(LeaderboardFilter filter, System.Action<long> callback)
@@ -516,7 +516,7 @@ public class SplitTimer
 
     public void RequestSectionRank(int sectionIndex, System.Action<long> callback)
     {
-        RequestSectionRank(sectionIndex, LeaderboardFilter.HGIAHGCGPAM, callback);
+        RequestSectionRank(sectionIndex, LeaderboardFilter.All, callback);
     }
     public void RequestSectionRank(int sectionIndex, LeaderboardFilter filter, System.Action<long> callback)
     {
@@ -529,7 +529,7 @@ public class SplitTimer
 
     public void RequestSectionBestTime(int sectionIndex, System.Action<float> callback)
     {
-        RequestSectionBestTime(sectionIndex, LeaderboardFilter.HGIAHGCGPAM, callback);
+        RequestSectionBestTime(sectionIndex, LeaderboardFilter.All, callback);
     }
 
     private void RequestSectionBestTime(int sectionIndex, LeaderboardFilter filter, System.Action<float> callback)

@@ -141,7 +141,7 @@ public class HighscoreTests
 			h.Frames(3);
 			label.Show();
 			TrackRouteService.ActiveController.SubmitSectionTime(0, 25f);
-			label.Cancel();
+			label.ShowSectionResult();
 			h.Frames(2);
 			Assert.Equal("<#ECAF50FF>personal best</color>\n25.00", text.text);
 			TrackRouteService.ActiveController.SubmitSectionTime(1, 45f);
@@ -151,7 +151,7 @@ public class HighscoreTests
 			Assert.Contains("New highscore time for section 0: 25", h.Log);
 			LeaderboardEntry own = Board(h, 0).Single(e => e.GetPlayerId() == OwnId);
 			Assert.Equal(25000, own.GetScore());
-			Assert.Equal(2, own.ALMNGCKGKLN());
+			Assert.Equal(2, own.GetRank());
 			Assert.Equal(70000, Board(h, -1).Single().GetScore());
 			Assert.Equal(new long[] { 70000 }, Stored(h, -1));
 			h.AssertNoErrors();
@@ -239,7 +239,7 @@ public class HighscoreTests
 				h.Frames(3);
 				TrackRouteService.ActiveController.SubmitSectionTime(0, first);
 				TrackRouteService.ActiveController.SubmitSectionTime(1, 40f);
-				text.GetComponent<RankedTimeDisplay>().Cancel();
+				text.GetComponent<RankedTimeDisplay>().ShowSectionResult();
 				h.Frames(3);
 				TrackRouteService.CloseRoute();
 				h.Frames(5);
