@@ -238,7 +238,7 @@ public class MouseInput : SteeringInputBase
             // angle 0.
             float controlAngle = UnityEngine.Mathf.Atan2(drivingForces.x, drivingForces.y);
 
-            float deltaAngle = AngleMath.GDJNJHDPFJL(cameraAngle, controlAngle);
+            float deltaAngle = AngleMath.DeltaAngle(controlAngle, cameraAngle);
 
             //
             //  return the input

@@ -607,28 +607,28 @@ public class RunningStatistics
     {
         get
         {
-            return AngleMath.JANKBIEFFKA(this.scores);
+            return AngleMath.Sum(this.scores);
         }
     }
     public float DurationSum
     {
         get
         {
-            return AngleMath.JANKBIEFFKA(this.durations);
+            return AngleMath.Sum(this.durations);
         }
     }
     public float DurationMean
     {
         get
         {
-            return AngleMath.KHKOKGMIHCK(this.durations);
+            return AngleMath.Mean(this.durations);
         }
     }
     public float ScoreMean
     {
         get
         {
-            return AngleMath.KHKOKGMIHCK(this.scores);
+            return AngleMath.Mean(this.scores);
         }
     }
 
