@@ -42,8 +42,6 @@ public interface IRagdoll
 
 	int PlayerId => SlotIndex;
 
-	int AFLFAMOEILG => ActiveVehicle;
-
 	void ReloadVehicle(bool withEffects) => Apply(withEffects);
 
 	ISpawnSource Vehicle => Controller;
@@ -53,6 +51,4 @@ public interface IRagdoll
 	ISpawnSource Rider => Controller;
 
 	ISpawnSource RunTracker => Controller;
-
-	ISpawnSource DELJAIAOGJL => Controller;
 }

@@ -31,6 +31,4 @@ public interface ISpawnSource
 	IVehicleComponent CurrentResult => State;
 
 	StaminaInfo Stamina => Link;
-
-	Transform BDKBJOPDCBJ => ActiveRoot;
 }

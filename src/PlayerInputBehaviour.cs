@@ -92,9 +92,9 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     {
         // Returns null until the player context and its inner object are both available; callers
         // must handle null.
-        if (playerContext != null && playerContext.DELJAIAOGJL != null)
+        if (playerContext != null && playerContext.Controller != null)
         {
-            return playerContext.DELJAIAOGJL.BDKBJOPDCBJ;
+            return playerContext.Controller.ActiveRoot;
         }
         else
         {

@@ -296,7 +296,7 @@ public class PrefabPoolManager : MonoBehaviour
 			}
 			if (flag)
 			{
-				m_playerPosition = PlayerManager.FirstPlayer.DELJAIAOGJL.BDKBJOPDCBJ.position;
+				m_playerPosition = PlayerManager.FirstPlayer.Controller.ActiveRoot.position;
 				// The queue is sorted so the objects closest to the player are enabled first when
 				// the per-frame cap applies.
 				m_enableQueue.Sort(delegate(PrefabMetaData first, PrefabMetaData second)

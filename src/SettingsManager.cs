@@ -333,7 +333,7 @@ public class SplitTimer
                     // Time of dummy section determines total run time. Also dummy section is always and only present at the end of the run
                     isSubmittingRun = true;
                     // Submit a new highscore
-                    sectionQueries[i].IPNKHGNGINK(totalTime, PlayerManager.FirstPlayer.AFLFAMOEILG, false, (success) => OnRunSubmitted(success));
+                    sectionQueries[i].IPNKHGNGINK(totalTime, PlayerManager.FirstPlayer.ActiveVehicle, false, (success) => OnRunSubmitted(success));
                 }
             }
         }
@@ -394,7 +394,7 @@ public class SplitTimer
         if (milliseconds < currentTimes[sectionIndex])
         {
             currentTimes[sectionIndex] = milliseconds;
-            sectionQueries[sectionIndex].IPNKHGNGINK(milliseconds, PlayerManager.FirstPlayer.AFLFAMOEILG, false, (success) => { });
+            sectionQueries[sectionIndex].IPNKHGNGINK(milliseconds, PlayerManager.FirstPlayer.ActiveVehicle, false, (success) => { });
             Logger.COPAJHMJBOP("New highscore time for section {0}: {1}", sectionIndex, seconds);
         }
         lastSectionIndex = sectionIndex;
