@@ -9,22 +9,22 @@ public class PlayerController : MonoBehaviour
 	/// <summary>
 	/// Rider state (in control, crashed).
 	/// </summary>
-	public PlayerState JFGEBLBPJAC { get; private set; }
+	public PlayerState State { get; private set; }
 
 	/// <summary>
 	/// Motion of the vehicle.
 	/// </summary>
-	public IVehicleKinematics DELACACMCOE { get; private set; }
+	public IVehicleKinematics Kinematics { get; private set; }
 
 	/// <summary>
 	/// The vehicle's controller; its Priority is the player index.
 	/// </summary>
-	public IVehicleController JMPKPPNBABD { get; private set; }
+	public IVehicleController Vehicle { get; private set; }
 
 	public void Initialize(IVehicleController vehicle)
 	{
-		JMPKPPNBABD = vehicle;
-		JFGEBLBPJAC = vehicle as PlayerState;
-		DELACACMCOE = vehicle as IVehicleKinematics;
+		Vehicle = vehicle;
+		State = vehicle as PlayerState;
+		Kinematics = vehicle as IVehicleKinematics;
 	}
 }

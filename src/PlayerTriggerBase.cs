@@ -90,21 +90,21 @@ public abstract class PlayerTriggerBase : MonoBehaviour {
         if (collision.rigidbody.tag == "Player") {
             PlayerController player = collision.rigidbody.GetComponent<PlayerController>();
 
-            if (player.JFGEBLBPJAC.IsOperational
+            if (player.State.IsOperational
                 || m_whenNotInControl
-                || (player.JFGEBLBPJAC.IsRagdoll
+                || (player.State.IsRagdoll
                     && m_whenCrashed)) {
 
                 // Only collisions record an impact; subclasses reading lastImpact must allow for
                 // null after a trigger entry.
-                lastImpact = new AudioEventData(collision, player.DELACACMCOE.SlopeVector);
+                lastImpact = new AudioEventData(collision, player.Kinematics.SlopeVector);
 
                 Logger.COPAJHMJBOP(LogLevel.OBBHOKACBFJ, "Impact force: {0}", lastImpact.BJEFHBKECNF);
 
                 // The cooldown is set before OnPlayerEnter so a subclass calling back into physics
                 // cannot re-enter at once.
                 cachedTimeout = GameTime.JFHKCKHNAEK() + m_resetTimeout;
-                OnPlayerEnter(player.JMPKPPNBABD.Priority, true);
+                OnPlayerEnter(player.Vehicle.Priority, true);
             }
         }
     }
@@ -117,9 +117,9 @@ public abstract class PlayerTriggerBase : MonoBehaviour {
         if (other.attachedRigidbody.tag == "Player") {
             PlayerController player = other.attachedRigidbody.GetComponent<PlayerController>();
 
-            if (player.JFGEBLBPJAC.IsOperational
+            if (player.State.IsOperational
                 || m_whenNotInControl
-                || (player.JFGEBLBPJAC.IsRagdoll
+                || (player.State.IsRagdoll
                     && m_whenCrashed)) {
 
                 // Trigger contacts carry no impact data, so a value from an earlier collision must
@@ -127,7 +127,7 @@ public abstract class PlayerTriggerBase : MonoBehaviour {
                 lastImpact = null;
 
                 cachedTimeout = GameTime.JFHKCKHNAEK() + m_resetTimeout;
-                OnPlayerEnter(player.JMPKPPNBABD.Priority, false);
+                OnPlayerEnter(player.Vehicle.Priority, false);
             }
         }
     }
