@@ -50,7 +50,7 @@ public class RouteQuery
     /// Submits a score (time in milliseconds) driven with the vehicle. With replaceExisting the
     /// player's earlier scores on this board are dropped first.
     /// </summary>
-    public void IPNKHGNGINK(long score, int vehicleIndex, bool replaceExisting, Action<bool> onSubmitted)
+    public void SubmitScore(long score, int vehicleIndex, bool replaceExisting, Action<bool> onSubmitted)
     {
         SocialRequestData data = CreateRequest(LeaderboardFilter.All);
         data.score = score;
@@ -63,7 +63,7 @@ public class RouteQuery
     /// The rank the score would have among the players' bests under the filter (the player's own
     /// best counts when it is faster).
     /// </summary>
-    public void OEOKNHOCJFJ(long score, LeaderboardFilter filter, Action<long> onRank)
+    public void RequestRankOfScore(long score, LeaderboardFilter filter, Action<long> onRank)
     {
         SocialRequestData data = CreateRequest(filter);
         data.score = score;

@@ -333,7 +333,7 @@ public class SplitTimer
                     // Time of dummy section determines total run time. Also dummy section is always and only present at the end of the run
                     isSubmittingRun = true;
                     // Submit a new highscore
-                    sectionQueries[i].IPNKHGNGINK(totalTime, PlayerManager.FirstPlayer.ActiveVehicle, false, (success) => OnRunSubmitted(success));
+                    sectionQueries[i].SubmitScore(totalTime, PlayerManager.FirstPlayer.ActiveVehicle, false, (success) => OnRunSubmitted(success));
                 }
             }
         }
@@ -394,7 +394,7 @@ public class SplitTimer
         if (milliseconds < currentTimes[sectionIndex])
         {
             currentTimes[sectionIndex] = milliseconds;
-            sectionQueries[sectionIndex].IPNKHGNGINK(milliseconds, PlayerManager.FirstPlayer.ActiveVehicle, false, (success) => { });
+            sectionQueries[sectionIndex].SubmitScore(milliseconds, PlayerManager.FirstPlayer.ActiveVehicle, false, (success) => { });
             Logger.COPAJHMJBOP("New highscore time for section {0}: {1}", sectionIndex, seconds);
         }
         lastSectionIndex = sectionIndex;
@@ -505,7 +505,7 @@ public class SplitTimer
     {
         // The request is added to onRunSubmitted, so it runs after a pending submission completes.
         // It reads the total time at that moment, not when it was queued.
-        onRunSubmitted += () => this.sectionQueries[this.sectionQueries.Count - 1].OEOKNHOCJFJ(this.currentTimes[this.currentTimes.Count - 1], filter,
+        onRunSubmitted += () => this.sectionQueries[this.sectionQueries.Count - 1].RequestRankOfScore(this.currentTimes[this.currentTimes.Count - 1], filter,
                 (rank) => callback(rank));
 
         // The request runs at once only when no submission is in flight and best times have not
@@ -527,7 +527,7 @@ public class SplitTimer
             throw new System.ArgumentOutOfRangeException("Section index cannot be < 0!");
         }
         string routeKey = TrackRouteService.BuildRouteKey(routeName, sectionIndex);
-        sectionQueries[sectionIndex].OEOKNHOCJFJ(currentTimes[sectionIndex], filter, (rank) => callback(rank));
+        sectionQueries[sectionIndex].RequestRankOfScore(currentTimes[sectionIndex], filter, (rank) => callback(rank));
     }
 
     public void RequestSectionBestTime(int sectionIndex, System.Action<float> callback)

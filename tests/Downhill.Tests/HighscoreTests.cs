@@ -60,7 +60,7 @@ public class HighscoreTests
 		}
 		bool done = false;
 		rider.OpenSession(TrackRouteService.BuildRouteKey(Route, section), RequestMode.Default)
-			.IPNKHGNGINK(TimeConversion.ToMilliseconds(seconds), 0, false, ok => done = ok);
+			.SubmitScore(TimeConversion.ToMilliseconds(seconds), 0, false, ok => done = ok);
 		Assert.True(h.RunUntil(() => done));
 	}
 
@@ -228,7 +228,7 @@ public class HighscoreTests
 		{
 			DefaultSocialService old = Rider(h, "Old");
 			bool posted = false;
-			old.OpenSession(TrackRouteService.BuildRouteKey(Route, -1), RequestMode.Default).IPNKHGNGINK(60000, 0, false, ok => posted = ok);
+			old.OpenSession(TrackRouteService.BuildRouteKey(Route, -1), RequestMode.Default).SubmitScore(60000, 0, false, ok => posted = ok);
 			Assert.True(h.RunUntil(() => posted));
 			Age(h, old, 2);
 			TMPro.TextMeshPro text = Label<RankedTimeDisplay>();
