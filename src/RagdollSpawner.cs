@@ -17,7 +17,7 @@ public class RagdollSpawner {
     /// names.
     /// </summary>
     private GameObject ProducePhysicsModel(PlayerProfile res, int modelIndex) {
-        VehicleConfiguration config = GameConfig.ActiveConfig.vehicleDB.NOCLBJIMAKK(res.Customization.ActiveVehicle);
+        VehicleConfiguration config = GameConfig.ActiveConfig.vehicleDB.GetVehicleConfigOrFirst(res.Customization.ActiveVehicle);
         m_meshNames = new string[] {config.mesh.name};
         var dummyModel = InstantiatePrefab(false);
         var template = dummyModel.GetComponent<IVehicleMotor>();

@@ -15,7 +15,7 @@ namespace Pelnevia.Downhill.Vehicle.Configuration
         /// <summary>
         /// The bike with the given id, or the first bike when no bike has that id.
         /// </summary>
-        public VehicleConfiguration NOCLBJIMAKK(int id)
+        public VehicleConfiguration GetVehicleConfigOrFirst(int id)
         {
             VehicleConfiguration vehicle = GetVehicleConfigFromStreamable(id);
             return vehicle ?? m_vehicles[0];
