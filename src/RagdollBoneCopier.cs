@@ -9,7 +9,7 @@ public static class RagdollBoneCopier
     /// Every bone under target takes the local position and rotation of the first bone under
     /// source with the same name; bones without a match keep their pose.
     /// </summary>
-    public static void ELOJLLBPDBG(Transform source, Transform target)
+    public static void CopyPose(Transform source, Transform target)
     {
         for (int i = 0; i < target.childCount; i++)
         {
@@ -21,7 +21,7 @@ public static class RagdollBoneCopier
                 bone.localRotation = match.localRotation;
             }
 
-            ELOJLLBPDBG(source, bone);
+            CopyPose(source, bone);
         }
     }
 

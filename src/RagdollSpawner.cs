@@ -42,7 +42,7 @@ public class RagdollSpawner {
     private GameObject ProduceRagdollModel(Transform source) {
         var skin = source.GetComponentInChildren<SkinnedMeshRenderer>();
         var ragdoll = InstantiatePrefab(true, skin);
-        RagdollBoneCopier.ELOJLLBPDBG(source, ragdoll.transform);
+        RagdollBoneCopier.CopyPose(source, ragdoll.transform);
         ragdoll.transform.position = CameraConstants.EKKOIDJLMKJ;
         ragdoll.transform.rotation = Quaternion.identity;
         return ragdoll;
