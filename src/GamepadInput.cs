@@ -30,9 +30,9 @@ public class GamepadInput : SteeringInputBase
     /// </summary>
     private float _rotationAngle;
 
-    private Vector2D _leftStick;
+    private Vector2D _localForward;
 
-    private Vector2D _RiStatorVector2D = VectorDefaults.EKKOIDJLMKJ;
+    private Vector2D _leftStick = VectorDefaults.EKKOIDJLMKJ;
 
     private GamepadConfigurations _gamepadConfiguration;
 
@@ -87,7 +87,7 @@ public class GamepadInput : SteeringInputBase
     /// <param name="characterTransformGetter">Function for retrieving the character being controlled using this device.</param>
     public void Initialize(Rewired.Player player, System.Func<UnityEngine.Transform> cameraTransformGetter, System.Func<UnityEngine.Transform> characterTransformGetter)
     {
-        _RiStatorVector2D = default(Pelnevia.Framework.Vector2D);
+        _leftStick = default(Pelnevia.Framework.Vector2D);
 
         _GetCharacter = characterTransformGetter;
         _GetCamera = cameraTransformGetter;
@@ -127,9 +127,9 @@ public class GamepadInput : SteeringInputBase
         {
             case Pelnevia.Downhill.Input.Devices.GamepadConfigurations.Absolute:
 
-                _RiStatorVector2D.x = _player.GetAxis(0);
-                _RiStatorVector2D.z = _player.GetAxis(1);
-                Steering = ComputeAbsoluteSteering(_RiStatorVector2D);
+                _leftStick.x = _player.GetAxis(0);
+                _leftStick.z = _player.GetAxis(1);
+                Steering = ComputeAbsoluteSteering(_leftStick);
                 break;
             case Pelnevia.Downhill.Input.Devices.GamepadConfigurations.Relative:
             case Pelnevia.Downhill.Input.Devices.GamepadConfigurations.RelativeInverted:
@@ -169,25 +169,25 @@ public class GamepadInput : SteeringInputBase
 
             UnityEngine.Vector3 localForward = _characterForward.InverseTransformDirection(cameraForward);
 
-            /*Cache*/_leftStick.x = localForward.x;
+            /*Cache*/_localForward.x = localForward.x;
             float angle =
                 (localForward.y == /*Zero*/0f)
                 ? /*Zero*/0f
                 : UnityEngine.Mathf.Atan(localForward.y / localForward.z);
-            /*Cache*/_leftStick.z = localForward.z / UnityEngine.Mathf.Cos(angle);
+            /*Cache*/_localForward.z = localForward.z / UnityEngine.Mathf.Cos(angle);
 
             // Normalize to avoid exaggerating small input differences.
             inputVector./*MakeUnitLengthBasedByMagnitude*/MMAPPDINKBB();
             // Both vectors are normalized so that the dot product below measures only the angle
             // between them; stick strength comes back in later through magSqr.
-            _leftStick./*MakeUnitLengthBasedByMagnitude*/MMAPPDINKBB();
+            _localForward./*MakeUnitLengthBasedByMagnitude*/MMAPPDINKBB();
 
-            result = Pelnevia.Framework.Vector2D./*SignedDotProduct*/LEBNINCEKFO(inputVector, _leftStick);
+            result = Pelnevia.Framework.Vector2D./*SignedDotProduct*/LEBNINCEKFO(inputVector, _localForward);
 
             Pelnevia.Framework.Vector2D rightDirection = new Pelnevia.Framework.Vector2D(-inputVector.z, inputVector.x);
             // The result is +1 or -1 and decides which way to turn. Mathf.Sign returns 1 for zero,
             // so an exact alignment counts as the positive side.
-            float rightness = UnityEngine.Mathf.Sign(/*SignedDotProduct*/Pelnevia.Framework.Vector2D.LEBNINCEKFO(_leftStick, rightDirection));
+            float rightness = UnityEngine.Mathf.Sign(/*SignedDotProduct*/Pelnevia.Framework.Vector2D.LEBNINCEKFO(_localForward, rightDirection));
 
             if (result < /*Zero*/0f)
             {
