@@ -59,12 +59,12 @@ public class TrackRouteService : Singleton<TrackRouteService>
     }
 
     /// <summary>
-    /// Overloads without a filter pass the same fixed filter value, 63; overloads without a section
+    /// Overloads without a filter pass LeaderboardFilter.All; overloads without a section
     /// index pass -1, which means the whole route.
     /// </summary>
     public static void RequestSectionTime(string trackRouteId, int sectionIndex, System.Action<long> onResult)
     {
-        RequestSectionTime(trackRouteId, sectionIndex, (LeaderboardFilter)63, onResult);
+        RequestSectionTime(trackRouteId, sectionIndex, LeaderboardFilter.All, onResult);
     }
 
     public static void RequestSectionTime(string trackRouteId, int sectionIndex, LeaderboardFilter filter, System.Action<long> onResult)
@@ -74,7 +74,7 @@ public class TrackRouteService : Singleton<TrackRouteService>
 
     public static void SubscribeSectionTime(string trackRouteId, System.Action<long> onTime)
     {
-        SubscribeSectionTime(trackRouteId, (LeaderboardFilter)63, onTime);
+        SubscribeSectionTime(trackRouteId, LeaderboardFilter.All, onTime);
     }
 
     public static void SubscribeSectionTime(string trackRouteId, LeaderboardFilter filter, System.Action<long> onTime)
@@ -84,7 +84,7 @@ public class TrackRouteService : Singleton<TrackRouteService>
 
     public static void SubscribeSectionTime(string trackRouteId, int sectionIndex, System.Action<long> onTime)
     {
-        SubscribeSectionTime(trackRouteId, sectionIndex, (LeaderboardFilter)63, onTime);
+        SubscribeSectionTime(trackRouteId, sectionIndex, LeaderboardFilter.All, onTime);
     }
 
     public static void SubscribeSectionTime(string trackRouteId, int sectionIndex, LeaderboardFilter filter, System.Action<long> onTime)
@@ -94,7 +94,7 @@ public class TrackRouteService : Singleton<TrackRouteService>
 
     public static void RequestSectionList(string trackRouteId, int firstRank, int rankCount, System.Action<List<LeaderboardEntry>> onEntries)
     {
-        RequestSectionList(trackRouteId, firstRank, rankCount, (LeaderboardFilter)63, onEntries);
+        RequestSectionList(trackRouteId, firstRank, rankCount, LeaderboardFilter.All, onEntries);
     }
 
     public static void RequestSectionList(string trackRouteId, int firstRank, int rankCount, LeaderboardFilter filter, System.Action<List<LeaderboardEntry>> onEntries)
@@ -104,7 +104,7 @@ public class TrackRouteService : Singleton<TrackRouteService>
 
     public static void RequestSectionList(string trackRouteId, int sectionIndex, int firstRank, int rankCount, System.Action<List<LeaderboardEntry>> onEntries)
     {
-        RequestSectionList(trackRouteId, sectionIndex, firstRank, rankCount, (LeaderboardFilter)63, onEntries);
+        RequestSectionList(trackRouteId, sectionIndex, firstRank, rankCount, LeaderboardFilter.All, onEntries);
     }
 
     public static void RequestSectionList(string trackRouteId, int sectionIndex, int firstRank, int rankCount, LeaderboardFilter filter, System.Action<List<LeaderboardEntry>> onEntries)
@@ -118,7 +118,7 @@ public class TrackRouteService : Singleton<TrackRouteService>
     /// </summary>
     private static RouteQuery GetRouteQuery(string trackRouteId, int sectionIndex)
     {
-        return SocialService.Instance2.OpenSession(BuildRouteKey(trackRouteId, sectionIndex), (RequestMode)0);
+        return SocialService.Instance2.OpenSession(BuildRouteKey(trackRouteId, sectionIndex), RequestMode.Default);
     }
 
     /// <summary>
