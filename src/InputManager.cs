@@ -72,22 +72,22 @@ public class InputManager : Singleton<InputManager>
             {
                 if (Input.GetKeyDown(KeyCode.T))
                 {
-                    EventBus.Trigger((ArrowEventKind)4450);
+                    EventBus.Trigger(ArrowEventKind.ToggleArrow);
                 }
 
                 if (Input.GetKeyDown(KeyCode.Z))
                 {
-                    EventBus.Trigger((ArrowEventKind)4452);
+                    EventBus.Trigger(ArrowEventKind.ToggleOverlay);
                 }
 
                 if (Input.GetKeyDown(KeyCode.U))
                 {
-                    EventBus.Trigger((ArrowEventKind)4451);
+                    EventBus.Trigger(ArrowEventKind.ToggleStaminaBar);
                 }
 
                 if (Input.GetKeyDown(KeyCode.O))
                 {
-                    EventBus.Trigger((ArrowEventKind)4453);
+                    EventBus.Trigger(ArrowEventKind.ToggleLiveTime);
 
                 }
 
@@ -205,9 +205,9 @@ public class InputManager : Singleton<InputManager>
         // added at the end and cleared together.
         handlerIndices.Add(playerId, handlers.Count - 1);
         currentMethod = inputMethod;
-        // Creating a handler also writes the method to the settings and raises event 13.
+        // Creating a handler also writes the method to the settings and raises InputDeviceChanged.
         SettingsManager.Settings.Data.Input.Mode = currentMethod;
-        EventBus.Trigger((GameEvent)13);
+        EventBus.Trigger(GameEvent.InputDeviceChanged);
         return component;
     }
 
