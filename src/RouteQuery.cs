@@ -73,7 +73,7 @@ public class RouteQuery
     /// <summary>
     /// The player's own rank under the filter.
     /// </summary>
-    public void RequestTime(LeaderboardFilter filter, Action<long> onRank)
+    public void RequestOwnRank(LeaderboardFilter filter, Action<long> onRank)
     {
         m_service.SendAsUser("scores/rank", CreateRequest(filter), (reply) => onRank(reply != null && reply.ok ? reply.value : -1));
     }
@@ -81,7 +81,7 @@ public class RouteQuery
     /// <summary>
     /// The number of entries (players) on the board under the filter, answered once per call.
     /// </summary>
-    public void SubscribeTime(LeaderboardFilter filter, Action<long> onCount)
+    public void RequestEntryCount(LeaderboardFilter filter, Action<long> onCount)
     {
         m_service.SendAsUser("scores/count", CreateRequest(filter), (reply) => onCount(reply != null && reply.ok ? reply.value : 0));
     }

@@ -62,34 +62,34 @@ public class TrackRouteService : Singleton<TrackRouteService>
     /// Overloads without a filter pass LeaderboardFilter.All; overloads without a section
     /// index pass -1, which means the whole route.
     /// </summary>
-    public static void RequestSectionTime(string trackRouteId, int sectionIndex, System.Action<long> onResult)
+    public static void RequestPlayerRank(string trackRouteId, int sectionIndex, System.Action<long> onRank)
     {
-        RequestSectionTime(trackRouteId, sectionIndex, LeaderboardFilter.All, onResult);
+        RequestPlayerRank(trackRouteId, sectionIndex, LeaderboardFilter.All, onRank);
     }
 
-    public static void RequestSectionTime(string trackRouteId, int sectionIndex, LeaderboardFilter filter, System.Action<long> onResult)
+    public static void RequestPlayerRank(string trackRouteId, int sectionIndex, LeaderboardFilter filter, System.Action<long> onRank)
     {
-        GetRouteQuery(trackRouteId, sectionIndex).RequestTime(filter, onResult);
+        GetRouteQuery(trackRouteId, sectionIndex).RequestOwnRank(filter, onRank);
     }
 
-    public static void SubscribeSectionTime(string trackRouteId, System.Action<long> onTime)
+    public static void RequestEntryCount(string trackRouteId, System.Action<long> onCount)
     {
-        SubscribeSectionTime(trackRouteId, LeaderboardFilter.All, onTime);
+        RequestEntryCount(trackRouteId, LeaderboardFilter.All, onCount);
     }
 
-    public static void SubscribeSectionTime(string trackRouteId, LeaderboardFilter filter, System.Action<long> onTime)
+    public static void RequestEntryCount(string trackRouteId, LeaderboardFilter filter, System.Action<long> onCount)
     {
-        SubscribeSectionTime(trackRouteId, -1, filter, onTime);
+        RequestEntryCount(trackRouteId, -1, filter, onCount);
     }
 
-    public static void SubscribeSectionTime(string trackRouteId, int sectionIndex, System.Action<long> onTime)
+    public static void RequestEntryCount(string trackRouteId, int sectionIndex, System.Action<long> onCount)
     {
-        SubscribeSectionTime(trackRouteId, sectionIndex, LeaderboardFilter.All, onTime);
+        RequestEntryCount(trackRouteId, sectionIndex, LeaderboardFilter.All, onCount);
     }
 
-    public static void SubscribeSectionTime(string trackRouteId, int sectionIndex, LeaderboardFilter filter, System.Action<long> onTime)
+    public static void RequestEntryCount(string trackRouteId, int sectionIndex, LeaderboardFilter filter, System.Action<long> onCount)
     {
-        GetRouteQuery(trackRouteId, sectionIndex).SubscribeTime(filter, onTime);
+        GetRouteQuery(trackRouteId, sectionIndex).RequestEntryCount(filter, onCount);
     }
 
     public static void RequestSectionList(string trackRouteId, int firstRank, int rankCount, System.Action<List<LeaderboardEntry>> onEntries)

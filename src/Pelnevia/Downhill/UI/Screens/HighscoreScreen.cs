@@ -415,7 +415,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
             // The reply first reports the total entry count. Page count and the rank request
             // depend on it, so they are chained from the callback.
-            TrackRouteService.SubscribeSectionTime(m_curTrackRouteIndexID, m_curSectionIndex - 1, m_scoreboardType, OnDetermineReceieved);
+            TrackRouteService.RequestEntryCount(m_curTrackRouteIndexID, m_curSectionIndex - 1, m_scoreboardType, OnDetermineReceieved);
         }
 
         private void OnDetermineReceieved(long highScoreTotalCount_)
@@ -434,7 +434,7 @@ namespace Pelnevia.Downhill.UI.Screens
                 RefreshPageButtons();
                 return;
             }
-            TrackRouteService.RequestSectionTime(m_curTrackRouteIndexID, m_curSectionIndex - 1, OnHighscoreEntryReceived);
+            TrackRouteService.RequestPlayerRank(m_curTrackRouteIndexID, m_curSectionIndex - 1, OnHighscoreEntryReceived);
         }
 
         private void OnHighscoreEntryReceived(long rank_)

@@ -301,7 +301,7 @@ namespace Pelnevia.Downhill.UI.Screens
 				_uiEntry.Rank = _api.ToString();
 				_uiEntry.SetImprovementValue(_api - _score);
 				_uiEntry.SetMinValue(0.25F);
-				TrackRouteService.SubscribeSectionTime(m_trackRouteID_p, m_selectionIndex_p - 1, _uiEntry.Filter, (value) => CalculateMedal(_api, value, _type, _uiEntry));
+				TrackRouteService.RequestEntryCount(m_trackRouteID_p, m_selectionIndex_p - 1, _uiEntry.Filter, (value) => CalculateMedal(_api, value, _type, _uiEntry));
 			}
 		}
 
