@@ -166,7 +166,7 @@ public class AnalyticsManager : MonoBehaviour
     {
         if (vehicle == null)
         {
-            vehicle = PlayerManager.FirstPlayer.Vehicle.MainComponent;
+            vehicle = PlayerManager.FirstPlayer.Controller.State;
         }
     }
 

@@ -186,7 +186,7 @@ public class CheatController : MonoBehaviour
         }
 
         SettingsManager.Controls.Profile.Customization.ActiveVehicle = vehicles[index].ID;
-        PlayerManager.FirstPlayer.ReloadVehicle(true);
+        PlayerManager.FirstPlayer.Apply(true);
         // A section restart is triggered so the newly loaded vehicle is placed on the track.
         EventBus.Trigger(ArrowEventKind.RESTART_SECTION);
     }

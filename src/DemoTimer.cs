@@ -104,7 +104,7 @@ public class DemoTimer : MonoBehaviour
 	void RunFinished() 
 	{
 		// Only a run without crashes extends the demo, measured from now.
-		if ((PlayerManager.FirstPlayer.RunTracker.CurrentResult as ResultData).Crashes == 0)
+		if ((PlayerManager.FirstPlayer.Controller.State as ResultData).Crashes == 0)
 		{
 			m_endTime = GetEndTime() + GameTime.GetTime();
 		}

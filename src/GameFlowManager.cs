@@ -270,7 +270,7 @@ public class GameFlowManager : Singleton<GameFlowManager>
 	{
 		// FirstPlayer's result must be a ResultData. The "as" cast gives null otherwise, and the
 		// next line would then throw.
-		ResultData rankingResult = PlayerManager.FirstPlayer.RunTracker.CurrentResult as ResultData;
+		ResultData rankingResult = PlayerManager.FirstPlayer.Controller.State as ResultData;
 		progress.Add(GameTime.GetElapsedTime(), rankingResult.Distance, rankingResult.Crashes);
 
 		EventBus.RemoveListener(ArrowEventKind.RESTART_SECTION, OnRetrySection);
@@ -296,7 +296,7 @@ public class GameFlowManager : Singleton<GameFlowManager>
 	/// </summary>
 	private void OnPausePressed()
 	{
-		ResultData rankingResult = PlayerManager.FirstPlayer.RunTracker.CurrentResult as ResultData;
+		ResultData rankingResult = PlayerManager.FirstPlayer.Controller.State as ResultData;
 		progress.AddWithExtra(GameTime.GetElapsedTime(), rankingResult.Distance, rankingResult.Crashes);
 
 		TrackRouteService.Reset();
@@ -404,7 +404,7 @@ public class GameFlowManager : Singleton<GameFlowManager>
 		// section's time.
 		TrackRouteService.ActiveController.SubmitSectionTime(eventTrackLocalRank, GameTime.GetElapsedTime());
 
-		ResultData rankingResult = PlayerManager.FirstPlayer.RunTracker.CurrentResult as ResultData;
+		ResultData rankingResult = PlayerManager.FirstPlayer.Controller.State as ResultData;
 		progress.AddSample(GameTime.GetElapsedTime(), rankingResult.Distance, rankingResult.Crashes);
 
 		AnalyticsManager.SendRunEnd();

@@ -52,7 +52,7 @@ public class GroundPiece : PlayerTriggerBase
     {
         // Crashes the vehicle with the last recorded impact; this assumes a VehicleHealth is the
         // active component.
-        var state = PlayerManager.GetPlayerById(index).Instance3.ActiveComponent as VehicleHealth;
+        var state = PlayerManager.GetPlayerById(index).Controller.State as VehicleHealth;
         state.Crash(lastImpact);
     }
 }

@@ -39,16 +39,4 @@ public interface IRagdoll
 	/// Ends the run of the vehicle's controller.
 	/// </summary>
 	void FinishPlayer();
-
-	int PlayerId => SlotIndex;
-
-	void ReloadVehicle(bool withEffects) => Apply(withEffects);
-
-	ISpawnSource Vehicle => Controller;
-
-	ISpawnSource Instance3 => Controller;
-
-	ISpawnSource Rider => Controller;
-
-	ISpawnSource RunTracker => Controller;
 }

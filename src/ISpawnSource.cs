@@ -23,12 +23,4 @@ public interface ISpawnSource
 	void Activate();
 
 	void Deactivate();
-
-	IVehicleComponent MainComponent => State;
-
-	IVehicleComponent ActiveComponent => State;
-
-	IVehicleComponent CurrentResult => State;
-
-	StaminaInfo Stamina => Link;
 }

@@ -252,7 +252,7 @@ public class InteractiveUiElement : MonoBehaviour, ILocalizable, ISelectHandler
 
     private void UpdateIcon()
     {
-        RewiredIconProvider.GetActionIcon(m_rewiredActionID, PlayerManager.FirstPlayer.PlayerId, out m_spriteTag, out m_spriteAsset);
+        RewiredIconProvider.GetActionIcon(m_rewiredActionID, PlayerManager.FirstPlayer.SlotIndex, out m_spriteTag, out m_spriteAsset);
         m_hasIcon = !string.IsNullOrEmpty(m_spriteTag);
     }
 

@@ -21,7 +21,7 @@ public class KillZone : PlayerTriggerBase
     {
         // Assumes the player's active component is a VehicleHealth; any other type makes this
         // null.
-        var state = PlayerManager.GetPlayerById(index).Instance3.ActiveComponent as VehicleHealth;
+        var state = PlayerManager.GetPlayerById(index).Controller.State as VehicleHealth;
         state.Kill();
     }
 }
