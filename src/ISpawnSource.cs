@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Builds, shows and hides one player's vehicle and its ragdoll. State is the vehicle's main
-/// component, ActiveRoot the vehicle root, InactiveRoot the ragdoll root, Link the rider stamina.
+/// component, ActiveRoot the vehicle root, InactiveRoot the ragdoll root, Stamina the rider's stamina.
 /// </summary>
 public interface ISpawnSource
 {
@@ -12,7 +12,7 @@ public interface ISpawnSource
 
 	Transform InactiveRoot { get; }
 
-	StaminaInfo Link { get; }
+	StaminaInfo Stamina { get; }
 
 	/// <summary>
 	/// Builds the vehicle when the profile changed, the ragdoll once when withEffects is set, and

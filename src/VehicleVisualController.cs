@@ -16,7 +16,7 @@ public class VehicleVisualController : ISpawnSource
     public IVehicleComponent State => m_controller;
     public Transform ActiveRoot => m_vehicleRoot;
     public Transform InactiveRoot => m_effectsRoot;
-    public StaminaInfo Link { get; private set; }
+    public StaminaInfo Stamina { get; private set; }
 
     // methods
     public void Apply(bool withEffects, PlayerProfile profile, bool isLocked)
@@ -73,7 +73,7 @@ public class VehicleVisualController : ISpawnSource
         var instance = m_vehicleFactory(profile);
 
         m_vehicleRoot = instance.transform;
-        Link = m_vehicleRoot.GetComponent<StaminaInfo>();
+        Stamina = m_vehicleRoot.GetComponent<StaminaInfo>();
         m_controller = instance.GetComponent<IVehicleController>();
     }
 

@@ -48,7 +48,7 @@ namespace Pelnevia.Downhill.UI.Screens
             public void InitializeBar()
             {
                 m_animSlider.Initialize();
-                m_staminaInfo = PlayerManager.FirstPlayer.Controller.Link;
+                m_staminaInfo = PlayerManager.FirstPlayer.Controller.Stamina;
             }
 
             /// <summary>
