@@ -47,7 +47,7 @@ public class VehicleSelectScreen : GameMenuSubScreen
         m_screenAnimations.Show(playingComplete);
         // The variation list is rebuilt on every show; indices stored from a previous show refer
         // to this new list and must still be in range.
-        m_vehicleVariations = GameConfig.ActiveConfig.vehicleDB.GetVariationsOfVehicle(SettingsManager.Controls.Profile.Unlock.IsUnlocked);
+        m_vehicleVariations = GameConfig.ActiveConfig.vehicleDB.GetVehicles(SettingsManager.Controls.Profile.Unlock.IsUnlocked);
         // Reopening starts from the last confirmed variant, the saved active vehicle, rather than
         // from the first entry.
         m_confirmedBikeVariation = Mathf.Max(0, m_vehicleVariations.FindIndex(vehicle => vehicle.ID == SettingsManager.Controls.Profile.Customization.ActiveVehicle));

@@ -36,13 +36,5 @@ namespace Pelnevia.Downhill.Vehicle.Configuration
         {
             return m_vehicles.FindAll(vehicle => filter(vehicle.ID));
         }
-
-        /// <summary>
-        /// The bike variants the player can choose from, i.e. those whose id passes the filter.
-        /// </summary>
-        public List<VehicleConfiguration> GetVariationsOfVehicle(Func<int, bool> filter)
-        {
-            return GetVehicles(filter);
-        }
     }
 }
