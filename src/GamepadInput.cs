@@ -120,21 +120,21 @@ public class GamepadInput : SteeringInputBase
     {
         // Throttle is read the same way in every configuration; only Steering depends on the
         // configuration.
-        Throttle = _player.GetAxis(3);
+        Throttle = _player.GetAxis(RewiredConsts.Action.ACCELERATION_AXIS);
 
         // A configuration not listed here leaves Steering at its previous value.
         switch (_gamepadConfiguration)
         {
             case Pelnevia.Downhill.Input.Devices.GamepadConfigurations.Absolute:
 
-                _leftStick.x = _player.GetAxis(0);
-                _leftStick.z = _player.GetAxis(1);
+                _leftStick.x = _player.GetAxis(RewiredConsts.Action.STEER_ABSOLUTE_HORIZONTAL_AXIS);
+                _leftStick.z = _player.GetAxis(RewiredConsts.Action.STEER_ABSOLUTE_VERTICAL_AXIS);
                 Steering = ComputeAbsoluteSteering(_leftStick);
                 break;
             case Pelnevia.Downhill.Input.Devices.GamepadConfigurations.Relative:
             case Pelnevia.Downhill.Input.Devices.GamepadConfigurations.RelativeInverted:
 
-                _rotationAngle = _player.GetAxis(14);
+                _rotationAngle = _player.GetAxis(RewiredConsts.Action.STEER_RELATIVE_AXIS);
                 Steering = ComputeRelativeSteering(_rotationAngle);
                 break;
         }

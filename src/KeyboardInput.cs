@@ -49,10 +49,10 @@ public class KeyboardInput : SteeringInputBase
 
     public void UpdateInput()
     {
-        Throttle = _player.GetAxis(3);
+        Throttle = _player.GetAxis(RewiredConsts.Action.ACCELERATION_AXIS);
         if (_keyboardConfiguration != Pelnevia.Downhill.Input.Devices.KeyboardConfigurations.MouseSteering)
         {
-            Steering = _player.GetAxis(14);
+            Steering = _player.GetAxis(RewiredConsts.Action.STEER_RELATIVE_AXIS);
         }
         else
         {

@@ -117,7 +117,7 @@ public class MouseInput : SteeringInputBase
     {
         // Outside WithKeyboard, action 15 comes from the mouse-button logic in UpdateValues rather
         // than from the bound input.
-        if (actionId == 15 && _mouseConfiguration != Pelnevia.Downhill.Input.Devices.MouseConfigurations.WithKeyboard)
+        if (actionId == RewiredConsts.Action.BOOST && _mouseConfiguration != Pelnevia.Downhill.Input.Devices.MouseConfigurations.WithKeyboard)
         {
             return _shortcutShootPressed;
         }
@@ -196,8 +196,8 @@ public class MouseInput : SteeringInputBase
             return;
         }
 
-        bool isForwardHeld = _player.GetButton(29);
-        bool isBackwardHeld = _player.GetButton(30);
+        bool isForwardHeld = _player.GetButton(RewiredConsts.Action.MOUSE_ACCELERATE);
+        bool isBackwardHeld = _player.GetButton(RewiredConsts.Action.MOUSE_BRAKE);
 
         bool isForwardDown = _mouse.GetButtonDownById(29);
         bool isBackwardDown = _mouse.GetButtonDownById(30);
