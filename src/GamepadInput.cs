@@ -248,11 +248,11 @@ public class GamepadInput : SteeringInputBase
         switch (configuration)
         {
             case Pelnevia.Downhill.Input.Devices.GamepadConfigurations.Absolute:
-                return 6;
+                return RewiredConsts.Layout.Joystick.STEERINGABSOLUTE;
             case Pelnevia.Downhill.Input.Devices.GamepadConfigurations.Relative:
-                return 8;
+                return RewiredConsts.Layout.Joystick.STEERINGRELATIVE;
             case Pelnevia.Downhill.Input.Devices.GamepadConfigurations.RelativeInverted:
-                return 9;
+                return RewiredConsts.Layout.Joystick.STEERINGRELATIVEINVERTED;
             default:
                 break;
         }

@@ -92,11 +92,11 @@ public class KeyboardInput : SteeringInputBase
         switch (configuration)
         {
             case Pelnevia.Downhill.Input.Devices.KeyboardConfigurations.Default:
-                return 0;
+                return RewiredConsts.Layout.Keyboard.DEFAULT;
             case Pelnevia.Downhill.Input.Devices.KeyboardConfigurations.Inverted:
-                return 1;
+                return RewiredConsts.Layout.Keyboard.DEFAULTINVERTED;
             case Pelnevia.Downhill.Input.Devices.KeyboardConfigurations.MouseSteering:
-                return 2;
+                return RewiredConsts.Layout.Keyboard.DEFAULTWITHOUTSTEERING;
             default:
                 break;
         }
