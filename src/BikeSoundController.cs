@@ -129,7 +129,7 @@ public class BikeSoundController : MonoBehaviour
 		// the way to the target.
 		slideValue = Mathf.Lerp(slideValue, (m_wheelController.Throttle + m_wheelController.Brake) * 0.5f, Time.deltaTime * 10);
 
-		contact = Mathf.Lerp(contact, m_movement.Grip < 0.1f || m_movement.Braking < 0.1f ? 1 : 0, Time.deltaTime * 10);
+		contact = Mathf.Lerp(contact, m_movement.FrontGroundDistance < 0.1f || m_movement.RearGroundDistance < 0.1f ? 1 : 0, Time.deltaTime * 10);
 
 		speed = Mathf.Lerp(speed, front, Time.deltaTime * 10);
 
@@ -159,14 +159,14 @@ public class BikeSoundController : MonoBehaviour
 			currentGroundHashCode = hashCode;
 		}
 
-		if (m_movement.Steering > 0.1f || m_movement.Weight > 0.1f)
+		if (m_movement.FrontImpact > 0.1f || m_movement.RearImpact > 0.1f)
 		{
 			// Impacts are rate-limited: after one plays, none plays again until
 			// m_mindGroundImpactTimeout seconds have passed.
 			if (nextImpactTimeout < GameTime.GetTime())
 			{
 				nextImpactTimeout = GameTime.GetTime() + m_mindGroundImpactTimeout;
-				AudioPlayer.Play(currentAudio.impactAudio, m_movement.Weight, m_trans, m_movement.Weight + m_movement.Steering);
+				AudioPlayer.Play(currentAudio.impactAudio, m_movement.RearImpact, m_trans, m_movement.RearImpact + m_movement.FrontImpact);
 			}
 		}
 

@@ -3,17 +3,17 @@
 /// </summary>
 public interface IVehicleTelemetry: IVehicleComponent
 {
-	float Speed { get; }
+	float FrontContact { get; }
 
-	float Torque { get; }
+	float RearContact { get; }
 
-	float Grip { get; }
+	float FrontGroundDistance { get; }
 
-	float Braking { get; }
+	float RearGroundDistance { get; }
 
-	float Steering { get; }
+	float FrontImpact { get; }
 
-	float Weight { get; }
+	float RearImpact { get; }
 
 	GroundSampler Surface { get; }
 }

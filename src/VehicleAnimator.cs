@@ -54,10 +54,10 @@ class VehicleAnimator : MonoBehaviour, IVehicleLifecycle {
 
     private void InitVariables() {
         // Initializing input variables;
-        cachedForwardSpeed = pedalPower.Speed;
-        cachedRopeSpeed = pedalPower.Torque;
-        cachedDownwardSpeed = pedalPower.Grip;
-        cachedBraking = pedalPower.Braking;
+        cachedForwardSpeed = pedalPower.FrontContact;
+        cachedRopeSpeed = pedalPower.RearContact;
+        cachedDownwardSpeed = pedalPower.FrontGroundDistance;
+        cachedBraking = pedalPower.RearGroundDistance;
         cachedLocalVelocity = new Vector3(customInput.SlopeVector.x, customInput.Speed2,
             customInput.SlopeVector.z);
         // velocityScale is set only in Dispose, so before that runs it stays 0 and this value is

@@ -243,13 +243,13 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
         set => m_ground = value;
     }
 
-    public float Speed => m_frontContact;
-    public float Torque => m_rearContact;
-    public float Grip => m_frontGroundDistance;
-    public float Braking => m_rearGroundDistance;
+    public float FrontContact => m_frontContact;
+    public float RearContact => m_rearContact;
+    public float FrontGroundDistance => m_frontGroundDistance;
+    public float RearGroundDistance => m_rearGroundDistance;
 
-    public float Weight => m_rearImpact.GetValue();
-    public float Steering => m_frontImpact.GetValue();
+    public float RearImpact => m_rearImpact.GetValue();
+    public float FrontImpact => m_frontImpact.GetValue();
 
     public GroundSampler Surface => m_ground;
     public bool IsOperational => !m_lostControl;

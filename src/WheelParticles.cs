@@ -33,10 +33,10 @@ public class WheelParticles : MonoBehaviour, IParticleHost
 		float sliding = (this.m_wheel == WheelParticles.WheelPosition.Front) ? this.vehicle.Brake : this.vehicle.Throttle;
 		float speed = this.vehicle.Mass;
 		Vector2 slope = Vector2D.Convert(this.vehicle.SlopeVector);
-		float impact = (this.m_wheel == WheelParticles.WheelPosition.Front) ? this.telemetry.Steering : this.telemetry.Weight;
+		float impact = (this.m_wheel == WheelParticles.WheelPosition.Front) ? this.telemetry.FrontImpact : this.telemetry.RearImpact;
 		// Under these telemetry conditions all inputs are zeroed; emitters are still called, so
 		// their colour and rate get updated and they emit nothing.
-		if ((this.m_wheel == WheelParticles.WheelPosition.Front && this.telemetry.Grip > 0.1f) || (this.m_wheel == WheelParticles.WheelPosition.Rear && this.telemetry.Braking > 0.1f))
+		if ((this.m_wheel == WheelParticles.WheelPosition.Front && this.telemetry.FrontGroundDistance > 0.1f) || (this.m_wheel == WheelParticles.WheelPosition.Rear && this.telemetry.RearGroundDistance > 0.1f))
 		{
 			sliding = 0f;
 			speed = 0f;
