@@ -124,7 +124,7 @@ public class BikeSoundController : MonoBehaviour
 		// Values are divided by Steering2, which must be non-zero or these become infinite or NaN.
 		front = m_wheelController.Drag / m_wheelController.Steering2;
 		rear = m_wheelController.Mass / m_wheelController.Steering2;
-		frontRear = m_bike.Width;
+		frontRear = m_bike.AccelerationInput;
 		// Exponential smoothing at rate 10 per second; at 60 fps each frame moves about a sixth of
 		// the way to the target.
 		slideValue = Mathf.Lerp(slideValue, (m_wheelController.Throttle + m_wheelController.Brake) * 0.5f, Time.deltaTime * 10);

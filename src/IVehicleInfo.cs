@@ -1,13 +1,13 @@
 /// <summary>
-/// Static per-vehicle values shown or used by other components.
+/// The rider's input as the vehicle applies it (boost is the share of acceleration above 1).
 /// </summary>
 public interface IVehicleInfo: IVehicleComponent
 {
-	float Intensity { get; }
+	float SteerInput { get; }
 
-	float Width { get; }
+	float AccelerationInput { get; }
 
-	float Height { get; }
+	float BoostInput { get; }
 
 	string DisplayName { get; }
 }

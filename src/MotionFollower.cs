@@ -57,9 +57,9 @@ public class MotionFollower : MonoBehaviour, IVehicleBodyState, ICameraShot
     {
         if (m_isBound)
         {
-            // Height 0.5 gives factor 1.5, so a slope x of 2 with m_speed2Distance 0.22 pushes
+            // BoostInput 0.5 gives factor 1.5, so a slope x of 2 with m_speed2Distance 0.22 pushes
             // 0.66.
-            var heightFactor = 1f + m_vehicleInfo.Height;
+            var heightFactor = 1f + m_vehicleInfo.BoostInput;
             m_offsetBuffer.Push(new Vector3(m_kinematics.SlopeVector.x * m_speed2Distance * heightFactor, m_kinematics.Speed2 * m_speed2Distance * 0.125f * heightFactor, m_kinematics.SlopeVector.z * m_speed2Distance * heightFactor));
         }
     }

@@ -146,8 +146,8 @@ public class SteeringArrow : MonoBehaviour {
                     wasInputEnabled = false;
 
                     // ensure initial state
-                    displayedSteer = vehicleInfo.Intensity * m_steerScale;
-                    displayedAcceleration = vehicleInfo.Width * m_accelerationScale;
+                    displayedSteer = vehicleInfo.SteerInput * m_steerScale;
+                    displayedAcceleration = vehicleInfo.AccelerationInput * m_accelerationScale;
 
                     isVisible = true;
                 }
@@ -155,8 +155,8 @@ public class SteeringArrow : MonoBehaviour {
                 // Eases toward the target by Time.deltaTime * m_responsiveness per frame, e.g.
                 // about 0.067 at 60 fps with a value of 4. A factor of 1 or more snaps straight to
                 // the target.
-                displayedAcceleration = Mathf.Lerp(displayedAcceleration, vehicleInfo.Width * m_accelerationScale, Time.deltaTime * m_responsiveness);
-                displayedSteer = Mathf.Lerp(displayedSteer, vehicleInfo.Intensity * m_steerScale, Time.deltaTime * m_responsiveness);
+                displayedAcceleration = Mathf.Lerp(displayedAcceleration, vehicleInfo.AccelerationInput * m_accelerationScale, Time.deltaTime * m_responsiveness);
+                displayedSteer = Mathf.Lerp(displayedSteer, vehicleInfo.SteerInput * m_steerScale, Time.deltaTime * m_responsiveness);
 
                 // Shifting by 0.5 puts zero acceleration at the middle of the gradient, mapping
                 // -0.5..0.5 onto 0..1. Evaluate clamps values outside that range.

@@ -64,7 +64,7 @@ class VehicleAnimator : MonoBehaviour, IVehicleLifecycle {
         // 0.
         cachedSteering = customInput.Mass * velocityScale;
 
-        SetAccel(ropeController.Width, ropeController.Intensity, ropeController.Height, false);
+        SetAccel(ropeController.AccelerationInput, ropeController.SteerInput, ropeController.BoostInput, false);
     }
 
     public void Reset() {

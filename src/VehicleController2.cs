@@ -232,9 +232,9 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
     public float Brake { get; private set; }
     public float Steering2 { get; private set; }
 
-    public float Intensity => m_steerInput;
-    public float Width => m_accelerateInput - m_brakeInput;
-    public float Height => Mathf.Clamp01(m_accelerateInput - 1);
+    public float SteerInput => m_steerInput;
+    public float AccelerationInput => m_accelerateInput - m_brakeInput;
+    public float BoostInput => Mathf.Clamp01(m_accelerateInput - 1);
 
     public string DisplayName => m_input.InputDeviceName;
 
