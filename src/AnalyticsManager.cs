@@ -265,7 +265,7 @@ public class AnalyticsManager : MonoBehaviour
         SetParameter(ParameterNames.TrackName, trackSectionId);
         SetParameter(ParameterNames.CrashReason, (vehicle as ICrashInfo).Reason.ToString());
         SetParameter(ParameterNames.VehicleName, (vehicle as IVehicleInfo).DisplayName);
-        SendPositionEvent(EventNames.TrackingCrash, (vehicle as ICrashInfo).ImpactPoint, (vehicle as IVehicleKinematics).Friction, EventPriorityGroup.Crash);
+        SendPositionEvent(EventNames.TrackingCrash, (vehicle as ICrashInfo).ImpactPoint, (vehicle as IVehicleKinematics).Yaw, EventPriorityGroup.Crash);
     }
 
     private void TrackPlayerCrashed()
@@ -276,7 +276,7 @@ public class AnalyticsManager : MonoBehaviour
         }
         SetParameter(ParameterNames.Location, location);
         SetParameter(ParameterNames.TrackName, trackSectionId);
-        SendPositionEvent(EventNames.TrackingCrashPosition, (vehicle as IVehicleKinematics).Position, (vehicle as IVehicleKinematics).Friction, EventPriorityGroup.ResetPlayer);
+        SendPositionEvent(EventNames.TrackingCrashPosition, (vehicle as IVehicleKinematics).Position, (vehicle as IVehicleKinematics).Yaw, EventPriorityGroup.ResetPlayer);
     }
 
     private void TrackPlayerReset()

@@ -121,13 +121,13 @@ public class BikeSoundController : MonoBehaviour
 			return;
 		}
 
-		// Values are divided by Steering2, which must be non-zero or these become infinite or NaN.
-		front = m_wheelController.Drag / m_wheelController.Steering2;
-		rear = m_wheelController.Mass / m_wheelController.Steering2;
+		// Values are divided by MaxSpeed, which must be non-zero or these become infinite or NaN.
+		front = m_wheelController.Speed3D / m_wheelController.MaxSpeed;
+		rear = m_wheelController.Speed2D / m_wheelController.MaxSpeed;
 		frontRear = m_bike.AccelerationInput;
 		// Exponential smoothing at rate 10 per second; at 60 fps each frame moves about a sixth of
 		// the way to the target.
-		slideValue = Mathf.Lerp(slideValue, (m_wheelController.Throttle + m_wheelController.Brake) * 0.5f, Time.deltaTime * 10);
+		slideValue = Mathf.Lerp(slideValue, (m_wheelController.RearSkid + m_wheelController.FrontSkid) * 0.5f, Time.deltaTime * 10);
 
 		contact = Mathf.Lerp(contact, m_movement.FrontGroundDistance < 0.1f || m_movement.RearGroundDistance < 0.1f ? 1 : 0, Time.deltaTime * 10);
 
@@ -170,7 +170,7 @@ public class BikeSoundController : MonoBehaviour
 			}
 		}
 
-		DebuggingOutput.AddOutput("bkSound_gndAudio", "BikeSound:\n\tSlide: " + slideValue.ToString("0.00") + "(Front: " + m_wheelController.Throttle.ToString("0.0") + " + Rear: " + m_wheelController.Brake.ToString("0.0") + ")\n\tSmoothSpeed: " + speed.ToString("0.0") + "\n\tSmoothContact: " + contact.ToString("0.00"));
+		DebuggingOutput.AddOutput("bkSound_gndAudio", "BikeSound:\n\tSlide: " + slideValue.ToString("0.00") + "(Front: " + m_wheelController.RearSkid.ToString("0.0") + " + Rear: " + m_wheelController.FrontSkid.ToString("0.0") + ")\n\tSmoothSpeed: " + speed.ToString("0.0") + "\n\tSmoothContact: " + contact.ToString("0.00"));
 
 		m_landtypeAudio.SetPitch(speed);
 		// Sliding is silent below a slide value of 0.1 and scales with contact; speed above 0.01

@@ -8,28 +8,28 @@ public interface IVehicleKinematics: IVehicleComponent
 {
 	Vector3 Position { get; set; }
 
-	Vector3 Velocity { get; }
-
-	/// <summary>
-	/// An impulse changes velocity at once rather than being a continuous force.
-	/// </summary>
-	void ApplyImpulse(Vector3 impulse);
-
 	Vector3 Forward { get; }
 
-	Vector2D SlopeVector { get; }
+	/// <summary>
+	/// Moves the vehicle by the offset at once.
+	/// </summary>
+	void Move(Vector3 offset);
 
-	float Speed2 { get; }
+	Vector3 LastControlledPosition { get; }
 
-	float Mass { get; }
+	Vector2D Velocity2D { get; }
 
-	float Drag { get; }
+	float VerticalVelocity { get; }
 
-	float Friction { get; }
+	float Speed2D { get; }
 
-	float Throttle { get; }
+	float Speed3D { get; }
 
-	float Brake { get; }
+	float Yaw { get; }
 
-	float Steering2 { get; }
+	float RearSkid { get; }
+
+	float FrontSkid { get; }
+
+	float MaxSpeed { get; }
 }

@@ -27,11 +27,11 @@ public class MotionFollower : MonoBehaviour, IVehicleBodyState, ICameraShot
     public CameraMotion Material => m_isLocked ? CameraMotion.Locked : CameraMotion.Free;
 
 
-    public Vector3 Position => m_kinematics.Forward;
-    public Vector3 Velocity => m_kinematics.Forward + m_offset;
-    public Vector3 AngularVelocity => m_kinematics.Forward;
-    public Vector3 Normal => m_kinematics.Velocity;
-    public float Mass => m_kinematics.Mass;
+    public Vector3 Position => m_kinematics.LastControlledPosition;
+    public Vector3 Velocity => m_kinematics.LastControlledPosition + m_offset;
+    public Vector3 AngularVelocity => m_kinematics.LastControlledPosition;
+    public Vector3 Normal => m_kinematics.Forward;
+    public float Mass => m_kinematics.Speed2D;
 
 
     public void Bind(IVehicleKinematics kinematics, IVehicleInfo vehicleInfo, bool isLocked)
@@ -60,7 +60,7 @@ public class MotionFollower : MonoBehaviour, IVehicleBodyState, ICameraShot
             // BoostInput 0.5 gives factor 1.5, so a slope x of 2 with m_speed2Distance 0.22 pushes
             // 0.66.
             var heightFactor = 1f + m_vehicleInfo.BoostInput;
-            m_offsetBuffer.Push(new Vector3(m_kinematics.SlopeVector.x * m_speed2Distance * heightFactor, m_kinematics.Speed2 * m_speed2Distance * 0.125f * heightFactor, m_kinematics.SlopeVector.z * m_speed2Distance * heightFactor));
+            m_offsetBuffer.Push(new Vector3(m_kinematics.Velocity2D.x * m_speed2Distance * heightFactor, m_kinematics.VerticalVelocity * m_speed2Distance * 0.125f * heightFactor, m_kinematics.Velocity2D.z * m_speed2Distance * heightFactor));
         }
     }
 
@@ -68,9 +68,9 @@ public class MotionFollower : MonoBehaviour, IVehicleBodyState, ICameraShot
     {
         if (m_isBound)
         {
-            // Smoothing rate is capped at 10 per second; mass 4 gives a rate of 5 times delta
+            // Smoothing rate is capped at 10 per second; speed 4 gives a rate of 5 times delta
             // time.
-            m_offset = Vector3.Lerp(m_offset, m_offsetBuffer.GetAverage(), GameTime.DeltaTime() * Mathf.Min(10f, m_kinematics.Mass + 1f));
+            m_offset = Vector3.Lerp(m_offset, m_offsetBuffer.GetAverage(), GameTime.DeltaTime() * Mathf.Min(10f, m_kinematics.Speed2D + 1f));
         }
     }
 

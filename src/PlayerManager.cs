@@ -50,7 +50,7 @@ public class PlayerManager : Singleton<PlayerManager>
         Instance.ForEachPlayer(
 			delegate(IRagdoll player)
 	        {
-	            (player.Controller.State as IVehicleKinematics).ApplyImpulse(offset);
+	            (player.Controller.State as IVehicleKinematics).Move(offset);
 	            player.Controller.InactiveRoot.position += offset;
 	        }, false);
     }

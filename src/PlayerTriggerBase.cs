@@ -97,7 +97,7 @@ public abstract class PlayerTriggerBase : MonoBehaviour {
 
                 // Only collisions record an impact; subclasses reading lastImpact must allow for
                 // null after a trigger entry.
-                lastImpact = new AudioEventData(collision, player.Kinematics.SlopeVector);
+                lastImpact = new AudioEventData(collision, player.Kinematics.Velocity2D);
 
                 Logger.COPAJHMJBOP(LogLevel.OBBHOKACBFJ, "Impact force: {0}", lastImpact.BJEFHBKECNF);
 

@@ -58,11 +58,11 @@ class VehicleAnimator : MonoBehaviour, IVehicleLifecycle {
         cachedRopeSpeed = pedalPower.RearContact;
         cachedDownwardSpeed = pedalPower.FrontGroundDistance;
         cachedBraking = pedalPower.RearGroundDistance;
-        cachedLocalVelocity = new Vector3(customInput.SlopeVector.x, customInput.Speed2,
-            customInput.SlopeVector.z);
+        cachedLocalVelocity = new Vector3(customInput.Velocity2D.x, customInput.VerticalVelocity,
+            customInput.Velocity2D.z);
         // velocityScale is set only in Dispose, so before that runs it stays 0 and this value is
         // 0.
-        cachedSteering = customInput.Mass * velocityScale;
+        cachedSteering = customInput.Speed2D * velocityScale;
 
         SetAccel(ropeController.AccelerationInput, ropeController.SteerInput, ropeController.BoostInput, false);
     }
@@ -93,7 +93,7 @@ class VehicleAnimator : MonoBehaviour, IVehicleLifecycle {
     }
 
     public void Dispose() {
-        velocityScale = 1f / customInput.Steering2;
+        velocityScale = 1f / customInput.MaxSpeed;
         anim.speed = 1;
     }
 

@@ -205,12 +205,12 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
         }
     }
 
-    public Vector3 Forward
+    public Vector3 LastControlledPosition
     {
         get => m_inControl ? m_position : m_lostControlPosition;
     }
 
-    public void ApplyImpulse(Vector3 offset)
+    public void Move(Vector3 offset)
     {
         m_position += offset;
         m_transform.position = m_position;
@@ -219,18 +219,18 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
         m_input.SkipNextUpdate();
     }
 
-    public Vector3 Velocity => m_transform.forward;
+    public Vector3 Forward => m_transform.forward;
 
-    public float Mass => m_speed2D;
-    public float Drag => m_speed3D;
-    public Vector2D SlopeVector => m_velocity2D;
-    public float Speed2 => m_verticalVelocity;
+    public float Speed2D => m_speed2D;
+    public float Speed3D => m_speed3D;
+    public Vector2D Velocity2D => m_velocity2D;
+    public float VerticalVelocity => m_verticalVelocity;
 
-    public float Friction => m_yaw;
+    public float Yaw => m_yaw;
     
-    public float Throttle { get; private set; }
-    public float Brake { get; private set; }
-    public float Steering2 { get; private set; }
+    public float RearSkid { get; private set; }
+    public float FrontSkid { get; private set; }
+    public float MaxSpeed { get; private set; }
 
     public float SteerInput => m_steerInput;
     public float AccelerationInput => m_accelerateInput - m_brakeInput;
@@ -270,8 +270,8 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
         m_transform = transform;
         m_motor = motor;
         m_parameters = parameters;
-        Steering2 = 20;
-        m_inverseMaxSpeed = 1 / Steering2;
+        MaxSpeed = 20;
+        m_inverseMaxSpeed = 1 / MaxSpeed;
 
         m_colliders = m_collisionRigidbody.GetComponentsInChildren<Collider>();
         m_rigidbody = m_collisionRigidbody.GetComponent<Rigidbody>();
@@ -625,8 +625,8 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
 
         if (IsRagdoll)
         {
-            Throttle = 0;
-            Brake = 0;
+            RearSkid = 0;
+            FrontSkid = 0;
             m_frontImpact.SetAll(0.0f);
             m_rearImpact.SetAll(0.0f);
             m_speed3D = 0;
@@ -970,7 +970,7 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
             float waterImmersion = (waterFront + waterRear) * 0.5f;
             float speedRatio = m_speed2D * m_inverseMaxSpeed;
             // The immersion threshold moves from 0.6 when standing to 0.4 at the speed set by
-            // Steering2 (20); speedRatio is not clamped, since Mathf.Lerp clamps it.
+            // MaxSpeed (20); speedRatio is not clamped, since Mathf.Lerp clamps it.
             if (waterImmersion > Mathf.Lerp(m_waterImmersionCrashSlow, m_waterImmersionCrashFast, speedRatio))
             {
                 Crash(CrashReason.Water);
@@ -1065,10 +1065,10 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
 
         float brakeSlip = m_brakeInput * m_speed2D;
 
-        Brake = (brakeSlip * 0.05f + sideSlip)
+        FrontSkid = (brakeSlip * 0.05f + sideSlip)
                              * Mathf.Min(1f, m_frontContact * 5f);
 
-        Throttle = (brakeSlip * 0.1f + sideSlip)
+        RearSkid = (brakeSlip * 0.1f + sideSlip)
                                                                  * Mathf.Min(1f, m_rearContact * 5f);
 
         /*

@@ -30,9 +30,9 @@ public class WheelParticles : MonoBehaviour, IParticleHost
 		{
 			return;
 		}
-		float sliding = (this.m_wheel == WheelParticles.WheelPosition.Front) ? this.vehicle.Brake : this.vehicle.Throttle;
-		float speed = this.vehicle.Mass;
-		Vector2 slope = Vector2D.Convert(this.vehicle.SlopeVector);
+		float sliding = (this.m_wheel == WheelParticles.WheelPosition.Front) ? this.vehicle.FrontSkid : this.vehicle.RearSkid;
+		float speed = this.vehicle.Speed2D;
+		Vector2 slope = Vector2D.Convert(this.vehicle.Velocity2D);
 		float impact = (this.m_wheel == WheelParticles.WheelPosition.Front) ? this.telemetry.FrontImpact : this.telemetry.RearImpact;
 		// Under these telemetry conditions all inputs are zeroed; emitters are still called, so
 		// their colour and rate get updated and they emit nothing.
