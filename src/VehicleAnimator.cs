@@ -23,10 +23,10 @@ class VehicleAnimator : MonoBehaviour, IVehicleLifecycle {
     private float velocityScale;
     private Animator anim;
     private bool isGrounded = true;
-    private IVehicleKinematics customInput;
-    private PlayerState controller;
-    private IVehicleInfo ropeController;
-    private IVehicleTelemetry pedalPower;
+    private IVehicleKinematics kinematics;
+    private PlayerState playerState;
+    private IVehicleInfo vehicleInfo;
+    private IVehicleTelemetry telemetry;
 
     private void Awake() {
         anim = GetComponentInChildren<Animator>();
@@ -38,10 +38,10 @@ class VehicleAnimator : MonoBehaviour, IVehicleLifecycle {
         litghtGroundedHash = Animator.StringToHash("Grounded");
         heightAboveGroundHash = Animator.StringToHash("HeightAboveGround");
         verticalSpeedHash = Animator.StringToHash("VerticalSpeed");
-        customInput = GetComponent<IVehicleKinematics>();
-        controller = GetComponent<PlayerState>();
-        ropeController = GetComponent<IVehicleInfo>();
-        pedalPower = GetComponent<IVehicleTelemetry>();
+        kinematics = GetComponent<IVehicleKinematics>();
+        playerState = GetComponent<PlayerState>();
+        vehicleInfo = GetComponent<IVehicleInfo>();
+        telemetry = GetComponent<IVehicleTelemetry>();
     }
 
     public void Initialize() {
@@ -54,17 +54,17 @@ class VehicleAnimator : MonoBehaviour, IVehicleLifecycle {
 
     private void InitVariables() {
         // Initializing input variables;
-        cachedForwardSpeed = pedalPower.FrontContact;
-        cachedRopeSpeed = pedalPower.RearContact;
-        cachedDownwardSpeed = pedalPower.FrontGroundDistance;
-        cachedBraking = pedalPower.RearGroundDistance;
-        cachedLocalVelocity = new Vector3(customInput.Velocity2D.x, customInput.VerticalVelocity,
-            customInput.Velocity2D.z);
+        cachedForwardSpeed = telemetry.FrontContact;
+        cachedRopeSpeed = telemetry.RearContact;
+        cachedDownwardSpeed = telemetry.FrontGroundDistance;
+        cachedBraking = telemetry.RearGroundDistance;
+        cachedLocalVelocity = new Vector3(kinematics.Velocity2D.x, kinematics.VerticalVelocity,
+            kinematics.Velocity2D.z);
         // velocityScale is set only in Dispose, so before that runs it stays 0 and this value is
         // 0.
-        cachedSteering = customInput.Speed2D * velocityScale;
+        cachedSteering = kinematics.Speed2D * velocityScale;
 
-        SetAccel(ropeController.AccelerationInput, ropeController.SteerInput, ropeController.BoostInput, false);
+        SetAccel(vehicleInfo.AccelerationInput, vehicleInfo.SteerInput, vehicleInfo.BoostInput, false);
     }
 
     public void Reset() {
@@ -93,7 +93,7 @@ class VehicleAnimator : MonoBehaviour, IVehicleLifecycle {
     }
 
     public void Dispose() {
-        velocityScale = 1f / customInput.MaxSpeed;
+        velocityScale = 1f / kinematics.MaxSpeed;
         anim.speed = 1;
     }
 
