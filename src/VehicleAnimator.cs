@@ -5,20 +5,20 @@ using UnityEngine;
 /// </summary>
 class VehicleAnimator : MonoBehaviour, IVehicleLifecycle {
     private float cachedThrottle;
-    private float cachedBraking;
-    private int speedHash;
-    private int inputHash;
+    private float cachedRearGroundDistance;
+    private int steeringHash;
+    private int accelerationHash;
     private int velocityHash;
-    private int litghtGroundedHash;
+    private int groundedHash;
     private int heightAboveGroundHash;
     private int verticalSpeedHash;
     [SerializeField] private float m_animAccelResponsivenss = 15f;
     [SerializeField] private float m_animSteerResponsivenss = 3f;
-    private float cachedAcceleration;
     private float cachedSteering;
-    private float cachedForwardSpeed;
-    private float cachedDownwardSpeed;
-    private float cachedRopeSpeed;
+    private float cachedVelocity;
+    private float cachedFrontContact;
+    private float cachedFrontGroundDistance;
+    private float cachedRearContact;
     private Vector3 cachedLocalVelocity;
     private float velocityScale;
     private Animator anim;
@@ -30,12 +30,10 @@ class VehicleAnimator : MonoBehaviour, IVehicleLifecycle {
 
     private void Awake() {
         anim = GetComponentInChildren<Animator>();
-        // The hash names do not match the fields that hold them; what the animator receives is set
-        // by the strings.
-        speedHash = Animator.StringToHash("Steering");
-        inputHash = Animator.StringToHash("Acceleration");
+        steeringHash = Animator.StringToHash("Steering");
+        accelerationHash = Animator.StringToHash("Acceleration");
         velocityHash = Animator.StringToHash("Velocity");
-        litghtGroundedHash = Animator.StringToHash("Grounded");
+        groundedHash = Animator.StringToHash("Grounded");
         heightAboveGroundHash = Animator.StringToHash("HeightAboveGround");
         verticalSpeedHash = Animator.StringToHash("VerticalSpeed");
         kinematics = GetComponent<IVehicleKinematics>();
@@ -54,24 +52,24 @@ class VehicleAnimator : MonoBehaviour, IVehicleLifecycle {
 
     private void InitVariables() {
         // Initializing input variables;
-        cachedForwardSpeed = telemetry.FrontContact;
-        cachedRopeSpeed = telemetry.RearContact;
-        cachedDownwardSpeed = telemetry.FrontGroundDistance;
-        cachedBraking = telemetry.RearGroundDistance;
+        cachedFrontContact = telemetry.FrontContact;
+        cachedRearContact = telemetry.RearContact;
+        cachedFrontGroundDistance = telemetry.FrontGroundDistance;
+        cachedRearGroundDistance = telemetry.RearGroundDistance;
         cachedLocalVelocity = new Vector3(kinematics.Velocity2D.x, kinematics.VerticalVelocity,
             kinematics.Velocity2D.z);
         // velocityScale is set only in Dispose, so before that runs it stays 0 and this value is
         // 0.
-        cachedSteering = kinematics.Speed2D * velocityScale;
+        cachedVelocity = kinematics.Speed2D * velocityScale;
 
         SetAccel(vehicleInfo.AccelerationInput, vehicleInfo.SteerInput, vehicleInfo.BoostInput, false);
     }
 
     public void Reset() {
-        cachedSteering = 0;
+        cachedVelocity = 0;
         cachedLocalVelocity = CameraConstants.EKKOIDJLMKJ;
-        cachedForwardSpeed = 1f;
-        cachedRopeSpeed = 1f;
+        cachedFrontContact = 1f;
+        cachedRearContact = 1f;
 
         isGrounded = true;
 
@@ -97,55 +95,55 @@ class VehicleAnimator : MonoBehaviour, IVehicleLifecycle {
         anim.speed = 1;
     }
 
-    void SetAccel(float throttle, float pedal, float ropeRelaxation, bool isInstant) {
-        // The pedal value is scaled by up to 2.5, scaled down when the two cached speeds sum below
+    void SetAccel(float throttle, float steer, float boost, bool isInstant) {
+        // The steer value is scaled by up to 2.5, scaled down when the two wheel contacts sum below
         // 1.
-        pedal *= Mathf.Min(1f, cachedForwardSpeed + cachedRopeSpeed) * 2.5f;
-        throttle = Mathf.Min(1f, throttle) + ropeRelaxation;
+        steer *= Mathf.Min(1f, cachedFrontContact + cachedRearContact) * 2.5f;
+        throttle = Mathf.Min(1f, throttle) + boost;
 
         if (isInstant) {
             cachedThrottle = throttle;
-            cachedAcceleration = pedal;
+            cachedSteering = steer;
         }
         else {
-            float clampedPedal = Mathf.Clamp(pedal, -1f, 1f);
+            float clampedSteer = Mathf.Clamp(steer, -1f, 1f);
             // Cubing keeps the sign and flattens small input: 0.5 becomes 0.125 while 1 stays 1.
-            clampedPedal = clampedPedal * clampedPedal * clampedPedal; // much more control on the bike!
+            clampedSteer = clampedSteer * clampedSteer * clampedSteer; // much more control on the bike!
             // Lerping by delta time times responsiveness reaches the target in about 1/15 s for
-            // throttle and 1/3 s for pedal.
-            cachedAcceleration = Mathf.Lerp(cachedAcceleration, clampedPedal,
+            // throttle and 1/3 s for steering.
+            cachedSteering = Mathf.Lerp(cachedSteering, clampedSteer,
                 GameTime.DFMPEEKJIIJ() * m_animSteerResponsivenss);
             cachedThrottle = Mathf.Lerp(cachedThrottle, throttle, GameTime.DFMPEEKJIIJ() * m_animAccelResponsivenss);
         }
 
         // Grounded when either cached value clears its threshold, 0.85 or 0.75.
-        isGrounded = cachedForwardSpeed > 0.85f || cachedRopeSpeed > 0.75f;
+        isGrounded = cachedFrontContact > 0.85f || cachedRearContact > 0.75f;
     }
 
     void UpdateAnimatorVariables() {
         // send input and other state variables to the animator
-        anim.SetFloat(speedHash, cachedAcceleration);
-        anim.SetFloat(inputHash, cachedThrottle);
-        anim.SetFloat(velocityHash, cachedSteering);
+        anim.SetFloat(steeringHash, cachedSteering);
+        anim.SetFloat(accelerationHash, cachedThrottle);
+        anim.SetFloat(velocityHash, cachedVelocity);
         anim.SetFloat(verticalSpeedHash, cachedLocalVelocity.y);
-        anim.SetBool(litghtGroundedHash, isGrounded);
+        anim.SetBool(groundedHash, isGrounded);
         if (!isGrounded) {
             // check current velocity to work out whether we're jumping or falling
             if (cachedLocalVelocity.y < 0) {
                 // Only evaluated with a negative vertical value, so the divisor is never zero; the
                 // ratio is negative whenever the sum is positive.
-                float inAirRatio = (cachedDownwardSpeed + cachedBraking) * 0.5f / cachedLocalVelocity.y;
+                float inAirRatio = (cachedFrontGroundDistance + cachedRearGroundDistance) * 0.5f / cachedLocalVelocity.y;
 
                 // we're in the air - check how high off the ground we are, towards switching to the landing pose.
                 if (inAirRatio > -0.1f) {
                     // Grounded is forced true close to landing so the landing pose starts before
                     // contact.
-                    anim.SetBool(litghtGroundedHash, true);
+                    anim.SetBool(groundedHash, true);
                 }
             }
 
             // set the ground height so we can use it to blend the landing pose
-            anim.SetFloat(heightAboveGroundHash, Mathf.Min(cachedDownwardSpeed, cachedBraking));
+            anim.SetFloat(heightAboveGroundHash, Mathf.Min(cachedFrontGroundDistance, cachedRearGroundDistance));
         }
     }
 }
