@@ -53,6 +53,6 @@ public class GroundPiece : PlayerTriggerBase
         // Crashes the vehicle with the last recorded impact; this assumes a VehicleHealth is the
         // active component.
         var state = PlayerManager.GetPlayerById(index).Controller.State as VehicleHealth;
-        state.Crash(lastImpact);
+        state.OnCollisionImpact(lastImpact);
     }
 }

@@ -7,9 +7,4 @@ public interface VehicleHealth
 	void Kill();
 
 	void OnCollisionImpact(AudioEventData impact);
-
-	/// <summary>
-	/// Same as OnCollisionImpact.
-	/// </summary>
-	void Crash(AudioEventData impact) => OnCollisionImpact(impact);
 }
