@@ -60,7 +60,7 @@ public class EventRelay : PlayerTriggerBase
             if (enterable != null)
             {
                 // Each responder receives the impact recorded for the entry.
-                enterable.Trigger(lastImpact);
+                enterable.OnTriggered(lastImpact);
             }
         } // for
     }

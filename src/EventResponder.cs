@@ -7,6 +7,4 @@ public interface EventResponder
 	void OnTriggered(AudioEventData eventData);
 
 	void Reset();
-
-	void Trigger(AudioEventData eventData) => OnTriggered(eventData);
 }

@@ -4,6 +4,4 @@
 public interface StaminaInfo
 {
 	float StaminaFraction { get; }
-
-	float currentStamina => StaminaFraction;
 }

@@ -71,7 +71,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
             private void RefreshBar(float inTime)
             {
-                float fill = m_staminaInfo.currentStamina;
+                float fill = m_staminaInfo.StaminaFraction;
 
                 // The bar appears once stamina drops to 0.99 or below and hides above that, so a
                 // full bar stays hidden; m_active keeps Appear and Disappear from re-running on
@@ -86,7 +86,7 @@ namespace Pelnevia.Downhill.UI.Screens
                 }
 
                 m_image.fillAmount = fill;
-                m_image.color = m_staminaColor.Evaluate(m_staminaInfo.currentStamina);
+                m_image.color = m_staminaColor.Evaluate(m_staminaInfo.StaminaFraction);
 
                 // Fatigue scales inversely with stamina while the bar is active: with a max of
                 // 0.33 and a fill of 0.4 the effect is 0.33 - 0.132 = 0.198; at full stamina or
