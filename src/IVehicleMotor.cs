@@ -1,15 +1,15 @@
 /// <summary>
-/// Input sink for a vehicle's drive; throttle, brake and steering are set separately.
+/// The rider's stamina as the drive spends it: pedalling and boosting drain it, resting restores it.
 /// </summary>
 public interface IVehicleMotor
 {
-	bool IsGrounded { get; }
+	bool IsBoosting { get; }
 
-	bool IsBraking { get; }
+	bool CanPedal { get; }
 
-	void Stop();
+	void StartBoost();
 
-	void SetThrottle(float throttle);
+	void UpdateStamina(float deltaTime);
 
 	void Reset();
 

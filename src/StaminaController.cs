@@ -2,7 +2,7 @@ using UnityEngine;
 using Pelnevia.Downhill;
 
 /// <summary>
-/// Stamina lies in 0 to m_maxStamina; IsGrounded is used as the boost-active flag.
+/// Stamina lies in 0 to m_maxStamina; IsBoosting tells whether a boost runs.
 /// </summary>
 public class StaminaController : MonoBehaviour, IVehicleMotor, StaminaInfo
 {
@@ -27,7 +27,7 @@ public class StaminaController : MonoBehaviour, IVehicleMotor, StaminaInfo
 
 
     public float StaminaFraction { get; private set; }
-    public bool IsGrounded { get; private set; }
+    public bool IsBoosting { get; private set; }
 
     public bool CanBoost => m_stamina > m_minRequiredBoostStamina;
     public void SetSteering(float steering)
@@ -39,7 +39,7 @@ public class StaminaController : MonoBehaviour, IVehicleMotor, StaminaInfo
     }
 
 
-    public bool IsBraking
+    public bool CanPedal
     {
         get
         {
@@ -50,7 +50,7 @@ public class StaminaController : MonoBehaviour, IVehicleMotor, StaminaInfo
     }
 
 
-    public void Stop()
+    public void StartBoost()
     {
         TryStartBoost();
         m_isDraining = true;
@@ -60,34 +60,34 @@ public class StaminaController : MonoBehaviour, IVehicleMotor, StaminaInfo
     {
         // A boost starts above 10 stamina, or above 2 when already boosting, and then lasts at
         // least 2 seconds.
-        if (m_stamina > m_minRequiredBoostStamina || (IsGrounded && m_stamina > m_minRequiredStamina))
+        if (m_stamina > m_minRequiredBoostStamina || (IsBoosting && m_stamina > m_minRequiredStamina))
         {
-            IsGrounded = true;
+            IsBoosting = true;
             m_boostEndTime = GameTime.Now() + m_minBoostDuration;
         }
     }
 
     private void UpdateBoost()
     {
-        if (IsGrounded)
+        if (IsBoosting)
         {
             // Ends when the minimum time is over or stamina is nearly empty.
             if (m_boostEndTime < GameTime.Now() || m_stamina < 0.1f)
             {
-                IsGrounded = false;
+                IsBoosting = false;
             }
         }
     }
 
 
 
-    public void SetThrottle(float deltaTime)
+    public void UpdateStamina(float deltaTime)
     {
         UpdateBoost();
 
         // Per second: boost costs 5, draining costs 2 and recovers 2 (net 0), idle recovers 8.
-        m_stamina -= deltaTime * (IsGrounded ? m_staminaUsageWithBoost : (m_isDraining ? m_staminaUsageRegular : 0));
-        m_stamina += deltaTime * (IsGrounded ? 0.0f : (m_isDraining ? m_recoveryRateSlow : m_recoveryRate));
+        m_stamina -= deltaTime * (IsBoosting ? m_staminaUsageWithBoost : (m_isDraining ? m_staminaUsageRegular : 0));
+        m_stamina += deltaTime * (IsBoosting ? 0.0f : (m_isDraining ? m_recoveryRateSlow : m_recoveryRate));
         m_stamina = Mathf.Clamp(m_stamina, 0.0f, m_maxStamina);
 
         // Draining must be requested again each tick.
@@ -107,10 +107,10 @@ public class StaminaController : MonoBehaviour, IVehicleMotor, StaminaInfo
         m_stamina = m_defaultStamina;
 
         m_isDraining = false;
-        IsGrounded = false;
+        IsBoosting = false;
         m_boostEndTime = 0f;
 
         // A zero-step call refreshes StaminaFraction, e.g. 100 of 100 gives 1.
-        SetThrottle(0f);
+        UpdateStamina(0f);
     }
 }

@@ -536,19 +536,19 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
                 {
                     if (m_input.HasActiveInput)
                     {
-                        m_motor.Stop();
+                        m_motor.StartBoost();
                     }
 
-                    if (!m_motor.IsBraking)
+                    if (!m_motor.CanPedal)
                     {
                         m_accelerateInput = 0;
                     }
-                    else if (m_motor.IsGrounded)
+                    else if (m_motor.IsBoosting)
                     {
                         m_accelerateInput *= m_boostFactor;
                     }
 
-                    if (m_motor.IsGrounded)
+                    if (m_motor.IsBoosting)
                     {
                         m_boostTime += GameTime.GetDeltaTime();
                     }
@@ -567,8 +567,8 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
                     m_accelerateInput = -0.3f * speedDamping * speedDamping * pitchDamping;
                 }
 
-                m_motor.SetThrottle(GameTime.GetDeltaTime());
-                AnalyticsManager.TrackPlayerPosition(m_position, m_yaw, m_speed3D, m_motor.IsGrounded);
+                m_motor.UpdateStamina(GameTime.GetDeltaTime());
+                AnalyticsManager.TrackPlayerPosition(m_position, m_yaw, m_speed3D, m_motor.IsBoosting);
 
                 break;
         }
@@ -738,7 +738,7 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
 
         // While the motor reports grounded, the speed fed into the acceleration curve is scaled by
         // m_boostInverseSpeedFactor, so boosting reads a lower speed from the curve.
-        float acceleration = m_parameters.GetAcceleration(m_speed2D * (m_motor.IsGrounded ? m_boostInverseSpeedFactor : 1f)) * m_accelerateInput;
+        float acceleration = m_parameters.GetAcceleration(m_speed2D * (m_motor.IsBoosting ? m_boostInverseSpeedFactor : 1f)) * m_accelerateInput;
         float braking = m_parameters.GetBraking(m_speed2D) * m_brakeInput;
 
         float slideSpeed = 0f;

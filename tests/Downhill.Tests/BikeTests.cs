@@ -53,22 +53,22 @@ public class BikeTests
 		{
 			StaminaController stamina = new GameObject("Rider").AddComponent<StaminaController>();
 			stamina.Reset();
-			stamina.Stop();
-			Assert.True(stamina.IsGrounded);
-			stamina.SetThrottle(1f);
+			stamina.StartBoost();
+			Assert.True(stamina.IsBoosting);
+			stamina.UpdateStamina(1f);
 			Assert.Equal(0.95f, stamina.StaminaFraction, 3);
 
 			for (int i = 0; i < 20; i++)
 			{
-				stamina.Stop();
-				stamina.SetThrottle(1f);
+				stamina.StartBoost();
+				stamina.UpdateStamina(1f);
 			}
 			Assert.False(stamina.CanBoost);
-			Assert.False(stamina.IsBraking);
+			Assert.False(stamina.CanPedal);
 
-			stamina.SetThrottle(0f);
+			stamina.UpdateStamina(0f);
 			float empty = stamina.StaminaFraction;
-			stamina.SetThrottle(1f);
+			stamina.UpdateStamina(1f);
 			Assert.Equal(empty + 0.08f, stamina.StaminaFraction, 3);
 		}
 	}
