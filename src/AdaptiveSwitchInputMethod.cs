@@ -71,7 +71,7 @@ public class AdaptiveSwitchInputMethod : PlayerInputBehaviour
     /// <summary>
     /// Whether the player is giving input with the device in use.
     /// </summary>
-    public override bool IsPaused
+    public override bool IsGivingInput
     {
         get
         {

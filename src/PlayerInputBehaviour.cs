@@ -181,7 +181,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
         get;
     }
 
-    public abstract bool IsPaused
+    public abstract bool IsGivingInput
     {
         get;
     }
@@ -334,15 +334,15 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     private void OnRaceStarted()
     {
         ExitEditMode();
-        StartCoroutine(RaiseRaceCleanupWhenPaused());
+        StartCoroutine(RaiseRaceCleanupOnInput());
     }
 
-    private IEnumerator RaiseRaceCleanupWhenPaused()
+    private IEnumerator RaiseRaceCleanupOnInput()
     {
-        // The race cleanup event is raised only after at least 0.25 s and once the subclass
-        // reports paused; it waits one frame at a time until then.
+        // The race cleanup event is raised only after at least 0.25 s and once the player gives
+        // input; it waits one frame at a time until then.
         yield return new WaitForSeconds(0.25f);
-        while (!IsPaused)
+        while (!IsGivingInput)
         {
             yield return null;
         }

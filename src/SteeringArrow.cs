@@ -137,7 +137,7 @@ public class SteeringArrow : MonoBehaviour {
                     wasInputEnabled = true;
                 }
 
-            } else if (playerState.IsOperational && playerInput.IsPaused) {  // only display if there is plausible input w/ scaling
+            } else if (playerState.IsOperational && playerInput.IsGivingInput) {  // only display if there is plausible input w/ scaling
 
                 if (isVisible == false) {
 

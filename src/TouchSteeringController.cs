@@ -72,7 +72,7 @@ public class TouchSteeringController : PlayerInputBehaviour
 
     public override bool HasActiveInput => mousePrimaryDown;
 
-    public override bool HasAnyInput => IsPaused || HasActiveInput;
+    public override bool HasAnyInput => IsGivingInput || HasActiveInput;
 
     public SteerMode ControlMode 
     { 
@@ -123,7 +123,7 @@ public class TouchSteeringController : PlayerInputBehaviour
         Destroy(gameObject);
     }
 
-    public override bool IsPaused
+    public override bool IsGivingInput
     {
         get
         {

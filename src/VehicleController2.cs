@@ -558,9 +558,9 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
                     }
                 }
 
-                if (!m_input.IsPaused)
+                if (!m_input.IsGivingInput)
                 {
-                    // While not paused the throttle is replaced by a light brake that fades with
+                    // Without input the throttle is replaced by a light brake that fades with
                     // speed (0 at about 1.41) and with extreme pitch.
                     float speedDamping = Mathf.Max(0f, 1f - 0.5f * m_speed3D * m_speed3D);
                     float pitchDamping = Mathf.Max(0, 1 - m_pitch * m_pitch * m_pitch * m_pitch * 0.000012f);
