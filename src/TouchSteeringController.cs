@@ -25,10 +25,10 @@ public class TouchSteeringController : PlayerInputBehaviour
     float steering;
     float acceleration;
     bool mousePrimaryDown;
-    Transform m_cachedCameraTransform;
+    Transform m_vehicleRoot;
 
-    ControlCalibrator m_visualFeedback;
-    TouchJoystick m_playerScript;
+    ControlCalibrator m_calibrator;
+    TouchJoystick m_joystick;
     IVehicleKinematics m_vehicleKinematics;
 
     const float pi2  = Mathf.PI / 2f;
@@ -93,9 +93,9 @@ public class TouchSteeringController : PlayerInputBehaviour
         transform.SetParent(OverlayManager.OverlayCanvas.transform, false);
         transform.SetSiblingIndex(2);
 
-        m_visualFeedback = m_steerInputField.GetComponent<ControlCalibrator>();
+        m_calibrator = m_steerInputField.GetComponent<ControlCalibrator>();
 
-        m_playerScript = FindObjectOfType<TouchJoystick>();
+        m_joystick = FindObjectOfType<TouchJoystick>();
 
         steering = 0f;
         acceleration = 0f;
@@ -156,15 +156,15 @@ public class TouchSteeringController : PlayerInputBehaviour
         output_steering = Mathf.Clamp(steering, -1f, 1f);
         output_acceleration = Mathf.Clamp(acceleration, -1f, 1f);
 
-        if(m_playerScript != null)
+        if(m_joystick != null)
         {
-            m_playerScript.SetTouchVisual(m_steerInputField.IsActive(), m_steerInputField.GetTouchPosition(), !(m_controlMode == SteerMode.TouchWorld), true, (m_controlMode == SteerMode.TouchScreen || m_controlMode == SteerMode.TouchWorld));
+            m_joystick.SetTouchVisual(m_steerInputField.IsActive(), m_steerInputField.GetTouchPosition(), !(m_controlMode == SteerMode.TouchWorld), true, (m_controlMode == SteerMode.TouchScreen || m_controlMode == SteerMode.TouchWorld));
         }
     }
 
     public override void RegisterCompletionCallback(Action action)
     {
-        m_visualFeedback.RegisterCallback(action, false, true);
+        m_calibrator.RegisterCallback(action, false, true);
     }
 
     protected override void ProcessInput()
@@ -248,10 +248,10 @@ public class TouchSteeringController : PlayerInputBehaviour
     {
         // The vehicle root is cached on first use. If it is still null, this returns and leaves
         // the previous steering and acceleration unchanged.
-        if(m_cachedCameraTransform == null)
+        if(m_vehicleRoot == null)
         {
-            m_cachedCameraTransform = playerContext.Controller.ActiveRoot;
-            if(m_cachedCameraTransform == null)
+            m_vehicleRoot = playerContext.Controller.ActiveRoot;
+            if(m_vehicleRoot == null)
             {
                 return;
             }
@@ -282,20 +282,20 @@ public class TouchSteeringController : PlayerInputBehaviour
             }
             else
             {
-                touchVector = GetCamera().WorldToViewportPoint(m_cachedCameraTransform.position);
+                touchVector = GetCamera().WorldToViewportPoint(m_vehicleRoot.position);
             }
             Vector2 swipeVector = GetCamera().ScreenToViewportPoint(m_steerInputField.GetTouchPosition());
             Vector2 direction = swipeVector - touchVector;
 
             // dirAngle is the vehicle's heading relative to the camera. angleDelta is how far the
             // swipe direction turns away from that heading.
-            Vector3 localVectorUnnormalized = GetCameraTransform().InverseTransformDirection(m_cachedCameraTransform.forward);
+            Vector3 localVectorUnnormalized = GetCameraTransform().InverseTransformDirection(m_vehicleRoot.forward);
             float dirAngle = Mathf.Atan2(localVectorUnnormalized.x, localVectorUnnormalized.z);
-            float angleMagnitude = Mathf.Atan2(direction.x, direction.y);
-            float angleDelta = AngleMath.DeltaAngle(dirAngle, angleMagnitude);
+            float swipeAngle = Mathf.Atan2(direction.x, direction.y);
+            float angleDelta = AngleMath.DeltaAngle(dirAngle, swipeAngle);
             
             newSteering = getRemappedSteering(angleDelta);
-            float driftThreshold = EvaluateAcceleration(direction.magnitude, Mathf.Abs(angleDelta));
+            float swipeAcceleration = EvaluateAcceleration(direction.magnitude, Mathf.Abs(angleDelta));
 
             // With no accelerate button, swipe length and angle drive acceleration. If a brake
             // button exists, the swipe can only add throttle, never brake.
@@ -303,11 +303,11 @@ public class TouchSteeringController : PlayerInputBehaviour
             {
                 if(!m_useBrakeButton)
                 {
-                    newAcceleration += driftThreshold;
+                    newAcceleration += swipeAcceleration;
                 }
                 else
                 {
-                    newAcceleration += Mathf.Max(0f, driftThreshold);
+                    newAcceleration += Mathf.Max(0f, swipeAcceleration);
                 }
             }
         }
