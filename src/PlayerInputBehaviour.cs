@@ -19,7 +19,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     /// <summary>
     /// Cached transform of the camera component. Set on first call to GetCameraTransform.
     /// </summary>
-    private Transform m_CameraParent;
+    private Transform m_CameraTransform;
 
     /// <summary>
     /// Has the input method been initialized.
@@ -31,7 +31,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     private bool m_InputSkipOneFrame;
 
     private bool m_IsInEditMode = true;
-    private bool m_WasRaceStarted = true;
+    private bool m_IsInputEnabled = true;
     #endregion Members
 
 
@@ -75,17 +75,17 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     /// <returns> Unity Transform component of the camera. </returns>
     protected Transform GetCameraTransform()
     {
-        if (m_CameraParent == null)
+        if (m_CameraTransform == null)
         {
             Camera camera = GetCamera();
 
             if (camera != null)
             {
-                m_CameraParent = camera.transform;
+                m_CameraTransform = camera.transform;
             }
         }
 
-        return m_CameraParent;
+        return m_CameraTransform;
     }
 
     protected Transform GetPlayerTransform()
@@ -269,7 +269,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     {
         get
         {
-            return m_WasRaceStarted;
+            return m_IsInputEnabled;
         }
     }
     #endregion
@@ -321,13 +321,13 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
 
     private void ExitAchievementEditMode()
     {
-        m_WasRaceStarted = true;
+        m_IsInputEnabled = true;
         OnEnabledChanged();
     }
 
     private void EnterAchievementEditMode()
     {
-        m_WasRaceStarted = false;
+        m_IsInputEnabled = false;
         OnEnabledChanged();
     }
 
