@@ -31,7 +31,7 @@ public class AnimatorTrigger : MonoBehaviour, EventResponder
   public void Reset()
   {
     // Reset can run before OnEnable has found the Animator, so it does nothing until then.
-    if ((Object) this.m_animator == (Object) null)
+    if (this.m_animator == null)
       return;
     this.m_animator.ResetTrigger(this.m_triggerHash);
     this.m_animator.SetTrigger(AnimatorTrigger.s_resetHash);

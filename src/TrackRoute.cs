@@ -65,13 +65,13 @@ public class TrackRoute : MonoBehaviour
     {
       if (!isNight)
       {
-        if ((UnityEngine.Object) this.m_lightSettingsNight != (UnityEngine.Object) null)
+        if (this.m_lightSettingsNight != null)
           this.m_lightSettingsNight.Deactivate();
         this.m_lightSettingsDay.ApplyEnvironment();
       }
       else
       {
-        if ((UnityEngine.Object) this.m_lightSettingsDay != (UnityEngine.Object) null)
+        if (this.m_lightSettingsDay != null)
           this.m_lightSettingsDay.Deactivate();
         this.m_lightSettingsNight.ApplyEnvironment();
       }
@@ -182,7 +182,7 @@ public class TrackRoute : MonoBehaviour
     {
       if (this.m_upcomingIndex >= 0)
         this.Sections[this.m_upcomingIndex].DispatchGroupCommand(Checkpoint.GroupCommand.Activate);
-      yield return (object) null;
+      yield return null;
     }
   }
 
