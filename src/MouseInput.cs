@@ -34,9 +34,9 @@ public class MouseInput : SteeringInputBase
     private Vector2 _initialScreenPosition;
 
     /// <summary>
-    /// Is the shortcut action for accelerating was pressed.
+    /// Whether the mouse buttons ask for the boost action.
     /// </summary>
-    private bool _shortcutShootPressed;
+    private bool _boostPressed;
 
     /// <summary>
     /// Is the character making input this frame using any of the shortcut buttons.
@@ -119,7 +119,7 @@ public class MouseInput : SteeringInputBase
         // than from the bound input.
         if (actionId == RewiredConsts.Action.BOOST && _mouseConfiguration != Pelnevia.Downhill.Input.Devices.MouseConfigurations.WithKeyboard)
         {
-            return _shortcutShootPressed;
+            return _boostPressed;
         }
         return _player.GetButton(actionId);
     }
@@ -183,7 +183,7 @@ public class MouseInput : SteeringInputBase
     {
         // Reset first so that the early return below also reports no button input.
         _isInputMadeWithButtons = false;
-        _shortcutShootPressed = false;
+        _boostPressed = false;
 
         float yValue = /*Zero*/0f;
         float xValue = /*Zero*/0f;
@@ -249,7 +249,7 @@ public class MouseInput : SteeringInputBase
             {
                 float targetForce = ComputeThrottleFromDistance(drivingForces.magnitude, UnityEngine.Mathf.Abs(deltaAngle));
                 yValue += targetForce;
-                _shortcutShootPressed = isBackwardHeld;
+                _boostPressed = isBackwardHeld;
             }          
             else if (_mouseConfiguration == Pelnevia.Downhill.Input.Devices.MouseConfigurations.ButtonBased)
             {
@@ -258,7 +258,7 @@ public class MouseInput : SteeringInputBase
                 yValue = UnityEngine.Mathf.Lerp(Throttle, (isForwardHeld ? /*One*/1f : (isBackwardHeld ? /*Minus_One*/-1f : /*Zero*/0)), GameTime.DFMPEEKJIIJ() * /*Ten*/10);
 
                 // Pressing both buttons together in ButtonBased mode triggers action 15.
-                _shortcutShootPressed = isForwardHeld && isBackwardHeld;
+                _boostPressed = isForwardHeld && isBackwardHeld;
             }           
         }
 
