@@ -22,9 +22,9 @@ public interface IVehicleController: IVehicleComponent
 	void Reset();
 
 	/// <summary>
-	/// Called each frame while the controller is active.
+	/// Tears the controller down: it leaves the events and destroys its objects.
 	/// </summary>
-	void Tick();
+	void TearDown();
 
 	void CacheRenderers(Renderer[] renderers);
 }

@@ -397,9 +397,9 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
         m_noBoostTime = 0f;
     }
 
-    public void Tick()
+    public void TearDown()
     {
-        // Tick tears down the controller: it unsubscribes events and destroys the ragdoll, the
+        // This tears down the controller: it unsubscribes events and destroys the ragdoll, the
         // detached collision body and itself.
         EventBus.Unsubscribe(GameEvent.FrameRateDowngrade, StartSimulation);
         EventBus.Unsubscribe(GameEvent.FrameRateRestore, StopSimulation);

@@ -86,13 +86,13 @@ public class VehicleVisualController : ISpawnSource
     }
 
     /// <summary>
-    /// Tick runs before the objects are destroyed, as the inline comment in Apply requires.
+    /// TearDown runs before the objects are destroyed, as the inline comment in Apply requires.
     /// </summary>
     private void Clear()
     {
         if (m_controller != null)
         {
-            m_controller.Tick();
+            m_controller.TearDown();
         }
 
         if (m_vehicleRoot != null)
