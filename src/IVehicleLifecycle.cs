@@ -4,15 +4,16 @@ using Pelnevia.Downhill.Cameras.Modifier;
 using Pelnevia.Downhill.Vehicle;
 
 /// <summary>
-/// Internal lifecycle contract; Reset returns to the starting state without disposing.
+/// The vehicle's animation as its controller drives it: Refresh each step, Pause and Resume with
+/// the simulation, Reset to the starting state.
 /// </summary>
 internal interface IVehicleLifecycle
 {
-	void Initialize();
+	void Refresh();
 
 	void Reset();
 
-	void Update();
+	void Pause();
 
-	void Dispose();
+	void Resume();
 }

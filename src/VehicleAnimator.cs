@@ -42,7 +42,7 @@ class VehicleAnimator : MonoBehaviour, IVehicleLifecycle {
         telemetry = GetComponent<IVehicleTelemetry>();
     }
 
-    public void Initialize() {
+    public void Refresh() {
         // Initializing class' input variables.
         InitVariables();
 
@@ -58,7 +58,7 @@ class VehicleAnimator : MonoBehaviour, IVehicleLifecycle {
         cachedRearGroundDistance = telemetry.RearGroundDistance;
         cachedLocalVelocity = new Vector3(kinematics.Velocity2D.x, kinematics.VerticalVelocity,
             kinematics.Velocity2D.z);
-        // velocityScale is set only in Dispose, so before that runs it stays 0 and this value is
+        // velocityScale is set only in Resume, so before that runs it stays 0 and this value is
         // 0.
         cachedVelocity = kinematics.Speed2D * velocityScale;
 
@@ -85,12 +85,12 @@ class VehicleAnimator : MonoBehaviour, IVehicleLifecycle {
         anim.Update(1);
     }
 
-    void IVehicleLifecycle.Update() {
-        // Freezes the animation; Dispose and Reset set the speed back to 1.
+    void IVehicleLifecycle.Pause() {
+        // Freezes the animation; Resume and Reset set the speed back to 1.
         anim.speed = 0;
     }
 
-    public void Dispose() {
+    public void Resume() {
         velocityScale = 1f / kinematics.MaxSpeed;
         anim.speed = 1;
     }

@@ -435,7 +435,7 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
     {
         m_isSimulating = false;
         
-        m_lifecycle.Update();
+        m_lifecycle.Pause();
         
         m_rigidbody.velocity = CameraConstants.Zero;
         m_rigidbody.angularVelocity = CameraConstants.Zero;
@@ -445,7 +445,7 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
     {
         m_isSimulating = true;
         
-        m_lifecycle.Dispose();
+        m_lifecycle.Resume();
     }
 
     void OnCountdownCompleted()
@@ -583,7 +583,7 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
         }
 
         DebuggingOutput.AddOutput("loco_input", "Input:\n\t Accelerate: " + m_accelerateInput.ToString("0.0") + ",\n\t Steer: " + m_steerInput.ToString("0.0"));
-        m_lifecycle.Initialize();
+        m_lifecycle.Refresh();
 
         // A negative throttle becomes braking, so the later code sees two values that are never
         // negative.
