@@ -234,7 +234,7 @@ public class GamepadInput : SteeringInputBase
         // configuration, is enabled, and only while gameplay maps are off.
         foreach (ControllerMap labelMap in _player.controllers.maps.GetAllMapsInCategory(2, ControllerType.Joystick))
         {
-            bool isEnabled = !areMapsEnabled && SelectControllerMapCategory(_gamepadConfiguration) == labelMap.layoutId;
+            bool isEnabled = !areMapsEnabled && SelectControllerMapLayout(_gamepadConfiguration) == labelMap.layoutId;
             labelMap.enabled = isEnabled;
         }
     }
@@ -243,7 +243,7 @@ public class GamepadInput : SteeringInputBase
     /// Maps a configuration to a label map layoutId. An unknown configuration gives -1, which
     /// matches no layout, so no label map is enabled.
     /// </summary>
-    private int SelectControllerMapCategory(Pelnevia.Downhill.Input.Devices.GamepadConfigurations configuration)
+    private int SelectControllerMapLayout(Pelnevia.Downhill.Input.Devices.GamepadConfigurations configuration)
     {
         switch (configuration)
         {

@@ -82,12 +82,12 @@ public class KeyboardInput : SteeringInputBase
         {
             // Label maps show only when gameplay maps are off and no override is active, and only
             // for the layout of the current configuration.
-            bool isEnabled = enableLabelMaps && SelectControllerMapCategory(_keyboardConfiguration) == labelMap.layoutId;
+            bool isEnabled = enableLabelMaps && SelectControllerMapLayout(_keyboardConfiguration) == labelMap.layoutId;
             labelMap.enabled = isEnabled;
         }
     }
 
-    private int SelectControllerMapCategory(Pelnevia.Downhill.Input.Devices.KeyboardConfigurations configuration)
+    private int SelectControllerMapLayout(Pelnevia.Downhill.Input.Devices.KeyboardConfigurations configuration)
     {
         switch (configuration)
         {

@@ -337,12 +337,12 @@ public class MouseInput : SteeringInputBase
 
         foreach (ControllerMap labelMap in _player.controllers.maps.GetAllMapsInCategory(2, ControllerType.Mouse))
         {
-            bool isEnabled = !areMapsEnabled && SelectControllerMapCategory(_mouseConfiguration) == labelMap.layoutId;
+            bool isEnabled = !areMapsEnabled && SelectControllerMapLayout(_mouseConfiguration) == labelMap.layoutId;
             labelMap.enabled = isEnabled;
         }
     }
 
-    private int SelectControllerMapCategory(Pelnevia.Downhill.Input.Devices.MouseConfigurations configuration)
+    private int SelectControllerMapLayout(Pelnevia.Downhill.Input.Devices.MouseConfigurations configuration)
     {
         // Every configuration maps to layout 0, so the same mouse label map is always shown.
         return 0;
