@@ -30,9 +30,9 @@ public class GamepadInput : SteeringInputBase
     /// </summary>
     private float _rotationAngle;
 
-    private Vector2D _leftStick;
+    private Vector2D _localForward;
 
-    private Vector2D _RiStatorVector2D = VectorDefaults.Zero;
+    private Vector2D _leftStick = VectorDefaults.Zero;
 
     private GamepadConfigurations _gamepadConfiguration;
 
@@ -87,7 +87,7 @@ public class GamepadInput : SteeringInputBase
     /// <param name="characterTransformGetter">Function for retrieving the character being controlled using this device.</param>
     public void Initialize(Rewired.Player player, System.Func<UnityEngine.Transform> cameraTransformGetter, System.Func<UnityEngine.Transform> characterTransformGetter)
     {
-        _RiStatorVector2D = default(Pelnevia.Framework.Vector2D);
+        _leftStick = default(Pelnevia.Framework.Vector2D);
 
         _GetCharacter = characterTransformGetter;
         _GetCamera = cameraTransformGetter;
@@ -120,21 +120,21 @@ public class GamepadInput : SteeringInputBase
     {
         // Throttle is read the same way in every configuration; only Steering depends on the
         // configuration.
-        Throttle = _player.GetAxis(3);
+        Throttle = _player.GetAxis(RewiredConsts.Action.ACCELERATION_AXIS);
 
         // A configuration not listed here leaves Steering at its previous value.
         switch (_gamepadConfiguration)
         {
             case Pelnevia.Downhill.Input.Devices.GamepadConfigurations.Absolute:
 
-                _RiStatorVector2D.x = _player.GetAxis(0);
-                _RiStatorVector2D.z = _player.GetAxis(1);
-                Steering = ComputeAbsoluteSteering(_RiStatorVector2D);
+                _leftStick.x = _player.GetAxis(RewiredConsts.Action.STEER_ABSOLUTE_HORIZONTAL_AXIS);
+                _leftStick.z = _player.GetAxis(RewiredConsts.Action.STEER_ABSOLUTE_VERTICAL_AXIS);
+                Steering = ComputeAbsoluteSteering(_leftStick);
                 break;
             case Pelnevia.Downhill.Input.Devices.GamepadConfigurations.Relative:
             case Pelnevia.Downhill.Input.Devices.GamepadConfigurations.RelativeInverted:
 
-                _rotationAngle = _player.GetAxis(14);
+                _rotationAngle = _player.GetAxis(RewiredConsts.Action.STEER_RELATIVE_AXIS);
                 Steering = ComputeRelativeSteering(_rotationAngle);
                 break;
         }
@@ -169,25 +169,25 @@ public class GamepadInput : SteeringInputBase
 
             UnityEngine.Vector3 localForward = _characterForward.InverseTransformDirection(cameraForward);
 
-            /*Cache*/_leftStick.x = localForward.x;
+            /*Cache*/_localForward.x = localForward.x;
             float angle =
                 (localForward.y == /*Zero*/0f)
                 ? /*Zero*/0f
                 : UnityEngine.Mathf.Atan(localForward.y / localForward.z);
-            /*Cache*/_leftStick.z = localForward.z / UnityEngine.Mathf.Cos(angle);
+            /*Cache*/_localForward.z = localForward.z / UnityEngine.Mathf.Cos(angle);
 
             // Normalize to avoid exaggerating small input differences.
             inputVector.Normalize();
             // Both vectors are normalized so that the dot product below measures only the angle
             // between them; stick strength comes back in later through magSqr.
-            _leftStick.Normalize();
+            _localForward.Normalize();
 
-            result = Pelnevia.Framework.Vector2D.Dot(inputVector, _leftStick);
+            result = Pelnevia.Framework.Vector2D.Dot(inputVector, _localForward);
 
             Pelnevia.Framework.Vector2D rightDirection = new Pelnevia.Framework.Vector2D(-inputVector.z, inputVector.x);
             // The result is +1 or -1 and decides which way to turn. Mathf.Sign returns 1 for zero,
             // so an exact alignment counts as the positive side.
-            float rightness = UnityEngine.Mathf.Sign(Pelnevia.Framework.Vector2D.Dot(_leftStick, rightDirection));
+            float rightness = UnityEngine.Mathf.Sign(Pelnevia.Framework.Vector2D.Dot(_localForward, rightDirection));
 
             if (result < /*Zero*/0f)
             {
@@ -234,7 +234,7 @@ public class GamepadInput : SteeringInputBase
         // configuration, is enabled, and only while gameplay maps are off.
         foreach (ControllerMap labelMap in _player.controllers.maps.GetAllMapsInCategory(2, ControllerType.Joystick))
         {
-            bool isEnabled = !areMapsEnabled && SelectControllerMapCategory(_gamepadConfiguration) == labelMap.layoutId;
+            bool isEnabled = !areMapsEnabled && SelectControllerMapLayout(_gamepadConfiguration) == labelMap.layoutId;
             labelMap.enabled = isEnabled;
         }
     }
@@ -243,16 +243,16 @@ public class GamepadInput : SteeringInputBase
     /// Maps a configuration to a label map layoutId. An unknown configuration gives -1, which
     /// matches no layout, so no label map is enabled.
     /// </summary>
-    private int SelectControllerMapCategory(Pelnevia.Downhill.Input.Devices.GamepadConfigurations configuration)
+    private int SelectControllerMapLayout(Pelnevia.Downhill.Input.Devices.GamepadConfigurations configuration)
     {
         switch (configuration)
         {
             case Pelnevia.Downhill.Input.Devices.GamepadConfigurations.Absolute:
-                return 6;
+                return RewiredConsts.Layout.Joystick.STEERINGABSOLUTE;
             case Pelnevia.Downhill.Input.Devices.GamepadConfigurations.Relative:
-                return 8;
+                return RewiredConsts.Layout.Joystick.STEERINGRELATIVE;
             case Pelnevia.Downhill.Input.Devices.GamepadConfigurations.RelativeInverted:
-                return 9;
+                return RewiredConsts.Layout.Joystick.STEERINGRELATIVEINVERTED;
             default:
                 break;
         }

@@ -39,20 +39,4 @@ public interface IRagdoll
 	/// Ends the run of the vehicle's controller.
 	/// </summary>
 	void FinishPlayer();
-
-	int PlayerId => SlotIndex;
-
-	int AFLFAMOEILG => ActiveVehicle;
-
-	void ReloadVehicle(bool withEffects) => Apply(withEffects);
-
-	ISpawnSource Vehicle => Controller;
-
-	ISpawnSource Instance3 => Controller;
-
-	ISpawnSource Rider => Controller;
-
-	ISpawnSource RunTracker => Controller;
-
-	ISpawnSource DELJAIAOGJL => Controller;
 }

@@ -49,10 +49,10 @@ public class KeyboardInput : SteeringInputBase
 
     public void UpdateInput()
     {
-        Throttle = _player.GetAxis(3);
+        Throttle = _player.GetAxis(RewiredConsts.Action.ACCELERATION_AXIS);
         if (_keyboardConfiguration != Pelnevia.Downhill.Input.Devices.KeyboardConfigurations.MouseSteering)
         {
-            Steering = _player.GetAxis(14);
+            Steering = _player.GetAxis(RewiredConsts.Action.STEER_RELATIVE_AXIS);
         }
         else
         {
@@ -82,21 +82,21 @@ public class KeyboardInput : SteeringInputBase
         {
             // Label maps show only when gameplay maps are off and no override is active, and only
             // for the layout of the current configuration.
-            bool isEnabled = enableLabelMaps && SelectControllerMapCategory(_keyboardConfiguration) == labelMap.layoutId;
+            bool isEnabled = enableLabelMaps && SelectControllerMapLayout(_keyboardConfiguration) == labelMap.layoutId;
             labelMap.enabled = isEnabled;
         }
     }
 
-    private int SelectControllerMapCategory(Pelnevia.Downhill.Input.Devices.KeyboardConfigurations configuration)
+    private int SelectControllerMapLayout(Pelnevia.Downhill.Input.Devices.KeyboardConfigurations configuration)
     {
         switch (configuration)
         {
             case Pelnevia.Downhill.Input.Devices.KeyboardConfigurations.Default:
-                return 0;
+                return RewiredConsts.Layout.Keyboard.DEFAULT;
             case Pelnevia.Downhill.Input.Devices.KeyboardConfigurations.Inverted:
-                return 1;
+                return RewiredConsts.Layout.Keyboard.DEFAULTINVERTED;
             case Pelnevia.Downhill.Input.Devices.KeyboardConfigurations.MouseSteering:
-                return 2;
+                return RewiredConsts.Layout.Keyboard.DEFAULTWITHOUTSTEERING;
             default:
                 break;
         }

@@ -34,9 +34,9 @@ public class MouseInput : SteeringInputBase
     private Vector2 _initialScreenPosition;
 
     /// <summary>
-    /// Is the shortcut action for accelerating was pressed.
+    /// Whether the mouse buttons ask for the boost action.
     /// </summary>
-    private bool _shortcutShootPressed;
+    private bool _boostPressed;
 
     /// <summary>
     /// Is the character making input this frame using any of the shortcut buttons.
@@ -117,9 +117,9 @@ public class MouseInput : SteeringInputBase
     {
         // Outside WithKeyboard, action 15 comes from the mouse-button logic in UpdateValues rather
         // than from the bound input.
-        if (actionId == 15 && _mouseConfiguration != Pelnevia.Downhill.Input.Devices.MouseConfigurations.WithKeyboard)
+        if (actionId == RewiredConsts.Action.BOOST && _mouseConfiguration != Pelnevia.Downhill.Input.Devices.MouseConfigurations.WithKeyboard)
         {
-            return _shortcutShootPressed;
+            return _boostPressed;
         }
         return _player.GetButton(actionId);
     }
@@ -183,7 +183,7 @@ public class MouseInput : SteeringInputBase
     {
         // Reset first so that the early return below also reports no button input.
         _isInputMadeWithButtons = false;
-        _shortcutShootPressed = false;
+        _boostPressed = false;
 
         float yValue = /*Zero*/0f;
         float xValue = /*Zero*/0f;
@@ -196,8 +196,8 @@ public class MouseInput : SteeringInputBase
             return;
         }
 
-        bool isForwardHeld = _player.GetButton(29);
-        bool isBackwardHeld = _player.GetButton(30);
+        bool isForwardHeld = _player.GetButton(RewiredConsts.Action.MOUSE_ACCELERATE);
+        bool isBackwardHeld = _player.GetButton(RewiredConsts.Action.MOUSE_BRAKE);
 
         bool isForwardDown = _mouse.GetButtonDownById(29);
         bool isBackwardDown = _mouse.GetButtonDownById(30);
@@ -238,7 +238,7 @@ public class MouseInput : SteeringInputBase
             // angle 0.
             float controlAngle = UnityEngine.Mathf.Atan2(drivingForces.x, drivingForces.y);
 
-            float deltaAngle = AngleMath.GDJNJHDPFJL(cameraAngle, controlAngle);
+            float deltaAngle = AngleMath.DeltaAngle(controlAngle, cameraAngle);
 
             //
             //  return the input
@@ -249,7 +249,7 @@ public class MouseInput : SteeringInputBase
             {
                 float targetForce = ComputeThrottleFromDistance(drivingForces.magnitude, UnityEngine.Mathf.Abs(deltaAngle));
                 yValue += targetForce;
-                _shortcutShootPressed = isBackwardHeld;
+                _boostPressed = isBackwardHeld;
             }          
             else if (_mouseConfiguration == Pelnevia.Downhill.Input.Devices.MouseConfigurations.ButtonBased)
             {
@@ -258,7 +258,7 @@ public class MouseInput : SteeringInputBase
                 yValue = UnityEngine.Mathf.Lerp(Throttle, (isForwardHeld ? /*One*/1f : (isBackwardHeld ? /*Minus_One*/-1f : /*Zero*/0)), GameTime.GetDeltaTime() * /*Ten*/10);
 
                 // Pressing both buttons together in ButtonBased mode triggers action 15.
-                _shortcutShootPressed = isForwardHeld && isBackwardHeld;
+                _boostPressed = isForwardHeld && isBackwardHeld;
             }           
         }
 
@@ -337,12 +337,12 @@ public class MouseInput : SteeringInputBase
 
         foreach (ControllerMap labelMap in _player.controllers.maps.GetAllMapsInCategory(2, ControllerType.Mouse))
         {
-            bool isEnabled = !areMapsEnabled && SelectControllerMapCategory(_mouseConfiguration) == labelMap.layoutId;
+            bool isEnabled = !areMapsEnabled && SelectControllerMapLayout(_mouseConfiguration) == labelMap.layoutId;
             labelMap.enabled = isEnabled;
         }
     }
 
-    private int SelectControllerMapCategory(Pelnevia.Downhill.Input.Devices.MouseConfigurations configuration)
+    private int SelectControllerMapLayout(Pelnevia.Downhill.Input.Devices.MouseConfigurations configuration)
     {
         // Every configuration maps to layout 0, so the same mouse label map is always shown.
         return 0;

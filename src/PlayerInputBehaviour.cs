@@ -19,7 +19,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     /// <summary>
     /// Cached transform of the camera component. Set on first call to GetCameraTransform.
     /// </summary>
-    private Transform m_CameraParent;
+    private Transform m_CameraTransform;
 
     /// <summary>
     /// Has the input method been initialized.
@@ -31,7 +31,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     private bool m_InputSkipOneFrame;
 
     private bool m_IsInEditMode = true;
-    private bool m_WasRaceStarted = true;
+    private bool m_IsInputEnabled = true;
     #endregion Members
 
 
@@ -75,26 +75,26 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     /// <returns> Unity Transform component of the camera. </returns>
     protected Transform GetCameraTransform()
     {
-        if (m_CameraParent == null)
+        if (m_CameraTransform == null)
         {
             Camera camera = GetCamera();
 
             if (camera != null)
             {
-                m_CameraParent = camera.transform;
+                m_CameraTransform = camera.transform;
             }
         }
 
-        return m_CameraParent;
+        return m_CameraTransform;
     }
 
     protected Transform GetPlayerTransform()
     {
         // Returns null until the player context and its inner object are both available; callers
         // must handle null.
-        if (playerContext != null && playerContext.DELJAIAOGJL != null)
+        if (playerContext != null && playerContext.Controller != null)
         {
-            return playerContext.DELJAIAOGJL.BDKBJOPDCBJ;
+            return playerContext.Controller.ActiveRoot;
         }
         else
         {
@@ -181,7 +181,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
         get;
     }
 
-    public abstract bool IsPaused
+    public abstract bool IsGivingInput
     {
         get;
     }
@@ -269,7 +269,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     {
         get
         {
-            return m_WasRaceStarted;
+            return m_IsInputEnabled;
         }
     }
     #endregion
@@ -321,28 +321,28 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
 
     private void ExitAchievementEditMode()
     {
-        m_WasRaceStarted = true;
+        m_IsInputEnabled = true;
         OnEnabledChanged();
     }
 
     private void EnterAchievementEditMode()
     {
-        m_WasRaceStarted = false;
+        m_IsInputEnabled = false;
         OnEnabledChanged();
     }
 
     private void OnRaceStarted()
     {
         ExitEditMode();
-        StartCoroutine(RaiseRaceCleanupWhenPaused());
+        StartCoroutine(RaiseRaceCleanupOnInput());
     }
 
-    private IEnumerator RaiseRaceCleanupWhenPaused()
+    private IEnumerator RaiseRaceCleanupOnInput()
     {
-        // The race cleanup event is raised only after at least 0.25 s and once the subclass
-        // reports paused; it waits one frame at a time until then.
+        // The race cleanup event is raised only after at least 0.25 s and once the player gives
+        // input; it waits one frame at a time until then.
         yield return new WaitForSeconds(0.25f);
-        while (!IsPaused)
+        while (!IsGivingInput)
         {
             yield return null;
         }

@@ -17,7 +17,7 @@ public class RagdollSpawner {
     /// names.
     /// </summary>
     private GameObject ProducePhysicsModel(PlayerProfile res, int modelIndex) {
-        VehicleConfiguration config = GameConfig.ActiveConfig.vehicleDB.NOCLBJIMAKK(res.Customization.ActiveVehicle);
+        VehicleConfiguration config = GameConfig.ActiveConfig.vehicleDB.GetVehicleConfigOrFirst(res.Customization.ActiveVehicle);
         m_meshNames = new string[] {config.mesh.name};
         var dummyModel = InstantiatePrefab(false);
         var template = dummyModel.GetComponent<IVehicleMotor>();
@@ -42,7 +42,7 @@ public class RagdollSpawner {
     private GameObject ProduceRagdollModel(Transform source) {
         var skin = source.GetComponentInChildren<SkinnedMeshRenderer>();
         var ragdoll = InstantiatePrefab(true, skin);
-        RagdollBoneCopier.ELOJLLBPDBG(source, ragdoll.transform);
+        RagdollBoneCopier.CopyPose(source, ragdoll.transform);
         ragdoll.transform.position = CameraConstants.Zero;
         ragdoll.transform.rotation = Quaternion.identity;
         return ragdoll;

@@ -50,7 +50,7 @@ public class RouteQuery
     /// Submits a score (time in milliseconds) driven with the vehicle. With replaceExisting the
     /// player's earlier scores on this board are dropped first.
     /// </summary>
-    public void IPNKHGNGINK(long score, int vehicleIndex, bool replaceExisting, Action<bool> onSubmitted)
+    public void SubmitScore(long score, int vehicleIndex, bool replaceExisting, Action<bool> onSubmitted)
     {
         SocialRequestData data = CreateRequest(LeaderboardFilter.All);
         data.score = score;
@@ -63,7 +63,7 @@ public class RouteQuery
     /// The rank the score would have among the players' bests under the filter (the player's own
     /// best counts when it is faster).
     /// </summary>
-    public void OEOKNHOCJFJ(long score, LeaderboardFilter filter, Action<long> onRank)
+    public void RequestRankOfScore(long score, LeaderboardFilter filter, Action<long> onRank)
     {
         SocialRequestData data = CreateRequest(filter);
         data.score = score;
@@ -73,7 +73,7 @@ public class RouteQuery
     /// <summary>
     /// The player's own rank under the filter.
     /// </summary>
-    public void RequestTime(LeaderboardFilter filter, Action<long> onRank)
+    public void RequestOwnRank(LeaderboardFilter filter, Action<long> onRank)
     {
         m_service.SendAsUser("scores/rank", CreateRequest(filter), (reply) => onRank(reply != null && reply.ok ? reply.value : -1));
     }
@@ -81,7 +81,7 @@ public class RouteQuery
     /// <summary>
     /// The number of entries (players) on the board under the filter, answered once per call.
     /// </summary>
-    public void SubscribeTime(LeaderboardFilter filter, Action<long> onCount)
+    public void RequestEntryCount(LeaderboardFilter filter, Action<long> onCount)
     {
         m_service.SendAsUser("scores/count", CreateRequest(filter), (reply) => onCount(reply != null && reply.ok ? reply.value : 0));
     }

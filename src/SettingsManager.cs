@@ -333,7 +333,7 @@ public class SplitTimer
                     // Time of dummy section determines total run time. Also dummy section is always and only present at the end of the run
                     isSubmittingRun = true;
                     // Submit a new highscore
-                    sectionQueries[i].IPNKHGNGINK(totalTime, PlayerManager.FirstPlayer.AFLFAMOEILG, false, (success) => OnRunSubmitted(success));
+                    sectionQueries[i].SubmitScore(totalTime, PlayerManager.FirstPlayer.ActiveVehicle, false, (success) => OnRunSubmitted(success));
                 }
             }
         }
@@ -393,7 +393,7 @@ public class SplitTimer
         if (milliseconds < currentTimes[sectionIndex])
         {
             currentTimes[sectionIndex] = milliseconds;
-            sectionQueries[sectionIndex].IPNKHGNGINK(milliseconds, PlayerManager.FirstPlayer.AFLFAMOEILG, false, (success) => { });
+            sectionQueries[sectionIndex].SubmitScore(milliseconds, PlayerManager.FirstPlayer.ActiveVehicle, false, (success) => { });
             Logger.Log("New highscore time for section {0}: {1}", sectionIndex, seconds);
         }
         lastSectionIndex = sectionIndex;
@@ -503,7 +503,7 @@ public class SplitTimer
     {
         // The request is added to onRunSubmitted, so it runs after a pending submission completes.
         // It reads the total time at that moment, not when it was queued.
-        onRunSubmitted += () => this.sectionQueries[this.sectionQueries.Count - 1].OEOKNHOCJFJ(this.currentTimes[this.currentTimes.Count - 1], filter,
+        onRunSubmitted += () => this.sectionQueries[this.sectionQueries.Count - 1].RequestRankOfScore(this.currentTimes[this.currentTimes.Count - 1], filter,
                 (rank) => callback(rank));
 
         // The request runs at once only when no submission is in flight and best times have not
@@ -524,7 +524,7 @@ public class SplitTimer
         {
             throw new System.ArgumentOutOfRangeException("Section index cannot be < 0!");
         }
-        sectionQueries[sectionIndex].OEOKNHOCJFJ(currentTimes[sectionIndex], filter, (rank) => callback(rank));
+        sectionQueries[sectionIndex].RequestRankOfScore(currentTimes[sectionIndex], filter, (rank) => callback(rank));
     }
 
     public void RequestSectionBestTime(int sectionIndex, System.Action<float> callback)
@@ -604,28 +604,28 @@ public class RunningStatistics
     {
         get
         {
-            return AngleMath.JANKBIEFFKA(this.scores);
+            return AngleMath.Sum(this.scores);
         }
     }
     public float DurationSum
     {
         get
         {
-            return AngleMath.JANKBIEFFKA(this.durations);
+            return AngleMath.Sum(this.durations);
         }
     }
     public float DurationMean
     {
         get
         {
-            return AngleMath.KHKOKGMIHCK(this.durations);
+            return AngleMath.Mean(this.durations);
         }
     }
     public float ScoreMean
     {
         get
         {
-            return AngleMath.KHKOKGMIHCK(this.scores);
+            return AngleMath.Mean(this.scores);
         }
     }
 

@@ -205,12 +205,12 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
         }
     }
 
-    public Vector3 Forward
+    public Vector3 LastControlledPosition
     {
         get => m_inControl ? m_position : m_lostControlPosition;
     }
 
-    public void ApplyImpulse(Vector3 offset)
+    public void Move(Vector3 offset)
     {
         m_position += offset;
         m_transform.position = m_position;
@@ -219,22 +219,22 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
         m_input.SkipNextUpdate();
     }
 
-    public Vector3 Velocity => m_transform.forward;
+    public Vector3 Forward => m_transform.forward;
 
-    public float Mass => m_speed2D;
-    public float Drag => m_speed3D;
-    public Vector2D SlopeVector => m_velocity2D;
-    public float Speed2 => m_verticalVelocity;
+    public float Speed2D => m_speed2D;
+    public float Speed3D => m_speed3D;
+    public Vector2D Velocity2D => m_velocity2D;
+    public float VerticalVelocity => m_verticalVelocity;
 
-    public float Friction => m_yaw;
+    public float Yaw => m_yaw;
     
-    public float Throttle { get; private set; }
-    public float Brake { get; private set; }
-    public float Steering2 { get; private set; }
+    public float RearSkid { get; private set; }
+    public float FrontSkid { get; private set; }
+    public float MaxSpeed { get; private set; }
 
-    public float Intensity => m_steerInput;
-    public float Width => m_accelerateInput - m_brakeInput;
-    public float Height => Mathf.Clamp01(m_accelerateInput - 1);
+    public float SteerInput => m_steerInput;
+    public float AccelerationInput => m_accelerateInput - m_brakeInput;
+    public float BoostInput => Mathf.Clamp01(m_accelerateInput - 1);
 
     public string DisplayName => m_input.InputDeviceName;
 
@@ -243,13 +243,13 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
         set => m_ground = value;
     }
 
-    public float Speed => m_frontContact;
-    public float Torque => m_rearContact;
-    public float Grip => m_frontGroundDistance;
-    public float Braking => m_rearGroundDistance;
+    public float FrontContact => m_frontContact;
+    public float RearContact => m_rearContact;
+    public float FrontGroundDistance => m_frontGroundDistance;
+    public float RearGroundDistance => m_rearGroundDistance;
 
-    public float Weight => m_rearImpact.GetValue();
-    public float Steering => m_frontImpact.GetValue();
+    public float RearImpact => m_rearImpact.GetValue();
+    public float FrontImpact => m_frontImpact.GetValue();
 
     public GroundSampler Surface => m_ground;
     public bool IsOperational => !m_lostControl;
@@ -270,8 +270,8 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
         m_transform = transform;
         m_motor = motor;
         m_parameters = parameters;
-        Steering2 = 20;
-        m_inverseMaxSpeed = 1 / Steering2;
+        MaxSpeed = 20;
+        m_inverseMaxSpeed = 1 / MaxSpeed;
 
         m_colliders = m_collisionRigidbody.GetComponentsInChildren<Collider>();
         m_rigidbody = m_collisionRigidbody.GetComponent<Rigidbody>();
@@ -397,9 +397,9 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
         m_noBoostTime = 0f;
     }
 
-    public void Tick()
+    public void TearDown()
     {
-        // Tick tears down the controller: it unsubscribes events and destroys the ragdoll, the
+        // This tears down the controller: it unsubscribes events and destroys the ragdoll, the
         // detached collision body and itself.
         EventBus.RemoveListener(GameEvent.FrameRateDowngrade, StartSimulation);
         EventBus.RemoveListener(GameEvent.FrameRateRestore, StopSimulation);
@@ -435,7 +435,7 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
     {
         m_isSimulating = false;
         
-        m_lifecycle.Update();
+        m_lifecycle.Pause();
         
         m_rigidbody.velocity = CameraConstants.Zero;
         m_rigidbody.angularVelocity = CameraConstants.Zero;
@@ -445,7 +445,7 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
     {
         m_isSimulating = true;
         
-        m_lifecycle.Dispose();
+        m_lifecycle.Resume();
     }
 
     void OnCountdownCompleted()
@@ -536,19 +536,19 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
                 {
                     if (m_input.HasActiveInput)
                     {
-                        m_motor.Stop();
+                        m_motor.StartBoost();
                     }
 
-                    if (!m_motor.IsBraking)
+                    if (!m_motor.CanPedal)
                     {
                         m_accelerateInput = 0;
                     }
-                    else if (m_motor.IsGrounded)
+                    else if (m_motor.IsBoosting)
                     {
                         m_accelerateInput *= m_boostFactor;
                     }
 
-                    if (m_motor.IsGrounded)
+                    if (m_motor.IsBoosting)
                     {
                         m_boostTime += GameTime.GetDeltaTime();
                     }
@@ -558,17 +558,17 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
                     }
                 }
 
-                if (!m_input.IsPaused)
+                if (!m_input.IsGivingInput)
                 {
-                    // While not paused the throttle is replaced by a light brake that fades with
+                    // Without input the throttle is replaced by a light brake that fades with
                     // speed (0 at about 1.41) and with extreme pitch.
                     float speedDamping = Mathf.Max(0f, 1f - 0.5f * m_speed3D * m_speed3D);
                     float pitchDamping = Mathf.Max(0, 1 - m_pitch * m_pitch * m_pitch * m_pitch * 0.000012f);
                     m_accelerateInput = -0.3f * speedDamping * speedDamping * pitchDamping;
                 }
 
-                m_motor.SetThrottle(GameTime.GetDeltaTime());
-                AnalyticsManager.TrackPlayerPosition(m_position, m_yaw, m_speed3D, m_motor.IsGrounded);
+                m_motor.UpdateStamina(GameTime.GetDeltaTime());
+                AnalyticsManager.TrackPlayerPosition(m_position, m_yaw, m_speed3D, m_motor.IsBoosting);
 
                 break;
         }
@@ -583,7 +583,7 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
         }
 
         DebuggingOutput.AddOutput("loco_input", "Input:\n\t Accelerate: " + m_accelerateInput.ToString("0.0") + ",\n\t Steer: " + m_steerInput.ToString("0.0"));
-        m_lifecycle.Initialize();
+        m_lifecycle.Refresh();
 
         // A negative throttle becomes braking, so the later code sees two values that are never
         // negative.
@@ -625,8 +625,8 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
 
         if (IsRagdoll)
         {
-            Throttle = 0;
-            Brake = 0;
+            RearSkid = 0;
+            FrontSkid = 0;
             m_frontImpact.SetAll(0.0f);
             m_rearImpact.SetAll(0.0f);
             m_speed3D = 0;
@@ -738,7 +738,7 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
 
         // While the motor reports grounded, the speed fed into the acceleration curve is scaled by
         // m_boostInverseSpeedFactor, so boosting reads a lower speed from the curve.
-        float acceleration = m_parameters.GetAcceleration(m_speed2D * (m_motor.IsGrounded ? m_boostInverseSpeedFactor : 1f)) * m_accelerateInput;
+        float acceleration = m_parameters.GetAcceleration(m_speed2D * (m_motor.IsBoosting ? m_boostInverseSpeedFactor : 1f)) * m_accelerateInput;
         float braking = m_parameters.GetBraking(m_speed2D) * m_brakeInput;
 
         float slideSpeed = 0f;
@@ -970,7 +970,7 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
             float waterImmersion = (waterFront + waterRear) * 0.5f;
             float speedRatio = m_speed2D * m_inverseMaxSpeed;
             // The immersion threshold moves from 0.6 when standing to 0.4 at the speed set by
-            // Steering2 (20); speedRatio is not clamped, since Mathf.Lerp clamps it.
+            // MaxSpeed (20); speedRatio is not clamped, since Mathf.Lerp clamps it.
             if (waterImmersion > Mathf.Lerp(m_waterImmersionCrashSlow, m_waterImmersionCrashFast, speedRatio))
             {
                 Crash(CrashReason.Water);
@@ -1065,10 +1065,10 @@ public class VehicleController2 : MonoBehaviour, IVehicleController, ICrashInfo,
 
         float brakeSlip = m_brakeInput * m_speed2D;
 
-        Brake = (brakeSlip * 0.05f + sideSlip)
+        FrontSkid = (brakeSlip * 0.05f + sideSlip)
                              * Mathf.Min(1f, m_frontContact * 5f);
 
-        Throttle = (brakeSlip * 0.1f + sideSlip)
+        RearSkid = (brakeSlip * 0.1f + sideSlip)
                                                                  * Mathf.Min(1f, m_rearContact * 5f);
 
         /*

@@ -415,7 +415,7 @@ namespace Pelnevia.Downhill.UI.Screens
 
             // The reply first reports the total entry count. Page count and the rank request
             // depend on it, so they are chained from the callback.
-            TrackRouteService.SubscribeSectionTime(m_curTrackRouteID, m_curSectionIndex - 1, m_scoreboardType, OnTotalCountReceived);
+            TrackRouteService.RequestEntryCount(m_curTrackRouteID, m_curSectionIndex - 1, m_scoreboardType, OnTotalCountReceived);
         }
 
         private void OnTotalCountReceived(long highScoreTotalCount_)
@@ -434,7 +434,7 @@ namespace Pelnevia.Downhill.UI.Screens
                 RefreshPageButtons();
                 return;
             }
-            TrackRouteService.RequestSectionTime(m_curTrackRouteID, m_curSectionIndex - 1, OnPersonalRankReceived);
+            TrackRouteService.RequestPlayerRank(m_curTrackRouteID, m_curSectionIndex - 1, OnPersonalRankReceived);
         }
 
         private void OnPersonalRankReceived(long rank_)

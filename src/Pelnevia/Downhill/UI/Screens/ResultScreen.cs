@@ -301,7 +301,7 @@ namespace Pelnevia.Downhill.UI.Screens
 				_uiEntry.Rank = _rank.ToString();
 				_uiEntry.SetImprovementValue(_rank - _previousRank);
 				_uiEntry.SetMinValue(0.25F);
-				TrackRouteService.SubscribeSectionTime(m_trackRouteID_p, m_selectionIndex_p - 1, _uiEntry.Filter, (value) => CalculateMedal(_rank, value, _refreshCount, _uiEntry));
+				TrackRouteService.RequestEntryCount(m_trackRouteID_p, m_selectionIndex_p - 1, _uiEntry.Filter, (value) => CalculateMedal(_rank, value, _refreshCount, _uiEntry));
 			}
 		}
 

@@ -15,7 +15,7 @@ namespace Pelnevia.Downhill.Vehicle.Configuration
         /// <summary>
         /// The bike with the given id, or the first bike when no bike has that id.
         /// </summary>
-        public VehicleConfiguration NOCLBJIMAKK(int id)
+        public VehicleConfiguration GetVehicleConfigOrFirst(int id)
         {
             VehicleConfiguration vehicle = GetVehicleConfigFromStreamable(id);
             return vehicle ?? m_vehicles[0];
@@ -35,14 +35,6 @@ namespace Pelnevia.Downhill.Vehicle.Configuration
         public List<VehicleConfiguration> GetVehicles(Func<int, bool> filter)
         {
             return m_vehicles.FindAll(vehicle => filter(vehicle.ID));
-        }
-
-        /// <summary>
-        /// The bike variants the player can choose from, i.e. those whose id passes the filter.
-        /// </summary>
-        public List<VehicleConfiguration> GetVariationsOfVehicle(Func<int, bool> filter)
-        {
-            return GetVehicles(filter);
         }
     }
 }
