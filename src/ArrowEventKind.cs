@@ -1,8 +1,8 @@
 /// <summary>
 /// UI and HUD events on the EventBus, values 4000.. (the bus keys all event enums on one integer
 /// space). None is 0 and the lowest value: an InteractiveUiElement fires its serialized event only
-/// when it is above None. The HUD toggles are fixed by the shortcut keys of InputManager, which
-/// fire (ArrowEventKind)4450..4454 for T, U, Z, O, P.
+/// when it is above None. The HUD toggles are raised by the shortcut keys of InputManager: T, U,
+/// Z and O raise the four toggles below, and P raises (ArrowEventKind)4454, which has no member.
 /// </summary>
 public enum ArrowEventKind
 {
@@ -29,12 +29,12 @@ public enum ArrowEventKind
     // (PlayerCrashed).
     PlayerCrashed = 300,
 
-    // Joins (ArrowEventKind)4450, key T, with the steering arrow ("UI [T]: Input arrow").
+    // Key T toggles the steering arrow ("UI [T]: Input arrow").
     ToggleArrow = 4450,
-    // Joins (ArrowEventKind)4451, key U, with the HUD stamina bar.
+    // Key U toggles the HUD stamina bar.
     ToggleStaminaBar = 4451,
-    // Joins (ArrowEventKind)4452, key Z, with the HUD logo and description overlay.
+    // Key Z toggles the HUD logo and description overlay.
     ToggleOverlay = 4452,
-    // Joins (ArrowEventKind)4453, key O, with the HUD live time.
+    // Key O toggles the HUD live time.
     ToggleLiveTime = 4453,
 }

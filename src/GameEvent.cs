@@ -4,7 +4,7 @@
 /// ArrowEventKind 4000.., EventType_ScreenState 5000.., InputAction2 6000.., FeedbackEvent 7000..,
 /// EventType_Analytics 8000..) except where two names are one event. Several names are aliases of
 /// one event (same value): the code fires an event under one name and listens to it under another.
-/// Some values are fixed by numeric casts in the code: (GameEvent)13, 700, 701.
+/// Some values are fixed by numeric casts in the code: (GameEvent)700, 701.
 /// </summary>
 public enum GameEvent
 {
@@ -30,7 +30,7 @@ public enum GameEvent
     LanguageChanged = 10,
     LANGUAGE_UPDATED = 10,
     RELOAD_SCENE = 12,
-    // Joins (GameEvent)13, raised by InputManager when an input handler is created for the input
+    // Joins InputDeviceChanged, raised by InputManager when an input handler is created for the input
     // method, with the settings screen (InputDeviceChanged), the button prompts (ICONS_UPDATED)
     // and the bike, which fetches its input handler again (QualityFlagChanged).
     InputDeviceChanged = 13,

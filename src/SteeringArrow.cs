@@ -94,7 +94,7 @@ public class SteeringArrow : MonoBehaviour {
 
         // The coroutine is started by name, so renaming the method breaks this call silently. Each
         // RaceStarted event starts another loop while isActive is true.
-        StartCoroutine("MBFKFGNAGOM");
+        StartCoroutine("UpdateInputPreview");
     }
     void OnPlayerDied() {
         isActive = false;
@@ -117,7 +117,7 @@ public class SteeringArrow : MonoBehaviour {
     }
 
     // update input preview
-    IEnumerator MBFKFGNAGOM() {
+    IEnumerator UpdateInputPreview() {
         playerInput = InputManager.FirstHandler;
         // This flag tracks whether the arrow is already hidden: turning it on clears it, so the hide
         // branch runs once when the player disables it. Starting with the disabled state means an

@@ -49,10 +49,10 @@ public class TouchJoystick : MonoBehaviour {
     }
 
     void UpdateLayout() {
-        StartCoroutine("MLNNNGKPGFB");
+        StartCoroutine("ComputeLayout");
     }
 
-    IEnumerator MLNNNGKPGFB() {
+    IEnumerator ComputeLayout() {
         // Waits one frame so the canvas rect reflects the new screen size before the ratios are
         // computed.
         yield return null;
