@@ -30,7 +30,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     /// </summary>
     private bool m_InputSkipOneFrame;
 
-    private bool m_IsInEditMode = true;
+    private bool m_IsInMenuMode = true;
     private bool m_IsInputEnabled = true;
     #endregion Members
 
@@ -121,15 +121,15 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
 
 
         EventBus.AddListener(GameEvent.RaceStarted, new UnityAction(OnRaceStarted));
-        EventBus.AddListener(GameEvent.MenuOpened, new UnityAction(EnterEditMode));
-        EventBus.AddListener(ArrowEventKind.Hidden, new UnityAction(ExitEditMode));
-        EventBus.AddListener(ArrowEventKind.Shown, new UnityAction(EnterEditMode));
-        EventBus.AddListener(GameEvent.PauseMenuOpened, new UnityAction(EnterEditMode));
+        EventBus.AddListener(GameEvent.MenuOpened, new UnityAction(EnterMenuMode));
+        EventBus.AddListener(ArrowEventKind.Hidden, new UnityAction(EnterPlayMode));
+        EventBus.AddListener(ArrowEventKind.Shown, new UnityAction(EnterMenuMode));
+        EventBus.AddListener(GameEvent.PauseMenuOpened, new UnityAction(EnterMenuMode));
         // Both handlers subscribe to Spawned; they change separate flags, so a spawn sets menu
         // mode and re-enables input.
-        EventBus.AddListener(ActorEventId.Spawned, new UnityAction(EnterEditMode));
-        EventBus.AddListener(ActorEventId.Despawned, new UnityAction(EnterAchievementEditMode));
-        EventBus.AddListener(ActorEventId.Spawned, new UnityAction(ExitAchievementEditMode));
+        EventBus.AddListener(ActorEventId.Spawned, new UnityAction(EnterMenuMode));
+        EventBus.AddListener(ActorEventId.Despawned, new UnityAction(DisableInput));
+        EventBus.AddListener(ActorEventId.Spawned, new UnityAction(EnableInput));
 
 
         // playerContext is assigned after OnPlayerAssigned, so overrides cannot use it during that
@@ -144,13 +144,13 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
         // Removal builds new UnityAction delegates; delegates over the same instance method
         // compare equal, so this matches the ones added.
         EventBus.RemoveListener(GameEvent.RaceStarted, new UnityAction(OnRaceStarted));
-        EventBus.RemoveListener(GameEvent.MenuOpened, new UnityAction(EnterEditMode));
-        EventBus.RemoveListener(ArrowEventKind.Hidden, new UnityAction(ExitEditMode));
-        EventBus.RemoveListener(ArrowEventKind.Shown, new UnityAction(EnterEditMode));
-        EventBus.RemoveListener(GameEvent.PauseMenuOpened, new UnityAction(EnterEditMode));
-        EventBus.RemoveListener(ActorEventId.Spawned, new UnityAction(EnterEditMode));
-        EventBus.RemoveListener(ActorEventId.Despawned, new UnityAction(EnterAchievementEditMode));
-        EventBus.RemoveListener(ActorEventId.Spawned, new UnityAction(ExitAchievementEditMode));
+        EventBus.RemoveListener(GameEvent.MenuOpened, new UnityAction(EnterMenuMode));
+        EventBus.RemoveListener(ArrowEventKind.Hidden, new UnityAction(EnterPlayMode));
+        EventBus.RemoveListener(ArrowEventKind.Shown, new UnityAction(EnterMenuMode));
+        EventBus.RemoveListener(GameEvent.PauseMenuOpened, new UnityAction(EnterMenuMode));
+        EventBus.RemoveListener(ActorEventId.Spawned, new UnityAction(EnterMenuMode));
+        EventBus.RemoveListener(ActorEventId.Despawned, new UnityAction(DisableInput));
+        EventBus.RemoveListener(ActorEventId.Spawned, new UnityAction(EnableInput));
 
         // Calls the subclass cleanup directly; Update stops reading input and Initialize may run
         // again.
@@ -258,7 +258,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
     {
         get
         {
-            return m_IsInEditMode;
+            return m_IsInMenuMode;
         }
     }
 
@@ -296,36 +296,36 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
 
     #region Event Handling Implementation
 
-    private void ExitEditMode()
+    private void EnterPlayMode()
     {
         // The guard means OnModeChanged runs only on a real change and never for repeated events.
-        if (m_IsInEditMode)
+        if (m_IsInMenuMode)
         {
             // Assumes playerContext is set; an event arriving before Initialize finishes would
             // dereference null.
             Logger.Log(LogLevel.Info, "InputMethod now in play mode. [Player: {0}]", new object[] { playerContext.SlotIndex });
-            m_IsInEditMode = false;
+            m_IsInMenuMode = false;
             OnModeChanged();
         }
     }
 
-    private void EnterEditMode()
+    private void EnterMenuMode()
     { 
-        if (!m_IsInEditMode)
+        if (!m_IsInMenuMode)
         {
             Logger.Log(LogLevel.Info, "InputMethod now in menu mode. [Player: {0}]", new object[] { playerContext.SlotIndex });
-            m_IsInEditMode = true;
+            m_IsInMenuMode = true;
             OnModeChanged();
         }
     }
 
-    private void ExitAchievementEditMode()
+    private void EnableInput()
     {
         m_IsInputEnabled = true;
         OnEnabledChanged();
     }
 
-    private void EnterAchievementEditMode()
+    private void DisableInput()
     {
         m_IsInputEnabled = false;
         OnEnabledChanged();
@@ -333,7 +333,7 @@ public abstract class PlayerInputBehaviour : MonoBehaviour
 
     private void OnRaceStarted()
     {
-        ExitEditMode();
+        EnterPlayMode();
         StartCoroutine(RaiseRaceCleanupOnInput());
     }
 
