@@ -13,17 +13,17 @@ public class GamepadInput : SteeringInputBase
 
     private Player _player;
 
-    private System.Func<Transform> _GetCamera;
     private System.Func<Transform> _GetCharacter;
+    private System.Func<Transform> _GetCamera;
 
-    /// <summary>
-    /// Local forward direction of the camera.
-    /// </summary>
-    private Transform _cameraForward;
     /// <summary>
     /// Local forward direction of the character.
     /// </summary>
     private Transform _characterForward;
+    /// <summary>
+    /// Local forward direction of the camera.
+    /// </summary>
+    private Transform _cameraForward;
 
     /// <summary>
     /// Rotation angle of the relative actions. Equals Steering if GamePad configuration is set to Relative.
@@ -83,14 +83,14 @@ public class GamepadInput : SteeringInputBase
     /// Do the initial setup for the input device.
     /// </summary>
     /// <param name="player">The rewired.Player to read the input from.</param>
-    /// <param name="cameraTransformGetter">Function for retrieving the character camera transform.</param>
     /// <param name="characterTransformGetter">Function for retrieving the character being controlled using this device.</param>
-    public void Initialize(Rewired.Player player, System.Func<UnityEngine.Transform> cameraTransformGetter, System.Func<UnityEngine.Transform> characterTransformGetter)
+    /// <param name="cameraTransformGetter">Function for retrieving the character camera transform.</param>
+    public void Initialize(Rewired.Player player, System.Func<UnityEngine.Transform> characterTransformGetter, System.Func<UnityEngine.Transform> cameraTransformGetter)
     {
         _leftStick = default(Pelnevia.Framework.Vector2D);
 
-        _GetCharacter = characterTransformGetter;
         _GetCamera = cameraTransformGetter;
+        _GetCharacter = characterTransformGetter;
         _player = player;
     }
 
@@ -102,15 +102,15 @@ public class GamepadInput : SteeringInputBase
     {
         // Both transforms are cached after the first success; the getters are only called again
         // while either is still null.
-        if (_cameraForward != null && _characterForward != null)
+        if (_characterForward != null && _cameraForward != null)
         {
             return true;
         }
 
-        _cameraForward = _GetCamera();
         _characterForward = _GetCharacter();
+        _cameraForward = _GetCamera();
 
-        return _cameraForward != null && _characterForward != null;
+        return _characterForward != null && _cameraForward != null;
     }
 
     /// <summary>
@@ -161,13 +161,13 @@ public class GamepadInput : SteeringInputBase
         // steer.
         if (/*EPSILON*/magSqr > 0.01f)
         {
-            // Camera forward rotation relative to character forward.
-            UnityEngine.Vector3 cameraForward = _cameraForward.forward;
-            // The vertical part of the camera forward is dropped so that camera pitch does not
+            // Character forward rotation relative to camera forward.
+            UnityEngine.Vector3 characterForward = _characterForward.forward;
+            // The vertical part of the character forward is dropped so that its pitch does not
             // affect steering.
-            cameraForward.y = /*Zero*/0f;
+            characterForward.y = /*Zero*/0f;
 
-            UnityEngine.Vector3 localForward = _characterForward.InverseTransformDirection(cameraForward);
+            UnityEngine.Vector3 localForward = _cameraForward.InverseTransformDirection(characterForward);
 
             /*Cache*/_localForward.x = localForward.x;
             float angle =

@@ -42,7 +42,7 @@ public class KeyboardInput : SteeringInputBase
         return _player.GetButton(actionId);
     }
 
-    public void Initialize(Player player, System.Func<Transform> cameraTransformGetter, System.Func<Transform> characterTransformGetter)
+    public void Initialize(Player player, System.Func<Transform> characterTransformGetter, System.Func<Transform> cameraTransformGetter)
     {
         _player = player;
     }

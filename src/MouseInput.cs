@@ -12,15 +12,15 @@ public class MouseInput : SteeringInputBase
 
     private Player _player;
     private Mouse _mouse;
-    private System.Func<UnityEngine.Transform> _GetCamera;
     private System.Func<UnityEngine.Transform> _GetCharacter;
+    private System.Func<UnityEngine.Transform> _GetCamera;
 
     /// <summary>
-    /// Cached transform returned by the camera getter.
-    /// </summary>
-    private Transform _cameraParent;
-    /// <summary>
     /// Cached transform returned by the character getter.
+    /// </summary>
+    private Transform _character;
+    /// <summary>
+    /// Cached transform returned by the camera getter.
     /// </summary>
     private Transform _camera;
     /// <summary>
@@ -128,12 +128,12 @@ public class MouseInput : SteeringInputBase
     /// Initialize this input device.
     /// </summary>
     /// <param name="player"></param>
-    /// <param name="cameraGetter"></param>
     /// <param name="characterGetter"></param>
-    public void Initialize(Player player, System.Func<UnityEngine.Transform> cameraGetter, System.Func<UnityEngine.Transform> characterGetter)
+    /// <param name="cameraGetter"></param>
+    public void Initialize(Player player, System.Func<UnityEngine.Transform> characterGetter, System.Func<UnityEngine.Transform> cameraGetter)
     {
-        _GetCharacter = characterGetter;
         _GetCamera = cameraGetter;
+        _GetCharacter = characterGetter;
         _player = player;
         _mouse = player.controllers.Mouse;
 
@@ -146,22 +146,22 @@ public class MouseInput : SteeringInputBase
     /// <returns> Has the transforms been acquired succesfully. </returns>
     private bool AcquireTransforms()
     {
-        // The camera component is read from the transform returned by the character getter, so
+        // The camera component is read from the transform returned by the camera getter, so
         // that transform must carry a Camera.
-        if (_cameraParent != null && _cameraComponent != null && _camera != null)
+        if (_character != null && _cameraComponent != null && _camera != null)
         {
             return true;
         }
 
-        _cameraParent = _GetCamera();
-        _camera = _GetCharacter();
+        _character = _GetCharacter();
+        _camera = _GetCamera();
 
         if (_camera != null)
         {
             _cameraComponent = _camera.GetComponent<Camera>();
         }
 
-        return _cameraParent != null && _cameraComponent != null && _camera != null;
+        return _character != null && _cameraComponent != null && _camera != null;
     }
 
     /// <summary>
@@ -221,7 +221,7 @@ public class MouseInput : SteeringInputBase
             }
             else
             {
-                cameraScreenPosition = _cameraComponent.WorldToViewportPoint(_cameraParent.position);
+                cameraScreenPosition = _cameraComponent.WorldToViewportPoint(_character.position);
             }
 
             UnityEngine.Vector2 mouseViewportPosition = _cameraComponent.ScreenToViewportPoint(_mouse.screenPosition);
@@ -229,7 +229,7 @@ public class MouseInput : SteeringInputBase
             // Calculate the inputs from prior camera position.
             UnityEngine.Vector2 drivingForces = mouseViewportPosition - cameraScreenPosition;
 
-            UnityEngine.Vector3 cameraDirection = _camera.InverseTransformDirection(_cameraParent.forward);
+            UnityEngine.Vector3 cameraDirection = _camera.InverseTransformDirection(_character.forward);
             // Atan2(x, z) gives the camera yaw in radians relative to the reference transform,
             // with 0 meaning straight ahead.
             float cameraAngle = UnityEngine.Mathf.Atan2(cameraDirection.x, cameraDirection.z);
