@@ -41,19 +41,19 @@ public class DemoEndOverlay : MonoBehaviour, IRaceState
     /// <summary>
     /// Always reports true, whatever the visibility state.
     /// </summary>
-    public bool IsAirborne
+    public bool IsBlocking
     {
         get { return true; }
     }
 
-    public bool IsCrashed
+    public bool IsVisible
     {
         // Reports whether the overlay is currently visible.
         get { return _isVisible; }
         private set { _isVisible = value; }
     }
 
-    public int Checkpoint
+    public int Priority
     {
         get { return m_priority; }
     }
@@ -65,7 +65,7 @@ public class DemoEndOverlay : MonoBehaviour, IRaceState
     public void End() { }
     public void Begin()
     {
-        IsCrashed = true;
+        IsVisible = true;
         GameTime.Delay(ShowBackground, m_showDelay);
         // With the default 2 s delay the group starts 0.5 s after the background (2 × 1.25 = 2.5
         // s).

@@ -3,11 +3,11 @@
 /// </summary>
 public interface IRaceState
 {
-	bool IsAirborne { get; }
+	bool IsBlocking { get; }
 
-	bool IsCrashed { get; }
+	bool IsVisible { get; }
 
-	int Checkpoint { get; }
+	int Priority { get; }
 
 	void Begin();
 

@@ -31,18 +31,18 @@ public class LinkPrompt : MonoBehaviour, IRaceState
 
     #region Properties
 
-    public bool IsAirborne
+    public bool IsBlocking
     {
         get { return false; }
     }
 
-    public bool IsCrashed
+    public bool IsVisible
     {
         get;
         private set;
     }
 
-    public int Checkpoint
+    public int Priority
     {
         get { return m_priority; }
     }
@@ -81,7 +81,7 @@ public class LinkPrompt : MonoBehaviour, IRaceState
 
     public void Begin()
     {
-        IsCrashed = true;
+        IsVisible = true;
         wasShown = true;
         // Removing the listener means the event shows the prompt at most once per listener
         // registration.
@@ -108,7 +108,7 @@ public class LinkPrompt : MonoBehaviour, IRaceState
 
     public void End()
     {
-        IsCrashed = false;
+        IsVisible = false;
         cg.gameObject.SetActive(false);
     }
 

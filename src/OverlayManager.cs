@@ -26,10 +26,10 @@ public class OverlayManager : Singleton<OverlayManager>
     public static int PlaceholderIndex { get; private set; }
 
     /// <summary>
-    /// True only when an active overlay exists and both IsAirborne and IsCrashed hold; otherwise
+    /// True only when an active overlay exists and both IsBlocking and IsVisible hold; otherwise
     /// Show treats the slot as free.
     /// </summary>
-    public static bool HasActiveOverlay => Instance.ActiveOverlay != null && Instance.ActiveOverlay.IsAirborne && Instance.ActiveOverlay.IsCrashed;
+    public static bool HasActiveOverlay => Instance.ActiveOverlay != null && Instance.ActiveOverlay.IsBlocking && Instance.ActiveOverlay.IsVisible;
     public static void Show(Types type) => Instance.SetOverlayVisible(type, true);
 
     public static void Hide(Types type) => Instance.SetOverlayVisible(type, false);
@@ -142,11 +142,11 @@ public class OverlayManager : Singleton<OverlayManager>
         {
             var overlay = GetOrCreateOverlay(type);
 
-            // Precedence by Checkpoint: a higher value replaces the active overlay, an equal or
+            // Precedence by Priority: a higher value replaces the active overlay, an equal or
             // lower one is dropped without being shown.
             if (HasActiveOverlay)
             {
-                if (overlay.Checkpoint > ActiveOverlay.Checkpoint)
+                if (overlay.Priority > ActiveOverlay.Priority)
                 {
                     ActiveOverlay.End();
                 }

@@ -36,19 +36,19 @@ namespace Pelnevia.Downhill.UI.Screens
 
         #region Properties
 
-        public bool IsAirborne
+        public bool IsBlocking
         {
             get;
             private set;
         }
 
-        public bool IsCrashed
+        public bool IsVisible
         {
             get;
             private set;
         }
 
-        public int Checkpoint
+        public int Priority
         {
             get { return m_priority; }
         }
