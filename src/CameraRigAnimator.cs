@@ -18,6 +18,10 @@ public class CameraRigAnimator : DepthOfFieldController, ICameraSway, ICameraUpd
 
 	private const float FullSwayDepth = 1.7f;
 
+	private const float SideSwayOffset = 25f;
+
+	private const float FullSwayHeight = 12f;
+
 	private float horizontalOffset;
 
 	private float heightOffset;
@@ -65,9 +69,9 @@ public class CameraRigAnimator : DepthOfFieldController, ICameraSway, ICameraUpd
 
 	public void SwayHorizontal(int direction, bool animate)
 	{
-		// The side offset is the sway direction scaled by the streaming load distance; a direction
-		// of 0 recenters sideways.
-		float sideOffset = direction * StreamingSettings.LoadDistance;
+		// The side offset is the sway direction scaled by the side sway offset; a direction of 0
+		// recenters sideways.
+		float sideOffset = direction * SideSwayOffset;
 		// Restarting the tween from the current offset lets a new sway interrupt an old one
 		// without a jump.
 		horizontalTween = TweenFactory.Restart(horizontalTween, horizontalOffset, sideOffset, animate ? 0.75f : 0f, SetHorizontalOffset, EaseCurves.InOutSine);
@@ -97,7 +101,7 @@ public class CameraRigAnimator : DepthOfFieldController, ICameraSway, ICameraUpd
 	{
 		float duration = 1f;
 		depthTween = TweenFactory.Restart(depthTween, depthOffset, FullSwayDepth, duration, SetDepthOffset, EaseCurves.InOutSine);
-		heightTween = TweenFactory.Restart(heightTween, heightOffset, StreamingSettings.UnloadDistance, duration, SetHeightOffset, EaseCurves.InOutSine);
+		heightTween = TweenFactory.Restart(heightTween, heightOffset, FullSwayHeight, duration, SetHeightOffset, EaseCurves.InOutSine);
 		// Aims the pivot's tilt at the negative of the rig's own X angle, read as -180..180, so the
 		// pivot's pitch cancels the rig's tilt without turning the long way round.
 		pitchTween = TweenFactory.Restart(pitchTween, pitch, -Mathf.DeltaAngle(0f, base.transform.localEulerAngles.x), duration, SetPitch, EaseCurves.InOutSine);
