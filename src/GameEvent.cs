@@ -30,9 +30,9 @@ public enum GameEvent
     LanguageChanged = 10,
     LANGUAGE_UPDATED = 10,
     RELOAD_SCENE = 12,
-    // Joins InputDeviceChanged, raised by InputManager when an input handler is created for the input
-    // method, with the settings screen (InputDeviceChanged), the button prompts (ICONS_UPDATED)
-    // and the bike, which fetches its input handler again (QualityFlagChanged).
+    // Raised by InputManager when an input handler is created for the input method; joins the
+    // settings screen (InputDeviceChanged), the button prompts (ICONS_UPDATED) and the bike, which
+    // fetches its input handler again (QualityFlagChanged).
     InputDeviceChanged = 13,
     ICONS_UPDATED = 13,
     QualityFlagChanged = 13,
